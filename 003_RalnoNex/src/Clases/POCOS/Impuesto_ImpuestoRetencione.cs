@@ -1,0 +1,18 @@
+using System.Xml.Serialization;
+
+namespace RalnoNex.Clases.POCOS
+{
+    /// <summary>
+    /// Plain id-pairing holder with no logic; ids are 0 until set.
+    /// </summary>
+    public class Impuesto_ImpuestoRetencione
+    {
+        public int Id { get; set; }
+
+        public int IdImpuesto { get; set; }
+
+        public int IdImpuestoRetencion { get; set; }
+
+        public int IdUsuarioServidor { get; set; }
+    }
+}

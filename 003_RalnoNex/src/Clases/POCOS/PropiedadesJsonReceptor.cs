@@ -1,0 +1,27 @@
+using RalnoNex.Clases.Sistema;
+using RalnoNex.SAT.v33;
+using System;
+
+namespace RalnoNex.Clases.POCOS
+{
+    public class PropiedadesJsonReceptor
+    {
+        public c_RegimenFiscal RegimenFiscal { get; set; }
+        public c_UsoCFDI UsoCFDI { get; set; }
+
+        public PropiedadesJsonReceptor()
+        {
+            this.RegimenFiscal = c_RegimenFiscal._616;
+            // The Decimal constructor with scale 1 gives 4.0, so versions 4.0 and later get CN01
+            // and earlier ones get G01.
+            if (ComprobanteManager.VersionCFDIActual >= new Decimal(40,0,0,false,1))
+            {
+                this.UsoCFDI = c_UsoCFDI.CN01;
+            }
+            else
+            {
+                this.UsoCFDI = c_UsoCFDI.G01;
+            }
+        }
+    }
+}

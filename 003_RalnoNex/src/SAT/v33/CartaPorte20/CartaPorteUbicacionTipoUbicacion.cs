@@ -1,0 +1,17 @@
+using System.CodeDom.Compiler;
+using System;
+using System.Xml.Serialization;
+
+namespace RalnoNex.SAT.v33.CartaPorte20
+{
+        [GeneratedCode("xsd", "4.6.1590.0")]
+        [Serializable]
+        [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.sat.gob.mx/CartaPorte20")]
+        public enum CartaPorteUbicacionTipoUbicacion
+        {
+
+                Origen,
+
+                Destino,
+        }
+}

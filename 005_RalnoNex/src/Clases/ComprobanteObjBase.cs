@@ -1,0 +1,8 @@
+using RalnoNex.Clases.Sistema;
+
+namespace RalnoNex.Clases
+{
+  public class ComprobanteObjBase : ObjetoBase<ComprobanteObjBase>
+  {
+  }
+}
