@@ -19,7 +19,7 @@ namespace VELDEVAN.Base
         public BDConfig(string cadenaConexion, int? timeout = null)
         {
 			CadenaConexion = cadenaConexion;
-            if (Constantes.TargetDotNetActual != TargetDotNet.Framework)
+            if (Constantes.TargetDotNetActual != TargetDotNet.NETFULL)
             {
 
                 //CORRECCION PARA QUE TOME RUTA ABSOLUTAA SI Y SI SOLO SI ESTA CON ATTACHDB

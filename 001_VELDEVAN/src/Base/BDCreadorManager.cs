@@ -37,11 +37,11 @@ namespace VELDEVAN.Base
             switch (opcServer.TipoServidor)
             {
                 
-                case TipoServidorPermitidoRENDALOR.SqlLocal:
+                case TipoServidorPermitidoRENDALOR.SQLCompleto:
                 case TipoServidorPermitidoRENDALOR.SqlDocker:
                 // LocalDb and SqlLocal get an empty script from
                 // ObtenerScriptRestaurarPorTipoServidor.
-                case TipoServidorPermitidoRENDALOR.LocalDb:
+                case TipoServidorPermitidoRENDALOR.LocalDB:
                     await Task.Run(() =>
                     {
                         //aqui no hay problema si no crea o si ya existe la base de datos
@@ -170,14 +170,14 @@ namespace VELDEVAN.Base
 
 				switch (opcServer.TipoServidor)
 				{
-					case TipoServidorPermitidoRENDALOR.SqlLocal:
+					case TipoServidorPermitidoRENDALOR.SQLCompleto:
 					case TipoServidorPermitidoRENDALOR.SqlDocker:
                         nombreBase = "master";
 						break;
 					case TipoServidorPermitidoRENDALOR.AmazonRDS:
                         nombreBase = "rdsadmin";
 						break;
-                    case TipoServidorPermitidoRENDALOR.LocalDb:
+                    case TipoServidorPermitidoRENDALOR.LocalDB:
                         nombreBase = "|DataDirectory|\\DAO\\SEFELPOS.mdf";
                         break;
 				}

@@ -1,4 +1,3 @@
-using RENDALORNetXLib;
 using System;
 using System.Data;
 

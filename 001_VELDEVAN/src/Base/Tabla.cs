@@ -1,4 +1,3 @@
-using RENDALORNetXLib;
 using RalnoNex.Clases.Sistema;
 using System;
 using System.Collections.Generic;

@@ -13,6 +13,11 @@ namespace RalnoNex.Atributos
             plugin = pluginP;
         }
 
+        public PluginAttr(Enums.Plugin pluginP)
+            : this((int)pluginP)
+        {
+        }
+
         private int plugin;
         public int Plugin
         {

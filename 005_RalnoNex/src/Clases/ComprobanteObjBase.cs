@@ -4,5 +4,9 @@ namespace RalnoNex.Clases
 {
   public class ComprobanteObjBase : ObjetoBase<ComprobanteObjBase>
   {
+    public override NombreTipoTabla ObtenerTabla()
+    {
+      throw new System.NotImplementedException();
+    }
   }
 }

@@ -46,6 +46,11 @@ namespace RalnoNex.Clases
 
     #endregion Propiedades
 
+    public override NombreTipoTabla ObtenerTabla()
+    {
+      throw new System.NotImplementedException();
+    }
+
     #region Campos
 
     private string nombre;

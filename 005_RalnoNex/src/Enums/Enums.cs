@@ -864,7 +864,8 @@ namespace RalnoNex.Enums
         AmazonRDS = 2,
         SQLCompleto = 3,
         LocalDBV11 = 4,
-        LocalDB = 5
+        LocalDB = 5,
+        SqlDocker = 6
     }
     /// <summary>
     /// The numbering starts at 1, and 0 is not defined.
@@ -1004,6 +1005,35 @@ namespace RalnoNex.Enums
         LlaveServidorPushNotifications,
         IdentificadorGuidApp       
 
+    }
+
+    public enum EstatusOrdenRest
+    {
+        No_Seleccionado,
+        Disponible,
+        Solicitando_Cuenta,
+        Cuenta_Solicitada,
+        Ocupada,
+        Sucia,
+        Reservada,
+        Pagado,
+        Cancelada,
+        Facturado
+    }
+
+    public enum EstatusComandaCocinaOrdenRest
+    {
+        Enviada,
+        Preparando,
+        Lista
+    }
+
+    public enum TipoOrdenRest
+    {
+        Comedor,
+        Llevar,
+        Domicilio,
+        Recoger
     }
 }
 

@@ -12,5 +12,10 @@ namespace RalnoNex.Clases.Sistema
         {
             return XmlConvert.ToString(fecha);
         }
+
+        public static string DescripcionEnum(this Enum valor)
+        {
+            return UtileriasCore.DescripcionEnum(valor);
+        }
     }
 }

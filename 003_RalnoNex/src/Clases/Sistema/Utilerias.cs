@@ -1968,25 +1968,9 @@ namespace RalnoNex.Clases.Sistema
                 return UtileriasCore.Red.ObtenerCadenaConexion(servidor, usuario, contrasenia, baseDatos, seguridadIntegrada, guardarContrasenia, segundosTimeout);
             }
 
-            /// <summary>
-            /// Splits a connection string into its parts with SqlConnectionStringBuilder. An
-            /// invalid string throws from the builder.
-            /// </summary>
-            public static DatosConexionBD ObtenerDatosCadenaConexion(string cadenaConexion)
+            public static UtileriasCore.Red.DatosConexionBD ObtenerDatosCadenaConexion(string cadenaConexion)
             {
-                SqlConnectionStringBuilder sqlCnxStrB = new SqlConnectionStringBuilder(cadenaConexion);
-
-                var resultado = new DatosConexionBD()
-                {
-                    Servidor = sqlCnxStrB.DataSource,
-                    BaseDatos = sqlCnxStrB.InitialCatalog,
-                    SeguridadIntegrada = sqlCnxStrB.IntegratedSecurity,
-                    Usuario = sqlCnxStrB.UserID,
-                    Contrasenia = sqlCnxStrB.Password,
-                    GuardarContrasenia = sqlCnxStrB.PersistSecurityInfo,
-                    SegundosTimeout = sqlCnxStrB.ConnectTimeout
-                };
-                return resultado;
+                return UtileriasCore.Red.ObtenerDatosCadenaConexion(cadenaConexion);
             }
 
             /// <summary>
@@ -2174,18 +2158,7 @@ namespace RalnoNex.Clases.Sistema
                 }
             }
 
-            public class DatosConexionBD
-            {
-                public string Servidor;
-                public string Usuario;
-                public string Contrasenia;
-                public string BaseDatos;
-                public bool SeguridadIntegrada;
-                public bool GuardarContrasenia;
-                public int SegundosTimeout;
-            }
-
-            public static string ObtenerCadenaConexion(DatosConexionBD datosCnx)
+            public static string ObtenerCadenaConexion(UtileriasCore.Red.DatosConexionBD datosCnx)
             {
                 return Utilerias.Red.ObtenerCadenaConexion(datosCnx.Servidor, datosCnx.Usuario, datosCnx.Contrasenia, datosCnx.BaseDatos, datosCnx.SeguridadIntegrada, datosCnx.GuardarContrasenia, datosCnx.SegundosTimeout);
             }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-namespace RalnoNex.Clases.POCOS;
+namespace RalnoNex.Clases.Sistema;
 public class TupleList<T1, T2> : List<Tuple<T1, T2>>
 {
     public void Add(T1 item, T2 item2)

@@ -4,12 +4,9 @@ using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Interfaces;
-using DevTools.Clases.Sistema;
-using DevTools.Clases.CustomExcepcions;
 using RalnoNex.Enums;
 using System.Xml.Serialization;
 using System.ComponentModel.DataAnnotations.Schema;
-using RalnoNex.DatosBase;
 
 namespace RalnoNex.Clases.Sistema
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RalnoNex.Clases.POCOS;
-using DevTools.Clases.Sistema;
 
 namespace RalnoNex.Clases.Sistema;
 

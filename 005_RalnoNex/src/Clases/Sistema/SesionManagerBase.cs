@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using NLog;
-using RalnoNex.Clases.RENDALOR.CaptchaRendalor;
 using RalnoNex.Enums;
 using System;
 
