@@ -867,13 +867,17 @@ namespace VELDEVAN.Base
                        
                     ";
         }
-        public static string ObtenerQueryUpdate<T>(T tabla, List<Campo> camposActualizar = null, List<Campo> camposCondicion = null, bool porGuid = false) where T : Tabla
+        public static string ObtenerQueryUpdate<T>(T tabla, List<Campo> camposActualizar = null, List<Campo> camposCondicion = null, bool porGuid = false, string condicion = null) where T : Tabla
         {
             string cond = string.Empty;
 
             List<Campo> camposActualizarQuery = null;
 
-            if (camposCondicion == null || camposCondicion.Count < 1)
+            if (!string.IsNullOrEmpty(condicion))
+            {
+                cond = condicion;
+            }
+            else if (camposCondicion == null || camposCondicion.Count < 1)
             {
                 if (!porGuid)
                 {
@@ -935,6 +939,71 @@ namespace VELDEVAN.Base
                 return false;
             }
 
+        }
+        /// <summary>
+        /// Actualiza el registro de la tabla con la condición dada
+        /// </summary>
+        /// <param name="bdCfg">Configuración de la BD</param>
+        /// <param name="tabla">Registro a actualizar</param>
+        /// <param name="camposActualizar">Campos a actualizar, si es nulo se actualizan todos los campos de la tabla</param>
+        /// <param name="where">Condición del WHERE, si es nula se actualiza por el campo índice</param>
+        /// <param name="excluirCamposDesconocidos">Indica si se quitan de los campos a actualizar los que no son de la tabla</param>
+        /// <returns></returns>
+        public static bool Actualizar(BDConfig bdCfg, Tabla tabla, List<Campo> camposActualizar, string where, bool excluirCamposDesconocidos)
+        {
+            if (camposActualizar != null && excluirCamposDesconocidos)
+            {
+                camposActualizar = camposActualizar.Where(item => tabla.Campos.Any(campo => campo.Nombre.ToLower() == item.Nombre.ToLower())).ToList();
+            }
+            string query = string.Empty;
+            try
+            {
+                query = ObtenerQueryUpdate(tabla, camposActualizar, null, false, where);
+                return ScriptManager.Ejecutar(query, bdCfg) >= 0;
+            }
+            catch (Exception ex)
+            {
+                log.Error("Error al ejecutar actualizar en tabla " + tabla.Nombre + ":" + query, ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Actualiza el registro de la tabla por su llave
+        /// </summary>
+        /// <param name="bdCfg">Configuración de la BD</param>
+        /// <param name="tabla">Registro a actualizar</param>
+        /// <param name="camposActualizacion">Campos a actualizar, si es nulo se actualizan todos los campos de la tabla</param>
+        /// <param name="camposIgnorados">Campos que no se actualizan</param>
+        /// <param name="pk_autonumerico">Indica si la llave es el campo índice autonumérico (Id); si no, se actualiza por el Guid</param>
+        /// <returns></returns>
+        public static bool Actualizar(BDConfig bdCfg, Tabla tabla, List<Campo> camposActualizacion, List<Campo> camposIgnorados, bool pk_autonumerico)
+        {
+            List<Campo> campos = camposActualizacion ?? tabla.Campos;
+            if (camposIgnorados != null)
+            {
+                campos = campos.Where(item => !camposIgnorados.Any(campo => campo.Nombre.ToLower() == item.Nombre.ToLower())).ToList();
+            }
+            return Actualizar<Tabla>(bdCfg, tabla, campos, null, !pk_autonumerico);
+        }
+
+        /// <summary>
+        /// Actualiza todos los campos del registro de la tabla por su campo índice
+        /// </summary>
+        /// <param name="bdCfg">Configuración de la BD</param>
+        /// <param name="tabla">Registro a actualizar</param>
+        /// <param name="guardarAuditoria">Indica si se deja en el log la consulta de actualización ejecutada</param>
+        /// <param name="actualizarCampoIdSync">Indica si también se actualiza el Guid (id de sincronización) del registro</param>
+        /// <returns></returns>
+        public static bool Actualizar(BDConfig bdCfg, Tabla tabla, bool guardarAuditoria = false, bool actualizarCampoIdSync = false)
+        {
+            List<Campo> campos = actualizarCampoIdSync ? tabla.Campos : tabla.Campos.Where(item => item.Nombre.ToLower() != "guid").ToList();
+            bool resultado = Actualizar<Tabla>(bdCfg, tabla, campos, null, false);
+            if (guardarAuditoria)
+            {
+                log.Info("Auditoría: actualización en tabla " + tabla.Nombre + ":" + ObtenerQueryUpdate(tabla, campos));
+            }
+            return resultado;
         }
         public static bool Actualizar<T>(BDConfig bdCfg, List<T> filas, bool porGuid = false, int maxFilasPorQuery = 200) where T : Tabla
         {

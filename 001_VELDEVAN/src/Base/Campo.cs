@@ -136,6 +136,32 @@ namespace VELDEVAN.Base
         }
 
         /// <summary>
+        /// Constructor de la clase Campo<T> solo con el nombre; el tipo en la BD se infiere de T
+        /// </summary>
+        /// <param name="nombre">Nombre del campo</param>
+        public Campo(string nombre) : this(nombre, (SqlDbType?)null)
+        {
+        }
+
+        /// <summary>
+        /// Constructor de la clase Campo<T> con parámetros nombrados
+        /// Ejemplo: new Campo<int>("Id", Id: true, Identidad: true), new Campo<decimal>("Total", Precision: 18, Escala: 4)
+        /// </summary>
+        /// <param name="nombre">Nombre del campo</param>
+        /// <param name="Id">Indica si el campo es índice de su tabla</param>
+        /// <param name="Identidad">Indica si el campo es índice identity de su tabla</param>
+        /// <param name="Null">Indica si el campo es nulo</param>
+        /// <param name="Tamano">Longitud/cantidad de caracteres máximos para el tipo varchar</param>
+        /// <param name="Precision">Cantidad total de dígitos (para los decimal)</param>
+        /// <param name="Escala">Cantidad de decimales (para los decimal)</param>
+        /// <param name="ValorPorDefecto">Valor default del campo en su tabla, se escribe como literal SQL de su tipo</param>
+        public Campo(string nombre, bool Id = false, bool Identidad = false, bool Null = false, int Tamano = 0, int Precision = 0, int Escala = 0, object ValorPorDefecto = null)
+            : this(nombre, null, Precision > 0 ? Precision : Tamano, Escala, Id, Identidad, Null,
+                  ValorPorDefecto == null ? null : BDHelper.ObtenerValorStrPorTipo(ValorPorDefecto, typeof(T).Name))
+        {
+        }
+
+        /// <summary>
         /// Copia el campo en una nueva instancia
         /// </summary>
         /// <returns></returns>

@@ -1,4 +1,5 @@
 using RalnoNex.Clases.Sistema;
+using RalnoNex.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -146,6 +147,27 @@ namespace VELDEVAN.Base
                 // is converted to that type rather than to its runtime type.
                 campo.GetType().GetMethod("EstablecerValor").MakeGenericMethod(campo.Tipo).Invoke(campo, new object[] { campoVal.Item2});
             }
+        }
+
+        /// <summary>
+        /// Obtiene el campo de la tabla con su tipo, para los miembros tipados de cada columna
+        /// Ejemplo: public Campo<int> Id => ObtenerCampo<int>(nameof(Id));
+        /// </summary>
+        /// <typeparam name="T">Tipo del campo</typeparam>
+        /// <param name="nombre">Nombre del campo en la tabla</param>
+        /// <returns>El campo, o null si la tabla no lo tiene (por ejemplo al ignorar campos)</returns>
+        public Campo<T> ObtenerCampo<T>(string nombre)
+        {
+            return (Campo<T>)Campos.Where(item => item.Nombre.ToLower() == nombre.ToLower()).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Obtiene el estatus del registro (campo IdEstatus de tipo byte)
+        /// </summary>
+        /// <returns></returns>
+        public Estatus ObtenerEstatus()
+        {
+            return (Estatus)ObtenerValorCampo<byte>("IdEstatus");
         }
 
         /// <summary>

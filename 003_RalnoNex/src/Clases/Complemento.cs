@@ -1,9 +1,8 @@
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.BDManager.RENDALOR;
+using RalnoNex.DAO;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT;
 using RalnoNex.SAT.v33;
-using RalnoNex.ServidorSincronizacion.Datos;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,7 +57,7 @@ namespace RalnoNex.Clases
         public override int Guardar(bool esSincronizacion = false)
         {
             base.Guardar();
-            Id = DAO.BDManager.RENDALOR.Complemento.Guardar(this, esSincronizacion);
+            Id = DAO.BDManager.SEFEL.Complemento.Guardar(this, esSincronizacion);
             return Id;
         }
         public override bool Eliminar()
@@ -275,7 +274,7 @@ namespace RalnoNex.Clases
         /// </summary>
         public static Complemento BuscarPorIdComprobante(int idComplemento)
         {
-            return RalnoNex.DAO.BDManager.RENDALOR.Complemento.BuscarPorIdComprobante(idComplemento);
+            return RalnoNex.DAO.BDManager.SEFEL.Complemento.BuscarPorIdComprobante(idComplemento);
         }
     }
 }

@@ -6,7 +6,6 @@ using QRCoder;
 using RalnoNex.Clases.PACS;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.DAO;
-using RalnoNex.DAO.BD;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT.v33;
@@ -195,10 +194,10 @@ namespace RalnoNex.Clases
             this.FormaDePago = c_FormaPago.Efectivo;
             this.LugarExpedicion = null;
             this.Fecha = RalnoNex.Clases.Sistema.SesionManager.FechaActual;
-            this.Estatus = Estatus.Prevalidado;
-            this.tipoDocumento = TipoDocumento.Ingreso;
+            this.Estatus = Estatus.Activo;
+            this.tipoDocumento = TipoDocumento.Factura;
             this.xmlStrBase = string.Empty;
-            this.estatusComprobante = EstatusComprobante.Guardado;
+            this.estatusComprobante = EstatusComprobante.Pendiente;
             this.tipoCambio = 1;
             this.tipoComplemento = TipoComplemento.Ninguno;
             this.jPreComplemento = null;
@@ -316,7 +315,7 @@ namespace RalnoNex.Clases
                 }
                 if (this.impuestos.Retenciones != null)
                 {
-                    ImpuestoRetencion[] retenciones = this.impuestos.Retenciones;
+                    ImpuestoRetencion[] retenciones = this.impuestos.Retenciones.ToArray();
                     for (int i = 0; i < retenciones.Length; i++)
                     {
                         ImpuestoRetencion impuesto2 = retenciones[i];
@@ -597,7 +596,7 @@ namespace RalnoNex.Clases
                         schemaLocationAtributo.Value = "http://www.sat.gob.mx/cfd/3 http://www.sat.gob.mx/sitio_internet/cfd/3/cfdv33.xsd";
 
 
-                        if (this.TipoComplemento == TipoComplemento.ComercioExterior)
+                        if (this.TipoComplemento == TipoComplemento.ComercioExterior11)
                         {
                             schemaLocationAtributo.Value += " http://www.sat.gob.mx/ComercioExterior11 http://www.sat.gob.mx/sitio_internet/cfd/ComercioExterior11/ComercioExterior11.xsd";
                         }
@@ -703,7 +702,7 @@ namespace RalnoNex.Clases
                         schemaLocationAtributo.Value = "http://www.sat.gob.mx/cfd/4 http://www.sat.gob.mx/sitio_internet/cfd/4/cfdv40.xsd";
 
 
-                        if (this.TipoComplemento == TipoComplemento.ComercioExterior)
+                        if (this.TipoComplemento == TipoComplemento.ComercioExterior11)
                         {
                             schemaLocationAtributo.Value += " http://www.sat.gob.mx/ComercioExterior11 http://www.sat.gob.mx/sitio_internet/cfd/ComercioExterior11/ComercioExterior11.xsd";
                         }

@@ -1,10 +1,8 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RalnoNex.Clases.Core;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
-using RalnoNex.Properties;
 using RalnoNex.SAT;
 using System;
 using System.Collections;
@@ -47,7 +45,7 @@ namespace RalnoNex.Clases
                         // earlier call never carry over.
                         if (receptor.RFC.Trim().ToUpper() == "XAXX010101000".Trim().ToUpper() && receptor.Nombre.Trim().ToUpper() == "PUBLICO EN GENERAL".Trim().ToUpper() && comprobante.TipoDeComprobante != SAT.v33.c_TipoDeComprobante.P)
                         {
-                            if (propiedadesJson.InformacionGlobalFG != null)
+                            if (propiedadesJson?.InformacionGlobalFG != null)
                             {
                                 comprobante.InformacionGlobal = new SAT.v40.ComprobanteInformacionGlobal()
                                 {
@@ -144,7 +142,7 @@ namespace RalnoNex.Clases
                 if (TipoDeComprobante != SAT.v33.c_TipoDeComprobante.P)
                 {
                     //Cartas de Porte
-                    if (tipoComplemento == TipoComplemento.ComercioExterior)
+                    if (tipoComplemento == TipoComplemento.ComercioExterior11)
                     {
                         // The foreign trade complement is added only when Exportacion parses to
                         // Item03 and its numeric value is 0. In every other case the complement is
@@ -272,14 +270,14 @@ namespace RalnoNex.Clases
                 // Every line, tax transfer and withholding is stamped with the invoice currency,
                 // presumably for formatting amounts. This must happen before the subtotal below,
                 // which sums ImporteFormateadoString.
-                foreach (var concepto in (IEnumerable)comprobante.Conceptos)
+                foreach (dynamic concepto in (IEnumerable)comprobante.Conceptos)
                 {
                     concepto.c_MonedaComprobante = Convert.ToInt32(comprobante.Moneda);
                     if (concepto.Impuestos != null)
                     {
                         if (concepto.Impuestos?.Traslados != null)
                         {
-                            foreach (var trasladado in (IEnumerable)concepto.Impuestos?.Traslados)
+                            foreach (dynamic trasladado in (IEnumerable)concepto.Impuestos?.Traslados)
                             {
                                 trasladado.c_MonedaComprobante = Convert.ToInt32(comprobante.Moneda);
                             }
@@ -287,7 +285,7 @@ namespace RalnoNex.Clases
 
                         if (concepto.Impuestos?.Retenciones != null)
                         {
-                            foreach (var retenido in (IEnumerable)concepto.Impuestos?.Retenciones)
+                            foreach (dynamic retenido in (IEnumerable)concepto.Impuestos?.Retenciones)
                             {
                                 retenido.c_MonedaComprobante = Convert.ToInt32(comprobante.Moneda);
                             }
@@ -300,7 +298,7 @@ namespace RalnoNex.Clases
                     comprobante.Impuestos.c_MonedaComprobante = Convert.ToInt32(comprobante.Moneda);
                     if (comprobante.Impuestos.Traslados != null)
                     {
-                        foreach (var trasladado in (IEnumerable)comprobante.Impuestos.Traslados)
+                        foreach (dynamic trasladado in (IEnumerable)comprobante.Impuestos.Traslados)
                         {
                             trasladado.c_MonedaComprobante = Convert.ToInt32(comprobante.Moneda);
                         }
@@ -308,7 +306,7 @@ namespace RalnoNex.Clases
 
                     if (comprobante.Impuestos.Retenciones != null)
                     {
-                        foreach (var retenido in (IEnumerable)comprobante.Impuestos.Retenciones)
+                        foreach (dynamic retenido in (IEnumerable)comprobante.Impuestos.Retenciones)
                         {
                             retenido.c_MonedaComprobante = Convert.ToInt32(comprobante.Moneda);
                         }
@@ -360,7 +358,7 @@ namespace RalnoNex.Clases
                     comprobante.Impuestos = null;
                     comprobante.SubTotal = 0;
                     comprobante.Total = 0;
-                    foreach (var concepto in (IEnumerable)comprobante.Conceptos)
+                    foreach (dynamic concepto in (IEnumerable)comprobante.Conceptos)
                     {
                         concepto.Impuestos = null;
                     }

@@ -1,6 +1,3 @@
-using SEFELNetX.DAOFactory;
-using SEFELNetX.Utils;
-using SEFELNetX.Utils.Catalogos;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +74,7 @@ namespace RalnoNex.Clases
                     }).ToList();
                 }
 
-                var impuestosGlobalesRetenidos = impuestosPorConcepto.Where(item => item.IdTipoImpuesto == (int)Enums.TipoImpuesto.IVARetenido || item.IdTipoImpuesto == (int)Enums.TipoImpuesto.ISR).ToList();
+                var impuestosGlobalesRetenidos = impuestosPorConcepto.Where(item => item.IdTipoImpuesto == (int)Enums.TipoImpuesto.RetencionIVA || item.IdTipoImpuesto == (int)Enums.TipoImpuesto.RetencionISR).ToList();
 
                 if (impuestosGlobalesRetenidos.Count > 0)
                 {

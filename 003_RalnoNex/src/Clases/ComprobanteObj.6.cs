@@ -8,10 +8,7 @@ using RalnoNex.Interfaces;
 using RalnoNex.SAT.v33;
 using v33 = RalnoNex.SAT.v33;
 using CFDv40 = RalnoNex.SAT.v40;
-using System.Windows.Documents;
-using RalnoNex.Clases.Json;
 using Newtonsoft.Json;
-using RalnoNex.Clases.RESTAPI;
 
 namespace RalnoNex.Clases
 {
@@ -102,9 +99,9 @@ namespace RalnoNex.Clases
                     }
                 }
 
-                // Local transfers are grouped together with federal ones, and local withholdings
-                // together with federal withholdings.
-                var impuestosTraslados = impuestosConsolidados.Where(item => item.IdTipoImpuesto == (int)TipoImpuesto.Traslado || item.IdTipoImpuesto == (int)TipoImpuesto.TrasladoLocal).ToList();
+                // Transfers (IVA, IEPS) and withholdings (withheld IVA, ISR) are split by the tax
+                // ids that SumarImpuestoLista stored above.
+                var impuestosTraslados = impuestosConsolidados.Where(item => item.IdTipoImpuesto == (int)TipoImpuesto.IVA || item.IdTipoImpuesto == (int)TipoImpuesto.IEPS).ToList();
                 if (impuestosTraslados.Count > 0)
                 {
                     // Every non-exempt entry is emitted with factor type Tasa, whatever factor the
@@ -142,7 +139,7 @@ namespace RalnoNex.Clases
                     }
                 }
 
-                var impuestosRetenciones = impuestosConsolidados.Where(item => item.IdTipoImpuesto == (int)TipoImpuesto.Retencion || item.IdTipoImpuesto == (int)TipoImpuesto.RetencionLocal).ToList();
+                var impuestosRetenciones = impuestosConsolidados.Where(item => item.IdTipoImpuesto == (int)TipoImpuesto.RetencionIVA || item.IdTipoImpuesto == (int)TipoImpuesto.RetencionISR).ToList();
                 if (impuestosRetenciones.Count > 0)
                     retencionesDoc = impuestosRetenciones.Select(items =>
                             new PagosPagoDoctoRelacionadoImpuestosDRRetencionDR()

@@ -1,7 +1,7 @@
 using TorroRia;
 using NLog;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.BDManager.SEFEL;
+using RalnoNex.DAO;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT.v33;
@@ -243,7 +243,7 @@ namespace RalnoNex.Clases
                     Descuento = TotalDescuentos;
                 // Each concept subtotal is truncated before summing, so the sum can be lower than
                 // rounding would give, e.g. 10.005 contributes 10.00.
-                Subtotal = Conceptos.Sum(item => ComprobanteManager.TruncarSAT(item.Subtotal));
+                Subtotal = Conceptos.Sum(item => ComprobanteManager.TruncarSAT(item.Subtotal, 2));
                 Total = Subtotal - TotalDescuentos + TotalImpuestos;
             }
             else
@@ -293,6 +293,15 @@ namespace RalnoNex.Clases
         public static bool ActualizarEstatusComprobante(int idComprobante, EstatusComprobante estatusComprobante)
         {
             return RalnoNex.DAO.BDManager.SEFEL.Comprobante.ActualizarEstatusComprobante(idComprobante, estatusComprobante);
+        }
+
+        /// <summary>
+        /// Marca si el comprobante ya se envió por correo, en el objeto y en la BD (por su Id).
+        /// </summary>
+        public bool ActualizarCorreoEnviado(bool correoEnviado)
+        {
+            this.correoEnviado = correoEnviado;
+            return RalnoNex.DAO.BDManager.SEFEL.Comprobante.ActualizarCorreoEnviado(Id, correoEnviado);
         }
 
         public bool ActualizarXmlComprobanteCancelacion(string xmlComprobante)

@@ -76,66 +76,24 @@ namespace RalnoNex.Clases
         Complemento complemento;
 
         // Tipo de cambio de la Moneda
-        public decimal TipoCambio
-        {
-            get => tipoCambio;
-            set => tipoCambio = value;
-        }
-
         decimal tipoCambio;
 
         // Moneda en la que se guarda y procesa el comprobante
-        public c_Moneda Moneda
-        {
-            get => moneda;
-            set => moneda = value;
-        }
-
         c_Moneda moneda;
 
         // Forma de pago del comprobante
-        public c_FormaPago FormaDePago
-        {
-            get => formaDePago;
-            set => formaDePago = value;
-        }
-
         c_FormaPago formaDePago;
 
         // Metodo de pago del comprobante
-        public c_MetodoPago MetodoDePago
-        {
-            get => metodoDePago;
-            set => metodoDePago = value;
-        }
-
         c_MetodoPago metodoDePago;
 
         // Uso del CFDI
-        public c_UsoCFDI UsoCFDI
-        {
-            get => usoCFDI;
-            set => usoCFDI = value;
-        }
-
         c_UsoCFDI usoCFDI;
 
         // Lugar de expedicion
-        public Ubicacion LugarExpedicion
-        {
-            get => lugarExpedicion;
-            set => lugarExpedicion = value;
-        }
-
         Ubicacion lugarExpedicion;
 
         // Número de cuenta de pago
-        public string NumCtaPago
-        {
-            get => numCtaPago;
-            set => numCtaPago = value;
-        }
-
         string numCtaPago;
 
         /// <summary>

@@ -148,7 +148,7 @@ namespace RalnoNex.Clases
                 // Only rates above zero count, and each is applied to the unrounded Subtotal.
                 // Example: Subtotal 100 with 16% IVA and 8% IEPS gives 24, unlike the cascaded
                 // IEPS in the SAT node.
-                return tasasImpuesto.Where(item => (item.Item1 == TipoImpuesto.TrasladoIeps || item.Item1 == TipoImpuesto.TrasladoIva) && item.Item2 > 0).Sum(items => Subtotal * (items.Item2 / 100));
+                return tasasImpuesto.Where(item => (item.Item1 == TipoImpuesto.IEPS || item.Item1 == TipoImpuesto.IVA) && item.Item2 > 0).Sum(items => Subtotal * (items.Item2 / 100));
             }
         }
 
@@ -159,7 +159,7 @@ namespace RalnoNex.Clases
         {
             get
             {
-                return tasasImpuesto.Where(item => (item.Item1 == TipoImpuesto.RetencionIsr || item.Item1 == TipoImpuesto.RetencionIva) && item.Item2 > 0).Sum(items => Subtotal * (items.Item2 / 100));
+                return tasasImpuesto.Where(item => (item.Item1 == TipoImpuesto.RetencionISR || item.Item1 == TipoImpuesto.RetencionIVA) && item.Item2 > 0).Sum(items => Subtotal * (items.Item2 / 100));
             }
         }
 
@@ -282,6 +282,11 @@ namespace RalnoNex.Clases
 
         }
 
+        public override NombreTipoTabla ObtenerTabla()
+        {
+            throw new NotImplementedException();
+        }
+
         public override int Guardar(bool esSincronizacion = false)
         {
             // Allowing zero prices turns off attribute validation for this object, including
@@ -295,14 +300,14 @@ namespace RalnoNex.Clases
 
             // The Id returned by the data layer replaces the current one, so a new line gets its
             // key here.
-            Id = RalnoNex.DAO.BDManager.RENDALOR.Concepto.Guardar(this, esSincronizacion);
+            Id = RalnoNex.DAO.BDManager.SEFEL.Concepto.Guardar(this, esSincronizacion);
 
             return Id;
         }
 
-        public static bool Eliminar(int idConceptoEliminar) => RalnoNex.DAO.BDManager.RENDALOR.Concepto.Eliminar(idConceptoEliminar);
+        public static bool Eliminar(int idConceptoEliminar) => RalnoNex.DAO.BDManager.SEFEL.Concepto.Eliminar(idConceptoEliminar);
 
-        public static List<Concepto> ObtenerListaPorIdComprobante(int idComprobante) => RalnoNex.DAO.BDManager.RENDALOR.Concepto.ObtenerListaPorIdComprobante(idComprobante);
+        public static List<Concepto> ObtenerListaPorIdComprobante(int idComprobante) => RalnoNex.DAO.BDManager.SEFEL.Concepto.ObtenerListaPorIdComprobante(idComprobante);
 
         public object ObtenerObjetoSAT(decimal? version = null)
         {
@@ -354,8 +359,8 @@ namespace RalnoNex.Clases
                 {
                     switch ((TipoImpuesto)item.IdTipoImpuesto)
                     {
-                        case TipoImpuesto.TrasladoIva:
-                        case TipoImpuesto.TrasladoIeps:
+                        case TipoImpuesto.IVA:
+                        case TipoImpuesto.IEPS:
                             traslados.Add(new ComprobanteConceptoImpuestosTraslado
                             {
                                 Base = item.Base,
@@ -365,8 +370,8 @@ namespace RalnoNex.Clases
                                 TipoFactor = c_TipoFactor.Tasa
                             });
                             break;
-                        case TipoImpuesto.RetencionIva:
-                        case TipoImpuesto.RetencionIsr:
+                        case TipoImpuesto.RetencionIVA:
+                        case TipoImpuesto.RetencionISR:
                             retenciones.Add(new ComprobanteConceptoImpuestosRetencion
                             {
                                 Base = item.Base,
@@ -510,22 +515,22 @@ namespace RalnoNex.Clases
             // tasasImpuesto must not change while this method runs.
             var impuestos =
                 from item in tasasImpuesto
-                where item.Item1 == TipoImpuesto.TrasladoIva || item.Item1 == TipoImpuesto.TrasladoIvaExento
+                where item.Item1 == TipoImpuesto.IVA || item.Item1 == TipoImpuesto.Exento
                 let baseImpuesto = Math.Round(Cantidad * ValorUnitarioOriginal, 2, MidpointRounding.AwayFromZero)
                 let tasa = item.Item2 / 100
                 select new ComprobanteConceptoImpuestosTraslado ()
                 {
                     Base = baseImpuesto,
-                    Importe = item.Item1 != TipoImpuesto.TrasladoIvaExento ? Math.Round(baseImpuesto * tasa, 2, MidpointRounding.AwayFromZero) : 0,
+                    Importe = item.Item1 != TipoImpuesto.Exento ? Math.Round(baseImpuesto * tasa, 2, MidpointRounding.AwayFromZero) : 0,
                     TasaOCuota = tasa,
-                    TasaOCuotaSpecified = item.Item1 != TipoImpuesto.TrasladoIvaExento,
-                    TipoFactor = item.Item1 != TipoImpuesto.TrasladoIvaExento ? c_TipoFactor.Tasa : c_TipoFactor.Exento,
-                    ImporteSpecified = item.Item1 != TipoImpuesto.TrasladoIvaExento,
+                    TasaOCuotaSpecified = item.Item1 != TipoImpuesto.Exento,
+                    TipoFactor = item.Item1 != TipoImpuesto.Exento ? c_TipoFactor.Tasa : c_TipoFactor.Exento,
+                    ImporteSpecified = item.Item1 != TipoImpuesto.Exento,
                     Impuesto = ObtenerImpuesto(item.Item1),
                     c_MonedaComprobante = c_MonedaComprobante
                 };
 
-            if (tasasImpuesto.Any(item => item.Item1 == TipoImpuesto.TrasladoIeps) == true)
+            if (tasasImpuesto.Any(item => item.Item1 == TipoImpuesto.IEPS) == true)
             {
 
                 impuestos = AgregarIEPSAcumulado(concepto, impuestos.ToList(), tasasImpuesto);
@@ -577,7 +582,7 @@ namespace RalnoNex.Clases
             // exist at this point, so no IEPS feeds another IEPS.
             var impuestos =
                 from item in tasasImpuestoP
-                where item.Item1 == TipoImpuesto.TrasladoIeps
+                where item.Item1 == TipoImpuesto.IEPS
                 select new ComprobanteConceptoImpuestosTraslado ()
                 {
                     Base = subtotal + totalIva,
@@ -598,17 +603,17 @@ namespace RalnoNex.Clases
         {
             switch (tipoImpuesto)
             {
-                case TipoImpuesto.TrasladoIva:
-                case TipoImpuesto.RetencionIva:
+                case TipoImpuesto.IVA:
+                case TipoImpuesto.RetencionIVA:
                     return c_Impuesto.IVA;
 
-                case TipoImpuesto.TrasladoIeps:
+                case TipoImpuesto.IEPS:
                     return c_Impuesto.IEPS;
 
-                case TipoImpuesto.RetencionIsr:
+                case TipoImpuesto.RetencionISR:
                     return c_Impuesto.ISR;
 
-                case TipoImpuesto.TrasladoIvaExento:
+                case TipoImpuesto.Exento:
                     return c_Impuesto.IVA;
 
                 default:
@@ -620,7 +625,7 @@ namespace RalnoNex.Clases
         {
             var impuestos =
                 from item in tasasImpuesto
-                where item.Item1 == TipoImpuesto.RetencionIsr || item.Item1 == TipoImpuesto.RetencionIva
+                where item.Item1 == TipoImpuesto.RetencionISR || item.Item1 == TipoImpuesto.RetencionIVA
                 select new ComprobanteConceptoImpuestosRetencion()
                 {
                     // Retention base and importe are not rounded here, unlike transfers; a rate

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.BDManager;
+using RalnoNex.DAO;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT;
 using RalnoNex.SAT.v33;

@@ -2,7 +2,7 @@ using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.OpenSsl;
 using Org.BouncyCastle.Security;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.BDManager;
+using RalnoNex.DAO;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT;
@@ -73,9 +73,9 @@ namespace RalnoNex.Clases
         }
 
         /// <summary>
-        /// Defaults to regime Item612 with no addresses.
+        /// Defaults to regime 612 with no addresses.
         /// </summary>
-        public Emisor() : this(c_RegimenFiscal.Item612, null, null)
+        public Emisor() : this(c_RegimenFiscal.PersonasFisicasConActividadesEmpresarialesYProfesionales, null, null)
         {
         }
 

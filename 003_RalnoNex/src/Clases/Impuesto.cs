@@ -1,5 +1,4 @@
 using RalnoNex.Clases.Sistema;
-using RalnoNex.Global;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT;
 using RalnoNex.SAT.v33;

@@ -24,13 +24,13 @@ namespace RalnoNex.Clases
                 switch (comprobanteImpuestoRetencion.Impuesto)
                 {
                     case c_Impuesto.ISR:
-                        return TipoImpuesto.ISR;
+                        return TipoImpuesto.RetencionISR;
 
                     case c_Impuesto.IVA:
                         // A SAT IVA withholding maps to IVARetenido, while the same SAT code in
                         // ImpuestoTraslado maps to IVATrasladado, so the direction is implied by
                         // the class.
-                        return TipoImpuesto.IVARetenido;
+                        return TipoImpuesto.RetencionIVA;
                 }
 
                 throw new Exception(string.Format("Tipo de impuesto de retención '{0}' inválido", comprobanteImpuestoRetencion.Impuesto.ToString()));
@@ -42,11 +42,11 @@ namespace RalnoNex.Clases
                 // throw, so the constructor fails for those types too.
                 switch (value)
                 {
-                    case TipoImpuesto.ISR:
+                    case TipoImpuesto.RetencionISR:
                         comprobanteImpuestoRetencion.Impuesto = c_Impuesto.ISR;
                         break;
 
-                    case TipoImpuesto.IVARetenido:
+                    case TipoImpuesto.RetencionIVA:
                         comprobanteImpuestoRetencion.Impuesto = c_Impuesto.IVA;
                         break;
 

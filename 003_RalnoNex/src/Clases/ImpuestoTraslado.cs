@@ -24,7 +24,7 @@ namespace RalnoNex.Clases
                 switch (comprobanteImpuestoTraslado.Impuesto)
                 {
                     case c_Impuesto.IVA:
-                        return TipoImpuesto.IVATrasladado;
+                        return TipoImpuesto.IVA;
 
                     case c_Impuesto.IEPS:
                         return TipoImpuesto.IEPS;
@@ -38,7 +38,7 @@ namespace RalnoNex.Clases
                 // ISR, IVARetenido and Ninguno throw, so this type cannot carry a withholding.
                 switch (value)
                 {
-                    case TipoImpuesto.IVATrasladado:
+                    case TipoImpuesto.IVA:
                         comprobanteImpuestoTraslado.Impuesto = c_Impuesto.IVA;
                         break;
 

@@ -8,11 +8,12 @@ using NLog;
 
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.BDManager;
+using RalnoNex.DAO;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT.v33;
 using RalnoNex.SAT.v40;
+using ReceptorCredencialFTP = RalnoNex.Clases.Sistema.ReceptorCredencialFTP;
 
 namespace RalnoNex.Clases
 {
@@ -346,7 +347,7 @@ namespace RalnoNex.Clases
                 // UsoCFDIEspecifico still overrides the use in the returned node.
                 if (this.comprobanteReceptor.Rfc.Trim().ToUpper() == $"XAXX010101000".Trim().ToUpper())
                 {
-                    this.comprobanteReceptor.RegimenFiscalReceptor = c_RegimenFiscal.ConSucursalesEnElExtranjeroOPersonasFisicasConActividadEmpresarialConIngresosPorPlataformasTecnologicas;
+                    this.comprobanteReceptor.RegimenFiscalReceptor = c_RegimenFiscal.SinObligacionesFiscales;
                     this.comprobanteReceptor.DomicilioFiscalReceptor = "66039";
                     this.comprobanteReceptor.UsoCFDI = c_UsoCFDI.S01;
                 }

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
-using RalnoNex.DAO.BDManager;
+using RalnoNex.DAO;
 using RalnoNex.SAT.v33;
 
 namespace RalnoNex.Clases

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.BDManager;
+using RalnoNex.DAO;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 

@@ -89,7 +89,7 @@ namespace RalnoNex.Clases
             {
                 if (this.IdUsuarioServidorPadre == 0 || this.IdUsuarioServidorPadre == 7)
                 {
-                    if (this.EstatusUsuarioServidorOrden == EstatusUsuarioServidorOrden.PAGADO)
+                    if (this.EstatusUsuarioServidorOrden == EstatusUsuarioServidorOrden.Pagado)
                     {
                         double diasTotales = (DateTime.Now - this.FechaPagado).TotalDays;
                         if (diasTotales <= 35)//cambio dic 2019
@@ -159,35 +159,35 @@ namespace RalnoNex.Clases
 
                 long merchantorderid = Convert.ToInt64(payment.order.id);
                 string status = Convert.ToString(payment.status);
-                EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.SIN_CONFIGURAR;
+                EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.Ninguno;
                 switch (status)
                 {
                     case "pending":
-                        estatusOrden = EstatusUsuarioServidorOrden.CREADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Pendiente;
                         break;
                     case "approved":
-                        estatusOrden = EstatusUsuarioServidorOrden.PAGADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Pagado;
                         break;
                     case "authorized":
-                        estatusOrden = EstatusUsuarioServidorOrden.AUTORIZADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Autorizado;
                         break;
                     case "in_process":
-                        estatusOrden = EstatusUsuarioServidorOrden.CREADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Pendiente;
                         break;
                     case "in_mediation":
-                        estatusOrden = EstatusUsuarioServidorOrden.EN_DISPUTA;
+                        estatusOrden = EstatusUsuarioServidorOrden.EnMediacion;
                         break;
                     case "rejected":
-                        estatusOrden = EstatusUsuarioServidorOrden.RECHAZADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Rechazado;
                         break;
                     case "cancelled":
-                        estatusOrden = EstatusUsuarioServidorOrden.CANCELADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Cancelado;
                         break;
                     case "refunded":
-                        estatusOrden = EstatusUsuarioServidorOrden.REGRESADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Devuelto;
                         break;
                     case "charged_back":
-                        estatusOrden = EstatusUsuarioServidorOrden.CANCELADO_POR_DISPUTA;
+                        estatusOrden = EstatusUsuarioServidorOrden.ContraCargo;
                         break;
                 }
 
@@ -201,10 +201,10 @@ namespace RalnoNex.Clases
                     {
 
                         DateTime? date_approved = null, date_last_updated = null;
-                        if (estatusOrden == EstatusUsuarioServidorOrden.PAGADO)
+                        if (estatusOrden == EstatusUsuarioServidorOrden.Pagado)
                             date_approved = Convert.ToDateTime(payment.date_approved);
 
-                        if (estatusOrden == EstatusUsuarioServidorOrden.CANCELADO)
+                        if (estatusOrden == EstatusUsuarioServidorOrden.Cancelado)
                             date_last_updated = Convert.ToDateTime(payment.date_last_updated);
 
                         if (ActualizarDatosMPPayment(ordenDB.Id, Convert.ToInt64(payment.id), Convert.ToString(payment.payment_method_id),
@@ -213,7 +213,7 @@ namespace RalnoNex.Clases
                         {
                             if (status == "approved")
                             {
-                                if (ordenDB.MPPaymentStatus != status || ordenDB.EstatusUsuarioServidorOrden != EstatusUsuarioServidorOrden.PAGADO)
+                                if (ordenDB.MPPaymentStatus != status || ordenDB.EstatusUsuarioServidorOrden != EstatusUsuarioServidorOrden.Pagado)
                                 {
 #region Agrego lo que se compro
                                     //agregando lo que se compró
@@ -313,7 +313,7 @@ namespace RalnoNex.Clases
                 if (!string.IsNullOrEmpty(item.MPId))
                 {
                     SesionManager.Usuario = new Usuario() { IdUsuarioServidor = usuarioServidor.Id };
-                    SesionManager.EstablecerConfiguracionBasicaApp(false, Enums.Entorno.PRODUCCION, string.Empty, VELDEVAN.Clases.ConstantesDAO.CandenaConexionSEFELServidor);
+                    SesionManager.EstablecerConfiguracionBasicaApp(false, Enums.Entorno.Produccion, string.Empty, VELDEVAN.Clases.ConstantesDAO.CandenaConexionRENDALORServidor);
                     SesionManager.EstablecerConfiguracion(new ConfiguracionSEFEL());
                     SesionManager.EstablecerMSDTCConfigurado(true);
 
@@ -328,7 +328,7 @@ namespace RalnoNex.Clases
                                     idRegistroTimbre = new RegistroTimbre()
                                     {
                                         Eliminado = false,
-                                        Estatus = Enums.Estatus.ACTIVO,
+                                        Estatus = Enums.Estatus.Activo,
                                         FechaActualizacion = DateTime.Now,
                                         FechaAdquisicion = DateTime.Now,
                                         IdUsuarioServidor = orden.IdUsuarioServidor,
@@ -379,7 +379,7 @@ namespace RalnoNex.Clases
                                     {
                                         DiasVigencia = diasVigencia,
                                         Eliminado = false,
-                                        Estatus = Enums.Estatus.ACTIVO,
+                                        Estatus = Enums.Estatus.Activo,
                                         FechaActivacion = fechavenciminetoantiguo,
                                         FechaActualizacion = DateTime.Now,
                                         IdPlugin = orden.IdPlugin,
@@ -413,7 +413,7 @@ namespace RalnoNex.Clases
                     Guid guidUsuarioServidor = UsuarioServidor.ObtenerGuidPorId(idUsuarioServidor);
                     if (idUsuarioServidorPadre != 7)
                     {
-                        UsuarioServidor.ConsumirTimbres(UsuarioServidor.ObtenerGuidPorId(idUsuarioServidorPadre.Value).ToString(), pACActual, Guid.Empty.ToString(), Guid.Empty.ToString(), guidUsuarioServidor.ToString(), $"Agente {idUsuarioServidorPadre}", TipoConsumo.CONSUMO_SUB_AGENTE, timbresDescontar);
+                        UsuarioServidor.ConsumirTimbres(UsuarioServidor.ObtenerGuidPorId(idUsuarioServidorPadre.Value).ToString(), pACActual, Guid.Empty.ToString(), Guid.Empty.ToString(), guidUsuarioServidor.ToString(), $"Agente {idUsuarioServidorPadre}", TipoConsumo.AdquisicionClienteAgente, timbresDescontar);
                     }
                 }
             }
@@ -427,7 +427,7 @@ namespace RalnoNex.Clases
 
                 string mpPreferenceId = Convert.ToString(merchantOrder.preference_id);
                 string status = Convert.ToString(merchantOrder.status);
-                EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.SIN_CONFIGURAR;
+                EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.Ninguno;
 
                 //0 - opened: La orden de venta y el envío se encuentran pendientes de pago.
                 //1 - closed: Esta orden de venta ya fue pagada y su envío(si contiene) se ha entregado.
@@ -438,13 +438,13 @@ namespace RalnoNex.Clases
                 {
                     case "open":
                     case "opened":
-                        estatusOrden = EstatusUsuarioServidorOrden.ABIERTO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Abierto;
                         break;
                     case "closed":
-                        estatusOrden = EstatusUsuarioServidorOrden.CERRADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Cerrado;
                         break;
                     case "expired":
-                        estatusOrden = EstatusUsuarioServidorOrden.VENCIDO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Expirado;
                         break;
                 }
 
@@ -452,15 +452,15 @@ namespace RalnoNex.Clases
                 if (ordenDB == null)
                     return "NO ENCONTRADO";
 
-                if (ordenDB.EstatusUsuarioServidorOrden == EstatusUsuarioServidorOrden.PAGADO)
+                if (ordenDB.EstatusUsuarioServidorOrden == EstatusUsuarioServidorOrden.Pagado)
                 {
                     if (Convert.ToBoolean(merchantOrder.cancelled) == false)
                     {
-                        estatusOrden = EstatusUsuarioServidorOrden.PAGADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Pagado;
                     }
                     else
                     {
-                        estatusOrden = EstatusUsuarioServidorOrden.CANCELADO;
+                        estatusOrden = EstatusUsuarioServidorOrden.Cancelado;
                     }
                 }
 
@@ -507,12 +507,12 @@ namespace RalnoNex.Clases
             return UsuarioServidorOrdenBD.BuscarPorPreferenceId(mPPreferenceId);
         }
 
-        public static bool ActualizarDatosMPMerchant(int idUsuarioServidorOrden, long? mPMerchantOrderId, long? mPMerchantCollectorId, string mPPreferenceId, string mPMerchantStatus, bool? mPMerchantCancelled, string mPMerchantOrderJson, EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.SIN_CONFIGURAR)
+        public static bool ActualizarDatosMPMerchant(int idUsuarioServidorOrden, long? mPMerchantOrderId, long? mPMerchantCollectorId, string mPPreferenceId, string mPMerchantStatus, bool? mPMerchantCancelled, string mPMerchantOrderJson, EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.Ninguno)
         {
             return UsuarioServidorOrdenBD.ActualizarDatosMPMerchant(idUsuarioServidorOrden, mPMerchantOrderId, mPMerchantCollectorId, mPPreferenceId, mPMerchantStatus, mPMerchantCancelled, mPMerchantOrderJson, estatusOrden);
         }
 
-        public static bool ActualizarDatosMPPayment(int idUsuarioServidorOrden, long? mPPaymentId, string mPPaymentMethodId, string mPPaymentTypeId, string mPPaymentStatus, string mPPaymentStatusDetail, DateTime? fechaPagado, DateTime? fechaCancelado, string mPPaymentJson, EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.SIN_CONFIGURAR)
+        public static bool ActualizarDatosMPPayment(int idUsuarioServidorOrden, long? mPPaymentId, string mPPaymentMethodId, string mPPaymentTypeId, string mPPaymentStatus, string mPPaymentStatusDetail, DateTime? fechaPagado, DateTime? fechaCancelado, string mPPaymentJson, EstatusUsuarioServidorOrden estatusOrden = EstatusUsuarioServidorOrden.Ninguno)
         {
             return UsuarioServidorOrdenBD.ActualizarDatosMPPayment(idUsuarioServidorOrden, mPPaymentId, mPPaymentMethodId, mPPaymentTypeId, mPPaymentStatus, mPPaymentStatusDetail, fechaPagado, fechaCancelado, mPPaymentJson, estatusOrden);
         }

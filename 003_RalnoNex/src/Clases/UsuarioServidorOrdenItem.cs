@@ -65,7 +65,7 @@ namespace RalnoNex.Clases
         /// </summary>
         public static List<UsuarioServidorOrdenItem> ObtenerListaPorIdOrden(int idUsuarioServidorOrden, bool cargarTasasImpuesto = false)
         {
-            var lista = BDManager.RENDALORServidor.UsuarioServidorOrden.ObtenerListaItems(idUsuarioServidorOrden, true);
+            var lista = BDManager.SEFELServidor.UsuarioServidorOrden.ObtenerListaItems(idUsuarioServidorOrden, true);
 
 
             return lista;

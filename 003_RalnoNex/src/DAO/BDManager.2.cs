@@ -17,8 +17,8 @@ using System.Transactions;
 using IsolationLevel = System.Transactions.IsolationLevel;
 using ComprobanteC = RalnoNex.DAO.Tablas.SEFEL.Comprobante;
 using ComplementoPagoC = RalnoNex.DAO.Tablas.SEFEL.ComplementoPago;
-using PagosPagoC = RalnoNex.DAO.Tablas.SEFEL.PagosPago;
-using PagosPagoDoctoRelacionadoC = RalnoNex.DAO.Tablas.SEFEL.PagosPagoDoctoRelacionado;
+using PagosPagoC = RalnoNex.DAO.Tablas.RENDALOR.PagosPago;
+using PagosPagoDoctoRelacionadoC = RalnoNex.DAO.Tablas.RENDALOR.PagosPagoDoctoRelacionado;
 namespace RalnoNex.DAO
 {
     public static partial class BDManager
@@ -27,7 +27,7 @@ namespace RalnoNex.DAO
         {
             public static partial class Comprobante
             {
-                public static bool GuardarConceptos(int idComprobante, List<Concepto> conceptos)
+                public static bool GuardarConceptos(int idComprobante, List<Clases.Concepto> conceptos)
                 {
 
                     try
@@ -85,7 +85,7 @@ namespace RalnoNex.DAO
 
                 }
 
-                public static int GuardarImpuestos(int idComprobante, Impuesto impuesto)
+                public static int GuardarImpuestos(int idComprobante, Clases.Impuesto impuesto)
                 {
                     try
                     {
@@ -108,7 +108,7 @@ namespace RalnoNex.DAO
                     }
                 }
 
-                public static bool GuardarComplemento(int icComprobante, Complemento complemento)
+                public static bool GuardarComplemento(int icComprobante, Clases.Complemento complemento)
                 {
                     try
                     {
@@ -216,6 +216,25 @@ namespace RalnoNex.DAO
 
                         ts.Complete();
                         return true;
+                    }
+                }
+
+                public static bool ActualizarCorreoEnviado(int id, bool correoEnviado)
+                {
+                    using (var ts = ObtenerTran(IsolationLevel.ReadUncommitted, 2))
+                    {
+                        BDConfig bdCfg = ObtenerBDConfig();
+                        var comprobante = new ComprobanteC(true);
+                        comprobante.EstablecerValorCampo("Id", id);
+
+                        bool resultado = BDHelper.Actualizar(bdCfg, comprobante, new List<Campo>() {
+                        new Campo<bool>("CorreoEnviado") { Valor = correoEnviado},
+                        new Campo<DateTime>("FechaActualizacion") { Valor = SesionManager.FechaActual}
+
+                    }, null, false);
+
+                        ts.Complete();
+                        return resultado;
                     }
                 }
 

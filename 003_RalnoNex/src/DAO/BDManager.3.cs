@@ -18,7 +18,6 @@ using RalnoNex.Clases.Sistema;
 using RalnoNex.Clases;
 using RalnoNex.Enums;
 using RalnoNex.DAO.Tablas.SEFEL;
-using RalnoNex.DAO.CompilacionConsultas;
 using RalnoNex.Clases.POCOS;
 using System.Numerics;
 using System.Net.Mail;
@@ -333,7 +332,7 @@ namespace RalnoNex.DAO
                 public static bool Eliminar(int idItemEliminar)
                 {
                     var bdConfig = BDManager.ObtenerBDConfig();
-                    var concepto = new Tablas.SEFEL.Item(true);
+                    var concepto = new Tablas.RENDALOR.Item(true);
                     concepto.EstablecerValorCampo<int>("Id", idItemEliminar);
                     // Same soft-delete pattern as Concepto.Eliminar, applied to the item table.
                     return VELDEVAN.Base.BDHelper.Actualizar(bdConfig, concepto, new List<Campo>() {
@@ -401,7 +400,7 @@ namespace RalnoNex.DAO
                     {
                         var camposExtendidos = new TupleList<string, Func<string, object>>()
                         {
-                            {"TipoUsuario", c=>(Clases.UsuarioBase.TipoUsuarioEnum)usuario.ObtenerValorCampo<byte>("TipoUsuario")},
+                            {"TipoUsuario", c=>(RalnoNex.Enums.TipoUsuario)usuario.ObtenerValorCampo<byte>("IdTipoUsuario")},
                             {"Estatus", c=>(RalnoNex.Enums.Estatus)usuario.ObtenerValorCampo<byte>("IdEstatus")},
                         };
                         return VELDEVAN.Base.BDHelper.Mapear<RalnoNex.Clases.Usuario>(usuario, camposExtendidos);

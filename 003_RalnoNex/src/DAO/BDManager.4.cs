@@ -10,7 +10,6 @@ using RalnoNex.Clases.Sistema;
 using RalnoNex.DAO;
 using RalnoNex.DAO.Tablas.SEFELServidor;
 using RalnoNex.Enums;
-using RalnoNex.MailKitManager;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -22,7 +21,6 @@ using System.Transactions;
 using System.Web;
 using System.Xml.Serialization;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 
 namespace RalnoNex.DAO
 {
@@ -270,7 +268,7 @@ namespace RalnoNex.DAO
                 {
                     return BDHelper.EstablecerValoresCampos(ubicacion, new DAO.Tablas.SEFEL.Ubicacion(), new TupleList<string, object> {
                         { "IdEstatus", (byte)ubicacion.Estatus },
-                        { "IdUsuarioServidor", SEFELWPFManager.UsuarioServidor.Id }
+                        { "IdUsuarioServidor", SesionManager.Usuario.IdUsuarioServidor }
                     });
                 }
 
@@ -381,7 +379,7 @@ namespace RalnoNex.DAO
                             EsSEFELREST = Convert.ToInt32(dt.Rows[0]["EsSEFELREST"]) == 1,
                             EsDentePRO = Convert.ToInt32(dt.Rows[0]["EsDentePRO"]) == 1,
                             EsSEFELEDR = Convert.ToInt32(dt.Rows[0]["EsSEFELEDR"]) == 1,
-                            EsSEFELClub = Convert.ToInt32(dt.Rows[0]["EsSEFELClub"]) == 1,
+                            EsRENDALORClub = Convert.ToInt32(dt.Rows[0]["EsSEFELClub"]) == 1,
                             Estatus = (Estatus)Convert.ToInt32(dt.Rows[0]["IdEstatus"]),
                             CadenaConexion = dt.Rows[0]["ConnectionString"].ToString(),
                             PropiedadesJsonStr = dt.Rows[0]["PropiedadesJson"].ToString(),
@@ -429,7 +427,7 @@ namespace RalnoNex.DAO
                             EsSEFELREST = Convert.ToInt32(dt.Rows[0]["EsSEFELREST"]) == 1,
                             EsDentePRO = Convert.ToInt32(dt.Rows[0]["EsDentePRO"]) == 1,
                             EsSEFELEDR = Convert.ToInt32(dt.Rows[0]["EsSEFELEDR"]) == 1,
-                            EsSEFELClub = Convert.ToInt32(dt.Rows[0]["EsSEFELClub"]) == 1,
+                            EsRENDALORClub = Convert.ToInt32(dt.Rows[0]["EsSEFELClub"]) == 1,
                             Estatus = (Estatus)Convert.ToInt32(dt.Rows[0]["IdEstatus"]),
                             CadenaConexion = dt.Rows[0]["ConnectionString"].ToString(),
                             PropiedadesJsonStr = dt.Rows[0]["PropiedadesJson"].ToString(),
@@ -529,11 +527,11 @@ namespace RalnoNex.DAO
 
                 /// <summary>
                 /// Properties are deserialized only when the JSON text is non-empty. Otherwise
-                /// PropiedadesJson stays null while the raw string is still mapped. The type,
-                /// status and app id codes are stored as bytes and cast to their enums, with a null
-                /// app id staying null.
+                /// PropiedadesJson stays null while the raw string is still mapped. The type and
+                /// app id codes (int columns) and the status (byte) are cast to their enums; Usuario
+                /// takes the NombreUsuario column.
                 /// </summary>
-                public static RalnoNex.Clases.Servidor.UsuarioServidor ObtenerObjetoUsuario(DAO.Tablas.SEFELServidor.UsuarioServidor Usuario)
+                public static RalnoNex.Clases.Servidor.UsuarioServidor ObtenerObjetoUsuario(DAO.Tablas.RENDALORServidor.UsuarioServidor Usuario)
                 {
                     if (Usuario != null)
                     {
@@ -546,12 +544,12 @@ namespace RalnoNex.DAO
 
                         var obj = BDHelper.Mapear<RalnoNex.Clases.Servidor.UsuarioServidor>(Usuario, new TupleList<string, Func<string, object>>
                             {
-                                { "Usuario", p => (Enums.TipoUsuario)Usuario.ObtenerValorCampo<byte>("IdTipoUsuario") },
-                                { "TipoUsuario", p => (Enums.TipoUsuario)Usuario.ObtenerValorCampo<byte>("IdTipoUsuario") },
+                                { "Usuario", p => Usuario.ObtenerValorCampo<string>("NombreUsuario") },
+                                { "TipoUsuario", p => (Enums.TipoUsuario)Usuario.ObtenerValorCampo<int>("IdTipoUsuario") },
                                 { "PropiedadesJsonStr", p => propiedadesJsonStr },
                                 { "PropiedadesJson", p => propiedadesJson },
                                 { "Estatus", p => (Estatus)Usuario.ObtenerValorCampo<byte>("IdEstatus") },
-                                { "IdentificadorApp", p => (IdentificadorApp?) Usuario.ObtenerValorCampo<byte?>("IdIdentificadorApp") }
+                                { "IdentificadorApp", p => (IdentificadorApp?) Usuario.ObtenerValorCampo<int>("IdIdentificadorApp") }
                                 
                             });
                         return obj;
@@ -587,9 +585,9 @@ namespace RalnoNex.DAO
                 /// Each tuple holds the server user id, service type, plugin id and unit price, in
                 /// column order.
                 /// </summary>
-                private static List<Tuple<int, TipoServicioSEFEL, int, decimal?>> ObtenerListaPreciosEspecificos(int idUsuarioServidor)
+                private static List<Tuple<int, TipoServicioRENDALOR, int, decimal?>> ObtenerListaPreciosEspecificos(int idUsuarioServidor)
                 {
-                    List<Tuple<int, TipoServicioSEFEL, int, decimal?>> lista = new List<Tuple<int, TipoServicioSEFEL, int, decimal?>>();
+                    List<Tuple<int, TipoServicioRENDALOR, int, decimal?>> lista = new List<Tuple<int, TipoServicioRENDALOR, int, decimal?>>();
 
                     BDConfig bdCfg = ObtenerBDConfigServidor();
                     DataTable dt = ScriptServidorManager.Consultar(QuerysServidor.UsuarioServidor.ObtenerListaPreciosEspecificos(idUsuarioServidor), bdCfg);
@@ -598,7 +596,7 @@ namespace RalnoNex.DAO
                     {
                         foreach (DataRow item in dt.Rows)
                         {
-                            lista.Add(new Tuple<int, TipoServicioSEFEL, int, decimal?>(Convert.ToInt32(item["IdUsuarioServidor"]), (TipoServicioSEFEL)Convert.ToInt32(item["idTipoServicioSefel"]), Convert.ToInt32(item["idplugin"]), Convert.ToDecimal(item["PrecioUnitario"])));
+                            lista.Add(new Tuple<int, TipoServicioRENDALOR, int, decimal?>(Convert.ToInt32(item["IdUsuarioServidor"]), (TipoServicioRENDALOR)Convert.ToInt32(item["idTipoServicioSefel"]), Convert.ToInt32(item["idplugin"]), Convert.ToDecimal(item["PrecioUnitario"])));
                         }
                     }
 

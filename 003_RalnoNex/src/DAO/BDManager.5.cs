@@ -14,7 +14,7 @@ namespace RalnoNex.DAO
                
                 public static Enums.Estatus ObtenerEstatusCreacionBD(Guid guidUsuarioServidor)
                 {
-                    var estatus = RalnoNex.Enums.Estatus.Ninguno;
+                    var estatus = RalnoNex.Enums.Estatus.NoSeleccionado;
                     try
                     {                        
                         var config = BDManager.ObtenerBDConfigServidor();
@@ -65,7 +65,7 @@ namespace RalnoNex.DAO
 
                     switch (estatus)
                     {
-                        case RalnoNex.Enums.Estatus.Ninguno:
+                        case RalnoNex.Enums.Estatus.NoSeleccionado:
                             idEstatus = 0;
                             break;
                         case RalnoNex.Enums.Estatus.Ok:
@@ -95,7 +95,7 @@ namespace RalnoNex.DAO
 
                 public static DateTime ObtenerFechaActualizacion(Guid guidUsuarioServidor)
                 {
-                    return VELDEVAN.Base.BDHelper.ConsultarCampo<Tablas.SEFELServidor.UsuarioServidor, DateTime?>(BDManager.ObtenerBDConfigServidor(), $"FechaActualizacion", $"Guid = '{guidUsuarioServidor}'", 1).FirstOrDefault() ?? (BDManager.MinFechaBD);
+                    return VELDEVAN.Base.BDHelper.ConsultarCampo<Tablas.RENDALORServidor.UsuarioServidor, DateTime?>(BDManager.ObtenerBDConfigServidor(), $"FechaActualizacion", $"Guid = '{guidUsuarioServidor}'", 1).FirstOrDefault() ?? (BDManager.MinFechaBD);
                 }
                 
 
@@ -148,7 +148,7 @@ namespace RalnoNex.DAO
                     try
                     {
                         
-                        var config = new VELDEVAN.Base.BDConfig(VELDEVAN.Clases.ConstantesDAO.CandenaConexionSEFELServidor);
+                        var config = new VELDEVAN.Base.BDConfig(VELDEVAN.Clases.ConstantesDAO.CandenaConexionRENDALORServidor);
 
                         string query = " \r\n\r\n                                 select top 1 * from (\r\n" +
                             "\t                                 SELECT \r\n" +
@@ -192,7 +192,7 @@ namespace RalnoNex.DAO
 
                     try
                     {
-                        var config = new VELDEVAN.Base.BDConfig(VELDEVAN.Clases.ConstantesDAO.CandenaConexionSEFELServidor);
+                        var config = new VELDEVAN.Base.BDConfig(VELDEVAN.Clases.ConstantesDAO.CandenaConexionRENDALORServidor);
                        
                         string query = " \r\n\r\n                                 select  IdUSRV,IdSUC, Dominio from (\r\n" +
                             "\t                                 SELECT \r\n" +
@@ -243,7 +243,7 @@ namespace RalnoNex.DAO
                     var reqActivacion = true;
                     try
                     {
-                        var config = new VELDEVAN.Base.BDConfig(VELDEVAN.Clases.ConstantesDAO.CandenaConexionSEFELServidor);
+                        var config = new VELDEVAN.Base.BDConfig(VELDEVAN.Clases.ConstantesDAO.CandenaConexionRENDALORServidor);
 
                         System.Data.DataTable dt = Clases.Sistema.ScriptServidorManager.Consultar(" \r\n\r\n                               SELECT top 1\r\n\t                                \r\n" +
                             "                                    isnull(JSON_VALUE(PropiedadesJson,'$.RequiereActivacionMovil'),'false')  AS RequiereActivacionMovil\t\t\t\t\t\t\t\t\t\r\n                                  FROM\r\n" +
@@ -292,7 +292,7 @@ namespace RalnoNex.DAO
                 }
                 public static Enums.IdentificadorApp ObtenerIdentificadorApp(int idUsuarioServidor)
                 {
-                    var identificadorApp = Enums.IdentificadorApp.Ninguna;
+                    var identificadorApp = Enums.IdentificadorApp.Ninguno;
 
                     try
                     {
@@ -523,13 +523,13 @@ namespace RalnoNex.DAO
 
             public static partial class Configuracion
             {
-                public static Clases.Servidor.Configuracion ObtenerObjetoConfiguracion(DAO.Tablas.SEFELServidor.UsuarioServidorConfiguracion config)
+                public static Clases.Servidor.Configuracion ObtenerObjetoConfiguracion(DAO.Tablas.RENDALORServidor.UsuarioServidorConfiguracion config)
                 {
                     if (config != null)
                     {
                         var retorno = VELDEVAN.Base.BDHelper.Mapear<Clases.Servidor.Configuracion>(config, new Clases.Sistema.TupleList<string, Func<string, object>>
                     {
-                        { "ParamConfiguracion", p => (Enums.ParamConfiguracion)config.ObtenerValorCampo<int>("IdParamConfiguracion") },
+                        { "ParamConfiguracion", p => (Enums.ParamConfiguracion)config.ObtenerValorCampo<byte>("IdParamConfiguracion") },
                         { "Estatus", p => (Enums.Estatus)config.ObtenerValorCampo<byte>("IdEstatus") }
                     });
                         return retorno;

@@ -1,25 +1,11 @@
 using Newtonsoft.Json;
-using ProcesosNetX;
 using VELDEVAN.Base;
-using VELDEVANNetX.Base;
-using VELDEVANNetX.Compilacion;
-using VELDEVANNetX.Consultas;
 using RalnoNex.Clases;
-using RalnoNex.Clases.Comprobante1;
-using RalnoNex.Clases.Comprobante1.CCE;
-using RalnoNex.Clases.Comprobante1.CP;
-using RalnoNex.Clases.Comprobante1.INE;
-using RalnoNex.Clases.Comprobante1.NOMINA;
 using RalnoNex.Clases.Servidor;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.Comunes;
-using RalnoNex.DAO.CompilacionConsultas.SEFELServidor;
-using RalnoNex.DAO.QuerysServidor;
+using RalnoNex.DAO.Tablas.RENDALORServidor;
 using RalnoNex.DAO.Tablas.SEFELServidor;
 using RalnoNex.Enums;
-using RalnoNex.Extensiones;
-using RalnoNex.ManejoErrores;
-using RalnoNex.Metodos;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -162,12 +148,12 @@ namespace RalnoNex.DAO
                         // an error returns null.
                         if (tabla.Rows.Count > 0)
                         {
-                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.MercadoLibre_token, tabla.Rows[0]["MercadoPago_AccessToken"].ToString()));
-                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.MercadoLibre_PublicKey, tabla.Rows[0]["MercadoPago_PublicKey"].ToString()));
-                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.MercadoLibre_ClientId, tabla.Rows[0]["MercadoPago_ClientId"].ToString()));
-                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.MercadoLibre_Secret, tabla.Rows[0]["MercadoPago_ClientSecret"].ToString()));
-                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.MercadoLibre_Token_DEBUG, tabla.Rows[0]["MercadoPago_AccessTokenDebug"].ToString()));
-                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.MercadoLibre_PublicKey_DEBUG, tabla.Rows[0]["MercadoPago_PublicKeyDebug"].ToString()));
+                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.AccessTokenProd, tabla.Rows[0]["MercadoPago_AccessToken"].ToString()));
+                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.PublicKeyProd, tabla.Rows[0]["MercadoPago_PublicKey"].ToString()));
+                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.ClientIdMP, tabla.Rows[0]["MercadoPago_ClientId"].ToString()));
+                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.ClientSecretMP, tabla.Rows[0]["MercadoPago_ClientSecret"].ToString()));
+                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.AccessTokenDebug, tabla.Rows[0]["MercadoPago_AccessTokenDebug"].ToString()));
+                            lista.Add(new Tuple<int, ParamConfiguracion, string>(idUsuarioServidor, ParamConfiguracion.PublicKeyDebug, tabla.Rows[0]["MercadoPago_PublicKeyDebug"].ToString()));
                         }
 
 

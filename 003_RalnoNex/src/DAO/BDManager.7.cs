@@ -2,19 +2,13 @@ using Newtonsoft.Json;
 using NLog;
 using QRCoder;
 using VELDEVAN.Base;
-using VELDEVAN.SQL;
-using RENDALORServices.RENDALORAccesoDatos;
-using RalnoNex.Clases.CFDI.Catalogos;
-using RalnoNex.Clases.OpcionesUtileria;
 using RalnoNex.Clases.POCOS;
-using RalnoNex.Clases.PorAdmin;
-using RalnoNex.Clases.PorEmisor;
 using RalnoNex.Clases.Servidor;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.DAO.Tablas;
 using RalnoNex.DAO.Tablas.RENDALORServidor;
+using RalnoNex.DAO.Tablas.SEFELServidor;
 using RalnoNex.Enums;
-using RalnoNex.Enums.Servicio;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -24,7 +18,6 @@ using System.Security.AccessControl;
 using System.Security.Policy;
 using System.Timers;
 using System.Transactions;
-using WCFClienteRENDALORLib.ServicioRENDALOR;
 
 namespace RalnoNex.DAO
 {
@@ -35,7 +28,7 @@ namespace RalnoNex.DAO
 
         #region CatLogoRecargaServicio
 
-        public static partial class RENDALORServidor
+        public static partial class SEFELServidor
         {
             public static class CatLogoRecargaServicio
             {
@@ -169,7 +162,7 @@ namespace RalnoNex.DAO
                 {
                     try
                     {
-                        return CompilacionConsultas.RENDALORServidor.UsuarioServidorModulo.BuscarPorIdUsuarioServidor(BDManager.ObtenerBDConfigServidor(), idUsuarioServidor);
+                        return CompilacionConsultas.SEFELServidor.UsuarioServidorModulo.BuscarPorIdUsuarioServidor(BDManager.ObtenerBDConfigServidor(), idUsuarioServidor);
                     }
                     catch (Exception ex)
                     {
@@ -188,259 +181,12 @@ namespace RalnoNex.DAO
                     if (usuarioServidorM != null)
                     {
                         return BDHelper.Mapear<Clases.Servidor.UsuarioServidorModulo>(usuarioServidorM, new TupleList<string, Func<string, object>>() {
-                            { UsuarioServidorModulos.Columnas.Estatus.NombreEnObjetoNegocio, p => (Enums.Estatus)usuarioServidorM.ObtenerValorCampo<byte>(p) },
+                            { UsuarioServidorModulos.Columnas.Estatus.NombreEnObjetoNegocio, p => (Enums.Estatus)usuarioServidorM.ObtenerValorCampo<byte>(UsuarioServidorModulos.Columnas.Estatus.Nombre) },
                         });
                     }
 
                     return null;
                 }
-
-                #region Usuarios servidor CRUD
-
-                /// <summary>
-                /// Busca un usuario servidor por su Guid.
-                /// </summary>
-                /// <param name="guidUsuario">Guid del usuario.</param>
-                /// <returns>Usuario servidor.</returns>
-                public static Clases.Servidor.UsuarioServidor BuscarPorGuid(Guid guidUsuario)
-                {
-                    if (guidUsuario != Guid.Empty)
-                    {
-                        BDConfig bdConfigService = BDManager.ObtenerBDConfigServidor();
-                        var sqlUsuario = CompilacionConsultas.RENDALORServidor.UsuarioServidor.BuscarPorGuid(bdConfigService, guidUsuario);
-                        Clases.Servidor.UsuarioServidor usuarioServidor = BDManager.RENDALORServidor.UsuarioServidor.ObtenerObjetoUsuario(sqlUsuario);
-                        return usuarioServidor;
-                    }
-
-                    return null;
-                }
-
-                /// <summary>
-                /// Inserts one configuration row for every ParamConfiguracion value, using each
-                /// parameter's default, all in one transaction. It does not check for existing
-                /// rows, so calling it for a user who already has settings would insert duplicates.
-                /// </summary>
-                private static void CrearConfiguracion(int idUsuarioServidor)
-                {
-                    using (TransactionScope ts = BDManager.ObtenerTran(System.Transactions.IsolationLevel.ReadUncommitted, 2))
-                    {
-                        BDConfig bDConfigServidor = BDManager.ObtenerBDConfig();
-                        foreach (var parametro in Utilerias.EnumALista<ParamConfiguracion>())
-                        {
-                            BDHelper.Ejecutar(bDConfigServidor, $@"
-
-                                        INSERT INTO [dbo].[UsuarioServidorConfiguracion]
-                                                   ([Guid]
-                                                   ,[IdUsuarioServidor]
-                                                   ,[IdParamConfiguracion]
-                                                   ,[Valor]
-                                                   ,[IdEstatus]
-                                                   ,[FechaActualizacion]
-                                                   ,[Eliminado]
-                                                   ,[Valor2])
-                                             VALUES
-                                                   ('{Guid.NewGuid()}'
-                                                   ,{idUsuarioServidor}
-                                                   ,{(byte)parametro.Key}
-                                                   ,'{SesionManager.ObtenerValorDefaultParam(parametro.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
-                                                   ,{(byte)Estatus.Activo}
-                                                   ,{BDHelper.FechaSQLActualComillas()}
-                                                   ,0
-                                                   ,null)
-                                    ");
-                        }
-                        ts.Complete();
-                    }
-                }
-                /// <summary>
-                /// Inserts only the ParamConfiguracion values that the user has no row for yet, so
-                /// it can be run repeatedly. Parameters added to the enum later get their default
-                /// value.
-                /// </summary>
-                private static void ChecarParametrosConfiguracion(int idUsuarioServidor)
-                {
-                    // Unlike the other methods here, this one uses ObtenerBDConfig rather than
-                    // ObtenerBDConfigServidor.
-                    using (TransactionScope ts = BDManager.ObtenerTran(System.Transactions.IsolationLevel.ReadUncommitted, 2))
-                    {
-                        BDConfig bDConfigServidor = BDManager.ObtenerBDConfig();
-                        var parametrosExisten = CompilacionConsultas.RENDALORServidor.Configuracion.ObtenerListaIdParams(bDConfigServidor, idUsuarioServidor).ToList();
-                        foreach (var parametro in Utilerias.EnumALista<ParamConfiguracion>())
-                        {
-                            var existeParam = false;
-                            // Linear scan per parameter. The cost is parameters times existing
-                            // rows, and the loop does not stop early on a match.
-                            foreach (dynamic paramExiste in parametrosExisten)
-                            {
-                                if ((ParamConfiguracion)paramExiste.IdParamConfiguracion == parametro.Key)
-                                {
-                                    existeParam = true;
-                                }
-
-                            }
-                            if (!existeParam)
-                            {
-                                BDHelper.Ejecutar(bDConfigServidor, $@"
-
-                                        INSERT INTO [dbo].[UsuarioServidorConfiguracion]
-                                                   ([Guid]
-                                                   ,[IdUsuarioServidor]
-                                                   ,[IdParamConfiguracion]
-                                                   ,[Valor]
-                                                   ,[IdEstatus]
-                                                   ,[FechaActualizacion]
-                                                   ,[Eliminado]
-                                                   ,[Valor2])
-                                             VALUES
-                                                   ('{Guid.NewGuid()}'
-                                                   ,{idUsuarioServidor}
-                                                   ,{(byte)parametro.Key}
-                                                   ,'{SesionManager.ObtenerValorDefaultParam(parametro.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
-                                                   ,{(byte)Estatus.Activo}
-                                                   ,{BDHelper.FechaSQLActualComillas()}
-                                                   ,0
-                                                   ,null)
-                                    ");
-                            }
-                        }
-                        // All the missing parameters are inserted in one transaction, so a failure
-                        // part-way leaves none of them added.
-                        ts.Complete();
-                    }
-                }
-                /// <summary>
-                /// Busca si existe un nombre de empresa ya registrado. Este nombre puede buscarse excluyendo a un usuario pasado
-                /// como parámetro.
-                /// </summary>
-                /// <param name="idUsuario">Id del usuario que no se va a tomar en cuenta en la busqueda. Si no se desea excluir a ningún
-                /// usuario, se le debe pasar un valor 0.</param>
-                /// <param name="nombreVerificar">Nombre de la empresa a buscar en el catálogo de usuarios.</param>
-                /// <returns>Indica si el nombre existe en usuarios registrados.</returns>
-                public static bool ExisteNombre(int idUsuario, string nombreVerificar)
-                {
-                    BDConfig dbConfigService = BDManager.ObtenerBDConfigServidor();
-                    return CompilacionConsultas.RENDALORServidor.UsuarioServidor.ExisteNombreIdUsuarioExistente(dbConfigService, idUsuario, nombreVerificar);
-                }
-                /// <summary>
-                /// Obtiene los timbres restantes de un usuario servidor por cada PAC.
-                /// </summary>
-                /// <param name="idUsuarioServidor">Id del usuario servidor.</param>
-                /// <returns>Lista con los timbres restantes por PAC.</returns>
-                public static List<Clases.Servidor.PACTimbresRestantes> ObtenerTimbresRestantes(int idUsuarioServidor)
-                {
-                    List<Clases.Servidor.PACTimbresRestantes> lista = new List<Clases.Servidor.PACTimbresRestantes>();
-                    List<Clases.POCOS.Servidor.UsuarioServidorTimbre> listaUsuarioServidorLocal = CompilacionConsultas.RENDALORServidor.UsuarioServidor.ObtenerTimbresRestantesPorIdUsuarioServidor(BDManager.ObtenerBDConfigServidor(), idUsuarioServidor).ToList();
-
-                    foreach (var c in listaUsuarioServidorLocal)
-                    {
-                        var ob = new Clases.Servidor.PACTimbresRestantes();
-                        ob.PAC = (PAC)c.IdPAC;
-                        ob.TimbresRestantes = c.TimbresRestantes;
-                        lista.Add(ob);
-                    }
-
-                    return lista;
-                }
-
-                /// <summary>
-                /// Retorna el total de timbres restantes que le quedan a un usuario (todos los pac's)
-                /// </summary>
-                /// <param name="guidUsuarioServidor">Guid del usuario servidor.</param>
-                /// <returns>Total de timbres restantes, 0 si no se pudo obtener.</returns>
-                public static double ObtenerTotalTimbresRestantes(string guidUsuarioServidor)
-                {
-                    try
-                    {
-
-                        // The total is read under ReadUncommitted, so it may include uncommitted
-                        // changes from other transactions. It is a quick read, not an exact
-                        // balance.
-                        using (TransactionScope ts = BDManager.ObtenerTran(System.Transactions.IsolationLevel.ReadUncommitted, 5))
-                        {
-                            var resp = CompilacionConsultas.RENDALORServidor.UsuarioServidor.ObtenerTotalTimbresRestantesPorGuidUsuarioServidor(BDManager.ObtenerBDConfigServidor(), guidUsuarioServidor);
-                            ts.Complete();
-                            // A null total from the query becomes 0, so 0 means either no credits
-                            // left or no data found.
-                            return Convert.ToDouble(resp.GetValueOrDefault());
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        // The connection string is logged only after OcultarContraseniasConexion
-                        // has processed it.
-                        BDManager.log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuarioServidor}, cadena de conexión='{BDManager.OcultarContraseniasConexion(BDManager.ObtenerConexion(BaseDeDatos.RENDALORServidor))}' (ObtenerTotalTimbresRestantes)", ex);
-                        return 0;
-                    }
-                }
-                /// <summary>
-                /// Retorna el total de timbres restantes que le quedan a un usuario para un pac específico
-                /// </summary>
-                /// <param name="guidUsuario">Guid del usuario servidor.</param>
-                /// <param name="pAC">PAC del que se consultan los timbres.</param>
-                /// <returns>Total de timbres restantes, 0 si no se pudo obtener.</returns>
-                public static int ObtenerTotalTimbresRestantesGuidUsuarioIdPac(string guidUsuario, PAC pAC)
-                {
-                    // Returns 0 both when the query gives no value and when it fails, so callers
-                    // cannot tell "none left" from "lookup failed".
-                    try
-                    {
-                        using (TransactionScope ts = BDManager.ObtenerTran(System.Transactions.IsolationLevel.ReadUncommitted, 5))
-                        {
-
-                            var resp = CompilacionConsultas.RENDALORServidor.UsuarioServidor.ObtenerTotalTimbresRestantesPorGuidUsuarioIdPac(BDManager.ObtenerBDConfigServidor(), guidUsuario, pAC);
-                            ts.Complete();
-                            if (resp.HasValue)
-                            {
-                                return resp.Value;
-                            }
-                            return 0; ;
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        BDManager.log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuario}, pac={pAC.ToString()}, cadena de conexión='{BDManager.OcultarContraseniasConexion(BDManager.ObtenerConexion(BaseDeDatos.RENDALORServidor))}' (ObtenerTotalTimbresRestantesGuidUsuarioIdPac)", ex);
-                        return 0;
-                    }
-                }
-                /// <summary>
-                /// Same query as ObtenerTotalTimbresRestantesGuidUsuarioIdPac but without a
-                /// transaction scope, so the read runs under whatever transaction is already
-                /// active. Its warning message names the transactional method.
-                /// </summary>
-                public static int ObtenerTotalTimbresRestantesGuidUsuarioIdPacSinTransaccion(string guidUsuario, PAC pAC)
-                {
-                    try
-                    {
-                        log.Info("iniciando transacción de obtencion de timbres restantes...sin transacción 333");
-                        log.Info("esta es la conexion:" + BDManager.OcultarContraseniasConexion(BDManager.ObtenerConexion(BaseDeDatos.RENDALORServidor)));
-                        var resp = CompilacionConsultas.RENDALORServidor.UsuarioServidor.ObtenerTotalTimbresRestantesPorGuidUsuarioIdPac(BDManager.ObtenerBDConfigServidor(), guidUsuario, pAC);
-                        if (resp.HasValue)
-                        {
-                            log.Info("timbres restantes obtenido..");
-                            return resp.Value;
-                        }
-                        return 0; ;
-                    }
-                    catch (Exception ex)
-                    {
-                        BDManager.log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuario}, pac={pAC.ToString()}, cadena de conexión='{BDManager.OcultarContraseniasConexion(BDManager.ObtenerConexion(BaseDeDatos.RENDALORServidor))}' (ObtenerTotalTimbresRestantesGuidUsuarioIdPac)", ex);
-                        return 0;
-                    }
-                }
-                /// <summary>
-                /// Busca si existe un correo  ya registrado. Este correo puede buscarse excluyendo a un usuario pasado
-                /// como parámetro.
-                /// </summary>
-                /// <param name="idUsuario">Id del usuario que no se va a tomar en cuenta en la busqueda. Si no se desea excluir a ningún
-                /// usuario, se le debe pasar un valor 0.</param>
-                /// <param name="correoVerificar">Correo de la empresa a buscar en el catálogo de usuarios.</param>
-                /// <returns>Indica si el correo existe en usuarios registrados.</returns>
-                public static bool ExisteCorreo(int idUsuario, string correoVerificar)
-                {
-                    BDConfig dbConfigService = BDManager.ObtenerBDConfigServidor();
-                    return CompilacionConsultas.RENDALORServidor.UsuarioServidor.ExisteCorreoIdUsuarioExistente(dbConfigService, idUsuario, correoVerificar);
-                }
-                #endregion
             }
             #endregion
 
@@ -453,7 +199,7 @@ namespace RalnoNex.DAO
                 {
                     try
                     {
-                        return CompilacionConsultas.RENDALORServidor.NotaAviso.BuscarPorTipoNotaAviso(BDManager.ObtenerBDConfigServidor(), tipoNotaAviso);
+                        return CompilacionConsultas.SEFELServidor.NotaAviso.BuscarPorTipoNotaAviso(BDManager.ObtenerBDConfigServidor(), tipoNotaAviso);
                     }
                     catch (Exception ex)
                     {
@@ -482,8 +228,8 @@ namespace RalnoNex.DAO
                         }
 
                         return BDHelper.Mapear<Clases.Servidor.NotaAviso>(notaAvisoM, new TupleList<string, Func<string, object>>() {
-                            { NotaAvisoCol.Estatus.NombreEnObjetoNegocio, p => (Enums.Estatus) notaAvisoM.ObtenerValorCampo<byte>(p)  },
-                            { NotaAvisoCol.TipoNotaAviso.NombreEnObjetoNegocio, p => (Enums.TipoNotaAviso) notaAvisoM.ObtenerValorCampo<Int16>(p)  },
+                            { NotaAvisoCol.Estatus.NombreEnObjetoNegocio, p => (Enums.Estatus) notaAvisoM.ObtenerValorCampo<byte>(NotaAvisoCol.Estatus.Nombre)  },
+                            { NotaAvisoCol.TipoNotaAviso.NombreEnObjetoNegocio, p => (Enums.TipoNotaAviso) notaAvisoM.ObtenerValorCampo<Int16>(NotaAvisoCol.TipoNotaAviso.Nombre)  },
                             { NotaAvisoCol.PropiedadesJson.NombreEnObjetoNegocio, p => propiedadesJson }, });
                     }
 
@@ -499,7 +245,7 @@ namespace RalnoNex.DAO
                 {
                     try
                     {
-                        return CompilacionConsultas.RENDALORServidor.NotaAviso.ObtenerLista(BDManager.ObtenerBDConfigServidor(), plugin, soloActivos);
+                        return CompilacionConsultas.SEFELServidor.NotaAviso.ObtenerLista(BDManager.ObtenerBDConfigServidor(), plugin, soloActivos);
                     }
                     catch (Exception ex)
                     {
@@ -518,14 +264,14 @@ namespace RalnoNex.DAO
                 /// </summary>
                 /// <param name="eventoM">Registro de base de datos que representa al evento.</param>
                 /// <returns>Retorna el objeto.</returns>
-                public static Clases.Servidor.Evento ObtenerObjetoEvento(RalnoNex.DAO.Tablas.RENDALORServidor.Evento eventoM)
+                public static Clases.Servidor.Evento ObtenerObjetoEvento(RalnoNex.DAO.Tablas.SEFELServidor.Evento eventoM)
                 {
                     if (eventoM != null)
                     {
                         return BDHelper.Mapear<Clases.Servidor.Evento>(eventoM, new TupleList<string, Func<string, object>>() {
-                            { EventoCol.TipoEvento.NombreEnObjetoNegocio, p => (Enums.TipoEvento) eventoM.ObtenerValorCampo<byte>(p)  },
-                            { EventoCol.TipoRecurrencia.NombreEnObjetoNegocio, p => (Enums.TipoRecurrencia) eventoM.ObtenerValorCampo<byte>(p)  },
-                            { EventoCol.TipoRegistroReferencia.NombreEnObjetoNegocio, p => (Enums.TipoRegistroReferencia) eventoM.ObtenerValorCampo<Int16>(p)  },});
+                            { EventoCol.TipoEvento.NombreEnObjetoNegocio, p => (Enums.TipoEvento) eventoM.ObtenerValorCampo<byte>(EventoCol.TipoEvento.Nombre)  },
+                            { EventoCol.TipoRecurrencia.NombreEnObjetoNegocio, p => (Enums.TipoRecurrencia) eventoM.ObtenerValorCampo<byte>(EventoCol.TipoRecurrencia.Nombre)  },
+                            { EventoCol.TipoRegistroReferencia.NombreEnObjetoNegocio, p => (Enums.TipoRegistroReferencia) eventoM.ObtenerValorCampo<Int16>(EventoCol.TipoRegistroReferencia.Nombre)  },});
                     }
 
                     return null;
@@ -538,7 +284,7 @@ namespace RalnoNex.DAO
                 {
                     try
                     {
-                        return CompilacionConsultas.RENDALORServidor.Evento.ObtenerLista(BDManager.ObtenerBDConfigServidor(), guidUsuarioServidor, tipoEvento, fechaInicio, fechaFinal, incluirAtendidos, incluirEliminados);
+                        return CompilacionConsultas.SEFELServidor.Evento.ObtenerLista(BDManager.ObtenerBDConfigServidor(), guidUsuarioServidor, tipoEvento, fechaInicio, fechaFinal, incluirAtendidos, incluirEliminados);
                     }
                     catch (Exception ex)
                     {
@@ -562,7 +308,7 @@ namespace RalnoNex.DAO
                         {
                             BDConfig bDConfigServidor = BDManager.ObtenerBDConfigServidor();
                             bool nuevoRegistro = true;
-                            RalnoNex.DAO.Tablas.RENDALORServidor.Evento eventoM = new RalnoNex.DAO.Tablas.RENDALORServidor.Evento();
+                            RalnoNex.DAO.Tablas.SEFELServidor.Evento eventoM = new RalnoNex.DAO.Tablas.SEFELServidor.Evento();
                             if (evento.Id != 0 || insertarBD)
                             {
                                 if (!insertarBD)
@@ -574,7 +320,7 @@ namespace RalnoNex.DAO
                                 // returns.
                                 if (eventoM == null)
                                 {
-                                    eventoM = new RalnoNex.DAO.Tablas.RENDALORServidor.Evento();
+                                    eventoM = new RalnoNex.DAO.Tablas.SEFELServidor.Evento();
                                 }
                                 else
                                 {
@@ -637,7 +383,7 @@ namespace RalnoNex.DAO
                         // as attended.
                         if (!atendido)
                         {
-                            resp = BDManager.RENDALORServidor.EventoRegistro.EliminarRegistrosEvento(evento.Id);
+                            resp = BDManager.SEFELServidor.EventoRegistro.EliminarRegistrosEvento(evento.Id);
                         }
                     }
                     else
@@ -645,10 +391,10 @@ namespace RalnoNex.DAO
                         // The per-date record is always saved with Atendido = true, even when
                         // unmarking. When atendido is false, the next step deletes the registry
                         // rows for that date, which include this record.
-                        resp = BDManager.RENDALORServidor.EventoRegistro.Guardar(new Clases.Servidor.EventoRegistro() { Atendido = true, Fecha = evento.Fecha.Date, GuidUsuarioServidor = evento.GuidUsuarioServidor, IdEvento = evento.Id, Observaciones = "" }) > 0;
+                        resp = BDManager.SEFELServidor.EventoRegistro.Guardar(new Clases.Servidor.EventoRegistro() { Atendido = true, Fecha = evento.Fecha.Date, GuidUsuarioServidor = evento.GuidUsuarioServidor, IdEvento = evento.Id, Observaciones = "" }) > 0;
                         if (!atendido)
                         {
-                            resp = BDManager.RENDALORServidor.EventoRegistro.EliminarRegistrosEvento(evento.Id, evento.Fecha.Date);
+                            resp = BDManager.SEFELServidor.EventoRegistro.EliminarRegistrosEvento(evento.Id, evento.Fecha.Date);
                         }
                     }
                     return resp;
@@ -672,9 +418,31 @@ namespace RalnoNex.DAO
                     {
                         // Only the date part of evento.Fecha is used, so the time of day does not
                         // create separate records for the same day.
-                        resp = BDManager.RENDALORServidor.EventoRegistro.Guardar(new Clases.Servidor.EventoRegistro() { Eliminado = true, Fecha = evento.Fecha.Date, GuidUsuarioServidor = evento.GuidUsuarioServidor, IdEvento = evento.Id, Observaciones = "" }) > 0;
+                        resp = BDManager.SEFELServidor.EventoRegistro.Guardar(new Clases.Servidor.EventoRegistro() { Eliminado = true, Fecha = evento.Fecha.Date, GuidUsuarioServidor = evento.GuidUsuarioServidor, IdEvento = evento.Id, Observaciones = "" }) > 0;
                     }
                     return resp;
+                }
+
+                /// <summary>
+                /// Marca como atendidos o no atendidos los registros de las fechas siguientes a la del evento, sin tocar el
+                /// evento principal.
+                /// </summary>
+                /// <param name="evento">Evento del que se marcan las fechas siguientes.</param>
+                /// <param name="atendido">Indica si se marcan como atendidos.</param>
+                /// <returns>Indica si la operación se realizó correctamente.</returns>
+                public static bool MarcarAtendidosSiguientesMenosPrincipal(Clases.Servidor.Evento evento, bool atendido)
+                {
+                    try
+                    {
+                        Clases.Sistema.ScriptServidorManager.Ejecutar(" update EventoRegistro set Atendido = @Atendido where IdEvento = @IdEvento and Fecha > @Fecha ",
+                            BDManager.ObtenerBDConfigServidor(), new { Atendido = atendido, IdEvento = evento.Id, Fecha = evento.Fecha.Date });
+                        return true;
+                    }
+                    catch (Exception ex)
+                    {
+                        log.Warn(ex, "No se pudieron marcar los registros siguientes del evento ");
+                        return false;
+                    }
                 }
 
             }

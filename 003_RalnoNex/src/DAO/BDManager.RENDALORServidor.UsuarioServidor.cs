@@ -14,7 +14,7 @@ namespace RalnoNex.DAO
 {
 	public static partial class BDManager
 	{
-		public static partial class RENDALORServidor
+		public static partial class SEFELServidor
 		{
 
 			public static partial class UsuarioServidor
@@ -66,7 +66,7 @@ namespace RalnoNex.DAO
                 public static decimal ObtenerPrecioUnitarioServicio(int idUsuarioServidor, TipoServicioRENDALOR tipoServicioRENDALOR)
                 {
                     BDConfig bdServidor = ObtenerBDConfigServidor();                    
-                    DataTable tbl = RalnoNex.Clases.Sistema.ScriptServidorManager.Consultar(QuerysServidor.UsuarioServidor.ObtenerPrecioServicioRENDALOR(idUsuarioServidor, tipoServicioRENDALOR), bdServidor);
+                    DataTable tbl = RalnoNex.Clases.Sistema.ScriptServidorManager.Consultar(QuerysServidor.UsuarioServidor.ObtenerPrecioServicioSEFEL(idUsuarioServidor, tipoServicioRENDALOR), bdServidor);
                     return Convert.ToDecimal(tbl.Rows[0][0]);
                 }
 
@@ -75,7 +75,7 @@ namespace RalnoNex.DAO
                     Clases.Servidor.UsuarioServidor usuarioServidor = null;
                     using (var scope = ObtenerTran())
                     {                        
-                        var tuple = CompilacionConsultas.RENDALORServidor.UsuarioServidor.BuscarPorRFC(ObtenerBDConfigServidor(), rFC);
+                        var tuple = CompilacionConsultas.SEFELServidor.UsuarioServidor.BuscarPorRFC(ObtenerBDConfigServidor(), rFC);
                         if (tuple != null)
                         {                            
                             usuarioServidor = ObtenerObjetoUsuario(tuple);
@@ -172,7 +172,7 @@ namespace RalnoNex.DAO
                     {
                         return (TipoUsuario)Convert.ToInt32(tblUsrSrv.Rows[0][0]);
                     }
-                    return TipoUsuario.Normal;
+                    return TipoUsuario.Consulta;
                 }
 
                 public static bool GuardarPreciosEspecificos(int idUsuarioServidor, List<Tuple<TipoServicioRENDALOR, int, decimal?>> preciosEspecificos)
@@ -408,7 +408,7 @@ namespace RalnoNex.DAO
                             where RFC like '%xaxx%'
                             and ISNUMERIC (SUBSTRING(RFC,5,9))=1
                             order by rfc desc";
-                    DataTable tbl = RalnoNex.Clases.Sistema.ScriptServidorManager.Consultar(script, new System.Data.SqlClient.SqlConnection(ObtenerConexion(BaseDeDatos.CONN_RENDALORServidor)),30);
+                    DataTable tbl = RalnoNex.Clases.Sistema.ScriptServidorManager.Consultar(script, new System.Data.SqlClient.SqlConnection(ObtenerConexion(BaseDeDatos.RENDALORServidor)),30);
                     return tbl.Rows[0]["sigrfc"].ToString();
                 }
 
@@ -530,7 +530,7 @@ namespace RalnoNex.DAO
                     {
                         try
                         {
-                            BDManager.RENDALORServidor.ResultadoProcesoSEFELPOSMobile.Registrar(new Clases.POCOS.Servidor.ResultadoProcesoSEFELPOSMobile
+                            BDManager.SEFELServidor.ResultadoProcesoSEFELPOSMobile.Registrar(new Clases.POCOS.Servidor.ResultadoProcesoSEFELPOSMobile
                             {
                                 Fecha = DateTime.Now,
                                 GuidProceso = Guid.Parse("9C0CE2E1-B0E4-47CB-A08E-9C76CB8CF4F6"), //inicializa bd por usuario y plugin

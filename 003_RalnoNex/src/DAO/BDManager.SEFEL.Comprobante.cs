@@ -2,8 +2,7 @@ using Newtonsoft.Json.Linq;
 using VELDEVAN.Base;
 using RalnoNex.Clases;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.CompilacionConsultas;
-using RalnoNex.DAO.CompilacionConsultas.SEFEL;
+using RalnoNex.Enums;
 using RalnoNex.SAT.v33;
 using System;
 using System.Collections.Generic;
@@ -18,7 +17,7 @@ namespace RalnoNex.DAO
             /// <summary>
             /// Loads, builds, soft-deletes and saves invoices.
             /// </summary>
-            public static class Comprobante
+            public static partial class Comprobante
             {
                 public static RalnoNex.Clases.ComprobanteObj BuscarPorId(int? idComprobante)
                 {
@@ -85,17 +84,17 @@ namespace RalnoNex.DAO
                                 { "Complemento", pos=>complementoC },
                                 { "Subtotal", pos=> Comprobante.ObtenerValorCampo<decimal>(pos) },
                                 { "Moneda", pos=> (c_Moneda)Comprobante.ObtenerValorCampo<byte>(pos)},
-                                { "TipoDeComprobante", pos=>(c_TipoDeComprobante)Comprobante.ObtenerValorCampo<byte>(pos)},
+                                { "TipoDeComprobante", pos=>(c_TipoDeComprobante)Comprobante.ObtenerValorCampo<byte>("IdTipoDeComprobante")},
                                 { "MetodoDePago", pos=>Comprobante.ObtenerValorCampo<string>(pos)},
                                 { "FormaDePago", pos=>Comprobante.ObtenerValorCampo<string>(pos)},
                                 { "LugarExpedicion", pos=>lugarExpedicionC},
-                                { "TipoDocumento", pos=>(TipoDocumento)Comprobante.ObtenerValorCampo<byte>(pos)},
-                                { "EstatusComprobante", pos=>(EstatusComprobante)Comprobante.ObtenerValorCampo<byte>(pos)},
-                                { "TipoComplemento", pos=>(TipoComplemento)Comprobante.ObtenerValorCampo<byte>(pos)},
+                                { "TipoDocumento", pos=>(TipoDocumento)Comprobante.ObtenerValorCampo<byte>("IdTipoDocumento")},
+                                { "EstatusComprobante", pos=>(EstatusComprobante)Comprobante.ObtenerValorCampo<byte>("IdEstatusComprobante")},
+                                { "TipoComplemento", pos=>(TipoComplemento)Comprobante.ObtenerValorCampo<int>("IdTipoComplemento")},
                                 { "JPreComplemento", pos=>jPreComplemento},
                                 { "JPreComplemento", pos=>jPreComplemento},
                                 { "UsoCFDI", pos=> (c_UsoCFDI)System.Enum.Parse(typeof(c_UsoCFDI),Comprobante.ObtenerValorCampo<string>(pos))},
-                                { "Estatus", pos=>(EstatusSEFEL)Comprobante.ObtenerValorCampo<byte>(pos) }
+                                { "Estatus", pos=>(Estatus)Comprobante.ObtenerValorCampo<byte>("IdEstatus") }
                             });
                         }
                         catch (Exception ex)

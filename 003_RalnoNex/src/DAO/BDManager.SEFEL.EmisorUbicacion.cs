@@ -14,7 +14,7 @@ namespace RalnoNex.DAO
             /// Persists the link between an issuer and one of its locations, saving the location
             /// first so its id can be stored.
             /// </summary>
-            public static class EmisorUbicacion
+            public static partial class EmisorUbicacion
             {
                 public static int Guardar(Clases.Sistema.EmisorUbicacion EmisorUbicacion, bool esSincronizacion = false)
                 {
@@ -27,7 +27,7 @@ namespace RalnoNex.DAO
                             var bdCfg = BDManager.ObtenerBDConfig();
 
                             bool esInsercion = true;
-                            var EmisorUbicaciones = new DAO.Tablas.SEFEL.EmisorUbicaciones();
+                            var EmisorUbicaciones = new DAO.Tablas.RENDALOR.EmisorUbicaciones();
                             // A new object outside synchronization is always inserted; only its
                             // Guid is preset, since no row can match it yet.
                             if (EmisorUbicacion.Id == 0 && !esSincronizacion)
@@ -39,15 +39,15 @@ namespace RalnoNex.DAO
                                 // During synchronization the row is matched by Guid, because ids
                                 // differ between databases; otherwise it is matched by id.
                                 if (!esSincronizacion)
-                                    EmisorUbicaciones = BDHelper.BuscarPorId<DAO.Tablas.SEFEL.EmisorUbicaciones>(bdCfg, EmisorUbicaciones, EmisorUbicacion.Id);
+                                    EmisorUbicaciones = BDHelper.BuscarPorId<DAO.Tablas.RENDALOR.EmisorUbicaciones>(bdCfg, EmisorUbicaciones, EmisorUbicacion.Id);
                                 else
-                                    EmisorUbicaciones = BDHelper.BuscarPorGuid<DAO.Tablas.SEFEL.EmisorUbicaciones>(bdCfg, EmisorUbicaciones, EmisorUbicacion.Guid);
+                                    EmisorUbicaciones = BDHelper.BuscarPorGuid<DAO.Tablas.RENDALOR.EmisorUbicaciones>(bdCfg, EmisorUbicaciones, EmisorUbicacion.Guid);
 
                                 // No matching row means the object is inserted, even though it
                                 // carried an id or came from synchronization.
                                 if (EmisorUbicaciones == null)
                                 {
-                                    EmisorUbicaciones = new DAO.Tablas.SEFEL.EmisorUbicaciones();
+                                    EmisorUbicaciones = new DAO.Tablas.RENDALOR.EmisorUbicaciones();
                                 }
                                 else
                                 {

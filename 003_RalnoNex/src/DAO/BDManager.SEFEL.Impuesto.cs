@@ -31,7 +31,7 @@ namespace RalnoNex.DAO
                             var bdCfg = BDManager.ObtenerBDConfig();
 
                             bool esInsercion = true;
-                            var dImpuesto = new DAO.Tablas.SEFEL.Impuesto();
+                            var dImpuesto = new DAO.Tablas.RENDALOR.Impuesto();
                             if (Impuesto.Id == 0 && !esSincronizacion)
                             {
                                 dImpuesto.EstablecerValorCampo("Guid", Impuesto.Guid);
@@ -41,11 +41,11 @@ namespace RalnoNex.DAO
                                 // Unlike the other savers there is no Guid lookup here; when
                                 // synchronizing, dImpuesto stays as the new row and is inserted.
                                 if (!esSincronizacion)
-                                    dImpuesto = BDHelper.BuscarPorId<DAO.Tablas.SEFEL.Impuesto>(bdCfg, dImpuesto, Impuesto.Id);
+                                    dImpuesto = BDHelper.BuscarPorId<DAO.Tablas.RENDALOR.Impuesto>(bdCfg, dImpuesto, Impuesto.Id);
 
                                 if (dImpuesto == null)
                                 {
-                                    dImpuesto = new DAO.Tablas.SEFEL.Impuesto();
+                                    dImpuesto = new DAO.Tablas.RENDALOR.Impuesto();
                                 }
                                 else
                                 {

@@ -28,7 +28,7 @@ namespace RalnoNex.DAO
                             var bdCfg = BDManager.ObtenerBDConfig();
 
                             bool esInsercion = true;
-                            var dImpuestoTraslado = new DAO.Tablas.SEFEL.ImpuestoTraslado();
+                            var dImpuestoTraslado = new DAO.Tablas.RENDALOR.ImpuestoTraslado();
                             // Only an id of zero outside synchronization skips the lookup; the
                             // Guid is still stored so later synchronization can find the row.
                             if (ImpuestoTraslado.Id == 0 && !esSincronizacion)
@@ -38,14 +38,14 @@ namespace RalnoNex.DAO
                             else
                             {
                                 if (!esSincronizacion)
-                                    dImpuestoTraslado = BDHelper.BuscarPorId<DAO.Tablas.SEFEL.ImpuestoTraslado>(bdCfg, dImpuestoTraslado, ImpuestoTraslado.Id);
+                                    dImpuestoTraslado = BDHelper.BuscarPorId<DAO.Tablas.RENDALOR.ImpuestoTraslado>(bdCfg, dImpuestoTraslado, ImpuestoTraslado.Id);
                                 else
-                                    dImpuestoTraslado = BDHelper.BuscarPorGuid<DAO.Tablas.SEFEL.ImpuestoTraslado>(bdCfg, dImpuestoTraslado, ImpuestoTraslado.Guid);
+                                    dImpuestoTraslado = BDHelper.BuscarPorGuid<DAO.Tablas.RENDALOR.ImpuestoTraslado>(bdCfg, dImpuestoTraslado, ImpuestoTraslado.Guid);
 
                                 // A lookup miss falls back to insertion.
                                 if (dImpuestoTraslado == null)
                                 {
-                                    dImpuestoTraslado = new DAO.Tablas.SEFEL.ImpuestoTraslado();
+                                    dImpuestoTraslado = new DAO.Tablas.RENDALOR.ImpuestoTraslado();
                                 }
                                 else
                                 {

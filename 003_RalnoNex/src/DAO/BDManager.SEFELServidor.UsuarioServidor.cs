@@ -11,11 +11,11 @@ using MailKit.Security;
 using MimeKit;
 using System.Transactions;
 using RalnoNex.Clases;
+using RalnoNex.Clases.Servidor;
 using ThoughtWorks.QRCode.Codec;
 using VELDEVAN.Base;
 using RalnoNex.Clases.POCOS.Servidor;
 using RalnoNex.DAO.Tablas;
-using RalnoNexX.Clases.Sistema;
 
 namespace RalnoNex.DAO
 {
@@ -43,7 +43,7 @@ namespace RalnoNex.DAO
                         {
                             VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfigServidor();
                             bool nuevo = true;
-                            RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor ClienteBD = new RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor();
+                            RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor ClienteBD = new RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor();
 
                             // A zero Id means a new record only outside synchronization. During
                             // synchronization the record is always searched by Guid, because the
@@ -57,9 +57,9 @@ namespace RalnoNex.DAO
                             else//Si es una actualizacion
                             {
                                 if (!esSincronizacion)
-                                    ClienteBD = VELDEVAN.Base.BDHelper.BuscarPorId<RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor>(configServidor, ClienteBD, Usuario.Id);
+                                    ClienteBD = VELDEVAN.Base.BDHelper.BuscarPorId<RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor>(configServidor, ClienteBD, Usuario.Id);
                                 else
-                                    ClienteBD = VELDEVAN.Base.BDHelper.BuscarPorGuid<RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor>(configServidor, ClienteBD, Usuario.Guid);
+                                    ClienteBD = VELDEVAN.Base.BDHelper.BuscarPorGuid<RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor>(configServidor, ClienteBD, Usuario.Guid);
 
                                 // If the lookup finds no row, the record is inserted as new.
                                 // During synchronization that means a Guid unknown to the server
@@ -67,7 +67,7 @@ namespace RalnoNex.DAO
                                 // method.
                                 if (ClienteBD == null)
                                 {
-                                    ClienteBD = new RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor();
+                                    ClienteBD = new RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor();
                                 }
                                 else
                                 {
@@ -81,7 +81,7 @@ namespace RalnoNex.DAO
                                 ClienteBD.EstablecerValorCampo<Guid>("Guid", Usuario.Guid);//se promociona el guid en todas las tablas
                             }
 
-                            VELDEVAN.Base.BDHelper.EstablecerValoresCampos<RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor>(Usuario, ClienteBD, new TupleList<string, object>() {
+                            VELDEVAN.Base.BDHelper.EstablecerValoresCampos<RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor>(Usuario, ClienteBD, new TupleList<string, object>() {
                                         {"NombreUsuario", Usuario.Usuario},
                                         { "IdTipoUsuario", Convert.ToInt32(Usuario.TipoUsuario) },
                                         { "PropiedadesJson", Usuario.PropiedadesJsonStr },
@@ -91,11 +91,11 @@ namespace RalnoNex.DAO
 
                             if (nuevo)
                             {
-                                ClienteBD = VELDEVAN.Base.BDHelper.Insertar<RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor>(configServidor, ClienteBD);
+                                ClienteBD = VELDEVAN.Base.BDHelper.Insertar<RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor>(configServidor, ClienteBD);
                             }
                             else
                             {
-                                VELDEVAN.Base.BDHelper.Actualizar<RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidor>(configServidor, ClienteBD);
+                                VELDEVAN.Base.BDHelper.Actualizar<RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor>(configServidor, ClienteBD);
                             }
 
                             Usuario.Id = ClienteBD.ObtenerValorCampo<int>("Id");
@@ -206,7 +206,7 @@ namespace RalnoNex.DAO
                 {
                     using (TransactionScope t = ObtenerTran())
                     {
-                        VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfig();
+                        VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfigServidor();
 
                         foreach (KeyValuePair<ParamConfiguracion, string> itemComboBox in RalnoNex.Clases.Sistema.Utilerias.EnumALista<ParamConfiguracion>())
                         {
@@ -225,8 +225,8 @@ namespace RalnoNex.DAO
                                                    ('{Guid.NewGuid()}'
                                                    ,{idUsuarioServidor}
                                                    ,{(byte)itemComboBox.Key}
-                                                   ,'{SesionManager.ObtenerValorDefaultParam(itemComboBox.Key, idUsuarioServidor)}'
-                                                   ,{(byte)EstatusRegistro.Activado}
+                                                   ,'{SesionManager.ObtenerValorDefaultParam(itemComboBox.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
+                                                   ,{(byte)Estatus.Activo}
                                                    ,{VELDEVAN.Base.BDHelper.FechaSQLActualComillas()}
                                                    ,0
                                                    ,null)
@@ -246,15 +246,15 @@ namespace RalnoNex.DAO
                 {
                     using (TransactionScope t = ObtenerTran())
                     {
-                        VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfig();
+                        VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfigServidor();
                         var idsParams = CompilacionConsultas.SEFELServidor.Configuracion.ObtenerListaIdParams(configServidor, idUsuarioServidor).ToList();
 
                         foreach (KeyValuePair<ParamConfiguracion, string> itemComboBox in RalnoNex.Clases.Sistema.Utilerias.EnumALista<ParamConfiguracion>())
                         {
                             bool exist = false;
-                            foreach (var idParam in idsParams)
+                            foreach (dynamic idParam in idsParams)
                             {
-                                if ((ParamConfiguracion)idParam.IdParamConfiguracion == itemComboBox.Key)
+                                if ((ParamConfiguracion)idParam.IdParam == itemComboBox.Key)
                                 {
                                     exist = true;
                                 }
@@ -277,8 +277,8 @@ namespace RalnoNex.DAO
                                                    ('{Guid.NewGuid()}'
                                                    ,{idUsuarioServidor}
                                                    ,{(byte)itemComboBox.Key}
-                                                   ,'{SesionManager.ObtenerValorDefaultParam(itemComboBox.Key, idUsuarioServidor)}'
-                                                   ,{(byte)EstatusRegistro.Activado}
+                                                   ,'{SesionManager.ObtenerValorDefaultParam(itemComboBox.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
+                                                   ,{(byte)Estatus.Activo}
                                                    ,{VELDEVAN.Base.BDHelper.FechaSQLActualComillas()}
                                                    ,0
                                                    ,null)
@@ -380,7 +380,7 @@ namespace RalnoNex.DAO
                     }
                     catch (Exception e)
                     {
-                        log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuarioServidor}, cadena de conexión='{OcultarContraseniasConexion(ObtenerConexion())}' (ObtenerTotalTimbresRestantes)", e);
+                        log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuarioServidor}, cadena de conexión='{OcultarContraseniasConexion(ObtenerConexion(BaseDeDatos.RENDALORServidor))}' (ObtenerTotalTimbresRestantes)", e);
                         return 0;
                     }
                 }
@@ -409,7 +409,7 @@ namespace RalnoNex.DAO
                     }
                     catch (Exception e)
                     {
-                        log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuario}, pac={pAC.ToString()}, cadena de conexión='{OcultarContraseniasConexion(ObtenerConexion())}' (ObtenerTotalTimbresRestantesGuidUsuarioIdPac)", e);
+                        log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuario}, pac={pAC.ToString()}, cadena de conexión='{OcultarContraseniasConexion(ObtenerConexion(BaseDeDatos.RENDALORServidor))}' (ObtenerTotalTimbresRestantesGuidUsuarioIdPac)", e);
                         return 0;
                     }
                 }
@@ -425,7 +425,7 @@ namespace RalnoNex.DAO
                         log.Info("iniciando transacción de obtencion de timbres restantes...sin transacción 333");
 
 
-                        log.Info("esta es la conexion:" + OcultarContraseniasConexion(ObtenerConexion()));
+                        log.Info("esta es la conexion:" + OcultarContraseniasConexion(ObtenerConexion(BaseDeDatos.RENDALORServidor)));
                         VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfigServidor();
 
                         var res = CompilacionConsultas.SEFELServidor.UsuarioServidor.ObtenerTotalTimbresRestantesPorGuidUsuarioIdPac(configServidor, guidUsuario, pAC);
@@ -441,7 +441,7 @@ namespace RalnoNex.DAO
                     }
                     catch (Exception e)
                     {
-                        log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuario}, pac={pAC.ToString()}, cadena de conexión='{OcultarContraseniasConexion(ObtenerConexion())}' (ObtenerTotalTimbresRestantesGuidUsuarioIdPac)", e);
+                        log.Warn($"No se pudo obtener el total de timbres restantes del usuario {guidUsuario}, pac={pAC.ToString()}, cadena de conexión='{OcultarContraseniasConexion(ObtenerConexion(BaseDeDatos.RENDALORServidor))}' (ObtenerTotalTimbresRestantesGuidUsuarioIdPac)", e);
                         return 0;
                     }
                 }
@@ -460,7 +460,7 @@ namespace RalnoNex.DAO
                         // The scope is only completed when the procedure reports a positive
                         // result. A zero or negative result returns false and lets the scope roll
                         // back, as does any exception.
-                        using (var ts = BDManager.ObtenerTran(timeOutMinutos: 5, isolationLevel: System.Transactions.IsolationLevel.ReadUncommitted))
+                        using (var ts = BDManager.ObtenerTran(minutosTimeout: 5, isolevel: System.Transactions.IsolationLevel.ReadUncommitted))
                         {
                             VELDEVAN.Base.BDConfig configServidorRemoto = ObtenerBDConfigServidor();
 
@@ -530,7 +530,7 @@ namespace RalnoNex.DAO
 
                     try
                     {
-                        using (var ts = BDManager.ObtenerTran(timeOutMinutos: 5, isolationLevel: System.Transactions.IsolationLevel.ReadUncommitted))
+                        using (var ts = BDManager.ObtenerTran(minutosTimeout: 5, isolevel: System.Transactions.IsolationLevel.ReadUncommitted))
                         {
                             VELDEVAN.Base.BDConfig configServidorRemoto = ObtenerBDConfigServidor();
 
@@ -595,7 +595,7 @@ namespace RalnoNex.DAO
                 public static bool ExisteCorreo(int idUsuario, string correoVerificar)
                 {
                     bool exist = false;
-                    using (var ts = BDManager.ObtenerTran(timeOutMinutos: 2))
+                    using (var ts = BDManager.ObtenerTran(minutosTimeout: 2))
                     {
                         exist = CompilacionConsultas.SEFELServidor.UsuarioServidor.ExisteCorreoIdUsuarioExistente(ObtenerBDConfigServidor(), idUsuario, correoVerificar);
                         ts.Complete();
@@ -610,7 +610,7 @@ namespace RalnoNex.DAO
                 {
                     bool exist = false;
 
-                    using (var ts = BDManager.ObtenerTran(timeOutMinutos: 2))
+                    using (var ts = BDManager.ObtenerTran(minutosTimeout: 2))
                     {
                         VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfigServidor();
 

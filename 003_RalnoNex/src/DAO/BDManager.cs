@@ -1,43 +1,13 @@
 using NLog;
-using SEFELBTT;
 using VELDEVAN.Base;
 using VELDEVAN.Clases;
-using VELDEVAN.Clases.Sistema;
-using VELDEVAN.Factories;
-using VELDEVAN.Querys;
-using SEFELEstructuras.Traductores;
-using SEFELEstructuras.Traductores.Archivos;
-using SEFELEstructuras.v33.ComercioExterior;
-using SEFELNetX.SAT;
-using SEFELParsers;
-using SEFELParsers.Traductores;
 using RalnoNex.Clases;
-using RalnoNex.Clases.Contabilidad;
-using RalnoNex.Clases.Inventario;
-using RalnoNex.Clases.Nomina;
-using RalnoNex.Clases.Procesos;
-using RalnoNex.Clases.Procesos.AppDescargaMasiva;
-using RalnoNex.Clases.Restaurente;
-using RalnoNex.Clases.ServicioTimbrado;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.Clases.Sistema.AccesoDatos;
-using RalnoNex.Clases.Sistema.Servidor;
-using RalnoNex.Controles.Cliente;
-using RalnoNex.DAO.Entidades;
-using RalnoNex.DAO.Entidades.SEFEL;
-using RalnoNex.DAO.Entidades.SEFELServidor;
 using RalnoNex.DAO.Tablas.SEFEL;
 using RalnoNex.DAO.Tablas.SEFELServidor;
-using RalnoNex.DAO.Utils;
-using RalnoNex.DAO.Utils.SEFEL;
-using RalnoNex.Datos;
 using RalnoNex.Enums;
-using RalnoNex.Forms.SEFEL;
-using RalnoNex.Properties;
 using RalnoNex.SAT;
-using RalnoNex.SAT.Clases;
 using RalnoNex.SAT.v33;
-using RalnoNex.Win32.Clases;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -84,11 +54,11 @@ namespace RalnoNex.DAO
             bool conexionExit = false;
             // The injected provider is used only for the SEFEL database. SEFELServidor always goes
             // through the branches below, even when a provider is set.
-            if (ObtenerConnectionStringEspecifico == null || baseDatos != BaseDeDatos.SEFEL)
+            if (ObtenerConnectionStringEspecifico == null || baseDatos != BaseDeDatos.RENDALOR)
             {
                 switch (baseDatos)
                 {
-                    case BaseDeDatos.SEFEL:
+                    case BaseDeDatos.RENDALOR:
                         // A string set through CambiarCadenaConexion wins over every session
                         // setting, including debug and environment.
                         if (!string.IsNullOrEmpty(SEFELConnectionString))
@@ -114,7 +84,7 @@ namespace RalnoNex.DAO
                                 {
                                     if (RalnoNex.Clases.Sistema.SesionManager.EsWeb)
                                     {
-                                        cnx = ConstantesDAO.CandenaConexionSEFELServidor;
+                                        cnx = ConstantesDAO.CandenaConexionRENDALORServidor;
                                     }
                                     else
                                     {
@@ -161,7 +131,8 @@ namespace RalnoNex.DAO
                             }
                         }
                         break;
-                    case BaseDeDatos.SEFELServidor:
+                    case BaseDeDatos.RENDALORServidor:
+                    case BaseDeDatos.SACCore:
 
                         // The same precedence as for SEFEL applies: an explicitly set
                         // SEFELServidorConnectionString overrides the session values.
@@ -177,7 +148,7 @@ namespace RalnoNex.DAO
                             }
                             else if (RalnoNex.Clases.Sistema.SesionManager.ModoDebug && RalnoNex.Clases.Sistema.SesionManager.Entorno == Entorno.Produccion)
                             {
-                                cnx = ConstantesDAO.CandenaConexionSEFELServidor;
+                                cnx = ConstantesDAO.CandenaConexionRENDALORServidor;
                             }
                             else
                             {
@@ -192,7 +163,7 @@ namespace RalnoNex.DAO
                             }
                             else if (RalnoNex.Clases.Sistema.SesionManager.Entorno == Entorno.Produccion)
                             {
-                                cnx = ConstantesDAO.CandenaConexionSEFELServidor;
+                                cnx = ConstantesDAO.CandenaConexionRENDALORServidor;
                             }
                             else
                             {
@@ -212,10 +183,11 @@ namespace RalnoNex.DAO
                 // connected, this call skips the test even when the string has changed since.
                 switch (baseDatos)
                 {
-                    case BaseDeDatos.SEFEL:
+                    case BaseDeDatos.RENDALOR:
                         conexionExit = SEFEL.ConexionExitosa;
                         break;
-                    case BaseDeDatos.SEFELServidor:
+                    case BaseDeDatos.RENDALORServidor:
+                    case BaseDeDatos.SACCore:
                         conexionExit = SEFELServidor.ConexionExitosa;
                         break;
                     default:
@@ -234,18 +206,18 @@ namespace RalnoNex.DAO
                 // stays empty and is passed on as is.
                 if (string.IsNullOrEmpty(cnx))
                 {
-                    if (baseDatos != BaseDeDatos.SEFEL)
+                    if (baseDatos != BaseDeDatos.RENDALOR)
                     {
-                        if (baseDatos == BaseDeDatos.SEFELServidor)
+                        if (baseDatos == BaseDeDatos.RENDALORServidor || baseDatos == BaseDeDatos.SACCore)
                         {
-                            cnx = ConstantesDAO.CandenaConexionSEFELServidor;
+                            cnx = ConstantesDAO.CandenaConexionRENDALORServidor;
                         }
                     }
                 }
 
                 // No rewriting happens when the target is Unknown, so the string is used exactly
                 // as resolved.
-                if (RalnoNex.Clases.Sistema.Constantes.TargetDotNetActual == TargetDotNet.NetFramework)
+                if (RalnoNex.Clases.Sistema.Constantes.TargetDotNetActual == TargetDotNet.NETFULL)
                 {
                     cnx = AplicarReplacesNet(cnx, baseDatos.ToString());
                 }
@@ -290,10 +262,11 @@ namespace RalnoNex.DAO
                             cnxObtenida.Open();
                             switch (baseDatos)
                             {
-                                case BaseDeDatos.SEFEL:
+                                case BaseDeDatos.RENDALOR:
                                     SEFEL.ConexionExitosa = true;
                                     break;
-                                case BaseDeDatos.SEFELServidor:
+                                case BaseDeDatos.RENDALORServidor:
+                                case BaseDeDatos.SACCore:
                                     SEFELServidor.ConexionExitosa = true;
                                     break;
                                 default:
@@ -378,7 +351,7 @@ namespace RalnoNex.DAO
                 }
 
                 // If there is no Initial Catalog, the enum name is used as the database name.
-                // Example: BaseDeDatos.SEFEL gives Database=SEFEL.
+                // Example: BaseDeDatos.RENDALOR gives Database=RENDALOR.
                 if (string.IsNullOrEmpty(baseDatosCnx))
                 {
                     baseDatosCnx = baseDatos.ToString();
@@ -460,7 +433,7 @@ namespace RalnoNex.DAO
         /// </summary>
         public static string ReemplazarEtiquetaContrasenia(string resultado)
         {
-            resultado = resultado.Replace("[PassSEFELServidor]", RalnoNex.Clases.Sistema.Constantes.ObtenerContraseniaSefelServidor());
+            resultado = resultado.Replace("[PassSEFELServidor]", RalnoNex.Clases.Sistema.Constantes.ObtenerContraseniaRendalorServidor());
             return resultado;
         }
 
@@ -470,7 +443,7 @@ namespace RalnoNex.DAO
         /// </summary>
         public static void CambiarCadenaConexion(BaseDeDatos baseDeDatos, string nuevaCadenaConexion)
         {
-            if (baseDeDatos == BaseDeDatos.SEFEL)
+            if (baseDeDatos == BaseDeDatos.RENDALOR)
             {
                 SEFELConnectionString = nuevaCadenaConexion;
             }
@@ -501,12 +474,12 @@ namespace RalnoNex.DAO
 
         public static BDConfig ObtenerBDConfig(int? timeout = null)
         {
-            return new BDConfig(ObtenerConexion(BaseDeDatos.SEFEL), timeout);
+            return new BDConfig(ObtenerConexion(BaseDeDatos.RENDALOR), timeout);
         }
 
         public static BDConfig ObtenerBDConfigServidor(int? timeout = null)
         {
-            return new BDConfig(ObtenerConexion(BaseDeDatos.SEFELServidor), timeout);
+            return new BDConfig(ObtenerConexion(BaseDeDatos.RENDALORServidor), timeout);
         }
 
         public static BDConfig ObtenerBDConfigServidor(string cadenaCnx, int? timeout = null)

@@ -2,7 +2,6 @@ using VELDEVAN.Base;
 using RalnoNex.Clases;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.CompilacionConsultas.SEFEL;
 using RalnoNex.DAO.Tablas.SEFEL;
 using RalnoNex.Enums;
 using System;

@@ -1,7 +1,6 @@
 using VELDEVAN.Base;
 using RalnoNex.Clases;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.CompilacionConsultas.SEFEL;
 using RalnoNex.DAO.Tablas.SEFEL;
 using RalnoNex.Enums;
 using System;
@@ -32,7 +31,7 @@ namespace RalnoNex.DAO
 
                             bool esNuevo = true;
 
-                            RalnoNex.DAO.Tablas.SEFEL.ImpuestoRetencion tabla = new RalnoNex.DAO.Tablas.SEFEL.ImpuestoRetencion();
+                            RalnoNex.DAO.Tablas.RENDALOR.ImpuestoRetencion tabla = new RalnoNex.DAO.Tablas.RENDALOR.ImpuestoRetencion();
 
                             if (ImpuestoRetencion.Id == 0 && !esSincronizacion)
                             {
@@ -48,7 +47,7 @@ namespace RalnoNex.DAO
                                     tabla = BDHelper.BuscarPorGuid(bdConfig, tabla, ImpuestoRetencion.Guid);
 
                                 if (tabla == null)
-                                    tabla = new RalnoNex.DAO.Tablas.SEFEL.ImpuestoRetencion();
+                                    tabla = new RalnoNex.DAO.Tablas.RENDALOR.ImpuestoRetencion();
                                 else
                                 {
                                     esNuevo = false;
@@ -61,7 +60,7 @@ namespace RalnoNex.DAO
 
                             // Status and tax type are stored as byte ids, and the owner is the
                             // session's server user.
-                            BDHelper.EstablecerValoresCampos<RalnoNex.DAO.Tablas.SEFEL.ImpuestoRetencion>(ImpuestoRetencion, tabla, new TupleList<string, object>
+                            BDHelper.EstablecerValoresCampos<RalnoNex.DAO.Tablas.RENDALOR.ImpuestoRetencion>(ImpuestoRetencion, tabla, new TupleList<string, object>
                             {
                                 {"IdEstatus", (byte)ImpuestoRetencion.Estatus },
                                 {"IdTipoImpuesto", (byte)ImpuestoRetencion.TipoImpuesto },

@@ -1,7 +1,6 @@
 using VELDEVAN.Base;
 using RalnoNex.Clases;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.CompilacionConsultas.SEFEL;
 using RalnoNex.DAO.Tablas.SEFEL;
 using RalnoNex.Enums;
 using System;
@@ -28,7 +27,7 @@ namespace RalnoNex.DAO
                 {
                     // The table is built with the true flag and given only its Id, so the update
                     // targets one row by key and touches just the listed fields.
-                    var tabla = new RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa(true);
+                    var tabla = new RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa(true);
 
                     tabla.EstablecerValorCampo("Id", idITEliminar);
 
@@ -43,7 +42,7 @@ namespace RalnoNex.DAO
                 /// Turns a table row into the domain object; a null row yields null instead of
                 /// throwing.
                 /// </summary>
-                public static RalnoNex.Clases.ImpuestoTasa ObtenerObjetoImpuestoTasa(RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa impuestoTasa)
+                public static RalnoNex.Clases.ImpuestoTasa ObtenerObjetoImpuestoTasa(RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa impuestoTasa)
                 {
                     if (impuestoTasa != null)
                     {
@@ -75,7 +74,7 @@ namespace RalnoNex.DAO
 
                             bool esNuevo = true;
 
-                            RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa tabla = new RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa();
+                            RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa tabla = new RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa();
 
                             // Id 0 outside sync means a brand new record, so no lookup is made and
                             // the Guid is written as given.
@@ -93,7 +92,7 @@ namespace RalnoNex.DAO
                                     tabla = BDHelper.BuscarPorGuid(bdConfig, tabla, ImpuestoTasa.Guid);
 
                                 if (tabla == null)
-                                    tabla = new RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa();
+                                    tabla = new RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa();
                                 else
                                 {
                                     esNuevo = false;
@@ -107,7 +106,7 @@ namespace RalnoNex.DAO
 
                             // Enum properties are stored as byte ids, and the owning server user
                             // always comes from the session, never from the object.
-                            BDHelper.EstablecerValoresCampos<RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa>(ImpuestoTasa, tabla, new TupleList<string, object>
+                            BDHelper.EstablecerValoresCampos<RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa>(ImpuestoTasa, tabla, new TupleList<string, object>
                             {
                                 {"IdTipoImpuesto", (byte)ImpuestoTasa.TipoImpuesto },
                                 {"IdEstatus", (byte)ImpuestoTasa.Estatus },

@@ -43,7 +43,7 @@ namespace RalnoNex.DAO
                     string condicion = $" emi.IdUsuarioServidor = {idUsuarioServidor}";
                     if (soloActivos)
                     {
-                        condicion += $" and emi.IdEstatus<> {(byte)Estatus.activo} ";
+                        condicion += $" and emi.IdEstatus = {(byte)Estatus.Activo} ";
                     }
                     if (descartarEliminados)
                     { condicion += " and emi.Eliminado = 0 "; }
@@ -52,8 +52,8 @@ namespace RalnoNex.DAO
 
                 public static List<c_RegimenFiscal> ObtenerRegimenesFiscalesPorIdEmisor(BDConfig bdCfg, int idEmisor)
                 {
-                    EmisorRegimenFiscales tabla = new EmisorRegimenFiscales();
-                    return BDHelper.Consultar<EmisorRegimenFiscales>(bdCfg, tabla, null, $"IdEmisor = {idEmisor}").Select(item => (c_RegimenFiscal)item.ObtenerValorCampo<int>("IdRegimenFiscal")).ToList();
+                    Tablas.RENDALOR.EmisorRegimenFiscales tabla = new Tablas.RENDALOR.EmisorRegimenFiscales();
+                    return BDHelper.Consultar<Tablas.RENDALOR.EmisorRegimenFiscales>(bdCfg, tabla, null, $"IdEmisor = {idEmisor}").Select(item => (c_RegimenFiscal)item.ObtenerValorCampo<int>("IdRegimenFiscal")).ToList();
                 }
 
                 public static RalnoNex.Clases.Emisor BuscarPorRFC(BDConfig bdCfg, string rfcBuscar, int idUsuarioServidor)
@@ -118,7 +118,7 @@ namespace RalnoNex.DAO
                             credencialesLocales.Add(new Tuple<RalnoNex.Clases.Sistema.EmisorCredencial, int>(BDManager.SEFEL.EmisorCredencial.ObtenerObjetoEmisorCredencialNuevo(credLocal), Convert.ToInt32(item["IdEmisor"])));
                         }
 
-                        EmisorRegimenFiscales tablaRegimenFiscales = new EmisorRegimenFiscales();
+                        Tablas.RENDALOR.EmisorRegimenFiscales tablaRegimenFiscales = new Tablas.RENDALOR.EmisorRegimenFiscales();
                         List<Tuple<int, c_RegimenFiscal>> listaRegFisc = BDHelper.ObtenerInstanciasPorDataTable(ds.Tables[2], tablaRegimenFiscales).Select(item => new Tuple<int, c_RegimenFiscal>(item.ObtenerValorCampo<int>("IdEmisor"), (c_RegimenFiscal)item.ObtenerValorCampo<int>("IdRegimenFiscal"))).ToList();
                         Tablas.SEFEL.Ubicacion tabUb = new Tablas.SEFEL.Ubicacion();
                         List<RalnoNex.Clases.Ubicacion> listaUbicaciones = BDHelper.ObtenerInstanciasPorDataTable(ds.Tables[1], tabUb).Select(item => BDManager.SEFEL.Ubicacion.ObtenerObjetoUbicacion(item)).ToList();
@@ -166,7 +166,7 @@ namespace RalnoNex.DAO
                     string condicion = $" rec.IdUsuarioServidor = {idUsuarioServidor} ";
                     if (soloActivos)
                     {
-                        condicion += $" and rec.IdEstatus<> {(byte)Estatus.activo} ";
+                        condicion += $" and rec.IdEstatus = {(byte)Estatus.Activo} ";
                     }
                     if (descartarEliminados)
                     { condicion += " and rec.Eliminado = 0 "; }
@@ -262,9 +262,9 @@ namespace RalnoNex.DAO
 
             public static class ImpuestoTasa
             {
-                public static RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa BuscarPorIdTipoImpuesto(BDConfig bdCfg, int IdTipoImpuesto, int idUsuarioServidor)
+                public static RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa BuscarPorIdTipoImpuesto(BDConfig bdCfg, int IdTipoImpuesto, int idUsuarioServidor)
                 {
-                    RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa tabla = new RalnoNex.DAO.Tablas.SEFEL.ImpuestoTasa();
+                    RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa tabla = new RalnoNex.DAO.Tablas.RENDALOR.ImpuestoTasa();
                     return BDHelper.Consultar(bdCfg, tabla, null, $" IdUsuarioServidor = {idUsuarioServidor} and IdTipoImpuesto = {IdTipoImpuesto} ", 1).FirstOrDefault();
                 }
             }
@@ -700,7 +700,7 @@ namespace RalnoNex.DAO
                     string condi = $" IdUsuarioServidor = {idUsuarioServidor} ";
                     condi += " and rtrim(ltrim(Nombre)) = '" + EscaparSQL(nombre) + "' ";
                     condi += " and rtrim(ltrim(Contrasenia)) = '" + EscaparSQL(contrasenia) + "' ";
-                    if (soloActivos) { condi += $" and IdEstatus <> {(byte)Estatus.inactivo}  "; }
+                    if (soloActivos) { condi += $" and IdEstatus <> {(byte)Estatus.Inactivo}  "; }
                     if (descartarEliminados) { condi += " and Eliminado  = 0 "; }
                     return BDHelper.Consultar(bdCfg, tabla, null, condi);
                 }
@@ -779,15 +779,15 @@ namespace RalnoNex.DAO
 
             public static class UsuarioServidor
             {
-                public static Tablas.SEFELServidor.UsuarioServidor BuscarPorId(BDConfig bdCfg, int IdUsuario)
+                public static Tablas.RENDALORServidor.UsuarioServidor BuscarPorId(BDConfig bdCfg, int IdUsuario)
                 {
-                    Tablas.SEFELServidor.UsuarioServidor tabla = new Tablas.SEFELServidor.UsuarioServidor();
+                    Tablas.RENDALORServidor.UsuarioServidor tabla = new Tablas.RENDALORServidor.UsuarioServidor();
                     return BDHelper.BuscarPorId(bdCfg, tabla, IdUsuario);
                 }
 
-                public static Tablas.SEFELServidor.UsuarioServidor BuscarPorGuid(BDConfig bdCfg, System.Guid guidUsuario)
+                public static Tablas.RENDALORServidor.UsuarioServidor BuscarPorGuid(BDConfig bdCfg, System.Guid guidUsuario)
                 {
-                    Tablas.SEFELServidor.UsuarioServidor tabla = new Tablas.SEFELServidor.UsuarioServidor();
+                    Tablas.RENDALORServidor.UsuarioServidor tabla = new Tablas.RENDALORServidor.UsuarioServidor();
                     return BDHelper.BuscarPorGuid(bdCfg, tabla, guidUsuario);
                 }
 
@@ -796,7 +796,7 @@ namespace RalnoNex.DAO
                     string condicion = " 1 = 1 ";
                     if (soloActivos)
                     {
-                        condicion += $" and usr.IdEstatus = {(byte)Estatus.activo} ";
+                        condicion += $" and usr.IdEstatus = {(byte)Estatus.Activo} ";
                     }
                     if (descartarEliminados)
                     { condicion += " and usr.Eliminado = 0 "; }
@@ -830,7 +830,7 @@ namespace RalnoNex.DAO
 
                 private static List<RalnoNex.Clases.Servidor.UsuarioServidor> ObtenerListaPorCondicion(BDConfig bdCfg, string condicion, int? numFilas = null)
                 {
-                    Tablas.SEFELServidor.UsuarioServidor tabla = new Tablas.SEFELServidor.UsuarioServidor();
+                    Tablas.RENDALORServidor.UsuarioServidor tabla = new Tablas.RENDALORServidor.UsuarioServidor();
                     int filas = int.MaxValue;
                     if (numFilas != null)
                     {
@@ -881,18 +881,18 @@ namespace RalnoNex.DAO
                         List<Clases.Servidor.Activacion> listaActivaciones = new List<Clases.Servidor.Activacion>();
                         foreach (DataRow item in ds.Tables[4].Rows)
                         {
-                            Tablas.SEFELServidor.UsuarioServidorActivacion usrac = new Tablas.SEFELServidor.UsuarioServidorActivacion();
-                            usrac = BDHelper.ObtenerInstanciaPorFila<Tablas.SEFELServidor.UsuarioServidorActivacion>(item, usrac);
+                            Tablas.RENDALORServidor.UsuarioServidorActivacion usrac = new Tablas.RENDALORServidor.UsuarioServidorActivacion();
+                            usrac = BDHelper.ObtenerInstanciaPorFila<Tablas.RENDALORServidor.UsuarioServidorActivacion>(item, usrac);
                             listaActivaciones.Add(BDManager.SEFELServidor.Activacion.ObtenerObjetoActivacion(usrac));
                         }
-                        List<Tuple<int, TipoServicioSEFEL, int, decimal?>> list1 = new List<Tuple<int, TipoServicioSEFEL, int, decimal?>>();
+                        List<Tuple<int, TipoServicioRENDALOR, int, decimal?>> list1 = new List<Tuple<int, TipoServicioRENDALOR, int, decimal?>>();
                         foreach (DataRow item in ds.Tables[3].Rows)
                         {
                             int idUsuario = Convert.ToInt32(item["IdUsuarioServidor"]);
-                            TipoServicioSEFEL tipo = (TipoServicioSEFEL)Convert.ToInt32(item["IdTipoServicioSEFEL"]);
+                            TipoServicioRENDALOR tipo = (TipoServicioRENDALOR)Convert.ToInt32(item["IdTipoServicioSEFEL"]);
                             int IdPlugin = Convert.ToInt32(item["IdPlugin"]);
                             decimal? precio = Convert.ToDecimal(item["PrecioUnitario"]);
-                            list1.Add(new Tuple<int, TipoServicioSEFEL, int, decimal?>(idUsuario, tipo, IdPlugin, precio));
+                            list1.Add(new Tuple<int, TipoServicioRENDALOR, int, decimal?>(idUsuario, tipo, IdPlugin, precio));
                         }
                         List<Tuple<int, ParamConfiguracion, string>> listaConfigPar = new List<Tuple<int, ParamConfiguracion, string>>();
                         foreach (DataRow item in ds.Tables[2].Rows)
@@ -911,7 +911,7 @@ namespace RalnoNex.DAO
                         }
                         if (ds.Tables[0].Rows.Count > 0)
                         {
-                            foreach (Tablas.SEFELServidor.UsuarioServidor item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.SEFELServidor.UsuarioServidor>(ds.Tables[0], tabla))
+                            foreach (Tablas.RENDALORServidor.UsuarioServidor item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.RENDALORServidor.UsuarioServidor>(ds.Tables[0], tabla))
                             {
                                 usrObj = BDManager.SEFELServidor.UsuarioServidor.ObtenerObjetoUsuario(item);
                                 usrObj.CadenaConexion = list3.Where(item => item.Item1 == usrObj.Id).Select(items => items.Item2).FirstOrDefault();
@@ -945,7 +945,7 @@ namespace RalnoNex.DAO
 
                 public static int? ObtenerUltimoId(BDConfig bdCfg)
                 {
-                    return BDHelper.ConsultarCampo<Tablas.SEFELServidor.UsuarioServidor, int>(bdCfg, " max(Id) ", " 1=1 ").Select(item => new Nullable<int>(item)).FirstOrDefault();
+                    return BDHelper.ConsultarCampo<Tablas.RENDALORServidor.UsuarioServidor, int>(bdCfg, " max(Id) ", " 1=1 ").Select(item => new Nullable<int>(item)).FirstOrDefault();
                 }
 
                 public static bool ExisteNombreIdUsuarioExistente(BDConfig bdCfg, int idUsuario, string nombreVerificar)
@@ -953,7 +953,7 @@ namespace RalnoNex.DAO
                     string condi = " rtrim(ltrim(Nombre)) = '" + EscaparSQL(nombreVerificar.Trim()) + "' ";
                     condi += $" and Id <> {idUsuario} ";
                     condi += " and Eliminado = 0 ";
-                    return BDHelper.Existe<Tablas.SEFELServidor.UsuarioServidor>(bdCfg, condi);
+                    return BDHelper.Existe<Tablas.RENDALORServidor.UsuarioServidor>(bdCfg, condi);
                 }
 
                 public static bool ExisteCorreoIdUsuarioExistente(BDConfig bdCfg, int idUsuario, string correoVerificar)
@@ -961,7 +961,7 @@ namespace RalnoNex.DAO
                     string condi = " rtrim(ltrim(Correo)) = '" + EscaparSQL(correoVerificar.Trim()) + "' ";
                     condi += $" and Id <> {idUsuario} ";
                     condi += " and Eliminado = 0 ";
-                    return BDHelper.Existe<Tablas.SEFELServidor.UsuarioServidor>(bdCfg, condi);
+                    return BDHelper.Existe<Tablas.RENDALORServidor.UsuarioServidor>(bdCfg, condi);
                 }
 
                 public static List<Clases.POCOS.Servidor.UsuarioServidorTimbre> ObtenerTimbresRestantesPorIdUsuarioServidor(BDConfig bdCfg, int idUsuarioServidor)
@@ -993,10 +993,10 @@ namespace RalnoNex.DAO
                     return null;
                 }
 
-                public static Tablas.SEFELServidor.UsuarioServidor BuscarPorRFC(BDConfig bdCfg, string rFC)
+                public static Tablas.RENDALORServidor.UsuarioServidor BuscarPorRFC(BDConfig bdCfg, string rFC)
                 {
-                    Tablas.SEFELServidor.UsuarioServidor tabla = new Tablas.SEFELServidor.UsuarioServidor();
-                    return BDHelper.Consultar<Tablas.SEFELServidor.UsuarioServidor>(bdCfg, tabla, null, " rtrim(ltrim(RFC)) = '" + EscaparSQL(rFC) + "' ", 1).FirstOrDefault();
+                    Tablas.RENDALORServidor.UsuarioServidor tabla = new Tablas.RENDALORServidor.UsuarioServidor();
+                    return BDHelper.Consultar<Tablas.RENDALORServidor.UsuarioServidor>(bdCfg, tabla, null, " rtrim(ltrim(RFC)) = '" + EscaparSQL(rFC) + "' ", 1).FirstOrDefault();
                 }
             }
 
@@ -1023,7 +1023,7 @@ namespace RalnoNex.DAO
                     string condicion = $"IdUsuarioServidor  = {idUsuarioServidor}";
                     if (soloActivos)
                     {
-                        condicion += $" and IdEstatus<> {(byte)Estatus.activo} ";
+                        condicion += $" and IdEstatus = {(byte)Estatus.Activo} ";
                     }
                     if (descartarEliminados)
                     { condicion += " and Eliminado = 0 "; }
@@ -1032,7 +1032,7 @@ namespace RalnoNex.DAO
 
                 private static List<RalnoNex.Clases.Servidor.Configuracion> ObtenerListaPorCondicion(BDConfig bdCfg, string condicion, int? numFilas = null)
                 {
-                    Tablas.SEFELServidor.UsuarioServidorConfiguracion tabla = new Tablas.SEFELServidor.UsuarioServidorConfiguracion();
+                    Tablas.RENDALORServidor.UsuarioServidorConfiguracion tabla = new Tablas.RENDALORServidor.UsuarioServidorConfiguracion();
                     int filas = int.MaxValue;
                     if (numFilas != null)
                     {
@@ -1047,7 +1047,7 @@ namespace RalnoNex.DAO
                         select top {filas} id from {tabla.Nombre} 
                         where {condicion}
                         
-                        select {BDHelper.ObtenerCamposStr<Tablas.SEFELServidor.UsuarioServidorConfiguracion>(tabla, tabla.Campos)} from {tabla.Nombre}
+                        select {BDHelper.ObtenerCamposStr<Tablas.RENDALORServidor.UsuarioServidorConfiguracion>(tabla, tabla.Campos)} from {tabla.Nombre}
                         where Id in (select Id from @ids)
                         order by FechaActualizacion                         
 
@@ -1058,7 +1058,7 @@ namespace RalnoNex.DAO
                         RalnoNex.Clases.Servidor.Configuracion confObj = null;
                         if (ds.Tables[0].Rows.Count > 0)
                         {
-                            foreach (Tablas.SEFELServidor.UsuarioServidorConfiguracion item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.SEFELServidor.UsuarioServidorConfiguracion>(ds.Tables[0], tabla))
+                            foreach (Tablas.RENDALORServidor.UsuarioServidorConfiguracion item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.RENDALORServidor.UsuarioServidorConfiguracion>(ds.Tables[0], tabla))
                             {
                                 confObj = BDManager.SEFELServidor.Configuracion.ObtenerObjetoConfiguracion(item);
                                 listaConfig.Add(confObj);
@@ -1093,7 +1093,7 @@ namespace RalnoNex.DAO
 
                 public static int ObtenerCount(BDConfig bdCfg, int idUsuarioServidor)
                 {
-                    return BDHelper.ConsultarCampo<Tablas.SEFELServidor.UsuarioServidorConfiguracion, int>(bdCfg, " count(id) ", $" IdUsuarioServidor = {idUsuarioServidor} ").First();
+                    return BDHelper.ConsultarCampo<Tablas.RENDALORServidor.UsuarioServidorConfiguracion, int>(bdCfg, " count(id) ", $" IdUsuarioServidor = {idUsuarioServidor} ").First();
                 }
             }
 
@@ -1103,9 +1103,9 @@ namespace RalnoNex.DAO
 
             public static class Activacion
             {
-                public static List<Tablas.SEFELServidor.UsuarioServidorActivacion> ObtenerLista(BDConfig bdCfg, int idUsuarioServidor)
+                public static List<Tablas.RENDALORServidor.UsuarioServidorActivacion> ObtenerLista(BDConfig bdCfg, int idUsuarioServidor)
                 {
-                    Tablas.SEFELServidor.UsuarioServidorActivacion tabla = new Tablas.SEFELServidor.UsuarioServidorActivacion();
+                    Tablas.RENDALORServidor.UsuarioServidorActivacion tabla = new Tablas.RENDALORServidor.UsuarioServidorActivacion();
                     string condicion = "1=1";
                     if (idUsuarioServidor > 0)
                     {
@@ -1114,9 +1114,9 @@ namespace RalnoNex.DAO
                     return BDHelper.Consultar(bdCfg, tabla, null, condicion);
                 }
 
-                public static Tablas.SEFELServidor.UsuarioServidorActivacion ObtenerUltima(BDConfig bdCfg, int idUsuarioServidor, int idPlugin)
+                public static Tablas.RENDALORServidor.UsuarioServidorActivacion ObtenerUltima(BDConfig bdCfg, int idUsuarioServidor, int idPlugin)
                 {
-                    Tablas.SEFELServidor.UsuarioServidorActivacion tabla = new Tablas.SEFELServidor.UsuarioServidorActivacion();
+                    Tablas.RENDALORServidor.UsuarioServidorActivacion tabla = new Tablas.RENDALORServidor.UsuarioServidorActivacion();
                     string consulta = $@"
                                 select top 1 * from UsuarioServidorActivacion
                                 where IdUsuarioServidor = {idUsuarioServidor} and IdPlugin = {idPlugin}
@@ -1133,7 +1133,7 @@ namespace RalnoNex.DAO
             {
                 public static RalnoNex.Clases.Servidor.UsuarioServidorModulo BuscarPorIdUsuarioServidor(BDConfig bdCfg, int IdUsuarioServidor)
                 {
-                    Tablas.SEFELServidor.UsuarioServidorModulos tabla = new Tablas.SEFELServidor.UsuarioServidorModulos();
+                    Tablas.RENDALORServidor.UsuarioServidorModulos tabla = new Tablas.RENDALORServidor.UsuarioServidorModulos();
                     return BDManager.SEFELServidor.UsuarioServidorModulo.ObtenerObjetoUsuarioServidorModulo(BDHelper.Consultar(bdCfg, tabla, null, $"IdUsuarioServidor = {IdUsuarioServidor}", 1).FirstOrDefault());
                 }
             }
@@ -1146,7 +1146,7 @@ namespace RalnoNex.DAO
             {
                 public static RalnoNex.Clases.Servidor.NotaAviso BuscarPorTipoNotaAviso(BDConfig bdCfg, TipoNotaAviso tipoNotaAviso)
                 {
-                    Tablas.SEFELServidor.NotaAviso tabla = new Tablas.SEFELServidor.NotaAviso();
+                    Tablas.RENDALORServidor.NotaAviso tabla = new Tablas.RENDALORServidor.NotaAviso();
                     return BDManager.SEFELServidor.NotaAviso.ObtenerObjetoNotaAviso(BDHelper.Consultar(bdCfg, tabla, null, $"IdTipoNotaAviso = {(int)tipoNotaAviso}", 1).FirstOrDefault());
                 }
 
@@ -1155,14 +1155,14 @@ namespace RalnoNex.DAO
                     string condi = $" {(int)plugin} IN ( SELECT value FROM OPENJSON(propiedadesjson,'$.IdPluginAplica')) ";
                     if (soloActivos)
                     {
-                        condi += $" and (IdEstatus <> {(int)Estatus.inactivo})";
+                        condi += $" and (IdEstatus <> {(int)Estatus.Inactivo})";
                     }
                     return ObtenerListaPorCondicion(bdCfg, condi);
                 }
 
                 public static List<RalnoNex.Clases.Servidor.NotaAviso> ObtenerListaPorCondicion(BDConfig bdCfg, string condicion, int? numFilas = null)
                 {
-                    Tablas.SEFELServidor.NotaAviso tabla = new Tablas.SEFELServidor.NotaAviso();
+                    Tablas.RENDALORServidor.NotaAviso tabla = new Tablas.RENDALORServidor.NotaAviso();
                     int filas = int.MaxValue;
                     if (numFilas != null)
                     {
@@ -1173,7 +1173,7 @@ namespace RalnoNex.DAO
 
                         declare @ids table (id int)
                                                  
-                        select  top {filas} {BDHelper.ObtenerCamposStr<Tablas.SEFELServidor.NotaAviso>(tabla, tabla.Campos)} from {tabla.Nombre}
+                        select  top {filas} {BDHelper.ObtenerCamposStr<Tablas.RENDALORServidor.NotaAviso>(tabla, tabla.Campos)} from {tabla.Nombre}
                         where  1 = 1 and {condicion}
                         order by Orden                       
 
@@ -1185,7 +1185,7 @@ namespace RalnoNex.DAO
 
                         if (ds.Tables[0].Rows.Count > 0)
                         {
-                            foreach (Tablas.SEFELServidor.NotaAviso item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.SEFELServidor.NotaAviso>(ds.Tables[0], tabla))
+                            foreach (Tablas.RENDALORServidor.NotaAviso item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.RENDALORServidor.NotaAviso>(ds.Tables[0], tabla))
                             {
                                 compObj = BDManager.SEFELServidor.NotaAviso.ObtenerObjetoNotaAviso(item);
 

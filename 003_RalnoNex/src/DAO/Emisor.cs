@@ -1,6 +1,5 @@
 using VELDEVAN.Base;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.DAO.Compilacion;
 using RalnoNex.DAO.Tablas.SEFEL;
 using RalnoNex.Enums;
 using RalnoNex.SAT.v33;
@@ -244,7 +243,7 @@ namespace RalnoNex.DAO
                 {
                     var bd = ObtenerBDConfig();
 
-                    var obj = new DAO.Tablas.SEFEL.Receptor(isNuevoRegistro: true);
+                    var obj = new DAO.Tablas.SEFEL.Receptor(ignorarCampos: true);
                     obj.EstablecerValorCampo<int>("Id", idReceptorEliminar);
 
                     return BDHelper.Actualizar(bd, obj, camposActualizar: [ new Campo<bool>("Eliminado") { Valor = true }, new Campo<DateTime>("FechaActualizacion") { Valor = SesionManager.FechaActual }]);
@@ -568,7 +567,7 @@ namespace RalnoNex.DAO
                         // Same id versus GUID matching rules as Receptor.Guardar.
                         if (Complemento.Id == 0 && !esSincronizacion)
                         {
-                            Complemento_BD.EstablecerValorCampo<Guid>(nameof(Complemento_BD.Guid), Complemento.Guid);
+                            Complemento_BD.EstablecerValorCampo<Guid>("Guid", Complemento.Guid);
                         }
                         else
                         {
@@ -591,7 +590,7 @@ namespace RalnoNex.DAO
                                 Complemento.Id = Complemento_BD.ObtenerValorCampo<int>(nameof(Complemento.Id));
                             }
 
-                            Complemento_BD.EstablecerValorCampo<Guid>(nameof(Complemento_BD.Guid), Complemento.Guid);
+                            Complemento_BD.EstablecerValorCampo<Guid>("Guid", Complemento.Guid);
                         }
 
                         BDHelper.EstablecerValoresCampos(Complemento, Complemento_BD,
@@ -707,7 +706,7 @@ namespace RalnoNex.DAO
                 {
                     var bd = ObtenerBDConfig();
 
-                    var obj = new DAO.Tablas.SEFEL.Comprobante(isNuevoRegistro: true);
+                    var obj = new DAO.Tablas.SEFEL.Comprobante(ignorarCampos: true);
                     obj.EstablecerValorCampo<int>("Id", idComprobante);
 
                     return BDHelper.Actualizar(bd, obj, camposActualizar: [

@@ -44,7 +44,7 @@ namespace RalnoNex.DAO
             /// fall back to the first general price for the service type. The result is null when
             /// neither exists.
             /// </summary>
-            public static string ObtenerPrecioServicioSEFEL(int idUsuarioServidor, TipoServicioSEFEL tipoServicioSEFEL)
+            public static string ObtenerPrecioServicioSEFEL(int idUsuarioServidor, TipoServicioRENDALOR tipoServicioSEFEL)
             {
                 var xm = string.Empty;
 

@@ -20,11 +20,11 @@ namespace RalnoNex.DAO
     {
         #region SEFELServidor
 
-        public static class SEFELServidor
+        public static partial class SEFELServidor
         {
             #region UsuarioServidorOrden
 
-            public static class UsuarioServidorOrden
+            public static partial class UsuarioServidorOrden
             {
                 #region ObtenerPorFila
 
@@ -144,9 +144,9 @@ namespace RalnoNex.DAO
                         script += @",MPMerchantOrderJson = '" + mPMerchantOrderJson.Replace("'", "''") + "'";
                     }
                     
-                    // Sin_seleccionar is the "no change" marker, so the stored status is kept when
+                    // Ninguno is the "no change" marker, so the stored status is kept when
                     // it is passed.
-                    if (estatusOrden != Enums.EstatusUsuarioServidorOrden.Sin_seleccionar)
+                    if (estatusOrden != Enums.EstatusUsuarioServidorOrden.Ninguno)
                     {
                         script += $@",IdEstatusUsuarioServidorOrden = {Convert.ToInt32(estatusOrden)}";
                     }
@@ -225,9 +225,9 @@ namespace RalnoNex.DAO
                             script += @",FechaCancelado = '" + fechaCancelado.Value.ToString("yyyy-MM-dd HH:mm:ss.fff") + "'";
                         }
 
-                        // Sin_seleccionar means "leave the status as it is": the status column is
+                        // Ninguno means "leave the status as it is": the status column is
                         // only written when a real status is passed.
-                        if (estatusOrden != Enums.EstatusUsuarioServidorOrden.Sin_seleccionar)
+                        if (estatusOrden != Enums.EstatusUsuarioServidorOrden.Ninguno)
                         {
                             script += $@",IdEstatusUsuarioServidorOrden = {Convert.ToInt32(estatusOrden)}";
                         }
@@ -333,12 +333,12 @@ namespace RalnoNex.DAO
                 #region ObtenerFechaActualizacion
 
                 /// <summary>
-                /// When no row is found the result is BDManager.MinFechaBD with Sin_seleccionar, so
+                /// When no row is found the result is BDManager.MinFechaBD with Ninguno, so
                 /// callers can tell a missing order from a real one by that pair.
                 /// </summary>
                 public static Tuple<DateTime, Enums.EstatusUsuarioServidorOrden> ObtenerFechaActualizacion(int idUsuarioServidorOrden)
                 {
-                    Tuple<DateTime, Enums.EstatusUsuarioServidorOrden> datos = new Tuple<DateTime, EstatusUsuarioServidorOrden>(BDManager.MinFechaBD, EstatusUsuarioServidorOrden.Sin_seleccionar);
+                    Tuple<DateTime, Enums.EstatusUsuarioServidorOrden> datos = new Tuple<DateTime, EstatusUsuarioServidorOrden>(BDManager.MinFechaBD, EstatusUsuarioServidorOrden.Ninguno);
 
                     var bdCfg = ObtenerBDConfigServidor();
 
@@ -355,7 +355,7 @@ namespace RalnoNex.DAO
 
                 /// <summary>
                 /// Unlike BuscarPorMerchantOrderId, this takes the id as text, trims it and
-                /// compares it as a quoted string; a null argument throws on Trim. Sin_seleccionar
+                /// compares it as a quoted string; a null argument throws on Trim. Ninguno
                 /// is returned when nothing matches.
                 /// </summary>
                 public static EstatusUsuarioServidorOrden ObtenerEstatusPorMerchantOrderId(string merchantOrderId)
@@ -370,7 +370,7 @@ namespace RalnoNex.DAO
                     {
                         return (EstatusUsuarioServidorOrden)(Convert.ToInt32(dt.Rows[0]["IdEstatusUsuarioServidorOrden"]));
                     }
-                    return EstatusUsuarioServidorOrden.Sin_seleccionar;
+                    return EstatusUsuarioServidorOrden.Ninguno;
                 }
                 #endregion
 

@@ -397,56 +397,6 @@ namespace RalnoNex.FinkokRegWS
 
 namespace RalnoNex.FinkokRegWS {
 
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
-    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="FinkokRegWS.Application")]
-    public interface Application {
-        
-        [System.ServiceModel.OperationContractAttribute(Action="edit", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="editResponse")]
-        RalnoNex.FinkokRegWS.editResponse1 edit(RalnoNex.FinkokRegWS.edit1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="edit", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        System.Threading.Tasks.Task<RalnoNex.FinkokRegWS.editResponse1> editAsync(RalnoNex.FinkokRegWS.edit1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="add", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="addResponse")]
-        RalnoNex.FinkokRegWS.addResponse1 add(RalnoNex.FinkokRegWS.add1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="add", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        System.Threading.Tasks.Task<RalnoNex.FinkokRegWS.addResponse1> addAsync(RalnoNex.FinkokRegWS.add1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="assign", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="assignResponse")]
-        RalnoNex.FinkokRegWS.assignResponse1 assign(RalnoNex.FinkokRegWS.assign1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="assign", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        System.Threading.Tasks.Task<RalnoNex.FinkokRegWS.assignResponse1> assignAsync(RalnoNex.FinkokRegWS.assign1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="switch", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="switchResponse")]
-        RalnoNex.FinkokRegWS.switchResponse1 @switch(RalnoNex.FinkokRegWS.switch1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="switch", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        System.Threading.Tasks.Task<RalnoNex.FinkokRegWS.switchResponse1> switchAsync(RalnoNex.FinkokRegWS.switch1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="get", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="getResponse")]
-        RalnoNex.FinkokRegWS.getResponse1 get(RalnoNex.FinkokRegWS.get1 request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="get", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute()]
-        System.Threading.Tasks.Task<RalnoNex.FinkokRegWS.getResponse1> getAsync(RalnoNex.FinkokRegWS.get1 request);
-    }
-
     [System.CodeDom.Compiler.GeneratedCode("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
     [System.ServiceModel.MessageContractAttribute(WrapperName="edit", WrapperNamespace="http://facturacion.finkok.com/registration", IsWrapped=false)]
     public partial class edit1 {

@@ -334,4 +334,78 @@ namespace RalnoNex.FinkokWS {
             }
         }
     }
+    
+    // Sin Order: la incidencia trae más elementos que los que lee el código y, con Order (xs:sequence), XmlSerializer
+    // deja de leer en el primer elemento que no conoce.
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="apps.services.soap.core.views")]
+    public class Incidencia {
+        
+        private string idIncidenciaField;
+        
+        private string codigoErrorField;
+        
+        private string mensajeIncidenciaField;
+        
+        private string extraInfoField;
+        
+        [System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string IdIncidencia {
+            get {
+                return this.idIncidenciaField;
+            }
+            set {
+                this.idIncidenciaField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string CodigoError {
+            get {
+                return this.codigoErrorField;
+            }
+            set {
+                this.codigoErrorField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string MensajeIncidencia {
+            get {
+                return this.mensajeIncidenciaField;
+            }
+            set {
+                this.mensajeIncidenciaField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string ExtraInfo {
+            get {
+                return this.extraInfoField;
+            }
+            set {
+                this.extraInfoField = value;
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://facturacion.finkok.com/stamp")]
+    public class stampResponse {
+        
+        private AcuseRecepcionCFDI stampResultField;
+        
+        [System.Xml.Serialization.XmlElementAttribute(IsNullable=true, Order=0)]
+        public AcuseRecepcionCFDI stampResult {
+            get {
+                return this.stampResultField;
+            }
+            set {
+                this.stampResultField = value;
+            }
+        }
+    }
 }

@@ -4,5 +4,9 @@ namespace RalnoNex.Enums
     {
         RENDALOR = 1,
         RENDALORServidor = 2,
+        /// <summary>
+        /// Esquema [App] (versiones, archivos de las apps) que vive en la BD RENDALORServidor
+        /// </summary>
+        SACCore = 3,
     }
 }

@@ -79,7 +79,19 @@ namespace RalnoNex.Enums
         Timbrado = 2,
         Cancelado = 3,
         Facturado = 4,
-        Oculto = 5
+        Oculto = 5,
+        /// <summary>
+        /// Resultado correcto de un proceso (por ejemplo la creación de la BD de un usuario servidor)
+        /// </summary>
+        Ok = 6,
+        /// <summary>
+        /// Resultado con error de un proceso
+        /// </summary>
+        Error = 7,
+        /// <summary>
+        /// Registro pendiente de procesar (por ejemplo un documento relacionado de un pago)
+        /// </summary>
+        Pendiente = 8
     }
     /// <summary>
     /// Pendiente is 0, so a default value reads as pending. NoSeleccionado again uses the 255
@@ -155,7 +167,11 @@ namespace RalnoNex.Enums
     {
         Finalizado = 0,
         Editando = 1,
-        Cancelado = 2
+        Cancelado = 2,
+        /// <summary>
+        /// No se pudo obtener el estatus del documento
+        /// </summary>
+        Error = 3
     }
     public enum EstatusLlaveLicenciaDesktop
     {
@@ -192,7 +208,8 @@ namespace RalnoNex.Enums
         [Description("Contra Cargo")]
         ContraCargo = 11,
         Pagado = 12,
-        Facturado = 13
+        Facturado = 13,
+        Activado = 14
     }
     public enum ExternalAuthProviderType
     {
@@ -240,7 +257,10 @@ namespace RalnoNex.Enums
         SEFELite,
 
         [Description("SEFELPOS Desktop")]
-        SEFELPOSDesktop
+        SEFELPOSDesktop,
+
+        [Description("SEFELPOS Usuario Móvil")]
+        SM_UsuarioMovil
     }
     /// <summary>
     /// Each value selects how images are attached to outgoing mail. The number is stored through
@@ -319,7 +339,13 @@ namespace RalnoNex.Enums
         [Description("Interscape")]
         Interscape,
         [Description("PAC10852")]
-        PACFk10852
+        PACFk10852,
+        [Description("SW")]
+        SW,
+        [Description("Evolution")]
+        Evolution,
+        [Description("ZZZ")]
+        ZZZ
     }
     /// <summary>
     /// The values are implicit positions. Append new countries at the end so that stored numbers
@@ -342,7 +368,9 @@ namespace RalnoNex.Enums
         [Description("República Dominicana")]
         RepublicaDominicana,
         [Description("Costa Rica")]
-        CostaRica
+        CostaRica,
+        [Description("[Ninguno]")]
+        Ninguno
     }
     /// <summary>
     /// These numbers identify configuration rows, so they must never be reused or renumbered. The
@@ -431,7 +459,9 @@ namespace RalnoNex.Enums
         [Description("DentePRO")]
         SeltaRel = 5,
         [Description("RENDALORClub")]
-        RENDALORClub = 6
+        RENDALORClub = 6,
+        [Description("Gestión de Compras")]
+        GESTIONCOMPRAS = 7
     }
     /// <summary>
     /// Ninguno is 0, so an unset provider reads as none.
@@ -570,7 +600,11 @@ namespace RalnoNex.Enums
         NETFULL = 0,
         NETCORE  = 1,
         NETSTANDARD = 2,
-        NET = 3
+        NET = 3,
+        /// <summary>
+        /// Target no determinado: la cadena de conexión se usa tal cual
+        /// </summary>
+        Unknown = 4
     }
     /// <summary>
     /// The values are implicit, starting at 0. Append new types at the end.
@@ -659,7 +693,37 @@ namespace RalnoNex.Enums
         SEFELREST_VideoTutoriales = 104,
 
         [Description("Instalación Sistema RENDALOR-Lite")]
-        SEFELite_InstalacionPC = 200
+        SEFELite_InstalacionPC = 200,
+
+        [Description("Bienvenida Sistema: Revisión de Configuración")]
+        BienvenidaSistemaRevisionConfiguracion = 300,
+
+        [Description("Bienvenida Sistema: Plugin Web")]
+        BienvenidaSistemaPluginWeb = 301,
+
+        [Description("Bienvenida Sistema: Plugin Web (Pago Ok)")]
+        BienvenidaSistemaPluginWebOkPago = 302,
+
+        [Description("Bienvenida Sistema: Revisión de Configuración SAT Ok")]
+        BienvenidaSistemaRevisionConfiguracionSATOK = 303,
+
+        [Description("Revisión de Configuración y Documentación Ok")]
+        RevisionConfiguracionDocumentacionOk = 304,
+
+        [Description("Disciplina Fiscal: Firma")]
+        DisciplinaFiscalFirma = 305,
+
+        [Description("Bienvenida Gestión de Compras: Revisión de Configuración")]
+        BienvenidaGestionComprasRevisionConfiguracion = 400,
+
+        [Description("Bienvenida Gestión de Compras: Plugin Web")]
+        BienvenidaGestionComprasPluginWeb = 401,
+
+        [Description("Bienvenida Gestión de Compras: Revisión de Configuración SAT Ok")]
+        BienvenidaGestionComprasRevisionConfiguracionSATOK = 402,
+
+        [Description("Bienvenida Gestión de Compras: Plugin Web (Pago Ok)")]
+        BienvenidaGestionComprasPluginWebOkPago = 403
     }
     public enum TipoDestinoPushNotification
     {
@@ -764,7 +828,9 @@ namespace RalnoNex.Enums
         [Description("Retención de IVA")]
         RetencionIVA = 3,
         [Description("Exento")]
-        Exento = 4
+        Exento = 4,
+        [Description("Ninguno")]
+        Ninguno = 5
     }
     public enum TipoNotaAviso
     {
@@ -777,7 +843,10 @@ namespace RalnoNex.Enums
         RENDALORStoreWeb = 5,
         MenuDigital = 6,
         Chatbot = 7,
-        Html = 8
+        Html = 8,
+        NOTA_AVISO_INFORMATIVA = 9,
+        NOTA_ACTUALIZACION_WOO_COMMERCE = 10,
+        NOTA_INFORMACION_GENERAL = 11
     }
     public enum TipoNotificacionSR
     {

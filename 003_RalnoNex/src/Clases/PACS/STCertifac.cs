@@ -14,6 +14,7 @@ using System.Xml.XPath;
 using System.Xml.Xsl;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
+using EmisorCredencial = RalnoNex.Clases.Sistema.EmisorCredencial;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 
@@ -205,6 +206,38 @@ namespace RalnoNex.Clases.PACS
         public string ObtenerXMLDesdePACPorUUID(string rfcEmisor, string uuid)
         {
             return null;
+        }
+
+        /// <summary>
+        /// Stub that returns null.
+        /// </summary>
+        public RespuestaWSPAC ComprobanteCancelacion(ComprobanteObj comprobante)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Stub that returns null.
+        /// </summary>
+        public Tuple<bool, string, string> ObtenerContrato(DatosEmpresaFirmaContrato datosEmpresaFirmaContrato)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Stub that returns null.
+        /// </summary>
+        public Tuple<bool, string> FirmarContratoPAC(string rFC, string contrato, string privacidad, string archivoCer)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Stub that always returns false.
+        /// </summary>
+        public bool VerificarRegistroCliente(Emisor receptor)
+        {
+            return false;
         }
         #endregion Métodos Públicos
     }

@@ -2,6 +2,7 @@ using MimeKit;
 using NLog;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
+using EmisorCredencial = RalnoNex.Clases.Sistema.EmisorCredencial;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 using System;
@@ -111,6 +112,38 @@ namespace RalnoNex.Clases.PACS
         public string ObtenerXMLDesdePACPorUUID(string rfcEmisor, string uuid)
         {
             return null;
+        }
+
+        /// <summary>
+        /// Stub that returns null.
+        /// </summary>
+        public RespuestaWSPAC ComprobanteCancelacion(ComprobanteObj comprobante)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Stub that returns null.
+        /// </summary>
+        public Tuple<bool, string, string> ObtenerContrato(DatosEmpresaFirmaContrato datosEmpresaFirmaContrato)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Stub that returns null.
+        /// </summary>
+        public Tuple<bool, string> FirmarContratoPAC(string rFC, string contrato, string privacidad, string archivoCer)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Stub that always returns false.
+        /// </summary>
+        public bool VerificarRegistroCliente(Emisor receptor)
+        {
+            return false;
         }
         #endregion Metodos Publicos
     }

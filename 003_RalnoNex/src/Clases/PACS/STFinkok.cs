@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Xml.Serialization;
 using RalnoNex.FinkokWS;
 using RalnoNex.Clases.Sistema;
+using EmisorCredencial = RalnoNex.Clases.Sistema.EmisorCredencial;
 using System.Threading;
 using System.ServiceModel;
 using RalnoNex.Clases.POCOS;
@@ -112,7 +113,7 @@ namespace RalnoNex.Clases.PACS
                 //Si el sello generado del comprobante esta en blanco, obtener sello de un PAC, ya que no en todos los comprobantes se genera de acuerdo al estándar del SAT
                 if (ComprobanteManager.VersionCFDIActual <= 3.3M || string.IsNullOrEmpty(comprobante.Sello))
                 {
-                    SesionManager.DebugMsg("Inicia generar sello ...", NivelAlerta.Verbosity);
+                    SesionManagerBase.DebugMsg("Inicia generar sello ...", NivelAlerta.Debug);
                     comprobante.Sello = STFinkok.GenerarSelloFinkok(comprobante);
                 }
 
@@ -173,7 +174,7 @@ namespace RalnoNex.Clases.PACS
                     VerificarRegistroCliente(comprobante.Emisor);
 
                     //El entorno es real o no es debug ("Local")
-                    if (SesionManager.Entorno != Entorno.Debug)
+                    if (SesionManager.Entorno != Entorno.Desarrollo)
                     {
                         //Se haya puesto para recopilar error de Finkok
                         if (Debugger.IsAttached && !SesionManager.EsWeb)
@@ -231,7 +232,7 @@ namespace RalnoNex.Clases.PACS
                         {
                             // comprobante is passed by ref, so the object carrying the stamp
                             // replaces the caller's reference.
-                            comprobante = resultadoPAC.AgregarTimbreFiscal(comprobante, Enums.PAC.Finkok);
+                            comprobante = resultadoPAC.AgregarTimbreFiscal(comprobante, Enums.PAC.PACFk10852);
                         }
                     }
                     else
@@ -436,7 +437,7 @@ namespace RalnoNex.Clases.PACS
             tfd.Estatus = Enums.Estatus.Activo;
             tfd.FechaActualizacion = SesionManager.FechaActual;
             tfd.SelloCFD = "qt0mGWqwQB/I9xH838GexKIRcouF4hnyN3jMPNl1l7378/z1drUKXbI2YPZjHl0d6Tw6s+feMB8kU6CWU2bTtVMTOPWXobvCqen6x5Ybn02QDKQ8c5TfNRhmxoFqzn0mXlKsQ73FRvkM9Fq9KagAS0VrxBb3tbZ3AImvjS6oR1M=";
-            tfd.PAC = Enums.PAC.Finkok;
+            tfd.PAC = Enums.PAC.PACFk10852;
             return new Complemento(comprobante);
         }
 
@@ -494,7 +495,7 @@ namespace RalnoNex.Clases.PACS
             // loop.
             while (volverIntentar)
             {
-                SesionManager.DebugMsg($"intengo crear bat cadena original: {contadorIntentos} ",  NivelAlerta.Verbosity);
+                SesionManagerBase.DebugMsg($"intengo crear bat cadena original: {contadorIntentos} ",  NivelAlerta.Debug);
                 if (!SesionManager.EsWeb)
                 {
                     // In the web app, RutaRootServidor is used with a separator appended; the
@@ -520,7 +521,7 @@ namespace RalnoNex.Clases.PACS
                 {
                     if (SesionManager.XSLTLocal == false)
                     {
-                        SesionManager.DebugMsg("Generando sello cadena original con ruta '" + path + "'", NivelAlerta.Verbosity);
+                        SesionManagerBase.DebugMsg("Generando sello cadena original con ruta '" + path + "'", NivelAlerta.Debug);
                         // If building the chain throws, the exception is only logged, and
                         // cadenaOriginalActual keeps its previous value. The signing below then
                         // runs on that value.
@@ -528,7 +529,7 @@ namespace RalnoNex.Clases.PACS
                     }
                     else
                     {
-                        SesionManager.DebugMsg("Generando sello con cadenaoriginal_local.xslt...",NivelAlerta.Verbosity );
+                        SesionManagerBase.DebugMsg("Generando sello con cadenaoriginal_local.xslt...",NivelAlerta.Debug );
                         // The local XSLT is chosen by renaming only an exact "cadenaoriginal.xslt"
                         // in the path. The default path ends in "cadenaoriginal_3_3.xslt", so it
                         // is passed through unchanged.
@@ -540,7 +541,7 @@ namespace RalnoNex.Clases.PACS
                 catch (Exception e)
                 {
                     log.Warn("No se pudo crear la cadena original", e);
-                    SesionManager.DebugMsg("No se pudo generar la cadena original", NivelAlerta.Error);
+                    SesionManagerBase.DebugMsg("No se pudo generar la cadena original", NivelAlerta.Error);
                 }
 
                 #endregion
@@ -610,7 +611,7 @@ namespace RalnoNex.Clases.PACS
                 }
                 catch (Exception exc)
                 {
-                    SesionManager.DebugMsg($"falló crear bat cadena original #{contadorIntentos}: {exc.Message}", NivelAlerta.Error);
+                    SesionManagerBase.DebugMsg($"falló crear bat cadena original #{contadorIntentos}: {exc.Message}", NivelAlerta.Error);
                     if (contadorIntentos >= 5)
                     {
                         throw new Exception("Se superó el máximo número de intentos de creación del archivo .bat de generación de sello: " + exc.Message);
@@ -627,7 +628,7 @@ namespace RalnoNex.Clases.PACS
             try
             {
                 log.Info("se va a ejecutar el siguiente comando para crear el sello: " + $@"{temp}generarsello{guidCadOr}.bat" + " ");
-                SesionManager.DebugMsg("se va a ejecutar el siguiente comando para crear el sello: " + $@"{temp}generarsello{guidCadOr}.bat" + " ", NivelAlerta.Verbosity);
+                SesionManagerBase.DebugMsg("se va a ejecutar el siguiente comando para crear el sello: " + $@"{temp}generarsello{guidCadOr}.bat" + " ", NivelAlerta.Debug);
                 if (ComprobanteManager.SegundaOpcionGenerarSello==false)
                 {
                     Process p = new Process();
@@ -657,7 +658,7 @@ namespace RalnoNex.Clases.PACS
             {
                 log.Error("Error en ejecución comando crear sello", ex);
 
-                SesionManager.DebugMsg("falló crear bat cadena original segunda opción: " + ex.Message, NivelAlerta.Error);
+                SesionManagerBase.DebugMsg("falló crear bat cadena original segunda opción: " + ex.Message, NivelAlerta.Error);
             }
 
             //Esperar a que se genere el txt de la respuesta del sello
@@ -681,7 +682,7 @@ namespace RalnoNex.Clases.PACS
                     }
 
                     log.Info("incrementando contador espera de sello");
-                    SesionManager.DebugMsg($"incrementando contador espera de sello #{cicloRevisarArch}", NivelAlerta.Verbosity);
+                    SesionManagerBase.DebugMsg($"incrementando contador espera de sello #{cicloRevisarArch}", NivelAlerta.Debug);
                     cicloRevisarArch++;
                 }
             }
@@ -746,7 +747,7 @@ namespace RalnoNex.Clases.PACS
                 System.IO.File.Delete(temp + nombreArchivoKey + ".enc");
             }
 
-            SesionManager.DebugMsg("fin generar sello fink... ", NivelAlerta.Verbosity);
+            SesionManagerBase.DebugMsg("fin generar sello fink... ", NivelAlerta.Debug);
             // Returns the base64 seal text exactly as read. It is empty if openssl wrote an empty
             // file.
             return sello;
@@ -1024,7 +1025,7 @@ namespace RalnoNex.Clases.PACS
 
                     // In the Debug environment nothing is sent, and a successful cancellation is
                     // reported.
-                    if (SesionManager.Entorno != Entorno.Debug)
+                    if (SesionManager.Entorno != Entorno.Desarrollo)
                     {
                         RalnoNex.FinkokWS_Cancel.cancelResponse result = cancela.cancel(stamp);
 
@@ -1055,7 +1056,7 @@ namespace RalnoNex.Clases.PACS
                 {
                     // A registered custom function receives the invoice data as JSON plus the same
                     // certificate and key bytes built above.
-                    resultado = ComprobanteManager.FuncionCancelarEspecialSTFinkok(new DatosComprobante { EmisorRFC = comprobante.Emisor.RFC, Folio = comprobante.Folio, Id = comprobante.Id, Serie = comprobante.Serie, TipoDocumento = comprobante.TipoDocumento, UUID = comprobante.ObtenerUUID() }.SerializarJson(), codigoMotivo, folioFiscalSustitucion, UsuarioFinkok, ContraseniaFinkok, stringToBase64ByteArray(cer_pem), stringToBase64ByteArray(key_enc));
+                    resultado = ComprobanteManager.FuncionCancelarEspecialSTFinkok(UtileriasCore.SerializarJson(new DatosComprobante { EmisorRFC = comprobante.Emisor.RFC, Folio = comprobante.Folio, Id = comprobante.Id, Serie = comprobante.Serie, TipoDocumento = comprobante.TipoDocumento, UUID = comprobante.ObtenerUUID() }), codigoMotivo, folioFiscalSustitucion, UsuarioFinkok, ContraseniaFinkok, stringToBase64ByteArray(cer_pem), stringToBase64ByteArray(key_enc));
                 }
 
                 return resultado;
@@ -1383,7 +1384,7 @@ namespace RalnoNex.Clases.PACS
                 {
                     // In Real, a pending-cancellation record with state "C" and status "201" is
                     // reported as cancelled without querying the SAT status.
-                    if (SesionManager.Entorno == Entorno.Real)
+                    if (SesionManager.Entorno == Entorno.Produccion)
                     {
                         var porCancelar = ObtenerPendienteCancelacion(uuid);
 
@@ -1421,7 +1422,7 @@ namespace RalnoNex.Clases.PACS
                     request.total = comp.Total.ToString();
 
                     // The Debug environment reports success without calling the service.
-                    if (SesionManager.Entorno != Entorno.Debug)
+                    if (SesionManager.Entorno != Entorno.Desarrollo)
                     {
                         RalnoNex.FinkokWS_Cancel.get_sat_statusResponse result = cancela.get_sat_status(request);
 
@@ -1446,7 +1447,7 @@ namespace RalnoNex.Clases.PACS
                 }
                 else
                 {
-                    resultado = ComprobanteManager.FuncionObtenerEstatusSATEspecialSTFinkok(new DatosComprobante { UUID = uuid, EmisorRFC = comp.Emisor.Rfc, ReceptorRFC = comp.Receptor.Rfc, Total = comp.Total.ToString() }.SerializarJson(), UsuarioFinkok, ContraseniaFinkok);
+                    resultado = ComprobanteManager.FuncionObtenerEstatusSATEspecialSTFinkok(UtileriasCore.SerializarJson(new DatosComprobante { UUID = uuid, EmisorRFC = comp.Emisor.Rfc, ReceptorRFC = comp.Receptor.Rfc, Total = comp.Total.ToString() }), UsuarioFinkok, ContraseniaFinkok);
                 }
                 return resultado;
             }
@@ -1488,7 +1489,7 @@ namespace RalnoNex.Clases.PACS
                 request.password = ContraseniaFinkok;
                 request.uuid = rfcReceptor;
 
-                if (SesionManager.Entorno != Entorno.Debug)
+                if (SesionManager.Entorno != Entorno.Desarrollo)
                 {
                     RalnoNex.FinkokWS_Cancel.query_pending_cancellationResponse result = cancela.query_pending_cancellation(request);
 
@@ -1612,7 +1613,7 @@ namespace RalnoNex.Clases.PACS
                 }
                 else
                 {
-                    rptaFinal = ComprobanteManager.FuncionObtenerSolicitudesCancelacionSATFinkok(new DatosComprobante { ReceptorRFC = rFCReceptor }.SerializarJson(false),UsuarioFinkok , ContraseniaFinkok);
+                    rptaFinal = ComprobanteManager.FuncionObtenerSolicitudesCancelacionSATFinkok(UtileriasCore.SerializarJson(new DatosComprobante { ReceptorRFC = rFCReceptor }, false),UsuarioFinkok , ContraseniaFinkok);
                 }
                 return rptaFinal;
             }

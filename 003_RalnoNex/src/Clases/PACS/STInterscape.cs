@@ -1,10 +1,9 @@
-using DAOSEFEL.DAO;
 using NLog;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
+using EmisorCredencial = RalnoNex.Clases.Sistema.EmisorCredencial;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
-using RalnoNex.Properties;
 using System;
 using System.Collections.Generic;
 
@@ -105,6 +104,26 @@ namespace RalnoNex.Clases.PACS
         public string ObtenerXMLDesdePACPorUUID(string rfcEmisor, string uuid)
         {
             return null;
+        }
+
+        public RespuestaWSPAC ComprobanteCancelacion(ComprobanteObj comprobante)
+        {
+            return null;
+        }
+
+        public Tuple<bool, string, string> ObtenerContrato(DatosEmpresaFirmaContrato datosEmpresaFirmaContrato)
+        {
+            return null;
+        }
+
+        public Tuple<bool, string> FirmarContratoPAC(string rFC, string contrato, string privacidad, string archivoCer)
+        {
+            return null;
+        }
+
+        public bool VerificarRegistroCliente(Emisor receptor)
+        {
+            return false;
         }
     }
 }

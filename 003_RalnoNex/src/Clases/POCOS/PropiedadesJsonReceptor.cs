@@ -11,7 +11,7 @@ namespace RalnoNex.Clases.POCOS
 
         public PropiedadesJsonReceptor()
         {
-            this.RegimenFiscal = c_RegimenFiscal._616;
+            this.RegimenFiscal = c_RegimenFiscal.SinObligacionesFiscales;
             // The Decimal constructor with scale 1 gives 4.0, so versions 4.0 and later get CN01
             // and earlier ones get G01.
             if (ComprobanteManager.VersionCFDIActual >= new Decimal(40,0,0,false,1))

@@ -1,4 +1,3 @@
-using RalnoNex.Clases.Dominio;
 using RalnoNex.Clases.Servidor;
 using System;
 using System.Collections.Generic;

@@ -101,7 +101,7 @@ namespace RalnoNex.Clases.POCOS
         }
 
         /// <summary>
-        /// Empty string unless the status is Pagado, Activado or Finalizado and the stored payment
+        /// Empty string unless the status is Pagado, Activado or Cerrado and the stored payment
         /// id is above 0. A zero or negative id also gives an empty string.
         /// </summary>
         public string MPPaymentId
@@ -113,7 +113,7 @@ namespace RalnoNex.Clases.POCOS
                 if (
                     UsuarioServidorOrdenBase.EstatusUsuarioServidorOrden == Enums.EstatusUsuarioServidorOrden.Pagado
                     || UsuarioServidorOrdenBase.EstatusUsuarioServidorOrden == Enums.EstatusUsuarioServidorOrden.Activado
-                    || UsuarioServidorOrdenBase.EstatusUsuarioServidorOrden == Enums.EstatusUsuarioServidorOrden.Finalizado
+                    || UsuarioServidorOrdenBase.EstatusUsuarioServidorOrden == Enums.EstatusUsuarioServidorOrden.Cerrado
                     )
                 {
                     if (UsuarioServidorOrdenBase.MPPaymentId > 0)

@@ -7,7 +7,7 @@ using NLog;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
 using Newtonsoft.Json.Linq;
-using Data = RalnoNex.DAO.BDManager.RENDALORServidor.AppVersion;
+using Data = RalnoNex.DAO.BDManager.SEFELServidor.AppVersion;
 
 namespace RalnoNex.Clases.Servidor
 {
@@ -282,7 +282,7 @@ namespace RalnoNex.Clases.Servidor
             if (idUsuarioServidor > 0) 
             {
                 // Fallback value, used only if the lookup below does not assign one.
-                identificadorApp = Enums.IdentificadorApp.PUNTODEVENTA;
+                identificadorApp = Enums.IdentificadorApp.SEFELPOS;
                 // Backslashes are doubled because the path is written straight into a JSON string
                 // literal.
                 string rutaInstalacion = UtileriasCore.ObtenerRutaActual().Replace("\\", "\\\\");

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using RalnoNex.Clases.Sistema;
-using Data = RalnoNex.DAO.BDManager.RENDALORServidor.RegistroTimbre;
+using Data = RalnoNex.DAO.BDManager.SEFELServidor.RegistroTimbre;
 
 namespace RalnoNex.Clases.Servidor
 {
@@ -63,6 +63,11 @@ namespace RalnoNex.Clases.Servidor
             // Deletion is delegated by Id only, so an unsaved record (Id not yet assigned) depends
             // on how the data layer treats that value.
             return Data.Eliminar(Id);
+        }
+
+        public override NombreTipoTabla ObtenerTabla()
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>

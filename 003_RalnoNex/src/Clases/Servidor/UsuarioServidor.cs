@@ -519,13 +519,18 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
         // returns overwrites the current one, so a new account takes its database id only after
         // this call.
         base.Guardar(false);
-        Id = BDManager.RENDALORServidor.UsuarioServidor.Guardar(this, esSincronizacion, crearConfiguracion, diasActivacionRegistrar, modulos);
+        Id = BDManager.SEFELServidor.UsuarioServidor.Guardar(this, esSincronizacion, crearConfiguracion, diasActivacionRegistrar, modulos);
         return Id;
     }
 
     public override bool Eliminar()
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.Eliminar(Id);
+        return BDManager.SEFELServidor.UsuarioServidor.Eliminar(Id);
+    }
+
+    public override NombreTipoTabla ObtenerTabla()
+    {
+        throw new NotImplementedException();
     }
 
     #region Otros
@@ -537,7 +542,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>Usuario actualizado</returns>
     public static UsuarioServidor Buscar(int idUsuarioCargar)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorId(idUsuarioCargar);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorId(idUsuarioCargar);
     }
 
     /// <summary>
@@ -547,7 +552,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>true o false dependiendo del éxito de la eliminación</returns>
     public static bool Eliminar(int idUsuarioEliminar)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.Eliminar(idUsuarioEliminar);
+        return BDManager.SEFELServidor.UsuarioServidor.Eliminar(idUsuarioEliminar);
     }
 
     /// <summary>
@@ -558,7 +563,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>Lista con los Usuarios</returns>
     public static List<UsuarioServidor> ObtenerLista(bool soloActivos = true, bool descartarEliminados = true, string filtro = null, int idUsuarioServidorPadre = 0, string condicionesExtra = null)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerLista(soloActivos, descartarEliminados, filtro, idUsuarioServidorPadre, condicionesExtra);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerLista(soloActivos, descartarEliminados, filtro, idUsuarioServidorPadre, condicionesExtra);
     }
 
     /// <summary>
@@ -568,7 +573,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>Lista con las órdenes</returns>
     public static List<UsuarioServidorOrden> ObtenerListaOrdenes(int idUsuarioServidor, int numRegistros = int.MaxValue)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerListaOrdenes(idUsuarioServidor, numRegistros);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerListaOrdenes(idUsuarioServidor, numRegistros);
     }
 
     /// <summary>
@@ -578,37 +583,37 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>Lista con los Usuarios</returns>
     public static UsuarioServidor BuscarPorGuid(Guid guid)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorGuid(guid);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorGuid(guid);
     }
 
     public static Web.POCOS.ConfigBaseEmpresa ObtenerConfigBaseEmpresaPorDominio(string dominio)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerConfigBaseEmpresaPorDominio(dominio);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerConfigBaseEmpresaPorDominio(dominio);
     }
 
     public static List<Web.POCOS.ConfigBaseEmpresaDominio> ObtenerConfigBaseDominiosUsuariosServidor()
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerConfigBaseDominiosUsuariosServidor();
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerConfigBaseDominiosUsuariosServidor();
     }
 
     public static bool NombreDuplicado(int idUsuario, string nombreVerificar)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ExisteNombre(idUsuario, nombreVerificar);
+        return BDManager.SEFELServidor.UsuarioServidor.ExisteNombre(idUsuario, nombreVerificar);
     }
 
     public List<PACTimbresRestantes> ObtenerTimbresRestantes()
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerTimbresRestantes(Id);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerTimbresRestantes(Id);
     }
 
     public static double ObtenerTimbresRestantesPorGuidUsuarioServidor(string guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerTotalTimbresRestantes(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerTotalTimbresRestantes(guidUsuarioServidor);
     }
 
     public static bool RequiereActivacionMovil(string guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.RequiereActivacionMovil(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.RequiereActivacionMovil(guidUsuarioServidor);
     }
 
     /// <summary>
@@ -617,7 +622,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// </summary>
     public static int ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(string guidUsuario, PAC pAC)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerTotalTimbresRestantesGuidUsuarioIdPac(guidUsuario, pAC);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerTotalTimbresRestantesGuidUsuarioIdPac(guidUsuario, pAC);
     }
 
     /// <summary>
@@ -626,12 +631,12 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// </summary>
     public static int ObtenerTimbresRestantesPorGuidUsuarioServidorIdPACSinTransaccion(string guidUsuario, PAC pAC)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerTotalTimbresRestantesGuidUsuarioIdPacSinTransaccion(guidUsuario, pAC);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerTotalTimbresRestantesGuidUsuarioIdPacSinTransaccion(guidUsuario, pAC);
     }
 
     public decimal ObtenerPrecioUnitarioServicio(int idUsuarioServidor, TipoServicioRENDALOR tipoServicioRENDALOR)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerPrecioUnitarioServicio(idUsuarioServidor, tipoServicioRENDALOR);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerPrecioUnitarioServicio(idUsuarioServidor, tipoServicioRENDALOR);
     }
 
     /// <summary>
@@ -644,7 +649,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     {
         // Consumes exactly one stamp for the given receipt and fiscal folio. ConsumirTimbres takes
         // an explicit count for multi-stamp consumption.
-        return BDManager.RENDALORServidor.UsuarioServidor.ConsumirTimbre(guidUsuarioServidor, pAC, guidComprobante, folioFiscal, guidUsuarioActual, nombreUsuarioActual, tipoConsumo);
+        return BDManager.SEFELServidor.UsuarioServidor.ConsumirTimbre(guidUsuarioServidor, pAC, guidComprobante, folioFiscal, guidUsuarioActual, nombreUsuarioActual, tipoConsumo);
     }
 
     /// <summary>
@@ -654,7 +659,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>true o false dependiendo del éxito de inicialización</returns>
     public static Task<bool> InicializarBaseDeDatosPorUsuarioYPlugin(UsuarioServidor usuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.InicializarBaseDeDatosPorUsuarioYPlugin(usuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.InicializarBaseDeDatosPorUsuarioYPlugin(usuarioServidor);
     }
 
     /// <summary>
@@ -666,7 +671,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <param name="borrarAnteriores">Opción para borrar database anteriores</param>
     public static void RegistrarEstatusCreacionBD(Guid guidUsuarioServidor, Estatus estatus, string mensaje, bool borrarAnteriores = false)
     {
-        BDManager.RENDALORServidor.UsuarioServidor.RegistrarEstatusCreacionBD(guidUsuarioServidor, estatus, mensaje, borrarAnteriores);
+        BDManager.SEFELServidor.UsuarioServidor.RegistrarEstatusCreacionBD(guidUsuarioServidor, estatus, mensaje, borrarAnteriores);
     }
 
     /// <summary>
@@ -675,12 +680,12 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// </summary>
     public static bool ConsumirTimbres(string guidUsuarioServidor, PAC pAC, string guidComprobante, string folioFiscal, string guidUsuarioActual, string nombreUsuarioActual, TipoConsumo tipoConsumo, int timbresDescontar)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ConsumirTimbres(guidUsuarioServidor, pAC, guidComprobante, folioFiscal, guidUsuarioActual, nombreUsuarioActual, tipoConsumo, timbresDescontar);
+        return BDManager.SEFELServidor.UsuarioServidor.ConsumirTimbres(guidUsuarioServidor, pAC, guidComprobante, folioFiscal, guidUsuarioActual, nombreUsuarioActual, tipoConsumo, timbresDescontar);
     }
 
     public static bool ActualizarEstatus(Guid guidUsuarioServidor, Estatus nuevoEstatus)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ActualizarEstatus(guidUsuarioServidor, nuevoEstatus);
+        return BDManager.SEFELServidor.UsuarioServidor.ActualizarEstatus(guidUsuarioServidor, nuevoEstatus);
     }
 
     /// <summary>
@@ -691,27 +696,27 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>true si el correo es duplicado</returns>
     public static bool CorreoDuplicado(int idUsuario, string correoVerificar)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ExisteCorreo(idUsuario, correoVerificar);
+        return BDManager.SEFELServidor.UsuarioServidor.ExisteCorreo(idUsuario, correoVerificar);
     }
 
     public static bool RFCDuplicado(int idUsuarioServidor, string rFC)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ExisteRFC(idUsuarioServidor, rFC);
+        return BDManager.SEFELServidor.UsuarioServidor.ExisteRFC(idUsuarioServidor, rFC);
     }
 
     public static bool ActualizarSerieFolioRFC(string rfc, string serie, int ultimoFolio)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ActualizarSerieFolioRFC(rfc, serie, ultimoFolio);
+        return BDManager.SEFELServidor.UsuarioServidor.ActualizarSerieFolioRFC(rfc, serie, ultimoFolio);
     }
 
     public static UsuarioServidor BuscarPorRFC(string rFC)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorRFC(rFC);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorRFC(rFC);
     }
 
     public static Tuple<Guid, Estatus, string> ObtenerGuidEstatusYCnxPorCorreo(string correo)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerGuidEstatusYCnxPorCorreo(correo);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerGuidEstatusYCnxPorCorreo(correo);
     }
 
     /// <summary>
@@ -721,12 +726,12 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>Tulpa con la información del usuario</returns>
     public static Tuple<Guid, Estatus, string, Guid> ObtenerGuidEstatusYCnxPorNombreUsuarioDirectorio(string nombreUsuario)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerGuidEstatusYCnxPorNombreUsuarioDirectorio(nombreUsuario);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerGuidEstatusYCnxPorNombreUsuarioDirectorio(nombreUsuario);
     }
 
     public static Tuple<string, int> ObtenerSerieFolioRFC(string rFC)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerSerieFolioRFC(rFC);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerSerieFolioRFC(rFC);
     }
 
     /// <summary>
@@ -736,22 +741,22 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>Objeto con la información del usuario</returns>
     public static UsuarioServidor BuscarPorId(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorId(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorId(idUsuarioServidor);
     }
 
     public static UsuarioServidor BuscarSimple(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorIdSimple(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorIdSimple(idUsuarioServidor);
     }
 
     public static UsuarioServidor BuscarSimple(Guid guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorGuidSimple(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorGuidSimple(guidUsuarioServidor);
     }
 
     public static UsuarioServidor BuscarPorIdAccountCRMSimple(int accountId, TipoApp tipoApp)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorIdAccountCRMSimple(accountId, tipoApp);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorIdAccountCRMSimple(accountId, tipoApp);
     }
 
 
@@ -762,38 +767,38 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns>Usuario servidor</returns>
     public static UsuarioServidor BuscarPorGuidDatosIndispensables(Guid guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarPorGuidDatosIndispensables(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarPorGuidDatosIndispensables(guidUsuarioServidor);
     }
 
     public static UsuarioServidor BuscarSimpleBasico(Guid guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarSimpleBasico(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarSimpleBasico(guidUsuarioServidor);
     }
 
     public static UsuarioServidor BuscarSimpleBasico(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.BuscarSimpleBasico(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.BuscarSimpleBasico(idUsuarioServidor);
     }
 
     public static List<UsuarioServidor> ObtenerListaSimpleBasico()
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerListaSimpleBasico(null);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerListaSimpleBasico(null);
     }
 
 
     public static int ObtenerIdUsuarioServidorPorLlave(string llaveRefUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerIdUsuarioServidorPorLlave(llaveRefUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerIdUsuarioServidorPorLlave(llaveRefUsuarioServidor);
     }
 
     public static Guid ObtenerGuidPorId(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerGuidPorId(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerGuidPorId(idUsuarioServidor);
     }
 
     public static void ActualizarArchivoLlave(int idUsuarioServidor, string llaveEncStr)
     {
-        BDManager.RENDALORServidor.UsuarioServidor.ActualizarArchivoLlave(idUsuarioServidor, llaveEncStr);
+        BDManager.SEFELServidor.UsuarioServidor.ActualizarArchivoLlave(idUsuarioServidor, llaveEncStr);
     }
 
     /// <summary>
@@ -802,22 +807,22 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// </summary>
     public static int? ObtenerIdPorGuid(Guid guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerGuidPorId(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerGuidPorId(guidUsuarioServidor);
     }
 
     public static int? ObtenerIdUsuarioServidorPadre(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerIdUsuarioServidorPadre(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerIdUsuarioServidorPadre(idUsuarioServidor);
     }
 
     public static int ObtenerIdEstatus(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerIdEstatus(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerIdEstatus(idUsuarioServidor);
     }
 
     public static TipoUsuario ObtenerTipoUsuario(string guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerTipoUsuario(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerTipoUsuario(guidUsuarioServidor);
     }
 
     /// <summary>
@@ -828,7 +833,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns></returns>
     public static bool GuardarPreciosEspecificos(int idUsuarioServidor, List<Tuple<TipoServicioRENDALOR, int, decimal?>> preciosEspecificos)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.GuardarPreciosEspecificos(idUsuarioServidor, preciosEspecificos);
+        return BDManager.SEFELServidor.UsuarioServidor.GuardarPreciosEspecificos(idUsuarioServidor, preciosEspecificos);
     }
 
     /// <summary>
@@ -839,7 +844,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns></returns>
     public static List<UsuarioServidor> ObtenerListaSimple(bool descartarEliminados, string condicionSql = null)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerListaSimple(descartarEliminados, condicionSql);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerListaSimple(descartarEliminados, condicionSql);
     }
 
     /// <summary>
@@ -848,17 +853,17 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// </summary>
     public static int TransferirTimbres(int idUsrSrvFuente, int idUsrSrvDestino, PAC pac, int timbres)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.TransferirTimbres(idUsrSrvFuente, idUsrSrvDestino, pac, timbres);
+        return BDManager.SEFELServidor.UsuarioServidor.TransferirTimbres(idUsrSrvFuente, idUsrSrvDestino, pac, timbres);
     }
 
     public static bool ActualizarPropiedadesJson(Guid guidUsuarioServidor, string propiedadesJsonStr)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ActualizarPropiedadesJson(guidUsuarioServidor, propiedadesJsonStr);
+        return BDManager.SEFELServidor.UsuarioServidor.ActualizarPropiedadesJson(guidUsuarioServidor, propiedadesJsonStr);
     }
 
     public static PropiedadesJsonUsuarioServidor ObtenerPropiedadesJson(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerPropiedadesJson(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerPropiedadesJson(idUsuarioServidor);
     }
 
     /// <summary>
@@ -868,22 +873,22 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns></returns>
     public static string ObtenerCadenaConexion(string guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerCadenaConexion(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerCadenaConexion(guidUsuarioServidor);
     }
 
     public static Guid ObtenerGuidPorRFC(List<string> rFCEmpActivado)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerGuidPorRFC(rFCEmpActivado);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerGuidPorRFC(rFCEmpActivado);
     }
 
     public static string ObtenerNombrePorId(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerNombrePorId(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerNombrePorId(idUsuarioServidor);
     }
 
     public static bool Existe(Guid guidEmpresa)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.Existe(guidEmpresa);
+        return BDManager.SEFELServidor.UsuarioServidor.Existe(guidEmpresa);
     }
 
     #endregion Otros
@@ -894,7 +899,7 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
     /// <returns></returns>
     public static string CalcularSiguienteRFC()
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.CalcularSiguienteRFC();
+        return BDManager.SEFELServidor.UsuarioServidor.CalcularSiguienteRFC();
     }
 
     /// <summary>
@@ -908,27 +913,27 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
 
     public static Estatus ObtenerEstatusCreacionBD(Guid guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerEstatusCreacionBD(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerEstatusCreacionBD(guidUsuarioServidor);
     }
 
     public static DateTime ObtenerFechaActualizacion(Guid guidUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerFechaActualizacion(guidUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerFechaActualizacion(guidUsuarioServidor);
     }
 
     public static bool AgregarNotaAvisoIgnorado(Guid guidUsuarioServidor, TipoNotaAviso tipoNotaAvisoIgnorar)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.AgregarNotaAvisoIgnorado(guidUsuarioServidor, tipoNotaAvisoIgnorar);
+        return BDManager.SEFELServidor.UsuarioServidor.AgregarNotaAvisoIgnorado(guidUsuarioServidor, tipoNotaAvisoIgnorar);
     }
 
     public static bool AgregarNotaAvisoIgnorado(Guid guidUsuarioServidor, Guid guidNotaAvisoIgnorar)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.AgregarNotaAvisoIgnorado(guidUsuarioServidor, guidNotaAvisoIgnorar);
+        return BDManager.SEFELServidor.UsuarioServidor.AgregarNotaAvisoIgnorado(guidUsuarioServidor, guidNotaAvisoIgnorar);
     }
 
     public static Guid? ObtenerGuidPorCorreo(string correo)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerGuidPorCorreo(correo);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerGuidPorCorreo(correo);
     }
 
     /// <summary>
@@ -1054,6 +1059,6 @@ public class UsuarioServidor : ObjetoBase<UsuarioServidor>
 
     public static IdentificadorApp ObtenerIdentificadorApp(int idUsuarioServidor)
     {
-        return BDManager.RENDALORServidor.UsuarioServidor.ObtenerIdentificadorApp(idUsuarioServidor);
+        return BDManager.SEFELServidor.UsuarioServidor.ObtenerIdentificadorApp(idUsuarioServidor);
     }
 }

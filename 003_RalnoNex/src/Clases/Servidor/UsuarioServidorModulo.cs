@@ -1,7 +1,7 @@
 using System;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
-using RalnoNex.DAO.BDManager;
+using static RalnoNex.DAO.BDManager;
 
 namespace RalnoNex.Clases.Servidor
 {
@@ -46,9 +46,14 @@ namespace RalnoNex.Clases.Servidor
             return false;
         }
 
+        public override NombreTipoTabla ObtenerTabla()
+        {
+            throw new NotImplementedException();
+        }
+
         public static UsuarioServidorModulo BuscarPorIdUsuarioServidor(int idUsuarioServidorCargar)
         {
-            return RENDALORServidor.UsuarioServidorModulo.BuscarPorIdUsuarioServidor(idUsuarioServidorCargar);
+            return SEFELServidor.UsuarioServidorModulo.BuscarPorIdUsuarioServidor(idUsuarioServidorCargar);
         }
 
         public static bool Eliminar(int idUsuarioEliminar)

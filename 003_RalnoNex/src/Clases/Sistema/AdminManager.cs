@@ -1,16 +1,6 @@
-using RENDALORNetX.Comun;
-using RENDALORServer.XmlProtocolLibrary.Protocol;
-using RENDALORServer.XmlProtocolLibrary.Request;
-using RENDALORServer.XmlProtocolLibrary.Response;
-using RalnoNex.Clases.Emisor;
-using RalnoNex.Clases.Programador;
 using RalnoNex.Clases.Servidor;
-using RalnoNex.Clases.Servidor.MP;
-using RalnoNex.Clases.XML;
 using RalnoNex.DAO;
 using RalnoNex.Enums;
-using RalnoNex.Forms.Dialogos.ConfiguracionesAvanzadas;
-using RalnoNex.Forms.Dialogos.Informes;
 using RalnoNex.SAT;
 using System;
 using System.Collections.Generic;
@@ -39,7 +29,7 @@ namespace RalnoNex.Clases.Sistema
             // GESTIONCOMPRAS ignores Item2.
             switch ((Plugin)pluginServidorInfo.Item1)
             {
-                case Plugin.RENDALOR:
+                case Plugin.SEFELPOS:
                     // When Item2 is false the full welcome set is added first and then trimmed;
                     // when true only the DisciplinaFiscalFirma type can be offered.
                     if (pluginServidorInfo.Item2 == false)

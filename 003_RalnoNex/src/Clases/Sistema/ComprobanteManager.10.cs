@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace RalnoNex.Clases.Sistema
 {
-	public static class ComprobanteManager
+	public static partial class ComprobanteManager
 	{
 
 		public static decimal ObtenerTotalTraslados(dynamic comprobante, SAT.v33.c_Impuesto tipoImpuesto)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WpfMessageBox = System.Windows.MessageBox;
 using System.Xml.Serialization;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -15,12 +14,9 @@ using MailKit;
 using MailKit.Net.Smtp;
 using MailKit.Security;
 using MimeKit;
-using RalnoNex.Core;
 using RalnoNex.SAT.v40;
-using VELDEVANNetX;
 using System.Xml.Xsl;
 using System.Security.Cryptography.X509Certificates;
-using RENDALORNetXLib;
 using System;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography;
@@ -29,7 +25,6 @@ using System.Security.AccessControl;
 using System.Data;
 using System.Runtime.InteropServices;
 using Microsoft.SqlServer.Management.Smo;
-using Purchase = VELDEVANNetX.Purchase;
 using System.Reflection;
 using System.Security.Principal;
 #nullable disable
@@ -83,7 +78,7 @@ namespace RalnoNex.Clases.Sistema
             return GenerarCadenaOriginalCadenaXML(xmlTimbrado, text);
         }
 
-        public static string ValidarLimitesTruncarYFormatearStringSAT(decimal importeDRField, decimal baseField, decimal tasaOCuota, int numDecimales, int numDecimalesBase)
+        public static string ValidarLimitesTruncarYFormatearStringSAT(this decimal importeDRField, decimal baseField, decimal tasaOCuota, int numDecimales, int numDecimalesBase)
         {
             // Truncation goes toward zero rather than rounding. The "#0.00…" format always pads to
             // exactly numDecimales places, so 2 gives "1.50", not "1.5".

@@ -7,7 +7,7 @@ namespace RalnoNex.Clases.Sistema
 
     public static partial class ComprobanteManager
     {
-        public static class CartaPorte30
+        public static partial class CartaPorte30
         {
             /// <summary>
             /// Recomputes the totals in place and returns the same instance. TotalDistRec is always

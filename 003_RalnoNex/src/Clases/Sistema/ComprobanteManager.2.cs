@@ -13,13 +13,11 @@ using NLog;
 using RalnoNex.Clases;
 using RalnoNex.Clases.PACS;
 using RalnoNex.Clases.Servidor;
-using RalnoNex.Clases.UltimusPlugin;
 using RalnoNex.DAO;
 using RalnoNex.DAO.Tablas.SEFEL;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
 using RalnoNex.SAT.v33;
-using Utilerias;
 using VELDEVAN;
 using VELDEVAN.Base;
 using System.Net.Mail;
@@ -55,12 +53,12 @@ namespace RalnoNex.Clases.Sistema
                 // check.
                 if (compTimbrar.TipoDeComprobante == c_TipoDeComprobante.I && compTimbrar.MetodoDePago == c_MetodoPago.PUE)
                 {
-                    if (compTimbrar.FormaDePago == c_FormaPago.Item99)
+                    if (compTimbrar.FormaDePago == c_FormaPago.PorDefinir)
                     {
                         UltimoMensajeError = "Combinación Método de Pago 'PUE' y Tipo de pago 'Por Definir' no permitido, favor de actualizarlo en los parámetros o en los datos del cliente";
                         throw new InvalidOperationException(UltimoMensajeError);
                     }
-                    if (compTimbrar.FormaDePago == c_FormaPago.Item30)
+                    if (compTimbrar.FormaDePago == c_FormaPago.AplicacionAnticipos)
                     {
                         UltimoMensajeError = "Tipo de pago 'Aplicación de anticipos' no permitido, solo aplica para comprobantes de tipo Egreso";
                         throw new InvalidOperationException(UltimoMensajeError);
@@ -174,22 +172,22 @@ namespace RalnoNex.Clases.Sistema
                     IServicioTimbradoCancelado servicioToimbrado;
                     switch (pacTimbrado)
                     {
-                        case PAC.STFacturacionModerna:
+                        case PAC.FacturaModerna:
                             servicioToimbrado = new STFacturacionModerna(emisor);
                             break;
-                        case PAC.STFacturasElectronicasMexico:
+                        case PAC.FacturasElectronicasMexico:
                             servicioToimbrado = new STFacturasElectronicasMexico(emisor);
                             break;
-                        case PAC.STFacturadorElectronico:
+                        case PAC.FacturadorElectronico:
                             servicioToimbrado = new STFacturadorElectronico(emisor);
                             break;
-                        case PAC.STCertifac:
+                        case PAC.Certifac:
                             servicioToimbrado = new STCertifac(emisor);
                             break;
-                        case PAC.STInterscape:
+                        case PAC.Interscape:
                             servicioToimbrado = new STInterscape(emisor);
                             break;
-                        case PAC.STFinkok:
+                        case PAC.PACFk10852:
                             servicioToimbrado = new STFinkok(emisor);
                             break;
                         default:
@@ -232,9 +230,9 @@ namespace RalnoNex.Clases.Sistema
                         compTimbrar.Fecha = DateTime.Now;
                     }
 
-                    SesionManagerBase.DebugMsg("Inicia preparar timbrado...", NivelAlerta.Ninguno);
+                    SesionManagerBase.DebugMsg("Inicia preparar timbrado...", NivelAlerta.Debug);
                     compTimbrar.PrepararTimbrado(rutaArchivoCOXslt, esWeb);
-                    SesionManagerBase.DebugMsg("Pasa preparar timbrado...", NivelAlerta.Ninguno);
+                    SesionManagerBase.DebugMsg("Pasa preparar timbrado...", NivelAlerta.Debug);
                     // CFDI versions up to 3.3 and later versions differ only in the second
                     // GenerarXML flag.
                     if (VersionCFDIActual <= 3.3M)
@@ -247,7 +245,7 @@ namespace RalnoNex.Clases.Sistema
                     }
 
                     if (Debugger.IsAttached)
-                      InspeccionarXMlComp(ref compTimbrar, XmlTmp);
+                      InspeccionarXMlComp(ref compTimbrar, XmlTmp, false);
 
                     log.Info("El xml de la factura va a ser-->:" + XmlTmp);
                     // The unstamped XML is written to disk before the provider is called, so it
@@ -266,13 +264,13 @@ namespace RalnoNex.Clases.Sistema
                             respuesta.XmlTimbre = XmlTmp;
                             respuesta.XmlComprobante = XmlTmp;
                             respuesta.XmlComprobante = respuesta.XmlComprobante.Replace("</cfdi:Comprobante>", "<cfdi:Complemento><tfd:TimbreFiscalDigital version='1.0' UUID='0EB49193-4339-4C01-A625-341E3B5A6440' FechaTimbrado='2014-10-18T04:22:58' selloCFD='gnKKNptEhZRfOTXFmUF40U1CFY8XBPlkgH3KPdMxks2m3LbN0RFaLtRDCR1255nd4NodfibCw09QHS5a52OL3EtMq1C2hi/xS4Is+V8MDIasGUkuAJzPIGmdtll6OLMggR4iuHPGTQ7EwcK0AK0TknqzWPKOqaN7b0K+XWfRxTE=' noCertificadoSAT='20001000000100005761' selloSAT='baNXk40KBmJvgk68WBPu0i5hMjCBPBnAttnyrNVVoIo/lHI3KUoXMC8wk4jVbHRzhbj3+9noKX5SjQ+VPTEPsFXE/Yqn/qFo4HRdxP7twXguovivHZ159u0PnR76RDGNkU0f5WCoVItpcbvz9kNweud1k+YjV5qs3+uxZLn4S8A=' xmlns:tfd='http://www.sat.gob.mx/TimbreFiscalDigital' xsi:schemaLocation='http://www.sat.gob.mx/TimbreFiscalDigital TimbreFiscalDigital.xsd' /></cfdi:Complemento></cfdi:Comprobante>");
-                            respuesta.AgregarTimbreFiscal(compTimbrar, PAC.STFinkok);
+                            respuesta.AgregarTimbreFiscal(compTimbrar, PAC.PACFk10852);
                         }
                         else
                         {
                             if (Debugger.IsAttached)
                                 Debugger.Break();
-                            SesionManagerBase.DebugMsg("Antes servicioToimbrado Timbrar...", NivelAlerta.Ninguno);
+                            SesionManagerBase.DebugMsg("Antes servicioToimbrado Timbrar...", NivelAlerta.Debug);
                             respuesta = servicioToimbrado.Timbrar(ref compTimbrar);
                         }
                     }
@@ -280,7 +278,7 @@ namespace RalnoNex.Clases.Sistema
                     {
                         if (Debugger.IsAttached)
                           Debugger.Break();
-                        SesionManagerBase.DebugMsg("Antes servicioToimbrado Timbrar...", NivelAlerta.Ninguno);
+                        SesionManagerBase.DebugMsg("Antes servicioToimbrado Timbrar...", NivelAlerta.Debug);
                         respuesta = servicioToimbrado.Timbrar(ref compTimbrar);
                     }
                     // respuesta is assumed non-null here. Every branch above assigns it or throws.
@@ -322,7 +320,7 @@ namespace RalnoNex.Clases.Sistema
                             // XmlTimbrado is set before ConsumirTimbre is called, so the
                             // consumption record can read the stamped XML from the object.
                             compTimbrar.XmlTimbrado = respuesta.XmlComprobante;
-                            ConsumirTimbre(compTimbrar, TipoConsumo.Original);
+                            ConsumirTimbre(compTimbrar, TipoConsumo.Timbrado);
                         }
                         log.Info($"antes de transaccion complete de comprobante manager");
                         trans.Complete();

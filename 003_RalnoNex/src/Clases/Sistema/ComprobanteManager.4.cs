@@ -230,7 +230,7 @@ namespace RalnoNex.Clases.Sistema
 
             switch (pacValidar)
             {
-                case PAC.FacturacionModerna:
+                case PAC.FacturaModerna:
                     requiereValidacionCredenciales = new STFacturacionModerna(null).RequiereCredenciales;
                     break;
                 case PAC.FacturasElectronicasMexico:
@@ -245,7 +245,7 @@ namespace RalnoNex.Clases.Sistema
                 case PAC.Interscape:
                     requiereValidacionCredenciales = new STInterscape(null).RequiereCredenciales;
                     break;
-                case PAC.Finkok:
+                case PAC.PACFk10852:
                     requiereValidacionCredenciales = new STFinkok(null).RequiereCredenciales;
                     break;
                 default:
@@ -349,7 +349,7 @@ namespace RalnoNex.Clases.Sistema
                     IServicioTimbradoCancelado proveedorPAC;
                     switch (SesionManager.PACSeleccionado)
                     {
-                        case PAC.FacturacionModerna:
+                        case PAC.FacturaModerna:
                             proveedorPAC = new STFacturacionModerna(credencial);
                             break;
                         case PAC.FacturasElectronicasMexico:
@@ -366,7 +366,7 @@ namespace RalnoNex.Clases.Sistema
                         case PAC.Interscape:
                             proveedorPAC = new STInterscape(null);
                             break;
-                        case PAC.Finkok:
+                        case PAC.PACFk10852:
                             proveedorPAC = new STFinkok(null);
                             break;
                         default:
@@ -408,7 +408,7 @@ namespace RalnoNex.Clases.Sistema
                              
                             if (proveedorPAC.CancelacionConsumeTimbre)
                             {
-                                ConsumirTimbre(compCancelar, TipoConsumo.Ajuste);
+                                ConsumirTimbre(compCancelar, TipoConsumo.Cancelacion);
                             }
                         }
 
@@ -426,7 +426,7 @@ namespace RalnoNex.Clases.Sistema
                 if (compCancelar.Estatus == Estatus.Cancelado)
                     throw new InvalidOperationException(string.Format("El comprobante con Id #{0} ya está cancelado", compCancelar.Id));
                 // An unstamped invoice is cancelled only locally; no PAC is contacted.
-                if (compCancelar.Estatus == Estatus.Sin_Timbrar)
+                if (compCancelar.Estatus == Estatus.Activo)
                 {
                     try
                     {
@@ -478,7 +478,7 @@ namespace RalnoNex.Clases.Sistema
                 IServicioTimbradoCancelado proveedorPAC;
                 switch (SesionManager.PACSeleccionado)
                 {
-                    case PAC.FacturacionModerna:
+                    case PAC.FacturaModerna:
                         proveedorPAC = new STFacturacionModerna(credencial);
                         break;
                     case PAC.FacturasElectronicasMexico:
@@ -493,7 +493,7 @@ namespace RalnoNex.Clases.Sistema
                     case PAC.Interscape:
                         proveedorPAC = new STInterscape(null);
                         break;
-                    case PAC.Finkok:
+                    case PAC.PACFk10852:
                         proveedorPAC = new STFinkok(null);
                         break;
                     default:
@@ -576,7 +576,7 @@ namespace RalnoNex.Clases.Sistema
             var credencial = ValidarOperacionPAC(new ComprobanteObj(null) { Id = Int32.MinValue }, false, pacEspecifico);
             switch (pacUtilizar)
             {
-                case PAC.FacturacionModerna:
+                case PAC.FacturaModerna:
                     servicioPAC = new STFacturacionModerna(credencial);
                     break;
                 case PAC.FacturasElectronicasMexico:
@@ -591,7 +591,7 @@ namespace RalnoNex.Clases.Sistema
                 case PAC.Interscape:
                     servicioPAC = new STInterscape(credencial);
                     break;
-                case PAC.Finkok:
+                case PAC.PACFk10852:
                     servicioPAC = new STFinkok(credencial);
                     break;
                 default:
@@ -620,7 +620,7 @@ namespace RalnoNex.Clases.Sistema
             var credencial = ValidarOperacionPAC(new ComprobanteObj(null) { Id = Int32.MinValue }, false, pacEspecifico);                
             switch (pacUtilizar)
             {
-                case PAC.FacturacionModerna:
+                case PAC.FacturaModerna:
                     proveedorPAC = new STFacturacionModerna(credencial);
                     break;
                 case PAC.FacturasElectronicasMexico:
@@ -635,7 +635,7 @@ namespace RalnoNex.Clases.Sistema
                 case PAC.Interscape:
                     proveedorPAC = new STInterscape(credencial);
                     break;
-                case PAC.Finkok:
+                case PAC.PACFk10852:
                     proveedorPAC = new STFinkok(credencial);
                     break;
                 default:

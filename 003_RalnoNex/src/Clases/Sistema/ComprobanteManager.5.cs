@@ -74,7 +74,7 @@ namespace RalnoNex.Clases.Sistema
 					// succeeded is never undone.
 					try
 					{
-						if (!CorreoHelper.EnviarCorreoMailKit(new List<String>() { SesionManager.TimbresCorreoNotiMinimo }, new List<string>(), "SEFELPOS", mensaje, asunto, new ConfiguracionCorreo() { Correo = SesionManager.EmailCorreo, Usuario = SesionManager.EmailUsuario, Contrasenia = SesionManager.EmailContrasenia, ServidorSMTP = SesionManager.EmailServidorSMTP, TipoSeguridad = (SesionManager.EmailSSL ? TipoSeguridadCorreo.SSL : TipoSeguridadCorreo.Automatica), Puerto = SesionManager.EmailPuerto, EmailIdModoAtachImagenes = (ModoAtachImagenesCorreo)SesionManager.EmailIdModoAtachImagenes, }))
+						if (!CorreoHelper.EnviarCorreoMailKit(new List<String>() { SesionManager.TimbresCorreoNotiMinimo }, new List<string>(), "SEFELPOS", mensaje, asunto, new ConfiguracionCorreo() { Correo = SesionManager.EmailCorreo, Usuario = SesionManager.EmailUsuario, Contrasenia = SesionManager.EmailContrasenia, ServidorSMTP = SesionManager.EmailServidorSMTP, TipoSeguridad = (SesionManager.EmailSSL ? TipoSeguridadCorreo.SSL : TipoSeguridadCorreo.Ninguno), Puerto = SesionManager.EmailPuerto, EmailIdModoAtachImagenes = (ModoAtachImagenesCorreo)SesionManager.EmailIdModoAtachImagenes, }))
 						{
 							log.Warn($"No se pudo enviar el correo de notificación de timbres disponibles", (Exception)null);
 						}

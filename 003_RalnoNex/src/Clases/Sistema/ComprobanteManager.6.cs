@@ -1,5 +1,3 @@
-using VELDEVANNetX;
-using RENDALORNetX.Sistema;
 using RalnoNex.Enums;
 using System;
 using System.Collections.Generic;
@@ -88,7 +86,7 @@ namespace RalnoNex.Clases.Sistema
                     Usuario = SesionManager.EmailUsuario,
                     Contrasenia = SesionManager.EmailContrasenia,
                     ServidorSMTP = SesionManager.EmailServidorSMTP,
-                    TipoSeguridad = SesionManager.EmailSSL ? TipoSeguridadCorreo.SSL : TipoSeguridadCorreo.Ninguna,
+                    TipoSeguridad = SesionManager.EmailSSL ? TipoSeguridadCorreo.SSL : TipoSeguridadCorreo.Ninguno,
                     Puerto = SesionManager.EmailPuerto,
                     EmailIdModoAtachImagenes = (ModoAtachImagenesCorreo)(int)SesionManager.EmailIdModoAtachImagenes
                 };

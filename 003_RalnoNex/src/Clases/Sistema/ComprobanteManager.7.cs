@@ -31,13 +31,13 @@ namespace RalnoNex.Clases.Sistema
 
             switch (pacSel)
             {
-                case PAC.FACTURACION_MODERNA_3_3:
+                case PAC.FacturaModerna:
                     servicio = new PACS.STFacturacionModerna(credencialPAC);
                     break;
-                case PAC.FACTURAS_ELECTRONICAS_MEXICO_3_3:
+                case PAC.FacturasElectronicasMexico:
                     servicio = new PACS.STFacturasElectronicasMexico(credencialPAC);
                     break;
-                case PAC.FACTURADOR_ELECTRONICO:
+                case PAC.FacturadorElectronico:
                     servicio = new PACS.STFacturadorElectronico(credencialPAC);
                     break;
                 case PAC.Certifac:
@@ -46,7 +46,7 @@ namespace RalnoNex.Clases.Sistema
                 case PAC.Interscape:
                     servicio = new PACS.STInterscape(credencialPAC);
                     break;
-                case PAC.FinkOk:
+                case PAC.PACFk10852:
                     servicio = new PACS.STFinkok(credencialPAC);
                     break;
                 // Any PAC not listed above is logged and rejected with an exception, so callers
@@ -72,13 +72,13 @@ namespace RalnoNex.Clases.Sistema
 
             switch (pacSel)
             {
-                case PAC.FACTURACION_MODERNA_3_3:
+                case PAC.FacturaModerna:
                     servicio = new PACS.STFacturacionModerna(credencialPAC);
                     break;
-                case PAC.FACTURAS_ELECTRONICAS_MEXICO_3_3:
+                case PAC.FacturasElectronicasMexico:
                     servicio = new PACS.STFacturasElectronicasMexico(credencialPAC);
                     break;
-                case PAC.FACTURADOR_ELECTRONICO:
+                case PAC.FacturadorElectronico:
                     servicio = new PACS.STFacturadorElectronico(credencialPAC);
                     break;
                 case PAC.Certifac:
@@ -87,7 +87,7 @@ namespace RalnoNex.Clases.Sistema
                 case PAC.Interscape:
                     servicio = new PACS.STInterscape(credencialPAC);
                     break;
-                case PAC.FinkOk:
+                case PAC.PACFk10852:
                     servicio = new PACS.STFinkok(credencialPAC);
                     break;
                 default:
@@ -110,13 +110,13 @@ namespace RalnoNex.Clases.Sistema
 
             switch (pacSel)
             {
-                case PAC.FACTURACION_MODERNA_3_3:
+                case PAC.FacturaModerna:
                     servicio = new PACS.STFacturacionModerna(credencialPAC);
                     break;
-                case PAC.FACTURAS_ELECTRONICAS_MEXICO_3_3:
+                case PAC.FacturasElectronicasMexico:
                     servicio = new PACS.STFacturasElectronicasMexico(credencialPAC);
                     break;
-                case PAC.FACTURADOR_ELECTRONICO:
+                case PAC.FacturadorElectronico:
                     servicio = new PACS.STFacturadorElectronico(credencialPAC);
                     break;
                 case PAC.Certifac:
@@ -125,7 +125,7 @@ namespace RalnoNex.Clases.Sistema
                 case PAC.Interscape:
                     servicio = new PACS.STInterscape(credencialPAC);
                     break;
-                case PAC.FinkOk:
+                case PAC.PACFk10852:
                     servicio = new PACS.STFinkok(credencialPAC);
                     break;
                 default:

@@ -33,11 +33,7 @@ using Comprobante33 = RalnoNex.SAT.v33.Comprobante33;
 using Comprobante40 = RalnoNex.SAT.v40.Comprobante40;
 using c_Impuesto = RalnoNex.SAT.v33.c_Impuesto;
 using TimbreFiscalDigital = RalnoNex.SAT.v33.TimbreFiscalDigital;
-using CsdObj = RalnoNex.Clases.Csd;
 using Emisor = RalnoNex.Clases.Emisor;
-using Impuestos = RalnoNex.Clases.Impuestos;
-using ImpuestosRetencion = RalnoNex.Clases.ImpuestosRetencion;
-using TraslacionImpuestos = RalnoNex.Clases.TraslacionImpuestos;
 
 namespace RalnoNex.Clases.Sistema
 {
@@ -52,9 +48,9 @@ namespace RalnoNex.Clases.Sistema
 			switch (comprobanteImpuestosRetencionImpuesto)
 			{
 				case c_Impuesto.ISR:
-					return TipoImpuesto.ISR;
+					return TipoImpuesto.RetencionISR;
 				case c_Impuesto.IVA:
-					return TipoImpuesto.IVARetenido;
+					return TipoImpuesto.RetencionIVA;
 				default:
 					throw new Exception(string.Format("Tipo de impuesto de retención '{0}' inválido", comprobanteImpuestosRetencionImpuesto.ToString()));
 			}
@@ -78,14 +74,14 @@ namespace RalnoNex.Clases.Sistema
 		/// back cannot tell them apart without knowing whether the tax is a retention or a
 		/// transfer.
 		/// </summary>
-		public static c_Impuesto ObtenerTipoImpuestoSAT(TipoImpuesto tipoImpuestoRENDALOR)
+		public static c_Impuesto ObtenerTipoImpuestoSAT(this TipoImpuesto tipoImpuestoRENDALOR)
 		{
 			switch (tipoImpuestoRENDALOR)
 			{
 				case TipoImpuesto.IVA:
-				case TipoImpuesto.IVARetenido:
+				case TipoImpuesto.RetencionIVA:
 					return c_Impuesto.IVA;
-				case TipoImpuesto.ISR:
+				case TipoImpuesto.RetencionISR:
 					return c_Impuesto.ISR;
 				case TipoImpuesto.IEPS:
 					return c_Impuesto.IEPS;

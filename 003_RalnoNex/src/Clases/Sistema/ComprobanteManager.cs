@@ -3,10 +3,7 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using NLog;
 using QRCoder;
-using SEFELNetXLib;
-using RalnoNex.Clases.Comerciales;
 using RalnoNex.Clases.PACS;
-using RalnoNex.Clases.PACS.SW;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Enums;
 using RalnoNex.Interfaces;
@@ -95,22 +92,22 @@ namespace RalnoNex.Clases.Sistema
                 pac = (PAC)pacEspecifico;
             switch (pac)
             {
-                case PAC.STFacturacionModerna:
+                case PAC.FacturaModerna:
                     servicioTimbradoCancelado = new STFacturacionModerna(emisorCredencial);
                     break;
-                case PAC.STFES:
+                case PAC.FacturasElectronicasMexico:
                     servicioTimbradoCancelado = new STFacturasElectronicasMexico(emisorCredencial);
                     break;
-                case PAC.STFacturadorElectronico:
+                case PAC.FacturadorElectronico:
                     servicioTimbradoCancelado = new STFacturadorElectronico(emisorCredencial);
                     break;
-                case PAC.STCertifac:
+                case PAC.Certifac:
                     servicioTimbradoCancelado = new STCertifac(emisorCredencial);
                     break;
-                case PAC.STInterscape:
+                case PAC.Interscape:
                     servicioTimbradoCancelado = new STInterscape(emisorCredencial);
                     break;
-                case PAC.STFinkok:
+                case PAC.PACFk10852:
                     servicioTimbradoCancelado = new STFinkok(emisorCredencial);
                     break;
                 default:
@@ -134,22 +131,22 @@ namespace RalnoNex.Clases.Sistema
                 pac = (PAC)pacEspecifico;
             switch (pac)
             {
-                case PAC.STFacturacionModerna:
+                case PAC.FacturaModerna:
                     servicioTimbradoCancelado = new STFacturacionModerna(emisorCredencial);
                     break;
-                case PAC.STFES:
+                case PAC.FacturasElectronicasMexico:
                     servicioTimbradoCancelado = new STFacturasElectronicasMexico(emisorCredencial);
                     break;
-                case PAC.STFacturadorElectronico:
+                case PAC.FacturadorElectronico:
                     servicioTimbradoCancelado = new STFacturadorElectronico(emisorCredencial);
                     break;
-                case PAC.STCertifac:
+                case PAC.Certifac:
                     servicioTimbradoCancelado = new STCertifac(emisorCredencial);
                     break;
-                case PAC.STInterscape:
+                case PAC.Interscape:
                     servicioTimbradoCancelado = new STInterscape(emisorCredencial);
                     break;
-                case PAC.STFinkok:
+                case PAC.PACFk10852:
                     servicioTimbradoCancelado = new STFinkok(emisorCredencial);
                     break;
                 default:
@@ -197,7 +194,7 @@ namespace RalnoNex.Clases.Sistema
             {
                 log.Info("cadena original vacio resultado");
 
-                if (Constantes.TargetDotNetActual == TargetDotNet.DotNetCore)
+                if (Constantes.TargetDotNetActual == TargetDotNet.NETCORE)
                 {
                     log.Info("cadena original , es dot.net");
                     try
@@ -541,22 +538,22 @@ namespace RalnoNex.Clases.Sistema
                 pac = (PAC)pacEspecifico;
             switch (pac)
             {
-                case PAC.STFacturacionModerna:
+                case PAC.FacturaModerna:
                     servicioTimbradoCancelado = new STFacturacionModerna(emisorCredencial);
                     break;
-                case PAC.STFES:
+                case PAC.FacturasElectronicasMexico:
                     servicioTimbradoCancelado = new STFacturasElectronicasMexico(emisorCredencial);
                     break;
-                case PAC.STFacturadorElectronico:
+                case PAC.FacturadorElectronico:
                     servicioTimbradoCancelado = new STFacturadorElectronico(emisorCredencial);
                     break;
-                case PAC.STCertifac:
+                case PAC.Certifac:
                     servicioTimbradoCancelado = new STCertifac(emisorCredencial);
                     break;
-                case PAC.STInterscape:
+                case PAC.Interscape:
                     servicioTimbradoCancelado = new STInterscape(emisorCredencial);
                     break;
-                case PAC.STFinkok:
+                case PAC.PACFk10852:
                     servicioTimbradoCancelado = new STFinkok(emisorCredencial);
                     break;
                 default:
@@ -638,7 +635,7 @@ namespace RalnoNex.Clases.Sistema
         /// </summary>
         public static RespuestaWSPAC Timbrar(ComprobanteObj compTimbrar, string rutaArchivoCOXslt = null, bool esWeb = false, Func<bool> validacionExtra = null)
         {
-            return Timbrar(ref compTimbrar, rutaArchivoCOXslt, esWeb, true, SesionManager.Entorno == Entorno.PRUEBA, false, null, validacionExtra);
+            return Timbrar(ref compTimbrar, rutaArchivoCOXslt, esWeb, true, SesionManager.Entorno == Entorno.Desarrollo, false, null, validacionExtra);
         }
     }
 }

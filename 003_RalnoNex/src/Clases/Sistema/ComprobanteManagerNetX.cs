@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SEFELNetX;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
@@ -14,8 +13,6 @@ using RalnoNex.Enums;
 using RalnoNex.Clases.POCOS;
 using NLog;
 using System.Net;
-using RalnoNex.Helper;
-using VELDEVANNetX;
 
 namespace RalnoNex.Clases.Sistema
 {
@@ -228,7 +225,7 @@ namespace RalnoNex.Clases.Sistema
         private static RespuestaWSPACBase ObtenerResultadoPAC(FinkokWS.stampResponse resWS)
         {
             // A stamp counts as successful only when there are no incidents. Success returns the
-            // stamped XML, and this same XML also goes into Descripcion.
+            // stamped XML, and this same XML also goes into XmlTimbre.
             if (resWS.stampResult.Incidencias == null || resWS.stampResult.Incidencias.Count() == 0)
             {
                 string tipoExcepcion = resWS.stampResult.CodEstatus ?? "";
@@ -331,7 +328,7 @@ namespace RalnoNex.Clases.Sistema
 
             // In the Local environment no request is sent to the PAC. A successful response is
             // synthesised, and no acknowledgement file is written.
-            if (SesionManager.Entorno != Entorno.Local)
+            if (SesionManager.Entorno != Entorno.Desarrollo)
             {
                 var respuestaWS = finkokWSApplication.cancel(cancelOperation);
 
@@ -590,7 +587,7 @@ namespace RalnoNex.Clases.Sistema
 
                 // In the Local environment the SAT status request is built but never sent, and a
                 // fixed successful response is returned.
-                if (SesionManager.Entorno != Entorno.Local)
+                if (SesionManager.Entorno != Entorno.Desarrollo)
                 {
                     var respuestaWS = finkokWSApplication.get_sat_status(finkokWSGetStatus);
 
@@ -774,7 +771,7 @@ namespace RalnoNex.Clases.Sistema
 
                 // The Local environment skips the PAC call and returns a fixed successful
                 // response.
-                if (SesionManager.Entorno != Entorno.Local)
+                if (SesionManager.Entorno != Entorno.Desarrollo)
                 {
                     var respuestaWS = finkokWSApplication.query_pending_cancellation(query_pending);
 

@@ -165,23 +165,23 @@ namespace RalnoNex.Clases.Sistema
                     );
                     try
                     {
-                        // TLS connects with SSL from the start, Normal connects without it, and
-                        // StartTLS upgrades after connecting. Any other value throws.
-                        if (configuracionCorreo.TipoSeguridad == TipoSeguridadCorreo.TLS)
+                        // SSL connects with SSL from the start, Ninguno connects without it, and
+                        // STARTTLS upgrades after connecting. Any other value throws.
+                        if (configuracionCorreo.TipoSeguridad == TipoSeguridadCorreo.SSL)
                         {
                             smtpClient.Connect(configuracionCorreo.ServidorSMTP, configuracionCorreo.Puerto, true);//Esto trabaja con puerto seguro 465
                         }
-                        else if (configuracionCorreo.TipoSeguridad == TipoSeguridadCorreo.Normal)
+                        else if (configuracionCorreo.TipoSeguridad == TipoSeguridadCorreo.Ninguno)
                         {
                             smtpClient.Connect(configuracionCorreo.ServidorSMTP, configuracionCorreo.Puerto, false);
                         }
-                        else if (configuracionCorreo.TipoSeguridad == TipoSeguridadCorreo.StartTLS)
+                        else if (configuracionCorreo.TipoSeguridad == TipoSeguridadCorreo.STARTTLS)
                         {
                             smtpClient.Connect(configuracionCorreo.ServidorSMTP, configuracionCorreo.Puerto, SecureSocketOptions.StartTls);
                         }
                         else
                         {
-                            throw new Exception("Tipo de seguridad {configuracionCorreo.TipoSeguridad} no registrado en CorreoHelper para envio de correos");
+                            throw new Exception($"Tipo de seguridad {configuracionCorreo.TipoSeguridad} no registrado en CorreoHelper para envio de correos");
                         }
                     }
                     catch (Exception)
@@ -192,7 +192,7 @@ namespace RalnoNex.Clases.Sistema
                         {
                             // When a connect attempt fails, it is retried once with StartTls,
                             // unless StartTls was already the mode tried.
-                            if (configuracionCorreo.TipoSeguridad != TipoSeguridadCorreo.StartTLS)
+                            if (configuracionCorreo.TipoSeguridad != TipoSeguridadCorreo.STARTTLS)
                             {
                                 smtpClient.Connect(configuracionCorreo.ServidorSMTP, configuracionCorreo.Puerto, SecureSocketOptions.StartTls);
                             }
@@ -332,7 +332,7 @@ namespace RalnoNex.Clases.Sistema
                 tagImagen += "<br>";
                 // Normal and thumbnail modes reference the image by cid; any other mode embeds it
                 // as a data URI.
-                if (modoAtachImagenes == ModoAtachImagenesCorreo.ModoNormal || modoAtachImagenes == ModoAtachImagenesCorreo.ModoMiniatura)
+                if (modoAtachImagenes == ModoAtachImagenesCorreo.Atachment || modoAtachImagenes == ModoAtachImagenesCorreo.LinkedResource)
                 {
                     tagImagen += "<img src='cid:" + idImagen + "' style='width:102px;height:38px'/>";
                 }
@@ -366,9 +366,9 @@ namespace RalnoNex.Clases.Sistema
         {
             return CorreoHelperCore.ObtenerConfiguracionCorreoPorProveedor(proveedor);
         }
-        public static ConfiguracionCorreo ObtenerConfigCorreoSistemaSEFEL()
+        public static ConfiguracionCorreo ObtenerConfigCorreoSistemaRENDALOR()
         {
-            return CorreoHelperCore.ObtenerConfigCorreoSistemaSEFEL();
+            return CorreoHelperCore.ObtenerConfigCorreoSistemaRENDALOR();
         }
         public static ConfiguracionCorreo ObtenerConfigCorreoSistemaSefelposGmail()
         {

@@ -58,7 +58,7 @@ namespace RalnoNex.Clases.Sistema
         {
             // Every new location starts as Aguascalientes, MEX and active, so it is never null
             // after construction.
-            ubicacion = new Ubicacion(false) { Estado = UtileriasCore.DescripcionEnum( Enums.EstadosMexico.AguascalientesMX), Pais = UtileriasCore.DescripcionEnum( Enums.Pais.MEX),Estatus= Enums.Estatus.Activo };
+            ubicacion = new Ubicacion(false) { Estado = UtileriasCore.DescripcionEnum( Enums.EstadosMexico.Aguascalientes), Pais = UtileriasCore.DescripcionEnum( Enums.Pais.Mexico),Estatus= Enums.Estatus.Activo };
             this.Estatus = Enums.Estatus.Activo;
         }
 

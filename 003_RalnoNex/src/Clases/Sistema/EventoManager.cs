@@ -27,7 +27,7 @@ namespace RalnoNex.Clases.Sistema
             if (eventos != null && eventos.Count > 0)
             {
                 //Eventos unicos
-                lista.AddRange(eventos.Where(item => item.TipoRecurrencia == Enums.TipoRecurrencia.Unico));
+                lista.AddRange(eventos.Where(item => item.TipoRecurrencia == Enums.TipoRecurrencia.Ninguno));
 
                 List<Evento> eventosDiario = eventos.Where(item => item.TipoRecurrencia == Enums.TipoRecurrencia.Diario).ToList();
                 if (eventosDiario.Count > 0)

@@ -9,7 +9,7 @@ using System.Web;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Servidor;
 using RalnoNex.Enums;
-using Utilerias;
+using static RalnoNex.Clases.Sistema.Utilerias;
 
 namespace RalnoNex.Clases.Sistema
 {
@@ -106,7 +106,7 @@ namespace RalnoNex.Clases.Sistema
                                         }
                                         if (ignorar)
                                         {
-                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.AVISO_ACTIVACION_PROX_VENCER);
+                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.LicenciaPorCaducar);
                                         }                                                                              
                                     
                                         ignorar = false;
@@ -140,7 +140,7 @@ namespace RalnoNex.Clases.Sistema
                                         }
                                         if (ignorar)
                                         {
-                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.AVISO_ACTIVACION_VENCIDA);
+                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.LicenciaCaducado);
                                         }
 
                                         // The low-stamps notice applies only to esSefelite or
@@ -189,7 +189,7 @@ namespace RalnoNex.Clases.Sistema
                                         
                                         if (ignorar)
                                         {
-                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.AVISO_TIMBRES_PROX_VENCER);
+                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.TimbresPorAgotar);
                                         }
 
                                         // The stamps-used-up notice has the same gate, but stays
@@ -236,7 +236,7 @@ namespace RalnoNex.Clases.Sistema
 
                                         if (ignorar)
                                         {
-                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.AVISO_TIMBRES_AGOTADOS);
+                                            lstNotaAviso.RemoveAll(item => item.TipoNotaAviso == TipoNotaAviso.TimbresAgotados);
                                         }
 
                                         // ignorar starts true here, so informative notices are
@@ -284,12 +284,12 @@ namespace RalnoNex.Clases.Sistema
                                                 // stay in the list that is passed on.
                                                 if (!noti.PropiedadesJson.IdPluginAplica.Any(item => item == (int)pluginAplica))
                                                 {
-                                                    noti.Estatus = Estatus.ELIMINADO;
+                                                    noti.Estatus = Estatus.Oculto;
                                                     continue;
                                                 }
                                                 if (props.GuidsNotaAvisosIgnorados.Any(item => item == noti.Guid))
                                                 {
-                                                    noti.Estatus = Estatus.ELIMINADO;
+                                                    noti.Estatus = Estatus.Oculto;
                                                     continue;
                                                 }      
                                                 // Fills the link placeholders with the plugin id as

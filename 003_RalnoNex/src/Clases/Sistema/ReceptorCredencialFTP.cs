@@ -1,9 +1,9 @@
-using RalnoNex.DAO.BDManager;
+using RalnoNex.DAO;
 using RalnoNex.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using ReceptorCredencialFTPDAO = RalnoNex.DAO.BDManager.RENDALOR.ReceptorCredencialFTP;
+using ReceptorCredencialFTPDAO = RalnoNex.DAO.BDManager.SEFEL.ReceptorCredencialFTP;
 
 namespace RalnoNex.Clases.Sistema
 {
@@ -77,7 +77,12 @@ namespace RalnoNex.Clases.Sistema
         {
             // New credentials start as active, so a record built and saved without setting Estatus
             // is stored as active.
-            Estatus = Estatus.ACTIVO;
+            Estatus = Estatus.Activo;
+        }
+
+        public override NombreTipoTabla ObtenerTabla()
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>

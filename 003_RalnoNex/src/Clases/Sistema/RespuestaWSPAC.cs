@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using NLog;
 
 using RalnoNex.Clases;
+using RalnoNex.Clases.POCOS;
 using RalnoNex.SAT.v33;
 using RalnoNex.SAT.v40;
 using RalnoNex.Enums;

@@ -39,9 +39,9 @@ namespace RalnoNex.Clases.Sistema
             {
                 try
                 {
-                    if (ExisteColumna("Comprobante", "IdUbicacionExpedicion", BaseDeDatos.SEFELPOS))
-                        Ejecutar($"alter table comprobante drop IdUbicacionExpedicion", BaseDeDatos.SEFELPOS);
-                    if (!ExisteTabla("EmisorUbicaciones", BaseDeDatos.SEFELPOS))
+                    if (ExisteColumna("Comprobante", "IdUbicacionExpedicion", BaseDeDatos.RENDALOR))
+                        Ejecutar($"alter table comprobante drop IdUbicacionExpedicion", BaseDeDatos.RENDALOR);
+                    if (!ExisteTabla("EmisorUbicaciones", BaseDeDatos.RENDALOR))
                     {
                         Ejecutar($@"
                             CREATE TABLE [dbo].[EmisorUbicaciones](
@@ -55,10 +55,10 @@ namespace RalnoNex.Clases.Sistema
                             )
                             ) ON [PRIMARY]
 
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
                     }
                     VerificarTablasCotizacion();
-                    if (!ExisteTabla("Receptor_Correos", BaseDeDatos.SEFELPOS))
+                    if (!ExisteTabla("Receptor_Correos", BaseDeDatos.RENDALOR))
                     {
                         Ejecutar($@"
                            CREATE TABLE [dbo].[Receptor_Correos](
@@ -70,11 +70,11 @@ namespace RalnoNex.Clases.Sistema
 	                            [Id] ASC
                             )
                             ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
                     }
-                    if (ExisteColumna("Receptor", "correo", BaseDeDatos.SEFELPOS))
-                        Ejecutar($"alter table receptor drop column correo", BaseDeDatos.SEFELPOS);
-                    if (!ExisteTabla("Cotizacion_Adjuntos", BaseDeDatos.SEFELPOS))
+                    if (ExisteColumna("Receptor", "correo", BaseDeDatos.RENDALOR))
+                        Ejecutar($"alter table receptor drop column correo", BaseDeDatos.RENDALOR);
+                    if (!ExisteTabla("Cotizacion_Adjuntos", BaseDeDatos.RENDALOR))
                     {
                         Ejecutar($@"
                             CREATE TABLE [dbo].[Cotizacion_Adjuntos](
@@ -87,17 +87,17 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         )
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
                     }
-                    if (!ExisteColumna("Usuario", "NombreCompleto", BaseDeDatos.SEFELPOS))
-                        Ejecutar($"alter table Usuario add NombreCompleto varchar(255)", BaseDeDatos.SEFELPOS);
+                    if (!ExisteColumna("Usuario", "NombreCompleto", BaseDeDatos.RENDALOR))
+                        Ejecutar($"alter table Usuario add NombreCompleto varchar(255)", BaseDeDatos.RENDALOR);
 
                     VerificarTablasReceptorCredencialesFTP();
-                    if (!ExisteColumna("comprobante", "IdEstatusComprobante", BaseDeDatos.SEFELPOS))
-                        Ejecutar($"alter table comprobante add IdEstatusComprobante tinyint not null default 0", BaseDeDatos.SEFELPOS);
+                    if (!ExisteColumna("comprobante", "IdEstatusComprobante", BaseDeDatos.RENDALOR))
+                        Ejecutar($"alter table comprobante add IdEstatusComprobante tinyint not null default 0", BaseDeDatos.RENDALOR);
                     
 
-                    if (!ExisteTabla("Comprobante_Cotizacion", BaseDeDatos.SEFELPOS))
+                    if (!ExisteTabla("Comprobante_Cotizacion", BaseDeDatos.RENDALOR))
                     {
                         Ejecutar($@"
                             CREATE TABLE [dbo].[Comprobante_Cotizacion](
@@ -111,10 +111,10 @@ namespace RalnoNex.Clases.Sistema
                             )
                             ) ON [PRIMARY]
 
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
                     }
 
-                    if (!ExisteTabla("CFDIProveedor", BaseDeDatos.SEFELPOS))
+                    if (!ExisteTabla("CFDIProveedor", BaseDeDatos.RENDALOR))
                     {
                         Ejecutar($@"
                            CREATE TABLE [dbo].[CFDIProveedor](
@@ -146,63 +146,63 @@ namespace RalnoNex.Clases.Sistema
                         )
                         ) ON [PRIMARY] TEXTIMAGE_ON [PRIMARY]
 
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
                     }
 
                     var dt = Consultar(@$"SELECT DATA_TYPE 
                                                 FROM INFORMATION_SCHEMA.COLUMNS
                                                 WHERE 
                                                      TABLE_NAME = 'Comprobante' AND 
-                                                     COLUMN_NAME = 'LugarExpedicion'", BaseDeDatos.SEFELPOS);
+                                                     COLUMN_NAME = 'LugarExpedicion'", BaseDeDatos.RENDALOR);
                     if (dt != null && dt.Rows.Count > 0)
                     {
                         if (dt.Rows[0]["DATA_TYPE"].ToString().ToUpper().Trim() != "INT")
                         {
-                            Ejecutar($@"alter table comprobante alter column LugarExpedicion int not null ", BaseDeDatos.SEFELPOS);
+                            Ejecutar($@"alter table comprobante alter column LugarExpedicion int not null ", BaseDeDatos.RENDALOR);
                         }
                     }
 
 
-                    if (ColumnaLongitud("timbrefiscaldigital", "SelloCFD", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 1024)
-                        Ejecutar($"alter table timbrefiscaldigital alter column SelloCFD varchar(1024) not null", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("timbrefiscaldigital", "SelloCFD", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 1024)
+                        Ejecutar($"alter table timbrefiscaldigital alter column SelloCFD varchar(1024) not null", BaseDeDatos.RENDALOR);
 
-                    if (ColumnaLongitud("timbrefiscaldigital", "NoCertificadoSAT", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 255)
-                        Ejecutar($"alter table timbrefiscaldigital alter column NoCertificadoSAT varchar(255)", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("timbrefiscaldigital", "NoCertificadoSAT", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 255)
+                        Ejecutar($"alter table timbrefiscaldigital alter column NoCertificadoSAT varchar(255)", BaseDeDatos.RENDALOR);
 
-                    if (ColumnaLongitud("Comprobante", "NoCertificado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 255)
-                        Ejecutar($"alter table Comprobante alter column NoCertificado varchar(255) null", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("Comprobante", "NoCertificado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 255)
+                        Ejecutar($"alter table Comprobante alter column NoCertificado varchar(255) null", BaseDeDatos.RENDALOR);
 
-                    if (ColumnaLongitud("Comprobante", "Sello", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 512)
-                        Ejecutar($"alter table Comprobante alter column Sello varchar(512)", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("Comprobante", "Sello", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 512)
+                        Ejecutar($"alter table Comprobante alter column Sello varchar(512)", BaseDeDatos.RENDALOR);
 
-                    if (ColumnaLongitud("Ubicacion", "NoExterior", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 50)
-                        Ejecutar($"alter table Ubicacion alter column NoExterior varchar(50) null", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("Ubicacion", "NoExterior", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 50)
+                        Ejecutar($"alter table Ubicacion alter column NoExterior varchar(50) null", BaseDeDatos.RENDALOR);
 
-                    if (ColumnaLongitud("Ubicacion", "NoInterior", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 50)
-                        Ejecutar($"alter table Ubicacion alter column NoInterior varchar(50) null", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("Ubicacion", "NoInterior", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 50)
+                        Ejecutar($"alter table Ubicacion alter column NoInterior varchar(50) null", BaseDeDatos.RENDALOR);
 
-                    if (ColumnaLongitud("Ubicacion", "Calle", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 512)
-                        Ejecutar($"alter table Ubicacion alter column Calle varchar(512) not null", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("Ubicacion", "Calle", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 512)
+                        Ejecutar($"alter table Ubicacion alter column Calle varchar(512) not null", BaseDeDatos.RENDALOR);
 
-                    if (ColumnaLongitud("Concepto", "Descripcion", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 8000)
-                        Ejecutar($@"alter table concepto  alter column Descripcion varchar(max) not null", BaseDeDatos.SEFELPOS);
+                    if (ColumnaLongitud("Concepto", "Descripcion", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 8000)
+                        Ejecutar($@"alter table concepto  alter column Descripcion varchar(max) not null", BaseDeDatos.RENDALOR);
 
 
-                    if (!ExisteColumna("comprobante", "XmlComprobanteCancelacion", BaseDeDatos.SEFELPOS))
-                        Ejecutar($@"alter table[dbo].[Comprobante] add XmlComprobanteCancelacion varchar(max) not null default('')", BaseDeDatos.SEFELPOS);
+                    if (!ExisteColumna("comprobante", "XmlComprobanteCancelacion", BaseDeDatos.RENDALOR))
+                        Ejecutar($@"alter table[dbo].[Comprobante] add XmlComprobanteCancelacion varchar(max) not null default('')", BaseDeDatos.RENDALOR);
 
-                    if (!ExisteColumna("comprobante", "UsoCFDI", BaseDeDatos.SEFELPOS))
-                        Ejecutar($"alter table comprobante add UsoCFDI varchar(20) not null default('P01')", BaseDeDatos.SEFELPOS);
+                    if (!ExisteColumna("comprobante", "UsoCFDI", BaseDeDatos.RENDALOR))
+                        Ejecutar($"alter table comprobante add UsoCFDI varchar(20) not null default('P01')", BaseDeDatos.RENDALOR);
 
-                    if (ExisteTabla("PagosPagoDoctoRelacionado", BaseDeDatos.SEFELPOS))
+                    if (ExisteTabla("PagosPagoDoctoRelacionado", BaseDeDatos.RENDALOR))
                     {
-                        if (!ExisteColumna("PagosPagoDoctoRelacionado", "Serie", BaseDeDatos.SEFELPOS) || !ExisteColumna("PagosPagoDoctoRelacionado", "TipoCambio", BaseDeDatos.SEFELPOS))
+                        if (!ExisteColumna("PagosPagoDoctoRelacionado", "Serie", BaseDeDatos.RENDALOR) || !ExisteColumna("PagosPagoDoctoRelacionado", "TipoCambio", BaseDeDatos.RENDALOR))
                         {
-                            Ejecutar($"drop table PagosPagoDoctoRelacionado", BaseDeDatos.SEFELPOS);
+                            Ejecutar($"drop table PagosPagoDoctoRelacionado", BaseDeDatos.RENDALOR);
                         }
                     }
 
-                    if (!ExisteTabla("PagosPagoDoctoRelacionado", BaseDeDatos.SEFELPOS))
+                    if (!ExisteTabla("PagosPagoDoctoRelacionado", BaseDeDatos.RENDALOR))
                     {
                         Ejecutar($@"CREATE TABLE [dbo].[PagosPagoDoctoRelacionado](
                                     [Id][int] IDENTITY(1, 1) NOT NULL,
@@ -226,7 +226,7 @@ namespace RalnoNex.Clases.Sistema
                                 (
                                     [Id] ASC
                                 )
-                                ) ON[PRIMARY]", BaseDeDatos.SEFELPOS);
+                                ) ON[PRIMARY]", BaseDeDatos.RENDALOR);
 
                     }
 
@@ -381,7 +381,7 @@ namespace RalnoNex.Clases.Sistema
 
         private static void VerificarTablasReceptorCredencialesFTP()
         {
-            if (!ExisteTabla("ReceptorCredencialesFTP", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ReceptorCredencialesFTP", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ReceptorCredencialesFTP](
@@ -395,11 +395,11 @@ namespace RalnoNex.Clases.Sistema
                         )
                         ) ON [PRIMARY]
 
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
 
-            if (!ExisteTabla("ReceptorCredencialFTP", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ReceptorCredencialFTP", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"                         
                         CREATE TABLE [dbo].[ReceptorCredencialFTP](
@@ -418,14 +418,14 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
         }
 
         private static void VerificarTablasCotizacion()
         {
-            if (!ExisteTabla("Cotizacion", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("Cotizacion", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                            CREATE TABLE [dbo].[Cotizacion](
@@ -462,10 +462,10 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
-            if (!ExisteTabla("Cotizacion_Adjuntos", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("Cotizacion_Adjuntos", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                            CREATE TABLE [dbo].[Cotizacion_Adjuntos](
@@ -478,10 +478,10 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
-            if (!ExisteTabla("Cotizacion_ConceptoCot", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("Cotizacion_ConceptoCot", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[Cotizacion_ConceptoCot](
@@ -494,10 +494,10 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
-            if (!ExisteTabla("Pedido_Cotizacion", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("Pedido_Cotizacion", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[Pedido_Cotizacion](
@@ -510,10 +510,10 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
-            if (!ExisteTabla("ConceptoCot", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ConceptoCot", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ConceptoCot](
@@ -535,12 +535,12 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
-                Ejecutar(@$"ALTER TABLE [dbo].[ConceptoCot] ADD  CONSTRAINT [DF_Cotizacion_Eliminado]  DEFAULT ((-1)) FOR [Eliminado]", BaseDeDatos.SEFELPOS);
-                Ejecutar(@$"ALTER TABLE [dbo].[ConceptoCot] ADD  CONSTRAINT [DF_Cotizacion_TasaDescuento]  DEFAULT ((0)) FOR [TasaDescuento]", BaseDeDatos.SEFELPOS);
+                Ejecutar(@$"ALTER TABLE [dbo].[ConceptoCot] ADD  CONSTRAINT [DF_Cotizacion_Eliminado]  DEFAULT ((-1)) FOR [Eliminado]", BaseDeDatos.RENDALOR);
+                Ejecutar(@$"ALTER TABLE [dbo].[ConceptoCot] ADD  CONSTRAINT [DF_Cotizacion_TasaDescuento]  DEFAULT ((0)) FOR [TasaDescuento]", BaseDeDatos.RENDALOR);
             }
-            if (!ExisteTabla("ConceptoCotTasaImpuesto", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ConceptoCotTasaImpuesto", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ConceptoCotTasaImpuesto](
@@ -554,11 +554,11 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
 
-            if (!ExisteTabla("ImpuestoCot", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ImpuestoCot", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ImpuestoCot](
@@ -577,10 +577,10 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
-            if (!ExisteTabla("ImpuestoCot_ImpuestoCotRetencione", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ImpuestoCot_ImpuestoCotRetencione", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ImpuestoCot_ImpuestoCotRetencione](
@@ -593,10 +593,10 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
-            if (!ExisteTabla("ImpuestoCot_ImpuestoCotTraslado", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ImpuestoCot_ImpuestoCotTraslado", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ImpuestoCot_ImpuestoCotTraslado](
@@ -609,11 +609,11 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
 
-            if (!ExisteTabla("ImpuestoCotRetencion", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ImpuestoCotRetencion", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ImpuestoCotRetencion](
@@ -630,11 +630,11 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
 
-            if (!ExisteTabla("ImpuestoCotTraslado", BaseDeDatos.SEFELPOS))
+            if (!ExisteTabla("ImpuestoCotTraslado", BaseDeDatos.RENDALOR))
             {
                 Ejecutar($@"
                           CREATE TABLE [dbo].[ImpuestoCotTraslado](
@@ -652,7 +652,7 @@ namespace RalnoNex.Clases.Sistema
 	                        [Id] ASC
                         )
                         ) ON [PRIMARY]
-                        ", BaseDeDatos.SEFELPOS);
+                        ", BaseDeDatos.RENDALOR);
 
             }
 
@@ -1164,7 +1164,7 @@ namespace RalnoNex.Clases.Sistema
                     {
                         string contenidoScript = File.ReadAllText(archivo);
 
-                        var connection = new SqlConnection(cadCnxServidor);
+                        var connection = new Microsoft.Data.SqlClient.SqlConnection(cadCnxServidor);
                         var server = new Microsoft.SqlServer.Management.Smo.Server(new Microsoft.SqlServer.Management.Common.ServerConnection(connection));
                         server.ConnectionContext.ExecuteNonQuery(contenidoScript);
 
@@ -1210,7 +1210,7 @@ namespace RalnoNex.Clases.Sistema
 
                         string rutaMDF = (Utilerias.ObtenerRutaActual() + "\\DAO\\SEFELPOS.MDF").ToUpper().Replace(@"\\", @"\").ToUpper();
                         string rutaLocalMDF = (Utilerias.ObtenerRutaActual() + "\\DAO\\SEFELPOS.MDF").ToUpper().Replace(@"\\", @"\").ToUpper();
-                        if(Constantes.TargetDotNetActual == TargetDotNet.SEFELWPFNetCore)
+                        if(Constantes.TargetDotNetActual == TargetDotNet.NETCORE)
                         {
                             rutaMDF = "SEFELPOS";
                         }
@@ -1446,7 +1446,7 @@ namespace RalnoNex.Clases.Sistema
         /// </summary>
         public static int ChecarIntegridadBDSEFEL()
         {
-            if (string.IsNullOrEmpty(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)))
+            if (string.IsNullOrEmpty(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)))
             {
                 Debugger.Break();
                 return 0;
@@ -1455,36 +1455,36 @@ namespace RalnoNex.Clases.Sistema
             int afectados = 0;
 
 
-            if (ColumnaLongitud("TimbreFiscalDigital", "SelloSAT", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) != 1024)
+            if (ColumnaLongitud("TimbreFiscalDigital", "SelloSAT", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) != 1024)
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table TimbreFiscalDigital alter column SelloSAT varchar(1024) not null ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table TimbreFiscalDigital alter column SelloSAT varchar(1024) not null ");
                 ++afectados;
             }
 
-            if (ColumnaLongitud("Comprobante", "Sello", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) != 512)
+            if (ColumnaLongitud("Comprobante", "Sello", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) != 512)
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table Comprobante alter column Sello varchar(512)  null ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table Comprobante alter column Sello varchar(512)  null ");
 
                 ++afectados;
             }
 
-            if (ColumnaLongitud("TimbreFiscalDigital", "SelloCFD", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) <= 255)
+            if (ColumnaLongitud("TimbreFiscalDigital", "SelloCFD", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) <= 255)
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table TimbreFiscalDigital alter column SelloCFD varchar(1024) not null ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table TimbreFiscalDigital alter column SelloCFD varchar(1024) not null ");
                 ++afectados;
             }
 
-            if (!ExisteColumna("Comprobante", "XmlComprobanteCancelacion", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("Comprobante", "XmlComprobanteCancelacion", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
 
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table [dbo].[Comprobante] add XmlComprobanteCancelacion varchar(max) not null default('')");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table [dbo].[Comprobante] add XmlComprobanteCancelacion varchar(max) not null default('')");
                 ++afectados;
             }
 
 
-            if (ExisteColumna("Comprobante", "FolioFiscalOrig", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (ExisteColumna("Comprobante", "FolioFiscalOrig", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)),
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)),
                     @"   
                         begin tran
                         alter table comprobante drop column [FolioFiscalOrig];
@@ -1512,9 +1512,9 @@ namespace RalnoNex.Clases.Sistema
                 ++afectados;
             }
 
-            if (!ExisteTabla("PagosPago", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteTabla("PagosPago", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)),
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)),
                     @"   
                     CREATE TABLE [dbo].[PagosPago](
 	                    [Id] [int] IDENTITY(1,1) NOT NULL,
@@ -1548,17 +1548,17 @@ namespace RalnoNex.Clases.Sistema
                 ++afectados;
             }
 
-            if (ExisteTabla("DocumentoRelacionado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (ExisteTabla("DocumentoRelacionado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                if (!ExisteColumna("DocumentoRelacionado", "Serie", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+                if (!ExisteColumna("DocumentoRelacionado", "Serie", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
                 {
-                    ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "drop table DocumentoRelacionado");
+                    ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "drop table DocumentoRelacionado");
                     ++afectados;
                 }
             }
-            if (!ExisteTabla("PagosPagoDoctoRelacionado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteTabla("PagosPagoDoctoRelacionado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)),@"
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)),@"
 
  CREATE TABLE [dbo].[PagosPagoDoctoRelacionado](
 	[Id] [int] IDENTITY(1,1) NOT NULL,
@@ -1590,9 +1590,9 @@ GO
 ");
                 ++afectados;
             }
-            if (!ExisteTabla("DocumentoRelacionado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteTabla("DocumentoRelacionado", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)),
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)),
                     @"   
                     CREATE TABLE [dbo].[DocumentoRelacionado](
 	                    [Id] [int] IDENTITY(1,1) NOT NULL,
@@ -1620,34 +1620,34 @@ GO
                     ");
             }
 
-            if (!ExisteColumna("Comprobante", "UsoCFDI", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("Comprobante", "UsoCFDI", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table comprobante add  UsoCFDI varchar(20) not null default('P01')");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table comprobante add  UsoCFDI varchar(20) not null default('P01')");
                 afectados++;
             }
 
 
-            if (ColumnaEsDeLongitud("concepto", "Descripcion", 800, new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (ColumnaEsDeLongitud("concepto", "Descripcion", 800, new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table concepto  alter column Descripcion varchar(max) not null ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table concepto  alter column Descripcion varchar(max) not null ");
                 afectados++;
             }
 
-            if (SubPrecisionColumna("comprobante", "TipoCambio", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))) < 4)
+            if (SubPrecisionColumna("comprobante", "TipoCambio", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))) < 4)
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table comprobante alter column TipoCambio decimal(18,4) not null");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table comprobante alter column TipoCambio decimal(18,4) not null");
                 afectados++;
             }
 
-            if (!ExisteColumna("concepto", "descuento", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("concepto", "descuento", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), "alter table concepto add Descuento decimal(18,4) not null default 0");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), "alter table concepto add Descuento decimal(18,4) not null default 0");
                 afectados++;
             }
 
-            if (!ExisteColumna("comprobante", "JPreComplemento", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("comprobante", "JPreComplemento", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), @"
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), @"
                             begin tran
                                 alter table comprobante add JPreComplemento varchar(max) null
                                 alter table comprobante add IdTipoComplemento int not null default 0 
@@ -1660,9 +1660,9 @@ GO
                 afectados++;
             }
 
-            if (!ExisteTabla("ComplementoPago", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteTabla("ComplementoPago", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)),
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)),
                     @"   
                     CREATE TABLE [dbo].[ComplementoPago](
 	                                    [Guid] [uniqueidentifier] NOT NULL,
@@ -1680,44 +1680,44 @@ GO
                     ");
             }
 
-            if (!ExisteColumna("pagospago", "GuidComplementoPago", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("pagospago", "GuidComplementoPago", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), @" alter table pagospago add GuidComplementoPago uniqueidentifier not null default ('00000000-0000-0000-0000-000000000000') ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), @" alter table pagospago add GuidComplementoPago uniqueidentifier not null default ('00000000-0000-0000-0000-000000000000') ");
                 afectados++;
             }
 
 
-            if (!ExisteColumna("pagospago", "Numero", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("pagospago", "Numero", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), @" alter table pagospago add Numero tinyint not null default (0) ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), @" alter table pagospago add Numero tinyint not null default (0) ");
                 afectados++;
             }
 
 
 
-            if (!ExisteColumna("comprobante", "PropiedadesJsonStr", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("comprobante", "PropiedadesJsonStr", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), @" alter table comprobante add PropiedadesJsonStr varchar(max) not null default ('{}') ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), @" alter table comprobante add PropiedadesJsonStr varchar(max) not null default ('{}') ");
                 afectados++;
             }
 
 
-            if (!ExisteColumna("Concepto", "DescartarImpuestos", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("Concepto", "DescartarImpuestos", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), @" alter table  Concepto add DescartarImpuestos bit not null default (0) ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), @" alter table  Concepto add DescartarImpuestos bit not null default (0) ");
                 afectados++;
             }
 
-            if (!ColumnaEsDeLongitud("Comprobante", "Observaciones", -1, new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ColumnaEsDeLongitud("Comprobante", "Observaciones", -1, new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), @"alter table comprobante alter column observaciones varchar(max) null ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), @"alter table comprobante alter column observaciones varchar(max) null ");
                 afectados++;
             }
 
 
-            if (!ExisteColumna("Receptor", "PropiedadesJsonStr", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS))))
+            if (!ExisteColumna("Receptor", "PropiedadesJsonStr", new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR))))
             {
-                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)), @" alter table  Receptor add PropiedadesJsonStr varchar(max) not null default ('{}') ");
+                ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)), @" alter table  Receptor add PropiedadesJsonStr varchar(max) not null default ('{}') ");
                 afectados++;
             }
 
@@ -1725,7 +1725,7 @@ GO
 
             // Sirve para poder agregar nuevas columnas sin necesidad de actualizar la bd del cliente
 
-            ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.SEFELPOS)),
+            ScriptServidorManager.ExecuteSqlScript(new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALOR)),
                    @"
 
                                 if (not exists(select * from sys.columns where Name = N'Version' and Object_ID = Object_ID(N'ComplementoPago')))
@@ -2014,7 +2014,7 @@ GO
                 {
                     CrearRespaldoServidorAmazonRDS(datosCnxUsr, nombreArchivoRespaldo, onRespaldado);
                 }
-                else if ( servidorPermitido.TipoServidor == TipoServidorPermitidoRENDALOR.SQLExpress || servidorPermitido.TipoServidor == TipoServidorPermitidoRENDALOR.SQLServer)
+                else if ( servidorPermitido.TipoServidor == TipoServidorPermitidoRENDALOR.SQLCompleto)
                 {
                     CrearRespaldoServidorSQLCompleto(datosCnxUsr, nombreArchivoRespaldo, onRespaldado);
                 }
@@ -2281,7 +2281,7 @@ GO
 ";
                                 ScriptServidorManager.Ejecutar(
                                     q,
-                                    new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.VELDEVANS)));
+                                    new SqlConnection(BDManager.ObtenerConexion(BaseDeDatos.RENDALORServidor)));
                             }
                             borrado = true;
                         });
@@ -2308,7 +2308,7 @@ GO
                 {
                     BorrarBaseDatosAmazonRDS(datosCnxUsr);
                 }
-                else if (servidorPermitido.TipoServidor == TipoServidorPermitidoRENDALOR.SQLExpress || servidorPermitido.TipoServidor == TipoServidorPermitidoRENDALOR.SQLServer)
+                else if (servidorPermitido.TipoServidor == TipoServidorPermitidoRENDALOR.SQLCompleto)
                 {
                     BorrarBaseDatosSQLCompleto(datosCnxUsr);
 

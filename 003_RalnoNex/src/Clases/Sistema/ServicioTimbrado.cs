@@ -1,7 +1,3 @@
-using VELDEVANNetX.Entidades;
-using RalnoNex.Clases.WSPAC;
-using RalnoNex.REFERENCIAS;
-
 namespace RalnoNex.Clases.Sistema
 {
     /// <summary>
@@ -40,6 +36,16 @@ namespace RalnoNex.Clases.Sistema
         /// balance.
         /// </summary>
         public abstract bool CancelacionConsumeTimbre { get; }
+
+        /// <summary>
+        /// Timbra el comprobante con el PAC del conector
+        /// </summary>
+        public abstract RespuestaWSPAC Timbrar(ref ComprobanteObj comprobante);
+
+        /// <summary>
+        /// Cancela el comprobante con el PAC del conector
+        /// </summary>
+        public abstract RespuestaWSPAC Cancelar(ComprobanteObj comprobante, string codigoMotivo, string folioFiscalSustitucion);
 
         /// <summary>
         /// The provider kind and every address start null; a derived connector must set them before

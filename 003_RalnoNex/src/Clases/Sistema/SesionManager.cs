@@ -172,11 +172,11 @@ namespace RalnoNex.Clases.Sistema
 		{
 			get
 			{
-				return SesionManagerBase.SEFELConnectionString;
+				return SesionManagerBase.RENDALORConnectionString;
 			}
             set
             {
-                SesionManagerBase.SEFELConnectionString = value;
+                SesionManagerBase.RENDALORConnectionString = value;
             }
 		}
 
@@ -187,11 +187,11 @@ namespace RalnoNex.Clases.Sistema
 		{
 			get
 			{
-				return SesionManagerBase.SEFELServidorConnectionString;
+				return SesionManagerBase.RENDALORServidorConnectionString;
 			}
             set
             {
-                SesionManagerBase.SEFELServidorConnectionString = value;
+                SesionManagerBase.RENDALORServidorConnectionString = value;
             }
 		}
 
@@ -202,11 +202,11 @@ namespace RalnoNex.Clases.Sistema
         {
             get
             {
-                return SesionManagerBase.SEFELConnectionStringUsuario;
+                return SesionManagerBase.RENDALORConnectionStringUsuario;
             }
             set
             {
-                SesionManagerBase.SEFELConnectionStringUsuario = value;
+                SesionManagerBase.RENDALORConnectionStringUsuario = value;
             }
         }
 
@@ -217,11 +217,11 @@ namespace RalnoNex.Clases.Sistema
         {
             get
             {
-                return SesionManagerBase.SEFELServidorConnectionStringUsuario;
+                return SesionManagerBase.RENDALORServidorConnectionStringUsuario;
             }
             set
             {
-                SesionManagerBase.SEFELServidorConnectionStringUsuario = value;
+                SesionManagerBase.RENDALORServidorConnectionStringUsuario = value;
             }
         }
 
@@ -854,36 +854,36 @@ namespace RalnoNex.Clases.Sistema
                 // Each First() throws InvalidOperationException if that parameter row is missing.
                 // Every parameter read here must therefore exist for the user whenever the list is
                 // not empty. ObtenerValorDefaultParam supplies a default for each one.
-                SesionManagerBase.EstablecerPACSeleccionado((PAC)Convert.ToUInt32(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.PAC).First().Valor));
-                SEFELConnectionStringUsuario = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.DBUsuario).First().Valor;
-                SEFELServidorConnectionStringUsuario = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.CCUsuario).First().Valor;
+                SesionManagerBase.EstablecerPACSeleccionado((PAC)Convert.ToUInt32(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.IdPAC).First().Valor));
+                SEFELConnectionStringUsuario = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RENDALORConnectionStringUsuario).First().Valor;
+                SEFELServidorConnectionStringUsuario = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RENDALORServidorConnectionStringUsuario).First().Valor;
                 emailContrasenia = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailContrasenia).First().Valor;
-                emailCorreo = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailCuenta).First().Valor;
+                emailCorreo = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailCorreo).First().Valor;
                 // The Convert calls parse stored text and throw FormatException or
                 // OverflowException on bad values. For example, the byte field accepts only 0 to
                 // 255, and the booleans accept only "true" or "false" in any case.
                 emailIdModoAtachImagenes = Convert.ToByte(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailIdModoAtachImagenes).First().Valor);
                 emailPuerto = Convert.ToInt32(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailPuerto).First().Valor);
-                emailServidorSMTP = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailServidor).First().Valor;
-                emailSSL = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailServidorEncriptado).First().Valor);
-                emailUsuario = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.Email).First().Valor;
+                emailServidorSMTP = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailServidorSMTP).First().Valor;
+                emailSSL = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailSSL).First().Valor);
+                emailUsuario = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.EmailUsuario).First().Valor;
                 timbresMaximo = Convert.ToDouble(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.TimbresMaximo).First().Valor);
                 timbresOptimo = Convert.ToDouble(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.TimbresOptimo).First().Valor);
                 timbresMinimo = Convert.ToDouble(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.TimbresMinimo).First().Valor);
-                timbresCorreoNotiMinimo = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.CorreoNotifTimbresMin).First().Valor;
-                timbresNotificarMinimo = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.NotificarTimbresMin).First().Valor);
-                SesionManagerBase.EstablecerGuidUsuarioServidor(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.UsuarioServidorGUID).First().Valor);
-                rDLCRepComprobantePredeterminado = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepComprobanteDefecto).First().Valor);
+                timbresCorreoNotiMinimo = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.TimbresCorreoNotiMinimo).First().Valor;
+                timbresNotificarMinimo = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.TimbresNotificarMinimo).First().Valor);
+                SesionManagerBase.EstablecerGuidUsuarioServidor(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.GuidUsuarioServidor).First().Valor);
+                rDLCRepComprobantePredeterminado = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepComprobantePredeterminado).First().Valor);
                 // Unlike EstablecerConfigRDLC, the web load always appends "||", even when Valor2
                 // is null. For example "Comp.rdlc" with no Valor2 becomes "Comp.rdlc||". Code that
                 // splits this value gets an empty second part, not a missing one.
-                archivoRepComprobanteRDLC = $"{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepComprobanteArchivoCompleto).First().Valor}||{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepComprobanteArchivoCompleto).First().Valor2 ?? ""}";
-                rDLCRepPedidoPredeterminado = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepPedidoDefecto).First().Valor);
-                archivoRepPedidoRDLC = $"{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepPedidoArchivoCompleto).First().Valor}||{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepPedidoArchivoCompleto).First().Valor2 ?? ""}";
-                rDLCRepCotizacionPredeterminado = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepCotizacionDefecto).First().Valor);
-                archivoRepCotizacionRDLC = $"{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepCotizacionArchivoCompleto).First().Valor}||{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepCotizacionArchivoCompleto).First().Valor2 ?? ""}";
-                consumoTimbrePendiente = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.TimbreConsumoPendiente).First().Valor;
-                configWSFEM = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ParametroConfigWSFEM).First().Valor;
+                archivoRepComprobanteRDLC = $"{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ArchivoRepComprobanteRDLC).First().Valor}||{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ArchivoRepComprobanteRDLC).First().Valor2 ?? ""}";
+                rDLCRepPedidoPredeterminado = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepPedidoPredeterminado).First().Valor);
+                archivoRepPedidoRDLC = $"{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ArchivoRepPedidoRDLC).First().Valor}||{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ArchivoRepPedidoRDLC).First().Valor2 ?? ""}";
+                rDLCRepCotizacionPredeterminado = Convert.ToBoolean(configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.RDLCRepCotizacionPredeterminado).First().Valor);
+                archivoRepCotizacionRDLC = $"{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ArchivoRepCotizacionRDLC).First().Valor}||{configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ArchivoRepCotizacionRDLC).First().Valor2 ?? ""}";
+                consumoTimbrePendiente = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ConsumoTimbrePendiente).First().Valor;
+                configWSFEM = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ConfigWSFEM).First().Valor;
             }
             // Usuario is set even when no configuration rows exist.
             Usuario = (Usuario)configuracion.Usuario;
@@ -910,33 +910,33 @@ namespace RalnoNex.Clases.Sistema
         {
             switch (paramConfiguracion)
             {
-                case ParamConfiguracion.RDLCRepComprobanteArchivoCompleto:
+                case ParamConfiguracion.ArchivoRepComprobanteRDLC:
                     return $@"";
-                case ParamConfiguracion.RDLCRepPedidoArchivoCompleto:
+                case ParamConfiguracion.ArchivoRepPedidoRDLC:
                     return $@"";
-                case ParamConfiguracion.RDLCRepCotizacionArchivoCompleto:
+                case ParamConfiguracion.ArchivoRepCotizacionRDLC:
                     return $@"";
-                case ParamConfiguracion.ParametroConfigWSFEM:
+                case ParamConfiguracion.ConfigWSFEM:
                     return $@"";
-                case ParamConfiguracion.TimbreConsumoPendiente:
+                case ParamConfiguracion.ConsumoTimbrePendiente:
                     return $@"";
-                case ParamConfiguracion.CorreoNotifTimbresMin:
+                case ParamConfiguracion.TimbresCorreoNotiMinimo:
                     return $@"";
                 case ParamConfiguracion.EmailContrasenia:
                     return $@"";
-                case ParamConfiguracion.EmailCuenta:
+                case ParamConfiguracion.EmailCorreo:
                     return $@"";
                 case ParamConfiguracion.EmailIdModoAtachImagenes:
                     return $@"0";
                 case ParamConfiguracion.EmailPuerto:
                     return $@"0";
-                case ParamConfiguracion.EmailServidor:
+                case ParamConfiguracion.EmailServidorSMTP:
                     return $@"";
-                case ParamConfiguracion.EmailServidorEncriptado:
+                case ParamConfiguracion.EmailSSL:
                     return $@"false";
-                case ParamConfiguracion.Email:
+                case ParamConfiguracion.EmailUsuario:
                     return $@"";
-                case ParamConfiguracion.UsuarioServidorGUID:
+                case ParamConfiguracion.GuidUsuarioServidor:
                     // Needs the server user to exist. A missing Id throws, because an empty GUID
                     // would tie the configuration to no user.
                     UsuarioServidor usuarioServidor = UsuarioServidor.Buscar(idUsuarioServidor);
@@ -945,25 +945,25 @@ namespace RalnoNex.Clases.Sistema
                         throw new Exception($"No se encontró el usuario servidor con Id = {idUsuarioServidor} en ObtenerValorDefaultParam");
                     }
                     return usuarioServidor.Guid.ToString();
-                case ParamConfiguracion.PAC:
+                case ParamConfiguracion.IdPAC:
                     // The PAC is stored as its numeric enum value, which LlenarPropiedadesWEB
                     // converts back with Convert.ToUInt32.
                     return Convert.ToInt32(PACSeleccionado).ToString();
-                case ParamConfiguracion.RDLCRepComprobanteDefecto:
+                case ParamConfiguracion.RDLCRepComprobantePredeterminado:
                     return $@"false";
-                case ParamConfiguracion.RDLCRepPedidoDefecto:
+                case ParamConfiguracion.RDLCRepPedidoPredeterminado:
                     return $@"false";
-                case ParamConfiguracion.RDLCRepCotizacionDefecto:
+                case ParamConfiguracion.RDLCRepCotizacionPredeterminado:
                     return $@"false";
-                case ParamConfiguracion.DBUsuario:
+                case ParamConfiguracion.RENDALORConnectionStringUsuario:
                     return $@"";
-                case ParamConfiguracion.CCUsuario:
+                case ParamConfiguracion.RENDALORServidorConnectionStringUsuario:
                     return $@"";
                 case ParamConfiguracion.TimbresMaximo:
                     return $@"0";
                 case ParamConfiguracion.TimbresMinimo:
                     return $@"0";
-                case ParamConfiguracion.NotificarTimbresMin:
+                case ParamConfiguracion.TimbresNotificarMinimo:
                     return $@"false";
                 case ParamConfiguracion.TimbresOptimo:
                     return $@"0";

@@ -28,11 +28,7 @@ using System.Xml;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.VM;
-using RalnoNex.Properties;
-using DAOXLib;
 using Microsoft.Win32;
-using TelbeTra.Clases.Sistema;
 using System.Transactions;
 using MailKit.Search;
 using MimeKit;
@@ -40,7 +36,6 @@ using QRCoder;
 using RalnoNex.DAO;
 using ThoughtWorks.QRCode.Codec;
 using RalnoNex.SAT.v33;
-using System.Deployment.Application;
 using MailKit.Net.Imap;
 using MailKit;
 using MailKit.Security;
@@ -1375,10 +1370,12 @@ namespace RalnoNex.Clases.Sistema
         {
             string version = string.Empty;
 
-            // Without a ClickOnce deployment, a fixed placeholder text is returned.
-            if (ApplicationDeployment.IsNetworkDeployed)
+            // Without ClickOnce on .NET, the version is read from the assembly that started the
+            // process; without one, a fixed placeholder text is returned.
+            Version versionEnsamblado = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version;
+            if (versionEnsamblado != null)
             {
-                version = ApplicationDeployment.CurrentDeployment.CurrentVersion.ToString();
+                version = versionEnsamblado.ToString();
             }
             else
             {
@@ -1941,7 +1938,7 @@ namespace RalnoNex.Clases.Sistema
             {
                 List<string> resultado = new List<string>();
 
-                var cnn = new SqlConnection(cadenaConexion);
+                var cnn = new Microsoft.Data.SqlClient.SqlConnection(cadenaConexion);
                 var servidor = new Microsoft.SqlServer.Management.Smo.Server(new Microsoft.SqlServer.Management.Common.ServerConnection(cnn));
 
                 foreach (Microsoft.SqlServer.Management.Smo.Database bd in servidor.Databases)
@@ -2024,7 +2021,7 @@ namespace RalnoNex.Clases.Sistema
                 }
 
                 //Backup de la db con SMO usando la cadena de conexión recibida
-                var cnn = new SqlConnection(cadenaConexion);
+                var cnn = new Microsoft.Data.SqlClient.SqlConnection(cadenaConexion);
 
                 var servidor = new Microsoft.SqlServer.Management.Smo.Server(new Microsoft.SqlServer.Management.Common.ServerConnection(cnn));
 

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using RalnoNex.Utilidades;
 
 namespace RalnoNex.SAT.v33
 {

@@ -897,4 +897,377 @@ namespace RalnoNex.SAT.v33
         [XmlEnum("07")]
         CFDIPorAplicAnticipo
     }
+
+
+    /// <summary>
+    /// Catálogo de monedas en el orden del catálogo del SAT. El nombre de cada miembro es su clave
+    /// ISO y es lo que se escribe en el XML; Enum.Parse de "MXN", "USD"... depende de ello. El
+    /// orden fija el valor entero que se guarda (MXN = 99, el valor por defecto de
+    /// ComprobanteImpuestos40.c_MonedaComprobante), así que no se deben insertar miembros.
+    /// </summary>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.sat.gob.mx/sitio_internet/cfd/catalogos")]
+    [Serializable]
+    public enum c_Moneda
+    {
+        AED,
+
+        AFN,
+
+        ALL,
+
+        AMD,
+
+        ANG,
+
+        AOA,
+
+        ARS,
+
+        AUD,
+
+        AWG,
+
+        AZN,
+
+        BAM,
+
+        BBD,
+
+        BDT,
+
+        BGN,
+
+        BHD,
+
+        BIF,
+
+        BMD,
+
+        BND,
+
+        BOB,
+
+        BOV,
+
+        BRL,
+
+        BSD,
+
+        BTN,
+
+        BWP,
+
+        BYR,
+
+        BZD,
+
+        [Description("Dolar Canadiense")]
+        CAD,
+
+        CDF,
+
+        CHE,
+
+        CHF,
+
+        CHW,
+
+        CLF,
+
+        CLP,
+
+        CNY,
+
+        COP,
+
+        COU,
+
+        CRC,
+
+        CUC,
+
+        CUP,
+
+        CVE,
+
+        CZK,
+
+        DJF,
+
+        DKK,
+
+        DOP,
+
+        DZD,
+
+        EGP,
+
+        ERN,
+
+        ETB,
+
+        [Description("Euro")]
+        EUR,
+
+        FJD,
+
+        FKP,
+
+        GBP,
+
+        GEL,
+
+        GHS,
+
+        GIP,
+
+        GMD,
+
+        GNF,
+
+        GTQ,
+
+        GYD,
+
+        HKD,
+
+        HNL,
+
+        HRK,
+
+        HTG,
+
+        HUF,
+
+        IDR,
+
+        ILS,
+
+        INR,
+
+        IQD,
+
+        IRR,
+
+        ISK,
+
+        JMD,
+
+        JOD,
+
+        JPY,
+
+        KES,
+
+        KGS,
+
+        KHR,
+
+        KMF,
+
+        KPW,
+
+        KRW,
+
+        KWD,
+
+        KYD,
+
+        KZT,
+
+        LAK,
+
+        LBP,
+
+        LKR,
+
+        LRD,
+
+        LSL,
+
+        LYD,
+
+        MAD,
+
+        MDL,
+
+        MGA,
+
+        MKD,
+
+        MMK,
+
+        MNT,
+
+        MOP,
+
+        MRO,
+
+        MUR,
+
+        MVR,
+
+        MWK,
+
+        [Description("Peso Mexicano")]
+        MXN,
+
+        MXV,
+
+        MYR,
+
+        MZN,
+
+        NAD,
+
+        NGN,
+
+        NIO,
+
+        NOK,
+
+        NPR,
+
+        NZD,
+
+        OMR,
+
+        PAB,
+
+        PEN,
+
+        PGK,
+
+        PHP,
+
+        PKR,
+
+        PLN,
+
+        PYG,
+
+        QAR,
+
+        RON,
+
+        RSD,
+
+        RUB,
+
+        RWF,
+
+        SAR,
+
+        SBD,
+
+        SCR,
+
+        SDG,
+
+        SEK,
+
+        SGD,
+
+        SHP,
+
+        SLL,
+
+        SOS,
+
+        SRD,
+
+        SSP,
+
+        STD,
+
+        SVC,
+
+        SYP,
+
+        SZL,
+
+        THB,
+
+        TJS,
+
+        TMT,
+
+        TND,
+
+        TOP,
+
+        TRY,
+
+        TTD,
+
+        TWD,
+
+        TZS,
+
+        UAH,
+
+        UGX,
+
+        [Description("Dolar americano")]
+        USD,
+
+        USN,
+
+        UYI,
+
+        UYU,
+
+        UZS,
+
+        VEF,
+
+        VND,
+
+        VUV,
+
+        WST,
+
+        XAF,
+
+        XAG,
+
+        XAU,
+
+        XBA,
+
+        XBB,
+
+        XBC,
+
+        XBD,
+
+        XCD,
+
+        XDR,
+
+        XOF,
+
+        XPD,
+
+        XPF,
+
+        XPT,
+
+        XSU,
+
+        XTS,
+
+        XUA,
+
+        [Description("Los códigos asignados para las transacciones en que intervenga ninguna moneda")]
+        XXX,
+
+        YER,
+
+        ZAR,
+
+        ZMW,
+
+        ZWL,
+    }
 }

@@ -70,7 +70,7 @@ namespace RalnoNex.SAT.v40
     }
 
 
-    public class ComprobanteReceptor40
+    public class ComprobanteReceptor40 : Interfaces.IReceptor
     {
 
         private string rfcField;

@@ -126,12 +126,12 @@ namespace RalnoNex.Clases.POCOS
         /// <summary>
         /// Constructor testigo simple  
         /// </summary>
-        public RespuestaWSPACBase(bool huboError, string numeroError, string mensaje, string cadenaTimbre)
+        public RespuestaWSPACBase(bool huboError, string numeroError, string mensaje, string descripcion)
         {
             this.huboError = huboError;
             this.numeroError = numeroError;
             this.mensaje = mensaje;
-            this.xmlTimbre = cadenaTimbre;
+            this.xmlTimbre = descripcion;
         }
         #endregion
     }

@@ -1,4 +1,3 @@
-using RalnoNex.Clases.Dominio;
 
 namespace RalnoNex.Clases.POCOS.Servidor
 {

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using VELDEVAN.Base;
@@ -10,6 +12,14 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
     /// </summary>
     public class LlaveLicenciaDesktop : Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al consultar
+        public Campo<Guid> Llave => ObtenerCampo<Guid>(nameof(Llave));
+        public Campo<string> Propietario => ObtenerCampo<string>(nameof(Propietario));
+        public Campo<Int32> IdIdentificadorApp => ObtenerCampo<Int32>(nameof(IdIdentificadorApp));
+        public Campo<byte> IdEstatusLlaveLicenciaDesktop => ObtenerCampo<byte>(nameof(IdEstatusLlaveLicenciaDesktop));
+        #endregion
+
         public LlaveLicenciaDesktop() : this(false)
         {
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using VELDEVAN.Base;
@@ -39,5 +41,15 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
         {
             return string.Empty;
         }
+    }
+
+    /// <summary>
+    /// Columnas de NotaAviso con el nombre de su propiedad en el objeto de negocio.
+    /// </summary>
+    public static class NotaAvisoCol
+    {
+        public static readonly Columna Estatus = new Columna("IdEstatus", "Estatus");
+        public static readonly Columna TipoNotaAviso = new Columna("IdTipoNotaAviso", "TipoNotaAviso");
+        public static readonly Columna PropiedadesJson = new Columna("PropiedadesJson");
     }
 }

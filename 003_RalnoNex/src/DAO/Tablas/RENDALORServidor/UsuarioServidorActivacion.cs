@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using VELDEVAN.Base;
@@ -10,6 +12,13 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
     /// </summary>
     public class UsuarioServidorActivacion: Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al guardar
+        public Campo<Int32> Id => ObtenerCampo<Int32>(nameof(Id));
+        public Campo<Int32> IdUsuarioServidor => ObtenerCampo<Int32>(nameof(IdUsuarioServidor));
+        public Campo<Int32> UsuarioServidorOrdenId => ObtenerCampo<Int32>(nameof(UsuarioServidorOrdenId));
+        #endregion
+
         public UsuarioServidorActivacion() : this(false)
         {
             

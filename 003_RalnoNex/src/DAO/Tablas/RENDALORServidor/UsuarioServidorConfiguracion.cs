@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using VELDEVAN.Base;
@@ -10,6 +12,13 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
     /// </summary>
     public class UsuarioServidorConfiguracion: Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al guardar
+        public Campo<Int32> Id => ObtenerCampo<Int32>(nameof(Id));
+        public Campo<byte> IdParamConfiguracion => ObtenerCampo<byte>(nameof(IdParamConfiguracion));
+        public Campo<byte> IdEstatus => ObtenerCampo<byte>(nameof(IdEstatus));
+        #endregion
+
         public UsuarioServidorConfiguracion() : this(false)
         {
             

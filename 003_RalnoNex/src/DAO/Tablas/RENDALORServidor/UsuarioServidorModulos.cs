@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using VELDEVAN.Base;
@@ -10,6 +12,14 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
     /// </summary>
     public class UsuarioServidorModulos: Tabla
     {
+        /// <summary>
+        /// Columnas con el nombre de su propiedad en el objeto de negocio.
+        /// </summary>
+        public static class Columnas
+        {
+            public static readonly Columna Estatus = new Columna("IdEstatus", "Estatus");
+        }
+
         public UsuarioServidorModulos() : this(false)
         {
             

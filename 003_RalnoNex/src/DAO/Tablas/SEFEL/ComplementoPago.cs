@@ -1,5 +1,6 @@
 using VELDEVAN.Base;
 using System;
+using System.Collections.Generic;
 
 namespace RalnoNex.DAO.Tablas.SEFEL
 {
@@ -18,24 +19,24 @@ namespace RalnoNex.DAO.Tablas.SEFEL
 
             Campos = new()
             {
-                new Campo<Guid>("Guid",isLlavePrimaria : true),
+                new Campo<Guid>("Guid", Id: true),
             };
 
             IgnorandoCampos = ignorarCampos;
 
             if(!ignorarCampos)
             {
-                Campos.AddRange(new()
+                Campos.AddRange(new List<Campo>()
                 {
                     new Campo<Guid>("GuidComprobante"),
                     new Campo<DateTime>("Fecha"),
-                    new Campo<decimal>("Monto",precision : 18, scale : 4),
+                    new Campo<decimal>("Monto", Precision: 18, Escala: 4),
                     new Campo<DateTime>("FechaActualizacion"),
                     new Campo<bool>("Eliminado"),
                     new Campo<byte>("IdEstatus"),
                     new Campo<int>("IdUsuarioServidor"),
-                    new Campo<string>("Version",longitudMaxima : 10),
-                    new Campo<string>("PropiedadesJsonStr",longitudMaxima : int.MaxValue),
+                    new Campo<string>("Version", Tamano: 10),
+                    new Campo<string>("PropiedadesJsonStr", Tamano: int.MaxValue),
                 });
 
             }

@@ -12,6 +12,11 @@ namespace RalnoNex.DAO.Tablas.SEFEL
     /// </summary>
     public class Receptor : Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al guardar
+        public Campo<System.Guid> Guid => ObtenerCampo<System.Guid>(nameof(Guid));
+        #endregion
+
         public Receptor() : this(false)
         {
 
@@ -273,11 +278,11 @@ namespace RalnoNex.DAO.Tablas.SEFEL
                 Campos.AddRange(new List<Campo>()
                     {
                         new Campo<String>("Calle", SqlDbType.VarChar, 512),
-                        new Campo<String>("NoExterior", SqlDbType.VarChar, 50, nullable: true),
-                        new Campo<String>("NoInterior", SqlDbType.VarChar, 50, nullable: true),
-                        new Campo<String>("Colonia", SqlDbType.VarChar, 150, nullable: true),
-                        new Campo<String>("Localidad", SqlDbType.VarChar, 150, nullable: true),
-                        new Campo<String>("Referencia", SqlDbType.VarChar, 255, nullable: true),
+                        new Campo<String>("NoExterior", SqlDbType.VarChar, 50, esNulleable: true),
+                        new Campo<String>("NoInterior", SqlDbType.VarChar, 50, esNulleable: true),
+                        new Campo<String>("Colonia", SqlDbType.VarChar, 150, esNulleable: true),
+                        new Campo<String>("Localidad", SqlDbType.VarChar, 150, esNulleable: true),
+                        new Campo<String>("Referencia", SqlDbType.VarChar, 255, esNulleable: true),
                         new Campo<String>("Municipio", SqlDbType.VarChar, 150),
                         new Campo<String>("Estado", SqlDbType.VarChar, 50),
                         new Campo<String>("Pais", SqlDbType.VarChar, 50),

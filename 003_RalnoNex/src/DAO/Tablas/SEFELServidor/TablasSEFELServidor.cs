@@ -79,7 +79,7 @@ namespace RalnoNex.DAO.Tablas.SEFELServidor
             // Guid stays the only column when ignorarCampos is true.
             Campos = new List<Campo>()
                     {
-                        new Campo<Guid>("Guid", SqlDbType.UniqueIdentifier, isPrimary: true),
+                        new Campo<Guid>("Guid", SqlDbType.UniqueIdentifier, esIndice: true),
                     };
 
             if (!ignorarCampos)
@@ -186,5 +186,17 @@ namespace RalnoNex.DAO.Tablas.SEFELServidor
         {
             return String.Empty;
         }
+    }
+
+    /// <summary>
+    /// Columnas de Evento con el nombre de su propiedad en el objeto de negocio.
+    /// </summary>
+    public static class EventoCol
+    {
+        public static readonly Columna Id = new Columna("Id");
+        public static readonly Columna TipoEvento = new Columna("IdTipoEvento", "TipoEvento");
+        public static readonly Columna TipoRecurrencia = new Columna("IdTipoRecurrencia", "TipoRecurrencia");
+        public static readonly Columna TipoRegistroReferencia = new Columna("IdTipoRegistroReferencia", "TipoRegistroReferencia");
+        public static readonly Columna PropiedadesJsonStr = new Columna("PropiedadesJsonStr");
     }
 }

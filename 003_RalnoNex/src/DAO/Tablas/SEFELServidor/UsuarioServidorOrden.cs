@@ -11,6 +11,13 @@ namespace RalnoNex.DAO.Tablas.SEFELServidor
     /// </summary>
     public class UsuarioServidorOrden : Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al guardar
+        public Campo<int> Id => ObtenerCampo<int>(nameof(Id));
+        public Campo<byte> IdEstatusUsuarioServidorOrden => ObtenerCampo<byte>(nameof(IdEstatusUsuarioServidorOrden));
+        public Campo<string> PropiedadesJson => ObtenerCampo<string>(nameof(PropiedadesJson));
+        #endregion
+
         public UsuarioServidorOrden() : this(false)
         {
         }

@@ -11,6 +11,12 @@ namespace RalnoNex.DAO.Tablas.SEFELServidor
     /// </summary>
     public class UsuarioServidorOrdenItem : Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al guardar
+        public Campo<int> Id => ObtenerCampo<int>(nameof(Id));
+        public Campo<int> UsuarioServidorOrdenId => ObtenerCampo<int>(nameof(UsuarioServidorOrdenId));
+        #endregion
+
         public UsuarioServidorOrdenItem() : this(false)
         {
         }

@@ -10,6 +10,13 @@ namespace RalnoNex.DAO.Tablas.SEFELServidor
     /// </summary>
     public class UsuarioServidorOrdenItemTasaImpuesto : Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al guardar
+        public Campo<int> Id => ObtenerCampo<int>(nameof(Id));
+        public Campo<int> UsuarioServidorOrdenItemId => ObtenerCampo<int>(nameof(UsuarioServidorOrdenItemId));
+        public Campo<int> IdTipoImpuesto => ObtenerCampo<int>(nameof(IdTipoImpuesto));
+        #endregion
+
         public UsuarioServidorOrdenItemTasaImpuesto() : this(false)
         {
         }

@@ -11,6 +11,19 @@ namespace RalnoNex.DAO.Tablas.SEFELServidor
     /// </summary>
     public class UsuarioServidorTimbreConsumo : Tabla
     {
+        #region Columnas
+        // Miembros tipados de las columnas que se usan por nombre (nameof) al guardar
+        public Campo<int> Id => ObtenerCampo<int>(nameof(Id));
+        public Campo<System.Guid> Guid => ObtenerCampo<System.Guid>(nameof(Guid));
+        public Campo<int> IdUsuario => ObtenerCampo<int>(nameof(IdUsuario));
+        public Campo<byte> IdPAC => ObtenerCampo<byte>(nameof(IdPAC));
+        public Campo<byte> Cantidad => ObtenerCampo<byte>(nameof(Cantidad));
+        public Campo<System.DateTime> FechaActualizacion => ObtenerCampo<System.DateTime>(nameof(FechaActualizacion));
+        public Campo<byte> IdEstatus => ObtenerCampo<byte>(nameof(IdEstatus));
+        public Campo<bool> Eliminado => ObtenerCampo<bool>(nameof(Eliminado));
+        public Campo<byte> IdTipoConsumo => ObtenerCampo<byte>(nameof(IdTipoConsumo));
+        #endregion
+
         public UsuarioServidorTimbreConsumo() : this(false)
         {
         }

@@ -294,4 +294,17 @@ namespace RalnoNex.SAT.v33.ComercioExterior11 {
         [System.ComponentModel.DescriptionAttribute("SERVICIO")]
         SERVICIO = 99,
     }
+
+    /// <summary>
+    /// Colonia del domicilio del emisor. Como c_Municipio y c_Localidad, sólo lleva la primera
+    /// clave del catálogo; la clave "0001" vale 1, que es lo que da Enum.TryParse, y 0 queda para
+    /// "no encontrada" (ComprobanteManager.BuscarColonia).
+    /// </summary>
+    [System.SerializableAttribute()]
+    public enum c_Colonia {
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("0001")]
+        Item0001 = 1,
+    }
 }
