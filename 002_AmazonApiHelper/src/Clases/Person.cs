@@ -1,5 +1,3 @@
-using ServiceStack.DataAnnotations;
-
 namespace AmazonApiHelper.Clases
 {
     /// <summary>

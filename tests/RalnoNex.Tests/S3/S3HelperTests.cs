@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using AmazonApiHelper;
+using Xunit;
+
+namespace RalnoNex.Tests.S3
+{
+    public class S3HelperTests : IClassFixture<MotoS3Fixture>, IDisposable
+    {
+        private readonly string carpetaLocal = Directory.CreateTempSubdirectory("s3helper").FullName;
+        private readonly ConfigS3 config = new ConfigS3(MotoS3Fixture.Bucket);
+
+        [Fact]
+        public async Task SubirComprobarDescargarYEliminar_DosArchivos()
+        {
+            // Como el administrador de versiones: carpeta = Id de la versión, nombre = Guid del archivo.
+            string carpeta = "15";
+            var archivos = new[]
+            {
+                (Guid.NewGuid().ToString(), "<xml>versión 1.0.15 ñ</xml>"u8.ToArray()),
+                (Guid.NewGuid().ToString(), new byte[300 * 1024]),
+            };
+            new Random(7).NextBytes(archivos[1].Item2);
+
+            foreach (var (guid, contenido) in archivos)
+            {
+                string origen = Path.Combine(carpetaLocal, guid + ".orig");
+                File.WriteAllBytes(origen, contenido);
+                int ultimoPorcentaje = -1;
+
+                Assert.True(await S3Helper.SubirArchivoAsync(config, carpeta, origen, guid, p => ultimoPorcentaje = p), S3Helper.UltimoError);
+                Assert.Equal(100, ultimoPorcentaje);
+                Assert.True(await S3Helper.ExisteArchivoSync(config, $"{carpeta}/{guid}"));
+            }
+
+            foreach (var (guid, contenido) in archivos)
+            {
+                string destino = Path.Combine(carpetaLocal, guid + ".bajado");
+                Assert.True(await S3Helper.DescargarArchivoAsync(config, carpeta, guid, destino), S3Helper.UltimoError);
+                Assert.Equal(contenido, File.ReadAllBytes(destino));
+            }
+
+            foreach (var (guid, _) in archivos)
+            {
+                Assert.True(await S3Helper.EliminarArchivoAsync(config, carpeta, guid), S3Helper.UltimoError);
+                Assert.False(await S3Helper.ExisteArchivoSync(config, $"{carpeta}/{guid}"));
+            }
+        }
+
+        [Fact]
+        public async Task ArchivoInexistente_SeReportaComoFaltante()
+        {
+            string clave = "15/" + Guid.NewGuid();
+            string destino = Path.Combine(carpetaLocal, "no-existe.bin");
+
+            Assert.False(await S3Helper.ExisteArchivoSync(config, clave));
+            Assert.False(await S3Helper.DescargarArchivoAsync(config, clave, destino));
+            Assert.False(string.IsNullOrEmpty(S3Helper.UltimoError));
+            Assert.False(File.Exists(destino));
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(carpetaLocal, true);
+        }
+    }
+}
