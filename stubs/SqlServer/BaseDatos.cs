@@ -384,6 +384,8 @@ static class Funciones
         c.CreateFunction("db_name", () => bd.Nombre, true);
         c.CreateFunction<object, object>("db_id", n => n is string s ? bd.Servidor.IdBase(s) : null, false);
         c.CreateFunction<object, object, object>("sumar", Sumar, true);
+        c.CreateFunction<object, object, object>("like", (patron, valor) => Como(patron, valor, null), true);
+        c.CreateFunction<object, object, object, object>("like", Como, true);
         c.CreateFunction<object, long>("isnumeric", v => v is long or double || v is string s && Tipos.Numero(s) != null ? 1 : 0, true);
         c.CreateFunction<object, object>("fechahora", v => v is null or DBNull ? null : Tipos.AVariable(v, "datetime"), true);
         c.CreateFunction<object, object>("abit", v => v is null or DBNull ? null : Tipos.AVariable(v, "bit"), true);
@@ -425,6 +427,40 @@ static class Funciones
             throw new InvalidOperationException($"Conversion failed when converting the varchar value '{(n1 == null ? a : b)}' to data type int.");
         double r = n1.Value + n2.Value;
         return (a is string || b is string) && a is not double && b is not double && r == Math.Truncate(r) ? (object)(long)r : r;
+    }
+
+    static readonly System.Collections.Concurrent.ConcurrentDictionary<string, Regex> patrones = new();
+
+    /// <summary>
+    /// LIKE como en SQL Server: sin distinguir mayúsculas también fuera de ASCII (Ñ/ñ, É/é) y con
+    /// los conjuntos [abc], [a-z] y [^a].
+    /// </summary>
+    static object Como(object patron, object valor, object escape)
+    {
+        if (patron is null or DBNull || valor is null or DBNull) return null;
+        string p = Convert.ToString(patron, Inv), v = Convert.ToString(valor, Inv);
+        string e = escape as string;
+        var regex = patrones.GetOrAdd(p + "\0" + e, _ =>
+        {
+            var sb = new System.Text.StringBuilder("^");
+            for (int i = 0; i < p.Length; i++)
+            {
+                char c = p[i];
+                if (!string.IsNullOrEmpty(e) && c == e[0] && i + 1 < p.Length) sb.Append(Regex.Escape(p[++i].ToString()));
+                else if (c == '%') sb.Append(".*");
+                else if (c == '_') sb.Append('.');
+                else if (c == '[' && p.IndexOf(']', i + 1) is int fin and > 0)
+                {
+                    string conjunto = p[(i + 1)..fin];
+                    bool negado = conjunto.StartsWith('^');
+                    sb.Append(negado ? "[^" : "[").Append(conjunto[(negado ? 1 : 0)..].Replace("\\", "\\\\").Replace("[", "\\[")).Append(']');
+                    i = fin;
+                }
+                else sb.Append(Regex.Escape(c.ToString()));
+            }
+            return new Regex(sb.Append('$').ToString(), RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant);
+        });
+        return regex.IsMatch(v) ? 1L : 0L;
     }
 
     static DateTime? Fecha(object v) => v is string s ? Tipos.LeerFecha(s) : null;
