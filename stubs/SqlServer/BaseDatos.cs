@@ -98,11 +98,7 @@ sealed class BaseDatos
     {
         if (!puntos.Contains(nombre)) return;
         confirmadosPendientes.Add(nombre);
-        while (puntos.Count > 0 && confirmadosPendientes.Remove(puntos[^1]))
-        {
-            Ejecutar("RELEASE " + puntos[^1]);
-            puntos.RemoveAt(puntos.Count - 1);
-        }
+        LiberarPendientes();
     }
 
     /// <summary>Revierte un SAVEPOINT y todo lo abierto después de él.</summary>
@@ -114,6 +110,16 @@ sealed class BaseDatos
         Ejecutar("RELEASE " + nombre);
         foreach (var p in puntos.Skip(i)) confirmadosPendientes.Remove(p);
         puntos.RemoveRange(i, puntos.Count - i);
+        LiberarPendientes();
+    }
+
+    void LiberarPendientes()
+    {
+        while (puntos.Count > 0 && confirmadosPendientes.Remove(puntos[^1]))
+        {
+            Ejecutar("RELEASE " + puntos[^1]);
+            puntos.RemoveAt(puntos.Count - 1);
+        }
     }
 
     public bool PuntoAbierto(string nombre) => puntos.Contains(nombre);

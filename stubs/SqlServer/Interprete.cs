@@ -32,6 +32,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
     const int MaximoVueltas = 1_000_000;
     Ambito ambito = new();
     bool enProcedimiento;
+    int dentroDeTry;
 
     public static TSqlScript Analizar(string sql)
     {
@@ -72,7 +73,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         foreach (var a in argumentos.Where(a => a.Nombre != null))
             if (!cuerpo.Parameters.Any(p => p.VariableName.Value.Equals(a.Nombre, StringComparison.OrdinalIgnoreCase)))
                 throw new ErrorSql(8145, $"{a.Nombre} is not a parameter for procedure {nombre}.");
-        var anterior = (ambito, enProcedimiento);
+        var anterior = (ambito, enProcedimiento, sesion.SinCuenta);
         try
         {
             for (int i = 0; i < cuerpo.Parameters.Count; i++)
@@ -95,7 +96,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         finally
         {
             LimpiarTablas(nuevo);
-            (ambito, enProcedimiento) = anterior;
+            (ambito, enProcedimiento, sesion.SinCuenta) = anterior;
         }
         foreach (var (parametro, salida) in salidas) salida(nuevo.Variables[parametro].Valor);
         return nuevo.Retorno ?? 0;
@@ -117,15 +118,16 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
     /// </summary>
     Flujo EjecutarSentencia(TSqlStatement s, string texto)
     {
+        sesion.RevisarAtencion();
         try { return Despachar(s, texto); }
         catch (SqliteException ex)
         {
             var e = Traducir(ex);
-            if (!e.SoloSentencia) throw e;
+            if (!e.SoloSentencia || dentroDeTry > 0) throw e;
             Error(e);
             return Flujo.Normal;
         }
-        catch (ErrorSql e) when (e.SoloSentencia)
+        catch (ErrorSql e) when (e.SoloSentencia && dentroDeTry == 0)
         {
             Error(e);
             return Flujo.Normal;
@@ -177,6 +179,17 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
                 }
                 break;
             case BeginEndBlockStatement x: return Ejecutar(x.StatementList.Statements, texto);
+            case TryCatchStatement x:
+                {
+                    ErrorSql atrapado;
+                    dentroDeTry++;
+                    try { return Ejecutar(x.TryStatements.Statements, texto); }
+                    catch (ErrorSql e) { atrapado = e; }
+                    catch (SqliteException e) { atrapado = Traducir(e); }
+                    finally { dentroDeTry--; }
+                    sesion.UltimoError = atrapado;
+                    return Ejecutar(x.CatchStatements.Statements, texto);
+                }
             case BreakStatement: return Flujo.Romper;
             case ContinueStatement: return Flujo.Continuar;
             case ReturnStatement x:
@@ -367,6 +380,8 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         c.Parameters.AddWithValue("@__filas", sesion.FilasAfectadas);
         c.Parameters.AddWithValue("@__trancount", (long)sesion.Puntos.Count);
         c.Parameters.AddWithValue("@__spid", (long)sesion.Spid);
+        c.Parameters.AddWithValue("@__error_numero", (object)sesion.UltimoError?.Numero ?? DBNull.Value);
+        c.Parameters.AddWithValue("@__error_mensaje", (object)sesion.UltimoError?.Message ?? DBNull.Value);
         foreach (var (nombre, v) in extra) c.Parameters.AddWithValue(nombre, v ?? DBNull.Value);
         return c;
     }

@@ -59,8 +59,22 @@ sealed class Sesion(Servidor servidor, TcpClient cliente, int spid)
     public long? Identidad { get; set; }
     public long FilasAfectadas { get; set; }
     public bool SinCuenta { get; set; }
+    /// <summary>Error atrapado por el último BEGIN CATCH (ERROR_NUMBER(), ERROR_MESSAGE()).</summary>
+    public ErrorSql UltimoError { get; set; }
     /// <summary>SAVEPOINTs de la transacción de esta sesión, del más externo al más interno.</summary>
     public List<string> Puntos { get; } = [];
+    /// <summary>True cuando el cliente mandó ATTENTION (cancelación o tiempo agotado) a media ejecución.</summary>
+    public bool Cancelado { get; private set; }
+
+    /// <summary>
+    /// Mientras corre una petición el cliente solo puede mandar ATTENTION; si llegó, la ejecución
+    /// se detiene y la respuesta termina con DONE_ATTN.
+    /// </summary>
+    public void RevisarAtencion()
+    {
+        if (!Cancelado && cliente.Available > 0 && canal.Leer()?.Tipo == CanalTds.Atencion) Cancelado = true;
+        if (Cancelado) throw new OperationCanceledException();
+    }
 
     public void Atender()
     {
@@ -116,8 +130,13 @@ sealed class Sesion(Servidor servidor, TcpClient cliente, int spid)
     void Responder(Action<Respuesta> trabajo)
     {
         var r = new Respuesta();
-        lock (bd.Candado) trabajo(r);
-        if (!r.CerrarUltimoDone()) r.Fin(Respuesta.Done, r.HuboError ? Respuesta.ConError : (ushort)0, 0, 0);
+        lock (bd.Candado)
+        {
+            try { trabajo(r); }
+            catch (OperationCanceledException) { }
+        }
+        if (Cancelado) { r.Fin(Respuesta.Done, Respuesta.Atencion, 0, 0); Cancelado = false; }
+        else if (!r.CerrarUltimoDone()) r.Fin(Respuesta.Done, r.HuboError ? Respuesta.ConError : (ushort)0, 0, 0);
         canal.Escribir(CanalTds.Tabular, r.ToArray());
     }
 
