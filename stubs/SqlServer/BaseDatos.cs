@@ -300,7 +300,8 @@ static class Tipos
         }
     }
 
-    /// <summary>Convierte un valor .NET (de un parámetro RPC) a lo que se guarda en SQLite.</summary>
+    /// <summary>Convierte un valor .NET (de un parámetro RPC o de un resultado ya leído) a lo que se
+    /// guarda en SQLite.</summary>
     public static object ASqlite(object v) => v switch
     {
         null or DBNull => null,
@@ -316,7 +317,8 @@ static class Tipos
     /// <summary>Convierte un valor de SQLite al tipo declarado de una variable (como una asignación en T-SQL).</summary>
     public static object AVariable(object v, string declarado)
     {
-        if (v is null or DBNull) return null;
+        v = ASqlite(v);
+        if (v == null) return null;
         var t = De(declarado);
         if (t == null) return v;
         try

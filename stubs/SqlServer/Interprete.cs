@@ -154,12 +154,11 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
             case DeclareTableVariableStatement x: DeclararTabla(x.Body); break;
             case SetVariableStatement x:
                 {
-                    var v = BuscarVariable(x.Variable.Name);
                     object valor = Evaluar(x.Expression);
                     if (x.AssignmentKind == AssignmentKind.AddEquals)
-                        valor = Consultar("SELECT sumar(@a, @b)", null, ("@a", v.Valor), ("@b", valor)).Rows[0][0];
+                        valor = Consultar("SELECT sumar(@__a, @__b)", null, ("@__a", BuscarVariable(x.Variable.Name).Valor), ("@__b", valor)).Filas[0][0];
                     else if (x.AssignmentKind != AssignmentKind.Equals) throw NoSoportado(x);
-                    v.Valor = Tipos.AVariable(valor, v.Tipo);
+                    Asignar(x.Variable.Name, valor);
                     break;
                 }
             case PredicateSetStatement x:
@@ -248,15 +247,14 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         if (s.Into != null || s.WithCtesAndXmlNamespaces != null) throw NoSoportado(s);
         if (s.QueryExpression is QuerySpecification q && q.SelectElements.Any(e => e is SelectSetVariable))
         {
-            var filas = Consultar(Consulta(q, null)).Rows;
+            var filas = Consultar(Consulta(q, null)).Filas;
             sesion.FilasAfectadas = filas.Count;
             if (filas.Count == 0) return;
             var ultima = filas[^1];
             for (int i = 0; i < q.SelectElements.Count; i++)
             {
                 if (q.SelectElements[i] is not SelectSetVariable a) throw NoSoportado(q);
-                var v = BuscarVariable(a.Variable.Name);
-                v.Valor = Tipos.AVariable(ultima[i], v.Tipo);
+                Asignar(a.Variable.Name, ultima[i]);
             }
             return;
         }
@@ -265,8 +263,8 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         var tipos = resultado.Columnas.Select(c => c.tipo).ToList();
         respuesta.Metadatos(resultado.Columnas);
         foreach (var f in resultado.Filas) respuesta.Fila(tipos, f);
-        sesion.FilasAfectadas = resultado.Rows.Count;
-        Fin(Respuesta.CmdSelect, resultado.Rows.Count);
+        sesion.FilasAfectadas = resultado.Filas.Count;
+        Fin(Respuesta.CmdSelect, resultado.Filas.Count);
     }
 
     void Modificar(DataModificationStatement s)
@@ -291,7 +289,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         }
         int filas = EjecutarSql(sql);
         if (tablaIdentidad != null && filas > 0 && bd.TieneIdentidad(tablaIdentidad))
-            sesion.Identidad = (long)Consultar("SELECT last_insert_rowid()").Rows[0][0];
+            sesion.Identidad = (long)Consultar("SELECT last_insert_rowid()").Filas[0][0];
         sesion.FilasAfectadas = filas;
         Fin(comando, filas);
     }
@@ -351,9 +349,9 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
                     var argumentos = p.Parameters.Select(x => new Argumento(
                         x.Variable?.Name,
                         Evaluar(x.ParameterValue),
-                        x.IsOutput && x.ParameterValue is VariableReference destino ? v => BuscarVariable(destino.Name).Valor = Tipos.AVariable(v, BuscarVariable(destino.Name).Tipo) : null)).ToList();
+                        x.IsOutput && x.ParameterValue is VariableReference destino ? v => Asignar(destino.Name, v) : null)).ToList();
                     int retorno = EjecutarProcedimiento(nombre, argumentos);
-                    if (e.Variable != null) BuscarVariable(e.Variable.Name).Valor = (long)retorno;
+                    if (e.Variable != null) Asignar(e.Variable.Name, (long)retorno);
                     break;
                 }
             default: throw NoSoportado(e);
@@ -367,8 +365,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
     sealed class Resultado
     {
         public List<(string nombre, Tipo tipo)> Columnas = [];
-        public List<object[]> Rows = [];
-        public IEnumerable<object[]> Filas => Rows;
+        public List<object[]> Filas = [];
     }
 
     SqliteCommand Comando(string sql, params (string nombre, object valor)[] extra)
@@ -407,7 +404,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         {
             var fila = new object[n];
             lector.GetValues(fila);
-            r.Rows.Add(fila);
+            r.Filas.Add(fila);
         }
         for (int i = 0; i < n; i++)
         {
@@ -417,7 +414,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
             string declarado = e["BaseTableName"] is string t && e["BaseColumnName"] is string col
                 ? bd.TipoColumna(e["BaseCatalogName"] as string ?? "main", t, col) : null;
             var tipo = Tipos.De(declarado) ?? (sugeridos != null && i < sugeridos.Count ? Tipos.De(sugeridos[i]) : null);
-            var valores = r.Rows.Select(f => f[i]);
+            var valores = r.Filas.Select(f => f[i]);
             tipo ??= Tipos.Inferir(valores);
             object[] convertidos;
             try { convertidos = valores.Select(v => Tipos.ATds(v, tipo)).ToArray(); }
@@ -428,7 +425,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
                 if (tipo.Clase == Clase.Entero) tipo = Tipo.BigInt;
                 convertidos = valores.Select(v => v is byte[] && tipo.Clase == Clase.Texto ? Convert.ToBase64String((byte[])v) : Tipos.ATds(v, tipo)).ToArray();
             }
-            for (int k = 0; k < convertidos.Length; k++) r.Rows[k][i] = convertidos[k];
+            for (int k = 0; k < convertidos.Length; k++) r.Filas[k][i] = convertidos[k];
             r.Columnas.Add((nombre, tipo));
         }
         return r;
@@ -469,7 +466,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         new(40001, $"{operacion} no está disponible en el sustituto de SQL Server (esta operación solo corre contra un SQL Server real, en Windows).");
 
     /// <summary>Un error de SQLite como el error de SQL Server equivalente.</summary>
-    static ErrorSql Traducir(SqliteException e)
+    internal static ErrorSql Traducir(SqliteException e)
     {
         string m = e.Message;
         int p = m.IndexOf(": '");
@@ -497,12 +494,18 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
     Variable BuscarVariable(string nombre) =>
         ambito.Variables.TryGetValue(nombre, out var v) ? v : throw new ErrorSql(137, $"Must declare the scalar variable \"{nombre}\".");
 
+    void Asignar(string nombre, object valor)
+    {
+        var v = BuscarVariable(nombre);
+        v.Valor = Tipos.AVariable(valor, v.Tipo);
+    }
+
     static string Parametro(string variable) => "@" + variable.TrimStart('@').ToLowerInvariant();
 
     void DeclararTabla(DeclareTableVariableBody cuerpo)
     {
         string nombre = $"tv{bd.NuevoNumero()}_{cuerpo.VariableName.Value.TrimStart('@')}";
-        var columnas = cuerpo.Definition.ColumnDefinitions.Select(c => Id(c.ColumnIdentifier.Value) + " " + NombreTipo(c.DataType));
+        var columnas = cuerpo.Definition.ColumnDefinitions.Select(c => Columna(c, false, false));
         EjecutarSql($"CREATE TEMP TABLE {Id(nombre)} ({string.Join(", ", columnas)})");
         ambito.Tablas[cuerpo.VariableName.Value] = nombre;
     }

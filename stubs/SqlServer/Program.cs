@@ -134,6 +134,11 @@ sealed class Sesion(Servidor servidor, TcpClient cliente, int spid)
         {
             try { trabajo(r); }
             catch (OperationCanceledException) { }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                r.Mensaje(50000, 16, "Error interno del sustituto de SQL Server: " + e.Message);
+            }
         }
         if (Cancelado) { r.Fin(Respuesta.Done, Respuesta.Atencion, 0, 0); Cancelado = false; }
         else if (!r.CerrarUltimoDone()) r.Fin(Respuesta.Done, r.HuboError ? Respuesta.ConError : (ushort)0, 0, 0);
@@ -254,7 +259,8 @@ sealed class Sesion(Servidor servidor, TcpClient cliente, int spid)
         }
         catch (Microsoft.Data.Sqlite.SqliteException e)
         {
-            r.Mensaje(50000, 16, e.Message, procedimiento);
+            var error = Interprete.Traducir(e);
+            r.Mensaje(error.Numero, error.Clase, error.Message, procedimiento);
         }
         r.EstadoRetorno(retorno);
         r.Fin(Respuesta.DoneProc, r.HuboError ? Respuesta.ConError : (ushort)0, 0, 0);

@@ -365,6 +365,7 @@ sealed partial class Interprete
         {
             "scope_identity" => "decimal(38,0)",
             "count" => "int",
+            "row_number" or "rank" or "dense_rank" or "count_big" => "bigint",
             "getdate" or "sysdatetime" or "getutcdate" => "datetime",
             "newid" => "uniqueidentifier",
             "isnull" => TipoSugerido(f.Parameters[0]),
@@ -521,7 +522,7 @@ sealed partial class Interprete
                             if (e.IsIfExists && bd.TipoColumna("main", tabla, nombre) == null) continue;
                             EjecutarSql($"ALTER TABLE {Id(tabla)} DROP COLUMN {Id(nombre)}");
                         }
-                        else if (Consultar($"SELECT 1 FROM sqlite_master WHERE type = 'index' AND name = {Cadena(nombre)}").Rows.Count > 0)
+                        else if (Consultar($"SELECT 1 FROM sqlite_master WHERE type = 'index' AND name = {Cadena(nombre)}").Filas.Count > 0)
                             EjecutarSql($"DROP INDEX {Id(nombre)}");
                         else if (!e.IsIfExists)
                             throw new ErrorSql(3728, $"'{nombre}' is not a constraint.");
@@ -550,7 +551,7 @@ sealed partial class Interprete
                     return true;
                 }
             case CreateSchemaStatement c:
-                if (Consultar($"SELECT 1 FROM [sys_schemas] WHERE name = {Cadena(c.Name.Value)}").Rows.Count > 0)
+                if (Consultar($"SELECT 1 FROM [sys_schemas] WHERE name = {Cadena(c.Name.Value)}").Filas.Count > 0)
                     throw new ErrorSql(2714, $"There is already an object named '{c.Name.Value}' in the database.");
                 EjecutarSql($"INSERT INTO [__esquemas] (nombre) VALUES ({Cadena(c.Name.Value)})");
                 return true;
