@@ -386,6 +386,8 @@ static class Funciones
         // NOCASE de SQLite solo iguala mayúsculas ASCII; la intercalación CI_AS de SQL Server
         // también iguala Ñ/ñ, É/é...
         c.CreateCollation("NOCASE", (a, b) => string.Compare(a, b, StringComparison.OrdinalIgnoreCase));
+        c.CreateFunction<object, object>("upper", v => v is string s ? s.ToUpperInvariant() : v is DBNull ? null : v, true);
+        c.CreateFunction<object, object>("lower", v => v is string s ? s.ToLowerInvariant() : v is DBNull ? null : v, true);
         c.CreateFunction("getdate", () => Tipos.TextoFecha(DateTime.Now), false);
         c.CreateFunction("getutcdate", () => Tipos.TextoFecha(DateTime.UtcNow), false);
         c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);

@@ -7,9 +7,14 @@
 // LOGIN7 with SQL authentication (any user and password), SQL batches, RPC sp_executesql and
 // stored procedures, the transaction-manager requests of TransactionScope/SqlTransaction, and
 // attention. Each catalog is a SQLite file <folder>/<catalog>.sqlite, created when a client first
-// asks for it; each batch is parsed with ScriptDom and run statement by statement on SQLite
-// (Interprete.cs, Traductor.cs). BACKUP, RESTORE, sp_attach_db, KILL, USE and ALTER DATABASE answer
-// with an error: those jobs run only against a real SQL Server on Windows.
+// asks for it; a schema other than dbo (such as [App]) is a prefix of the table name in that same
+// file ([App].[Info] is the table "App.Info"), so one transaction covers every schema. Each batch
+// is parsed with ScriptDom and run statement by statement on SQLite (Interprete.cs, Traductor.cs).
+// All sessions of a catalog share one SQLite connection (SQLite has one writer, and the DAO nests
+// RequiresNew TransactionScopes on one thread), and transactions are SAVEPOINTs on it: a nested
+// transaction commits into the one around it, and transactions of concurrent threads on the same
+// catalog are not isolated from each other. BACKUP, RESTORE, sp_attach_db, KILL, USE and ALTER
+// DATABASE answer with an error: those jobs run only against a real SQL Server on Windows.
 //
 // Start: dotnet run --project stubs/SqlServer -- <port> <folder>
 // (port 0 picks a free one). When it is ready it prints one line:

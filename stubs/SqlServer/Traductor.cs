@@ -295,7 +295,7 @@ sealed partial class Interprete
         string Arg(int i) => Expresion(p[i]);
         string Args() => string.Join(", ", p.Select(Expresion));
         // dateadd/datediff/datepart reciben la parte de la fecha como identificador (day, month...).
-        string Parte() => Cadena(p[0] is ColumnReferenceExpression c ? c.MultiPartIdentifier.Identifiers[^1].Value : ((StringLiteral)p[0]).Value);
+        string Parte() => Cadena(p[0] is ColumnReferenceExpression c ? c.MultiPartIdentifier.Identifiers[^1].Value : ((Literal)p[0]).Value);
         switch (nombre)
         {
             case "getdate" or "sysdatetime" or "current_timestamp": return "getdate()";
