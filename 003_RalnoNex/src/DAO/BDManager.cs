@@ -865,6 +865,7 @@ namespace RalnoNex.DAO
                                         item.Id = 0;
 
                                         item.Emisor = new Clases.Emisor(c_RegimenFiscal.PersonasFisicasConActividadesEmpresarialesYProfesionales, null, null) { Id = idEmisor };
+                                        // EmisorCredencial.Guardar inserts the EmisorCredenciales link of a new credential.
                                         int resultado = item.Guardar(false);
                                         if (resultado <= 0)
                                         {
@@ -873,19 +874,6 @@ namespace RalnoNex.DAO
                                             // are logged and also return false.
                                             return false;
                                         }
-
-                                        BDHelper.Ejecutar(bdCfg, $@"
-                                                            INSERT INTO [dbo].[EmisorCredenciales]
-                                                                       ([IdEmisor]
-                                                                       ,[IdCredencial]
-                                                                       ,[IdUsuarioServidor])
-                                                                 VALUES
-                                                                       ({idEmisor}
-                                                                       ,{resultado}
-                                                                       ,{RalnoNex.Clases.Sistema.SesionManager.Usuario.IdUsuarioServidor}
-                                                                        )
-                                        ");
-
                                     }
 
                                     tran.Complete();

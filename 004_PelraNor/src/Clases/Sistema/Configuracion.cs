@@ -14,7 +14,7 @@ namespace PelraNor.Clases.Sistema
 
             // The password is wrapped in double quotes so characters like semicolons inside it are
             // not read as separators.
-            return "Data Source=dbserver.example;Initial Catalog=RENDALORServidor;Integrated Security=False;Persist Security Info=True;User ID=dbuser@dbserver;Password=\"" + password + "\";Connect Timeout=30";
+            return VELDEVAN.Clases.ConstantesDAO.ApuntarServidorBD("Data Source=dbserver.example;Initial Catalog=RENDALORServidor;Integrated Security=False;Persist Security Info=True;User ID=dbuser@dbserver;Password=\"" + password + "\";Connect Timeout=30");
         }
     }
 }

@@ -50,7 +50,7 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
             // FechaVencimiento defaults to 9999-01-01, so a key with no explicit expiry never
             // expires in practice.
             return @"
-ALTER TABLE  [LlaveLicencia] 
+ALTER TABLE  [LlaveLicenciaDesktop] 
 ADD CONSTRAINT DF_LlaveLicencia_Llave DEFAULT (NEWSEQUENTIALID()) FOR [Llave],    
     CONSTRAINT DF_LlaveLicencia_IdEstatus DEFAULT ((0)) FOR [IdEstatusLlaveLicenciaDesktop],
     CONSTRAINT DF_LlaveLicencia_PCInfo DEFAULT ('') FOR [PCInfo],
@@ -60,7 +60,7 @@ ADD CONSTRAINT DF_LlaveLicencia_Llave DEFAULT (NEWSEQUENTIALID()) FOR [Llave],
     CONSTRAINT DF_LlaveLicencia_Propiedades DEFAULT ('{}') FOR [PropiedadesJsonStr];
 
 CREATE UNIQUE NONCLUSTERED INDEX IX_LlaveLicencia_Llave
-ON  [LlaveLicencia] ([Llave]);
+ON  [LlaveLicenciaDesktop] ([Llave]);
 
  
 "; }

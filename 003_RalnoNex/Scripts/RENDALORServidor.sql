@@ -1,0 +1,2 @@
+-- pendiente
+select 1

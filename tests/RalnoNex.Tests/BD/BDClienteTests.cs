@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using RalnoNex.Clases;
+using RalnoNex.Clases.Sistema;
+using RalnoNex.Enums;
+using RalnoNex.SAT.v33;
+using Xunit;
+
+namespace RalnoNex.Tests.BD
+{
+    /// <summary>
+    /// Trabajos de la BD del cliente (gaps 001_003 §1, C1–C8) contra el sustituto de SQL Server.
+    /// </summary>
+    [Collection(ColeccionBD.Nombre)]
+    public class BDClienteTests
+    {
+        private const int IdUsuarioServidor = 7;
+
+        public BDClienteTests(SqlServerFixture bd)
+        {
+            SesionManager.Usuario = new Usuario { IdUsuarioServidor = IdUsuarioServidor };
+        }
+
+        private static Ubicacion NuevaUbicacion(string calle) => new Ubicacion(true)
+        {
+            Calle = calle,
+            NoExterior = "12",
+            Colonia = "Centro",
+            Municipio = "Aguascalientes",
+            Estado = "AGU",
+            Pais = "MEX",
+            CodigoPostal = "20000",
+        };
+
+        [Fact]
+        public void Usuario_GuardarYEntrarConNombreYContrasenia()
+        {
+            var usuario = new Usuario("cajero1", "Secreta1", "Cajero Uno", TipoUsuario.Administrador);
+            Assert.True(usuario.Guardar() > 0);
+
+            var entrado = Usuario.BuscarPorNombreYContraseniaUsrServidor(IdUsuarioServidor, "CAJERO1", "Secreta1");
+
+            Assert.NotNull(entrado);
+            Assert.Equal(usuario.Id, entrado.Id);
+            Assert.Equal("Cajero Uno", entrado.NombreCompleto);
+            Assert.Equal(TipoUsuario.Administrador, entrado.TipoUsuario);
+            Assert.Null(Usuario.BuscarPorNombreYContraseniaUsrServidor(IdUsuarioServidor, "cajero1", "otra"));
+        }
+
+        [Fact]
+        public void Emisor_ConDomicilioYCredencialPAC_SeGuardaYSeLee()
+        {
+            var emisor = new Emisor(c_RegimenFiscal.GeneralDeLeyPersonasMorales, NuevaUbicacion("Madero"))
+            {
+                RFC = "eku-9003173c9",
+                Nombre = "ESCUELA KEMPER URGATE",
+                Correo = "emisor@example.com",
+                ContraseniaFIEL = "12345678a",
+                ArchivoCER = new byte[] { 1, 2, 3 },
+                ArchivoKEY = new byte[] { 4, 5 },
+                Logo = new byte[] { 9 },
+            };
+            emisor.Credenciales.Add(new EmisorCredencial { PAC = PAC.PACFk10852, Usuario = "usuario@pac", Contrasenia = "clave" });
+
+            Assert.True(emisor.Guardar() > 0);
+
+            var leido = Emisor.Buscar(emisor.Id);
+            Assert.Equal("EKU9003173C9", leido.RFC);
+            Assert.Equal("ESCUELA KEMPER URGATE", leido.Nombre);
+            Assert.Equal(c_RegimenFiscal.GeneralDeLeyPersonasMorales, leido.RegimenFiscal);
+            Assert.Equal("Madero", leido.DomicilioFiscal.Calle);
+            Assert.Equal("20000", leido.DomicilioFiscal.CodigoPostal);
+            Assert.Equal(new byte[] { 1, 2, 3 }, leido.ArchivoCER);
+            var credencial = Assert.Single(leido.Credenciales);
+            Assert.Equal(PAC.PACFk10852, credencial.PAC);
+            Assert.Equal("usuario@pac", credencial.Usuario);
+            Assert.Equal(new byte[] { 9 }, Emisor.ObtenerLogo(emisor.Id));
+            Assert.Equal(emisor.Id, Emisor.BuscarPorRFC(IdUsuarioServidor, "EKU9003173C9").Id);
+            Assert.Equal(emisor.Id, Emisor.BuscarPorGuid(emisor.Guid).Id);
+        }
+    }
+}
