@@ -393,22 +393,12 @@ namespace RalnoNex.DAO
                                 credencial.Id = 0;
                                 credencial.Receptor = new Clases.Receptor { Id = idReceptor };
 
+                                // ReceptorCredencialFTP.Guardar inserts the ReceptorCredencialesFTP link of a new credential.
                                 var idCredencial = credencial.Guardar();
 
                                 // An early false leaves the scope without Complete, so the deletes
                                 // and any inserts already made roll back together.
                                 if (idCredencial <= 0) { return false; }
-
-                                BDHelper.Ejecutar(bd, $@"
-                                                    INSERT INTO [dbo].[ReceptorCredencialesFTP]
-                                                               ([IdReceptor]
-                                                               ,[IdCredencialFTP]
-                                                               ,[IdUsuarioServidor])
-                                                         VALUES
-                                                               ({idReceptor}
-                                                               ,{idCredencial}
-                                                               ,{SesionManager.Usuario.IdUsuarioServidor}
-                                                                )");
                             }
 
                             tran.Complete();

@@ -78,5 +78,41 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(emisor.Id, Emisor.BuscarPorRFC(IdUsuarioServidor, "EKU9003173C9").Id);
             Assert.Equal(emisor.Id, Emisor.BuscarPorGuid(emisor.Guid).Id);
         }
+        [Fact]
+        public void Receptor_ConCorreosYCredencialFTP_SeGuardaYSeLee()
+        {
+            var receptor = new Receptor
+            {
+                RFC = "xexx010101000",
+                Nombre = "CLIENTE EXTRANJERO",
+                Domicilio = NuevaUbicacion("Juárez"),
+                Correos = new System.Collections.Generic.List<string> { "a@example.com", "", "b@example.com" },
+            };
+            receptor.CredencialesFTP.Add(new ReceptorCredencialFTP { Url = "ftp://127.0.0.1/cfdi", Usuario = "ftpusr", Contrasenia = "ftppwd", ModoPasivo = true });
+
+            Assert.True(receptor.Guardar() > 0);
+
+            var leido = Receptor.Buscar(receptor.Id);
+            Assert.Equal("XEXX010101000", leido.RFC);
+            Assert.Equal("Juárez", leido.Domicilio.Calle);
+            Assert.Equal(new[] { "a@example.com", "b@example.com" }, leido.Correos.OrderBy(c => c));
+            var credencial = Assert.Single(leido.CredencialesFTP);
+            Assert.Equal("ftp://127.0.0.1/cfdi", credencial.Url);
+            Assert.Equal("ftpusr", credencial.Usuario);
+            Assert.True(credencial.ModoPasivo);
+            Assert.Single(Receptor.ObtenerCredencialesFTPPorId(receptor.Id));
+            Assert.Equal(receptor.Id, Receptor.ObtenerIdPorRFC("XEXX010101000"));
+        }
+
+        [Fact]
+        public void Receptor_RFCDuplicado_SeRechaza()
+        {
+            var primero = new Receptor { RFC = "AAA010101AAA", Nombre = "PRIMERO", Domicilio = NuevaUbicacion("Uno") };
+            Assert.True(primero.Guardar() > 0);
+
+            var segundo = new Receptor { RFC = "aaa-010101-aaa", Nombre = "SEGUNDO", Domicilio = NuevaUbicacion("Dos") };
+            var error = Assert.Throws<System.ComponentModel.DataAnnotations.ValidationException>(() => segundo.Guardar());
+            Assert.Contains("duplicado", error.Message);
+        }
     }
 }
