@@ -114,5 +114,63 @@ namespace RalnoNex.Tests.BD
             var error = Assert.Throws<System.ComponentModel.DataAnnotations.ValidationException>(() => segundo.Guardar());
             Assert.Contains("duplicado", error.Message);
         }
+        [Fact]
+        public void Comprobante_ConConceptosImpuestosYTimbre_SeGuardaLeePorIdYUUIDYCambiaEstatus()
+        {
+            string uuid = Guid.NewGuid().ToString().ToUpper();
+            var emisor = new Emisor(c_RegimenFiscal.GeneralDeLeyPersonasMorales, NuevaUbicacion("Hidalgo")) { RFC = "EKU9003173C9", Nombre = "EMISOR FACTURA" };
+            var comprobante = new ComprobanteObj(emisor)
+            {
+                Receptor = new Receptor { RFC = "XAXX010101000", Nombre = "PUBLICO EN GENERAL", Domicilio = NuevaUbicacion("Allende") },
+                Serie = "F",
+                Folio = "101",
+                Subtotal = 200m,
+                Total = 232m,
+                XmlTimbrado = $"<cfdi:Comprobante Serie=\"F\" Folio=\"101\"><cfdi:Complemento><tfd:TimbreFiscalDigital Version=\"1.1\" UUID=\"{uuid}\" /></cfdi:Complemento></cfdi:Comprobante>",
+            };
+            var concepto = new Concepto(2m, "Pieza", "Tornillo de 1/4", 200m, 100m, "T-14") { ClaveProdServ = "31161500", ClaveUnidad = "H87" };
+            concepto.TasasImpuesto.Add(new Tuple<TipoImpuesto, decimal, decimal>(TipoImpuesto.IVA, 0.16m, 0m));
+            comprobante.Conceptos.Add(concepto);
+            comprobante.Impuestos = new Impuesto(new System.Collections.Generic.List<ImpuestoTraslado> { new ImpuestoTraslado(TipoImpuesto.IVA, 32m, 0.16m) }, null, c_Moneda.MXN);
+            comprobante.Complemento = new Complemento(comprobante)
+            {
+                Items = new System.Collections.Generic.List<object>
+                {
+                    new TimbreFiscalDigitalObj
+                    {
+                        Version = "1.1", UUID = uuid, FechaTimbrado = new DateTime(2024, 5, 1, 10, 20, 30), RfcProvCertif = "SPR190613I52",
+                        SelloCFD = "selloCFD", NoCertificadoSAT = "30001000000500003456", SelloSAT = "selloSAT", PAC = PAC.PACFk10852,
+                    },
+                },
+            };
+
+            Assert.True(comprobante.Guardar(false) > 0);
+
+            var leido = ComprobanteObj.Buscar(comprobante.Id);
+            Assert.Equal("F", leido.Serie);
+            Assert.Equal("101", leido.Folio);
+            Assert.Equal(232m, leido.Total);
+            Assert.Equal(emisor.Id, leido.Emisor.Id);
+            Assert.Equal("XAXX010101000", leido.Receptor.RFC);
+            Assert.Equal(TipoDocumento.Factura, leido.TipoDocumento);
+            Assert.Equal(EstatusComprobante.Pendiente, leido.EstatusComprobante);
+            var conceptoLeido = Assert.Single(leido.Conceptos);
+            Assert.Equal("Tornillo de 1/4", conceptoLeido.Descripcion);
+            Assert.Equal(2m, conceptoLeido.Cantidad);
+            Assert.Equal(0.16m, Assert.Single(conceptoLeido.TasasImpuesto).Item2);
+            var traslado = Assert.Single(leido.Impuestos.Traslados);
+            Assert.Equal(TipoImpuesto.IVA, traslado.TipoImpuesto);
+            Assert.Equal(32m, traslado.Importe);
+            var timbre = Assert.IsType<TimbreFiscalDigitalObj>(Assert.Single(leido.Complemento.Items));
+            Assert.Equal(uuid, timbre.UUID);
+            Assert.Equal(new DateTime(2024, 5, 1, 10, 20, 30), timbre.FechaTimbrado);
+
+            Assert.Equal(comprobante.XmlTimbrado, ComprobanteObj.ObtenerXMLTimbradoPorUUID(uuid));
+            Assert.Equal(comprobante.XmlTimbrado, ComprobanteObj.ObtenerXMLTimbrado(comprobante.Guid));
+
+            Assert.True(ComprobanteObj.ActualizarEstatusComprobante(comprobante.Id, EstatusComprobante.Timbrado));
+            Assert.Equal(EstatusComprobante.Timbrado, ComprobanteObj.Buscar(comprobante.Id).EstatusComprobante);
+            Assert.Equal(comprobante.Id, ComprobanteObj.BuscarPorFolioSerie("101", "F", Estatus.Activo, IdUsuarioServidor).Id);
+        }
     }
 }

@@ -35,7 +35,7 @@ namespace RalnoNex.Tests.BD
 
         public SqlServerFixture()
         {
-            { var c = new NLog.Config.LoggingConfiguration(); c.AddRule(NLog.LogLevel.Warn, NLog.LogLevel.Fatal, new NLog.Targets.ConsoleTarget("c") { Layout = "LOG ${logger} ${message} ${exception:format=tostring}" }); NLog.LogManager.Configuration = c; }
+            { var c = new NLog.Config.LoggingConfiguration(); c.AddRule(NLog.LogLevel.Warn, NLog.LogLevel.Fatal, new NLog.Targets.MethodCallTarget("c", (e, p) => Console.WriteLine("LOG " + e.LoggerName + " " + e.FormattedMessage + " " + e.Exception + " " + string.Join(" | ", e.Parameters ?? new object[0])))); NLog.LogManager.Configuration = c; }
             servidor = Arrancar(out int puerto);
             Puerto = puerto;
 
