@@ -323,7 +323,7 @@ namespace RalnoNex.DAO
                     {
                         complementoC = new ComplementoPagoC();
                     }
-                    else
+                    else if (complementoPago.Guid != Guid.Empty)
                     {
                         esNuevo = false;
                     }
@@ -369,7 +369,7 @@ namespace RalnoNex.DAO
                         BDHelper.Ejecutar(bdCfg, $"delete from pagospago where guidComplementoPago = '{complementoPago.Guid}' ");
                         foreach (var docto in complementoPago.Pagos)
                         {
-                            SEFEL.PagosPago.GuardarContext(bdCfg, docto, esSincronizacion);
+                            SEFEL.PagosPago.GuardarContext(bdCfg, docto, esSincronizacion, complementoPago.Guid);
                         }
                         return true;
                     }
@@ -407,7 +407,7 @@ namespace RalnoNex.DAO
                         throw;
                     }
                 }
-                public static int GuardarContext(BDConfig bdCfg, PagosPagoObj pagosPago, bool esSincronizacion)
+                public static int GuardarContext(BDConfig bdCfg, PagosPagoObj pagosPago, bool esSincronizacion, Guid guidComplementoPago = default)
                 {
                     bool esNuevo = true;
                     var pagosC = new PagosPagoC();
@@ -452,6 +452,7 @@ namespace RalnoNex.DAO
                     { "IdEstatus", (byte)pagosPago.Estatus },
                     { "IdUsuarioServidor", SesionManager.Usuario.IdUsuarioServidor },
                     { "PropiedadesJsonStr", pagosPago.PropiedadesJsonStr ?? "{}" },
+                    { "GuidComplementoPago", guidComplementoPago },
                 });
 
 

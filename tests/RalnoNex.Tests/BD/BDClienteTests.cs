@@ -172,5 +172,58 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(EstatusComprobante.Timbrado, ComprobanteObj.Buscar(comprobante.Id).EstatusComprobante);
             Assert.Equal(comprobante.Id, ComprobanteObj.BuscarPorFolioSerie("101", "F", Estatus.Activo, IdUsuarioServidor).Id);
         }
+        [Fact]
+        public async System.Threading.Tasks.Task ComplementoPago_SeRegistraConComprobanteDePagoYDocumentoRelacionado()
+        {
+            var emisor = new Emisor(c_RegimenFiscal.GeneralDeLeyPersonasMorales, NuevaUbicacion("Morelos")) { RFC = "PAG010101AB1", Nombre = "EMISOR PAGOS" };
+            Assert.True(emisor.Guardar() > 0);
+            var receptor = new Receptor { RFC = "PAGR010101AB2", Nombre = "CLIENTE PAGOS", Domicilio = NuevaUbicacion("Obregón") };
+            Assert.True(receptor.Guardar() > 0);
+            var pagada = new ComprobanteObj(emisor) { Receptor = receptor, Serie = "F", Folio = "900", Total = 116m, MetodoDePago = c_MetodoPago.PPD };
+            pagada.Conceptos.Add(new Concepto(1m, "Servicio", "Consultoría", 100m, 100m) { ClaveProdServ = "80111600", ClaveUnidad = "E48" });
+            Assert.True(pagada.Guardar(false) > 0);
+
+            string uuidPagada = Guid.NewGuid().ToString().ToUpper();
+            var pago = new PagosPagoObj
+            {
+                FechaPago = new DateTime(2024, 6, 3, 12, 0, 0),
+                FormaDePago = c_FormaPago.TransferenciaElectronica,
+                Moneda = c_Moneda.MXN,
+                TipoCambio = 1m,
+                Monto = 116m,
+                NumOperacion = "OP-1", RfcEmisorCtaOrd = "", NomBancoOrdExt = "", CtaOrdenante = "", RfcEmisorCtaBen = "", CtaBeneficiario = "", CadPago = "",
+                DoctosRelacionados = new System.Collections.Generic.List<DoctoRelacionadoObj>
+                {
+                    new DoctoRelacionadoObj
+                    {
+                        IdDocumento = uuidPagada, Serie = "F", Folio = "900", Moneda = c_Moneda.MXN, MetodoDePago = c_MetodoPago.PPD, Total = 116m,
+                        NumParcialidad = 1, ImporteSaldoAnt = 116m, ImportePagado = 116m, ImporteSaldoInsoluto = 0m,
+                    },
+                },
+            };
+            var complemento = new ComplementoPagoObj { Fecha = new DateTime(2024, 6, 3, 12, 5, 0), Serie = "P", Folio = "1" };
+            complemento.Pagos.Add(pago);
+
+            var comprobantePago = await ComprobanteManager.RegistrarComprobantePago(pagada, complemento);
+
+            Assert.NotEqual(Guid.Empty, complemento.Guid);
+            var leido = ComprobanteObj.Buscar(comprobantePago.Id);
+            Assert.Equal(TipoDocumento.Pago, leido.TipoDocumento);
+            Assert.Equal(c_TipoDeComprobante.P, leido.TipoDeComprobante);
+            Assert.Equal("P", leido.Serie);
+            Assert.Equal(emisor.Id, leido.Emisor.Id);
+            Assert.Equal(receptor.Id, leido.Receptor.Id);
+
+            var filas = ScriptServidorManager.Consultar($@"select cp.GuidComprobante, pp.Monto, pp.FormaDePago, d.IdDocumento, d.ImpPagado
+                from ComplementoPago cp
+                inner join PagosPago pp on pp.GuidComplementoPago = cp.Guid
+                inner join PagosPagoDoctoRelacionado d on d.IdPagosPago = pp.Id
+                where cp.Guid = '{complemento.Guid}'", BaseDeDatos.RENDALOR);
+            var fila = Assert.Single(filas.Rows.Cast<System.Data.DataRow>());
+            Assert.Equal(leido.Guid, Guid.Parse(fila["GuidComprobante"].ToString()));
+            Assert.Equal(116m, Convert.ToDecimal(fila["Monto"]));
+            Assert.Equal("03", fila["FormaDePago"]);
+            Assert.Equal(uuidPagada, fila["IdDocumento"]);
+        }
     }
 }
