@@ -14,11 +14,11 @@ namespace RalnoNex.Tests.BD
     [Collection(ColeccionBD.Nombre)]
     public class BDClienteTests
     {
-        private const int IdUsuarioServidor = 7;
+        private const int IdUsuarioServidor = SqlServerFixture.IdUsuarioServidor;
 
         public BDClienteTests(SqlServerFixture bd)
         {
-            SesionManager.Usuario = new Usuario { IdUsuarioServidor = IdUsuarioServidor };
+            bd.EstablecerSesionApp();
         }
 
         private static Ubicacion NuevaUbicacion(string calle) => new Ubicacion(true)

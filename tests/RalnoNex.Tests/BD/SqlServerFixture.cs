@@ -42,7 +42,7 @@ namespace RalnoNex.Tests.BD
             Environment.SetEnvironmentVariable("RALNONEX_SERVIDOR_BD", $"127.0.0.1,{Puerto}");
             CadenaServidor = ConstantesDAO.CandenaConexionRENDALORServidor;
             CadenaCliente = new SqlConnectionStringBuilder(CadenaServidor) { InitialCatalog = CatalogoCliente }.ConnectionString;
-            SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.Produccion, CadenaCliente, CadenaServidor);
+            EstablecerSesionApp();
 
             try
             {
@@ -59,6 +59,18 @@ namespace RalnoNex.Tests.BD
                 throw;
             }
         }
+
+        /// <summary>
+        /// La sesión como la deja el inicio de la app de escritorio (EstablecerConfiguracionBasicaApp) con un usuario
+        /// del servidor 7; las pruebas que cambian la sesión (p. ej. a modo web) la restablecen con esto.
+        /// </summary>
+        public void EstablecerSesionApp()
+        {
+            SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.Produccion, CadenaCliente, CadenaServidor);
+            SesionManager.Usuario = new RalnoNex.Clases.Usuario { IdUsuarioServidor = IdUsuarioServidor };
+        }
+
+        public const int IdUsuarioServidor = 7;
 
         private Process Arrancar(out int puerto)
         {

@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using RalnoNex.Clases;
+using RalnoNex.Clases.Servidor;
+using RalnoNex.Clases.Sistema;
+using RalnoNex.Enums;
+using Xunit;
+
+namespace RalnoNex.Tests.BD
+{
+    /// <summary>
+    /// Trabajos de la BD del servidor RENDALORServidor (gaps 001_003 §1, S1–S6) contra el sustituto de SQL Server.
+    /// </summary>
+    [Collection(ColeccionBD.Nombre)]
+    public class BDServidorTests
+    {
+        private readonly SqlServerFixture bd;
+
+        public BDServidorTests(SqlServerFixture bd)
+        {
+            this.bd = bd;
+            bd.EstablecerSesionApp();
+        }
+
+        /// <summary>Como frmCrearUsuarioServidorCuentaDesktop de PelraNor: sesión web con la BD del servidor y un UsuarioBase.</summary>
+        private void EstablecerSesionLicenciaDesktop()
+        {
+            SesionManager.EstablecerConfiguracionBasicaWeb(false, Entorno.Produccion, string.Empty, bd.CadenaServidor);
+            SesionManagerBase.Usuario = new UsuarioBase();
+        }
+
+        /// <summary>Cuenta de servidor con los datos que le pone la licencia de escritorio de PelraNor (frmCrearUsuarioServidorCuentaDesktop).</summary>
+        private static UsuarioServidor NuevaCuenta(string nombre, string rfc) => new UsuarioServidor
+        {
+            Id = -1,
+            Guid = Guid.NewGuid(),
+            Nombre = nombre,
+            RFC = rfc,
+            Correo = nombre.ToLower().Replace(" ", "") + "@example.com",
+            Telefono = "4490000000",
+            Estatus = Estatus.Activo,
+            IdentificadorApp = IdentificadorApp.SEFELPOSDesktop,
+            Usuario = "admin",
+            Contrasenia = "admin",
+            TipoUsuario = TipoUsuario.Administrador,
+            EsSEFELPOS = true,
+            IdUsuarioServidorPadre = 7,
+        };
+
+        [Fact]
+        public void UsuarioServidor_SeCreaYSeEncuentraPorGuidYRFC()
+        {
+            EstablecerSesionLicenciaDesktop();
+            var cuenta = NuevaCuenta("Empresa Uno", "EUN010101AB1");
+
+            Assert.True(cuenta.Guardar(true, true, null, "") > 0);
+
+            var porGuid = UsuarioServidor.BuscarPorGuid(cuenta.Guid);
+            Assert.Equal(cuenta.Id, porGuid.Id);
+            Assert.Equal("Empresa Uno", porGuid.Nombre);
+            Assert.Equal(TipoUsuario.Administrador, porGuid.TipoUsuario);
+            Assert.Equal(IdentificadorApp.SEFELPOSDesktop, porGuid.IdentificadorApp);
+            Assert.Equal(7, porGuid.IdUsuarioServidorPadre);
+            Assert.Equal(cuenta.Id, UsuarioServidor.BuscarPorRFC("EUN010101AB1").Id);
+            Assert.True(UsuarioServidor.Existe(cuenta.Guid));
+            Assert.False(UsuarioServidor.Existe(Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void CalcularSiguienteRFC_SigueAlMayorRFCGenerico()
+        {
+            EstablecerSesionLicenciaDesktop();
+            Assert.True(NuevaCuenta("Semilla", "XAXX100000007").Guardar(true, true, null, "") > 0);
+
+            string siguiente = UsuarioServidor.CalcularSiguienteRFC();
+            Assert.Equal("XAXX100000008", siguiente);
+
+            Assert.True(NuevaCuenta("Siguiente", siguiente).Guardar(true, true, null, "") > 0);
+            Assert.Equal("XAXX100000009", UsuarioServidor.CalcularSiguienteRFC());
+        }
+    }
+}
