@@ -78,5 +78,32 @@ namespace RalnoNex.Tests.BD
             Assert.True(NuevaCuenta("Siguiente", siguiente).Guardar(true, true, null, "") > 0);
             Assert.Equal("XAXX100000009", UsuarioServidor.CalcularSiguienteRFC());
         }
+        [Fact]
+        public void Configuracion_CuentaNuevaRecibeSusParametrosYSeActualizan()
+        {
+            var cuenta = NuevaCuenta("Empresa Config", "ECO010101AB1");
+            Assert.True(cuenta.Guardar() > 0);
+
+            var parametros = Configuracion.ObtenerLista(cuenta.Id);
+            Assert.Equal(Enum.GetValues<ParamConfiguracion>().Length, parametros.Count);
+            Assert.Equal(cuenta.Guid.ToString(), parametros.Single(p => p.ParamConfiguracion == ParamConfiguracion.GuidUsuarioServidor).Valor);
+            Assert.Equal("false", parametros.Single(p => p.ParamConfiguracion == ParamConfiguracion.EmailSSL).Valor);
+
+            RalnoNex.DAO.BDManager.SEFELServidor.Configuracion.Guardar(cuenta.Id, new System.Collections.Generic.List<Tuple<ParamConfiguracion, string, string>>
+            {
+                new Tuple<ParamConfiguracion, string, string>(ParamConfiguracion.EmailServidorSMTP, "smtp.example.com", null),
+                new Tuple<ParamConfiguracion, string, string>(ParamConfiguracion.ArchivoRepComprobanteRDLC, "Comprobante.rdlc", "Mio.rdlc"),
+            });
+            Assert.True(RalnoNex.DAO.BDManager.SEFELServidor.Configuracion.GuardarConfigMercadoLibre(cuenta.Id, new System.Collections.Generic.List<Tuple<ParamConfiguracion, string>>
+            {
+                new Tuple<ParamConfiguracion, string>(ParamConfiguracion.AccessTokenProd, "APP_USR-1"),
+            }));
+
+            parametros = Configuracion.ObtenerLista(cuenta.Id);
+            Assert.Equal("smtp.example.com", parametros.Single(p => p.ParamConfiguracion == ParamConfiguracion.EmailServidorSMTP).Valor);
+            Assert.Equal("Mio.rdlc", parametros.Single(p => p.ParamConfiguracion == ParamConfiguracion.ArchivoRepComprobanteRDLC).Valor2);
+            Assert.Equal("APP_USR-1", parametros.Single(p => p.ParamConfiguracion == ParamConfiguracion.AccessTokenProd).Valor);
+            Assert.DoesNotContain(parametros, p => p.ParamConfiguracion == ParamConfiguracion.ClientIdMP);
+        }
     }
 }

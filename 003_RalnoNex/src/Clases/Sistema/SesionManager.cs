@@ -967,6 +967,15 @@ namespace RalnoNex.Clases.Sistema
                     return $@"false";
                 case ParamConfiguracion.TimbresOptimo:
                     return $@"0";
+                case ParamConfiguracion.NombreAplicacionMP:
+                case ParamConfiguracion.ClientIdMP:
+                case ParamConfiguracion.ClientSecretMP:
+                case ParamConfiguracion.PublicKeyDebug:
+                case ParamConfiguracion.AccessTokenDebug:
+                case ParamConfiguracion.PublicKeyProd:
+                case ParamConfiguracion.AccessTokenProd:
+                    // Las credenciales de Mercado Pago las pone GuardarConfigMercadoLibre; hasta entonces van vacías.
+                    return $@"";
                 default:
                     throw new InvalidOperationException(string.Format("Parámetro '{0}' no registrado para obtener el valor default", paramConfiguracion.ToString()));
             }
