@@ -473,7 +473,7 @@ namespace RalnoNex.DAO
                                             DECLARE @NombreUsuarioSEFEL varchar(255) = '{EscaparComillas(nombreUsuarioActual)}'
                                             DECLARE @GuidComprobante varchar(38) = '{EscaparComillas(guidPedido)}'
                                             DECLARE @FolioFiscal varchar(40) ='{EscaparComillas(folioFiscal)}'
-                                            DECLARE @Fecha datetime = cast({VELDEVAN.Base.BDHelper.FechaSQL(SesionManager.FechaActual)} as datetime)
+                                            DECLARE @Fecha datetime = cast({VELDEVAN.Base.BDHelper.FechaSQL(SesionManager.FechaActual, true)} as datetime)
                                             DECLARE @IdTipoConsumo tinyint ={(byte)tipoConsumo}
                                             DECLARE @resultado int
 
@@ -543,7 +543,7 @@ namespace RalnoNex.DAO
                                     DECLARE @NombreUsuarioSEFEL varchar(255) = '{EscaparComillas(nombreUsuarioActual)}'
                                     DECLARE @GuidComprobante varchar(38) = '{EscaparComillas(guidComprobante)}'
                                     DECLARE @FolioFiscal varchar(40) = '{EscaparComillas(folioFiscal)}'
-                                    DECLARE @Fecha datetime = cast({VELDEVAN.Base.BDHelper.FechaSQL(SesionManager.FechaActual)} as datetime)
+                                    DECLARE @Fecha datetime = cast({VELDEVAN.Base.BDHelper.FechaSQL(SesionManager.FechaActual, true)} as datetime)
                                     DECLARE @IdTipoConsumo tinyint = {(byte)tipoConsumo}
                                     DECLARE @Cantidad int = {timbresDescontar}
                                     DECLARE @resultado int

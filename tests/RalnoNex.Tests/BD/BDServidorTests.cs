@@ -105,5 +105,39 @@ namespace RalnoNex.Tests.BD
             Assert.Equal("APP_USR-1", parametros.Single(p => p.ParamConfiguracion == ParamConfiguracion.AccessTokenProd).Valor);
             Assert.DoesNotContain(parametros, p => p.ParamConfiguracion == ParamConfiguracion.ClientIdMP);
         }
+        [Fact]
+        public void Timbres_SeRegistranConsumenYSeLeeElSaldo()
+        {
+            var cuenta = NuevaCuenta("Empresa Timbres", "ETI010101AB1");
+            Assert.True(cuenta.Guardar() > 0);
+            string guid = cuenta.Guid.ToString();
+            const PAC pac = PAC.PACFk10852;
+
+            var compra = new RegistroTimbre { UsuarioServidor = cuenta, PAC = pac, TimbresAdquiridos = 10, FechaAdquisicion = new DateTime(2024, 6, 1) };
+            Assert.True(compra.Guardar() > 0);
+            Assert.Equal(10, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(guid, pac));
+
+            Assert.True(UsuarioServidor.ConsumirTimbre(guid, pac, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "cajero", TipoConsumo.Timbrado));
+            Assert.True(UsuarioServidor.ConsumirTimbres(guid, pac, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "cajero", TipoConsumo.Timbrado, 3));
+            Assert.Equal(6, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(guid, pac));
+
+            // Sin saldo suficiente no se consume nada.
+            Assert.False(UsuarioServidor.ConsumirTimbres(guid, pac, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "cajero", TipoConsumo.Timbrado, 7));
+            Assert.Equal(6, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidor(guid));
+            var saldo = Assert.Single(cuenta.ObtenerTimbresRestantes());
+            Assert.Equal(pac, saldo.PAC);
+            Assert.Equal(6, saldo.TimbresRestantes);
+
+            var compraEliminada = new RegistroTimbre { UsuarioServidor = cuenta, PAC = pac, TimbresAdquiridos = 5, FechaAdquisicion = new DateTime(2024, 6, 2) };
+            Assert.True(compraEliminada.Guardar() > 0);
+            Assert.Equal(11, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(guid, pac));
+            Assert.True(compraEliminada.Eliminar());
+            Assert.Equal(6, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(guid, pac));
+
+            var registro = Assert.Single(RegistroTimbre.ObtenerListaUltimos(10, cuenta.Id));
+            Assert.Equal(10, registro.TimbresAdquiridos);
+            Assert.Equal(new DateTime(2024, 6, 1), registro.FechaAdquisicion);
+            Assert.Equal(1, RegistroTimbre.ObtenerConta(cuenta.Id));
+        }
     }
 }
