@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using RalnoNex.Clases;
 using RalnoNex.Clases.Servidor;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
+using VELDEVAN.Base;
+using VELDEVAN.Clases;
 using Xunit;
+using LlaveLicenciaDesktop = RalnoNex.DAO.Tablas.RENDALORServidor.LlaveLicenciaDesktop;
 
 namespace RalnoNex.Tests.BD
 {
@@ -138,6 +142,51 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(10, registro.TimbresAdquiridos);
             Assert.Equal(new DateTime(2024, 6, 1), registro.FechaAdquisicion);
             Assert.Equal(1, RegistroTimbre.ObtenerConta(cuenta.Id));
+        }
+        private static LlaveLicenciaDesktop NuevaLlave(Guid llave, string propietario)
+        {
+            var tabla = new LlaveLicenciaDesktop();
+            tabla.Llave.Valor = llave;
+            tabla.Propietario.Valor = propietario;
+            tabla.IdIdentificadorApp.Valor = (int)IdentificadorApp.SEFELPOSDesktop;
+            tabla.IdEstatusLlaveLicenciaDesktop.Valor = (byte)EstatusLlaveLicenciaDesktop.Nuevo;
+            tabla.EstablecerValorCampo("PCInfo", "");
+            tabla.EstablecerValorCampo("HardwareHash", "");
+            tabla.EstablecerValorCampo("FechaAlta", new DateTime(2024, 1, 1));
+            tabla.EstablecerValorCampo("FechaVencimiento", new DateTime(9999, 1, 1));
+            tabla.EstablecerValorCampo("PropiedadesJsonStr", "{}");
+            return tabla;
+        }
+
+        [Fact]
+        public void LlaveLicenciaDesktop_SeEncuentraComoLaBuscaElInstaladorYNoSeRepite()
+        {
+            var bdCfgSrv = new BDConfig(ConstantesDAO.CandenaConexionRENDALORServidor);
+            var guidLlave = Guid.NewGuid();
+            BDHelper.Insertar(bdCfgSrv, NuevaLlave(guidLlave, "Tienda Centro"));
+
+            // Como ctrlBienvenida (PelraNor) al validar el guid de empresa: no es una empresa, se busca como llave de licencia.
+            Assert.False(BDHelper.Existe<RalnoNex.DAO.Tablas.RENDALORServidor.UsuarioServidor>(bdCfgSrv, $" guid = '{guidLlave}' "));
+            LlaveLicenciaDesktop llave = new LlaveLicenciaDesktop();
+            var camposConsulta = new List<Campo>() {
+                new Campo<int>(nameof(llave.IdIdentificadorApp)),
+                new Campo<Guid>(nameof(llave.Llave)),
+                new Campo<byte>(nameof(llave.IdEstatusLlaveLicenciaDesktop)),
+                new Campo<string>(nameof(llave.Propietario))
+            };
+            var consulta = $@"
+                        select top 1 Llave,IdIdentificadorApp,IdEstatusLlaveLicenciaDesktop,Propietario from LlaveLicenciaDesktop 
+                        where Llave = '{guidLlave}'
+                    ";
+            var encontrada = Assert.Single(BDHelper.Consultar(bdCfgSrv, llave, consulta, camposConsulta));
+            Assert.Equal(guidLlave, encontrada.ObtenerValorCampo<Guid>(nameof(llave.Llave)));
+            Assert.Equal(IdentificadorApp.SEFELPOSDesktop, (IdentificadorApp)encontrada.ObtenerValorCampo<int>(nameof(llave.IdIdentificadorApp)));
+            Assert.Equal(EstatusLlaveLicenciaDesktop.Nuevo, (EstatusLlaveLicenciaDesktop)encontrada.ObtenerValorCampo<byte>(nameof(llave.IdEstatusLlaveLicenciaDesktop)));
+            Assert.Equal("Tienda Centro", encontrada.ObtenerValorCampo<string>(nameof(llave.Propietario)));
+
+            Assert.Empty(BDHelper.Consultar(bdCfgSrv, llave, consulta.Replace(guidLlave.ToString(), Guid.NewGuid().ToString()), camposConsulta));
+            // El índice único de la llave rechaza una segunda licencia con la misma llave.
+            Assert.ThrowsAny<Exception>(() => BDHelper.Insertar(bdCfgSrv, NuevaLlave(guidLlave, "Otra tienda")));
         }
     }
 }
