@@ -188,5 +188,53 @@ namespace RalnoNex.Tests.BD
             // El índice único de la llave rechaza una segunda licencia con la misma llave.
             Assert.ThrowsAny<Exception>(() => BDHelper.Insertar(bdCfgSrv, NuevaLlave(guidLlave, "Otra tienda")));
         }
+        [Fact]
+        public void OrdenDePago_ConPartidasYPagador_SeGuardaLeeYCambiaEstatus()
+        {
+            var cuenta = NuevaCuenta("Empresa Orden", "EOR010101AB1");
+            Assert.True(cuenta.Guardar() > 0);
+            // La orden es de la cuenta con la que se trabaja (ObjetoBase.Guardar toma el usuario servidor de la sesión).
+            SesionManager.Usuario = new Usuario { IdUsuarioServidor = cuenta.Id };
+            var orden = new UsuarioServidorOrden
+            {
+                Descripcion = "Paquete de 100 timbres",
+                DescripcionDetalle = "",
+                Fecha = new DateTime(2024, 6, 5, 9, 0, 0),
+                FechaPagado = new DateTime(1753, 1, 1),
+                FechaCancelado = new DateTime(1753, 1, 1),
+                MPPreferenceId = "pref-" + Guid.NewGuid().ToString("N"),
+                Subtotal = 100m,
+                Impuestos = 16m,
+                EstatusUsuarioServidorOrden = EstatusUsuarioServidorOrden.Pendiente,
+                Items = new List<UsuarioServidorOrdenItem>
+                {
+                    new UsuarioServidorOrdenItem
+                    {
+                        MPId = "TIMBRES100", MPTitle = "100 timbres", MPDescription = "Timbres", MPCurrencyId = "MXN", MPQuantity = 1m, MPUnitPrice = 116m,
+                        PrecioUnitario = 100m, ClaveProdServ = "81112100", ClaveUnidadSAT = "E48",
+                        ImpuestoTasas = new List<UsuarioServidorOrdenItemTasaImpuesto> { new UsuarioServidorOrdenItemTasaImpuesto { TipoImpuesto = TipoImpuesto.IVA, Tasa = 0.16m } },
+                    },
+                },
+                Payer = new UsuarioServidorPayer { MPPayerId = "PAY-1", MPPayerEmail = "comprador@example.com", MPPayerFirstName = "Ana", MPPayerLastName = "López", MPPayerType = "customer", MPPayerPhoneNumber = "" },
+            };
+
+            Assert.True(orden.Guardar() > 0);
+
+            var leida = Assert.Single(UsuarioServidorOrden.ObtenerLista(cuenta.Id));
+            Assert.Equal(orden.Id, leida.Id);
+            Assert.Equal("Paquete de 100 timbres", leida.Descripcion);
+            Assert.Equal(116m, leida.Subtotal + leida.Impuestos);
+            Assert.Equal(EstatusUsuarioServidorOrden.Pendiente, leida.EstatusUsuarioServidorOrden);
+            Assert.Equal(orden.Id, UsuarioServidorOrden.BuscarPorPreferenceId(orden.MPPreferenceId).Id);
+            var partida = Assert.Single(UsuarioServidorOrdenItem.ObtenerListaPorIdOrden(orden.Id, true));
+            Assert.Equal("TIMBRES100", partida.MPId);
+            Assert.Equal(1m, partida.MPQuantity);
+            var tasa = Assert.Single(partida.ImpuestoTasas);
+            Assert.Equal(TipoImpuesto.IVA, tasa.TipoImpuesto);
+            Assert.Equal(0.16m, tasa.Tasa);
+
+            Assert.True(UsuarioServidorOrden.ActualizarEstatusOrden(orden.Id, EstatusUsuarioServidorOrden.Pagado));
+            Assert.Equal(EstatusUsuarioServidorOrden.Pagado, UsuarioServidorOrden.ObtenerFechaActualizacionEstatusOrden(orden.Id).Item2);
+        }
     }
 }
