@@ -1224,7 +1224,7 @@ namespace RalnoNex.DAO
 						     )
 						     or
 						     --no sea recurrente pero que la fecha inicial y final esten en el rango
-						     ( evt.IdTipoRecurrencia = 0 and cast(evt.FechaInicio as date)<=cast({BDHelper.FechaSQL(fechaInicio, true, true)} as date) and cast(evt.FechaFinal as date)>=cast({BDHelper.FechaSQL(fechaFinal, true, true)} as date))
+						     ( evt.IdTipoRecurrencia = 0 and cast(evt.FechaInicio as date)>=cast({BDHelper.FechaSQL(fechaInicio, true, true)} as date) and cast(evt.FechaFinal as date)<=cast({BDHelper.FechaSQL(fechaFinal, true, true)} as date))
 						 )
 
 

@@ -236,5 +236,69 @@ namespace RalnoNex.Tests.BD
             Assert.True(UsuarioServidorOrden.ActualizarEstatusOrden(orden.Id, EstatusUsuarioServidorOrden.Pagado));
             Assert.Equal(EstatusUsuarioServidorOrden.Pagado, UsuarioServidorOrden.ObtenerFechaActualizacionEstatusOrden(orden.Id).Item2);
         }
+        private static void PublicarNotaAviso(string titulo, TipoNotaAviso tipo, Estatus estatus, short orden, params Plugin[] plugins)
+        {
+            var nota = new RalnoNex.DAO.Tablas.RENDALORServidor.NotaAviso();
+            nota.EstablecerValorCampo("Guid", Guid.NewGuid());
+            nota.EstablecerValorCampo("Titulo", titulo);
+            nota.EstablecerValorCampo("Descripcion", "Descripción de " + titulo);
+            nota.EstablecerValorCampo("Url", "https://example.com/" + orden);
+            nota.EstablecerValorCampo("IdTipoNotaAviso", (short)tipo);
+            nota.EstablecerValorCampo("FechaAlta", new DateTime(2024, 6, 1));
+            nota.EstablecerValorCampo("IdEstatus", (byte)estatus);
+            nota.EstablecerValorCampo("FechaActualizacion", new DateTime(2024, 6, 1));
+            nota.EstablecerValorCampo("PropiedadesJson", Newtonsoft.Json.JsonConvert.SerializeObject(new RalnoNex.Clases.POCOS.PropiedadesJsonNotaAviso { IdPluginAplica = plugins.Select(p => (int)p).ToList(), Ancho = 400, Alto = 300 }));
+            nota.EstablecerValorCampo("Orden", orden);
+            nota.EstablecerValorCampo("Html", "");
+            BDHelper.Insertar(new BDConfig(ConstantesDAO.CandenaConexionRENDALORServidor), nota);
+        }
+
+        [Fact]
+        public void NotasAviso_SeObtienenPorPluginYPorTipo()
+        {
+            PublicarNotaAviso("Tienda en línea", TipoNotaAviso.RENDALORStoreWeb, Estatus.Activo, 2, Plugin.SEFELPOS, Plugin.SEFELREST);
+            PublicarNotaAviso("Menú digital", TipoNotaAviso.MenuDigital, Estatus.Activo, 1, Plugin.SEFELPOS);
+            PublicarNotaAviso("Retirada", TipoNotaAviso.Chatbot, Estatus.Inactivo, 3, Plugin.SEFELPOS);
+
+            var notas = NotaAviso.ObtenerLista(Plugin.SEFELPOS, true);
+            Assert.Equal(new[] { "Menú digital", "Tienda en línea" }, notas.Select(n => n.Titulo));
+            Assert.Equal(TipoNotaAviso.MenuDigital, notas[0].TipoNotaAviso);
+            Assert.Equal(new[] { (int)Plugin.SEFELPOS }, notas[0].PropiedadesJson.IdPluginAplica);
+            Assert.Equal(new[] { "Tienda en línea" }, NotaAviso.ObtenerLista(Plugin.SEFELREST, true).Select(n => n.Titulo));
+            Assert.Equal(3, NotaAviso.ObtenerLista(Plugin.SEFELPOS, false).Count);
+            Assert.Equal("Tienda en línea", RalnoNex.DAO.BDManager.SEFELServidor.NotaAviso.BuscarPorTipoNotaAviso(TipoNotaAviso.RENDALORStoreWeb).Titulo);
+        }
+
+        [Fact]
+        public void Eventos_SeGuardanListanPorRangoYSeMarcanAtendidos()
+        {
+            var guidEmpresa = Guid.NewGuid();
+            var unico = new Evento
+            {
+                GuidUsuarioServidor = guidEmpresa, Titulo = "Renovar dominio", Descripcion = "Anualidad del dominio",
+                FechaInicio = new DateTime(2024, 6, 10), FechaFinal = new DateTime(2024, 6, 10),
+                TipoEvento = TipoEvento.Interno, TipoRecurrencia = TipoRecurrencia.Ninguno,
+            };
+            var semanal = new Evento
+            {
+                GuidUsuarioServidor = guidEmpresa, Titulo = "Corte semanal", Descripcion = "",
+                FechaInicio = new DateTime(2024, 6, 3), FechaFinal = new DateTime(2024, 12, 31),
+                TipoEvento = TipoEvento.Interno, TipoRecurrencia = TipoRecurrencia.Semanal,
+            };
+            Assert.True(EventoManager.Guardar(unico) > 0);
+            Assert.True(EventoManager.Guardar(semanal) > 0);
+
+            var junio = EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30));
+            Assert.Equal(new DateTime(2024, 6, 10), Assert.Single(junio, e => e.Titulo == "Renovar dominio").Fecha);
+            Assert.Equal(new[] { 3, 10, 17, 24 }, junio.Where(e => e.Titulo == "Corte semanal").Select(e => e.Fecha.Day).OrderBy(d => d));
+
+            var corte17 = junio.Single(e => e.Titulo == "Corte semanal" && e.Fecha.Day == 17);
+            Assert.True(EventoManager.MarcarAtendido(corte17, false));
+            Assert.True(EventoManager.MarcarAtendido(unico, true));
+
+            var pendientes = EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), incluirAtendidos: false);
+            Assert.DoesNotContain(pendientes, e => e.Titulo == "Renovar dominio");
+            Assert.Equal(new[] { 3, 10, 24 }, pendientes.Where(e => e.Titulo == "Corte semanal").Select(e => e.Fecha.Day).OrderBy(d => d));
+        }
     }
 }
