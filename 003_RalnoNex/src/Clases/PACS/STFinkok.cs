@@ -802,7 +802,7 @@ namespace RalnoNex.Clases.PACS
             string xmlCFDTimbrado = resWS.stampResult.xml;
 
             // CodigoBidimensional is always null from this path.
-            return new RespuestaWSPAC(false, faultcode, faultstring, xmlCFDTimbrado) { CodigoBidimensional = codigoBidimensional, TipoExcepcion = resultado, XmlComprobante = xmlPAC };
+            return new RespuestaWSPAC(string.IsNullOrEmpty(xmlCFDTimbrado), faultcode, faultstring, xmlCFDTimbrado) { CodigoBidimensional = codigoBidimensional, TipoExcepcion = resultado, XmlComprobante = xmlPAC };
         }
 
 
