@@ -107,10 +107,13 @@ namespace RalnoNex.Clases.Sistema
 		{
 			if (timbreFiscalTmp == null)
 				return string.Empty;
-			// Builds the original string of the stamp complement with the version fixed at "1.0"
-			// and the date in sortable "s" form, for example
-			// "||1.0|uuid|2023-01-05T10:20:30|seal|certno||". A null stamp gives an empty string.
-			return String.Format("||{0}|{1}|{2}|{3}|{4}||", "1.0", timbreFiscalTmp.UUID, timbreFiscalTmp.FechaTimbrado.ToString("s"), timbreFiscalTmp.SelloCFD, timbreFiscalTmp.NoCertificadoSAT);
+			// Builds the original string of the stamp complement (Anexo 20) with the date in sortable
+			// "s" form: a 1.0 stamp as "||1.0|uuid|2023-01-05T10:20:30|seal|certno||"; a 1.1 stamp
+			// (CFDI 3.3 and 4.0) also carries RfcProvCertif, and the Leyenda when it has one, before
+			// the seal. A null stamp gives an empty string.
+			if (timbreFiscalTmp.Version == "1.0")
+				return String.Format("||{0}|{1}|{2}|{3}|{4}||", "1.0", timbreFiscalTmp.UUID, timbreFiscalTmp.FechaTimbrado.ToString("s"), timbreFiscalTmp.SelloCFD, timbreFiscalTmp.NoCertificadoSAT);
+			return String.Format("||{0}|{1}|{2}|{3}|{4}{5}|{6}||", timbreFiscalTmp.Version, timbreFiscalTmp.UUID, timbreFiscalTmp.FechaTimbrado.ToString("s"), timbreFiscalTmp.RfcProvCertif, string.IsNullOrEmpty(timbreFiscalTmp.Leyenda) ? "" : timbreFiscalTmp.Leyenda + "|", timbreFiscalTmp.SelloCFD, timbreFiscalTmp.NoCertificadoSAT);
 		}
 
 		public static RespuestaWSPAC Cancelar(Emisor emisor, string uUID, bool ignorarActualizarEstatus)

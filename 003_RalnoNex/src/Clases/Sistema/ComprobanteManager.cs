@@ -72,8 +72,8 @@ namespace RalnoNex.Clases.Sistema
             XslCompiledTransform myXslTrans = new XslCompiledTransform();
             myXslTrans.Load(rutaCadOrigXSLT);
             StringWriter str = new StringWriter();
-            XmlTextWriter myWriter = new XmlTextWriter(str);
-            myXslTrans.Transform(myXPathDoc, null, myWriter);
+            // Into the TextWriter, so xsl:output method="text" applies: through an XmlWriter "&" and "<" came out as "&amp;" and "&lt;".
+            myXslTrans.Transform(myXPathDoc, null, str);
             return str.ToString();
         }
 
@@ -433,8 +433,8 @@ namespace RalnoNex.Clases.Sistema
             myXslTrans.Load(System.Xml.XmlReader.Create(new System.IO.StringReader(CadenaOriginalXSLTString)), settings, resolver);
 
             StringWriter str = new StringWriter();
-            XmlTextWriter myWriter = new XmlTextWriter(str);
-            myXslTrans.Transform(myXPathDoc, null, myWriter);
+            // Into the TextWriter, so xsl:output method="text" applies: through an XmlWriter "&" and "<" came out as "&amp;" and "&lt;".
+            myXslTrans.Transform(myXPathDoc, null, str);
             return str.ToString().Trim();
         }
 
@@ -451,8 +451,8 @@ namespace RalnoNex.Clases.Sistema
             myXslTrans.Load(rutaCadOrigXSLT);
             //--------------------------
             StringWriter str = new StringWriter();
-            XmlTextWriter myWriter = new XmlTextWriter(str);
-            myXslTrans.Transform(myXPathDoc, null, myWriter);
+            // Into the TextWriter, so xsl:output method="text" applies: through an XmlWriter "&" and "<" came out as "&amp;" and "&lt;".
+            myXslTrans.Transform(myXPathDoc, null, str);
             return str.ToString();
         }
 
