@@ -41,7 +41,7 @@ namespace PelraNor.Clases
         {
             get
             {
-                return UtileriasSAC.GetEnumDescription(Estatus);
+                return RalnoNex.Clases.Sistema.UtileriasCore.DescripcionEnum(Estatus);
             }
         }
 

@@ -43,7 +43,7 @@ namespace PelraNor.Clases
         {
             get
             {
-                return UtileriasSAC.GetEnumDescription(EstatusVersion);
+                return RalnoNex.Clases.Sistema.UtileriasCore.DescripcionEnum(EstatusVersion);
             }
         }
 

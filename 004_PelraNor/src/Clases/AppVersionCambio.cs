@@ -31,7 +31,7 @@ namespace PelraNor.Clases
         {
             get
             {
-                return UtileriasSAC.GetEnumDescription(TipoCambio);
+                return RalnoNex.Clases.Sistema.UtileriasCore.DescripcionEnum(TipoCambio);
             }
         }
     }

@@ -1,14 +1,11 @@
 using PelraNor.Clases;
-using PelraNor.Clases.Plugins;
 using PelraNor.Clases.Sistema;
-using PelraNor.Entidades.Helpers;
 using PelraNor.Enums;
 using PelraNor.Modulos.Archivos;
 using PelraNor.Modulos.InstaladorManager;
 using PelraNor.Modulos.VersionManager;
 using RalnoNex;
 using RalnoNex.Enums;
-using RalnoNex.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -52,11 +49,11 @@ namespace PelraNor.Modulos
                         // Versiones, 3 Nueva versión, 4 Instalador.
                         tbSeccionesAdmin.SelectedIndex = 4;
                         break;
-                    case ModoInicioSAC.SeccionActualiacion:
+                    case ModoInicioSAC.Actualizacion:
                         InicializarMostrarSeccionActualizacion(appActual);
                         tbSeccionesAdmin.SelectedIndex = 3;
                         break;
-                    case ModoInicioSAC.SeccionAppsPropias:
+                    case ModoInicioSAC.Admin:
                         ctrlAdminApps.Inicializar(appActual);
                         tbSeccionesAdmin.SelectedIndex = 0;
                         break;

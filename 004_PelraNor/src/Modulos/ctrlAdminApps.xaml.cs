@@ -1,14 +1,7 @@
 using PelraNor.Clases;
-using PelraNor.Clases.Factura_Text;
-using PelraNor.Clases.Plugins;
-using PelraNor.Clases.Provedurias.SharePoint;
 using PelraNor.Clases.Sistema;
-using PelraNor.Clases.Sistema.Helpers;
-using PelraNor.Clases.Sistema.Process;
 using PelraNor.Enums;
-using PelraNor.Modulos.AyudaMod;
 using RalnoNex.Enums;
-using RalnoNex.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

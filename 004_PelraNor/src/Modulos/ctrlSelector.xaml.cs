@@ -1,16 +1,9 @@
 using PelraNor.Clases;
-using PelraNor.Clases.Plugins;
 using PelraNor.Clases.Sistema;
-using PelraNor.Clases.Sistema.Helpers;
-using PelraNor.Clases.Sistema.Process;
 using PelraNor.Enums;
-using PelraNor.Modulos.Utils;
-using PelraNor.Windows;
 using RalnoNex.Clases;
-using RalnoNex.Clases.AppInfo;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.Helpers;
 using System;
 using System.Security.Policy;
 using System.Windows;

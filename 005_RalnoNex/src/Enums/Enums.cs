@@ -240,7 +240,18 @@ namespace RalnoNex.Enums
         SEFELite,
 
         [Description("SEFELPOS Desktop")]
-        SEFELPOSDesktop
+        SEFELPOSDesktop,
+
+        // Identificadores que usa PelraNor (004) sin equivalente arriba; los números siguen a los de arriba.
+        Default,
+        SEFELVAG,
+        Sistema,
+        PelraNor,
+        Comanda,
+        Comisiones,
+        SEFELDAVID,
+        SIAW,
+        SEFELPOSS
     }
     /// <summary>
     /// Each value selects how images are attached to outgoing mail. The number is stored through
@@ -286,7 +297,12 @@ namespace RalnoNex.Enums
         /// <summary>
         /// Este es el modo de inicio si es que estamos mandando a llamar SACAU.exe (Actualizador Automático)
         /// </summary>
-        ActualizacionAutomatica = 5
+        ActualizacionAutomatica = 5,
+
+        /// <summary>
+        /// PelraNor se vuelve a abrir a sí mismo con este modo cuando falla una actualización, para reparar la instalación
+        /// </summary>
+        Interno = 6
     }
     /// <summary>
     /// Debug is -1 so that it sorts below Info. Any threshold comparison that uses numbers depends

@@ -5,8 +5,6 @@ using PelraNor.Clases;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using ServiceStack;
-using RalnoNex.Netx;
 
 namespace PelraNor.Clases.Sistema
 {
@@ -313,7 +311,7 @@ namespace PelraNor.Clases.Sistema
                                             // is not in the list is dropped. This relies on
                                             // version.Cambios already being an initialized
                                             // collection.
-                                            var version = appVersiones.Where(item => item.Id == idVersion).FirstNonDefault();
+                                            var version = appVersiones.Where(item => item.Id == idVersion).FirstOrDefault();
 
 
                                             if (version != null)

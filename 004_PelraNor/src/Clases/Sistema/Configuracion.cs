@@ -10,7 +10,7 @@ namespace PelraNor.Clases.Sistema
     {
         public static string CadenaConexion()
         {
-            string password = UtileriasSAC.ObtenerContraseniaRendalorServidor();
+            string password = RalnoNex.Clases.Sistema.Constantes.ObtenerContraseniaRendalorServidor();
 
             // The password is wrapped in double quotes so characters like semicolons inside it are
             // not read as separators.

@@ -1,11 +1,8 @@
 using CommandLine;
-using PelraNor.Classes;
 using VELDEVAN.Base;
 using VELDEVAN.Clases;
-using RalnoNex.Clases.Context;
 using RalnoNex.Clases.Servidor;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.Controles;
 using RalnoNex.DAO;
 using RalnoNex.Enums;
 using System.Collections.Generic;
@@ -21,7 +18,6 @@ using System.Windows.Media.Animation;
 using PelraNor.Clases.Sistema;
 using PelraNor.Properties;
 using PelraNor.Modulos.Generales;
-using VELDEVAN.Interfaces;
 using RalnoNex.DAO.Tablas.RENDALORServidor;
 using PelraNor.Modulos.LicenciaDesktop;
 using UsuarioServidor = RalnoNex.Clases.Servidor.UsuarioServidor;
@@ -64,7 +60,7 @@ namespace PelraNor.Modulos.InstaladorManager
 
             // The session is set up against the server connection string before any lookup,
             // because BDHelper and BuscarPorGuid run later against it.
-            RalnoNex.Clases.Sistema.SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.PreProduccion, null, ConstantesDAO.CandenaConexionRENDALORServidor);
+            RalnoNex.Clases.Sistema.SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.Produccion, null, ConstantesDAO.CandenaConexionRENDALORServidor);
         }
 
         private void EjecutarAnimacion()
@@ -261,10 +257,10 @@ namespace PelraNor.Modulos.InstaladorManager
                 {
                     LlaveLicenciaDesktop llave = new LlaveLicenciaDesktop();
                     var camposConsulta = new List<Campo>() {
-                        new Campo<int>(nameof(llave.IdIdentificadorApp)),
-                        new Campo<Guid>(nameof(llave.Llave)),
-                        new Campo<byte>(nameof(llave.IdEstatusLlaveLicenciaDesktop)),
-                        new Campo<string>(nameof(llave.Propietario))
+                        new Campo<int>("IdIdentificadorApp"),
+                        new Campo<Guid>("Llave"),
+                        new Campo<byte>("IdEstatusLlaveLicenciaDesktop"),
+                        new Campo<string>("Propietario")
                     };
                     var consulta = $@"
                         select top 1 Llave,IdIdentificadorApp,IdEstatusLlaveLicenciaDesktop,Propietario from LlaveLicenciaDesktop 
@@ -276,7 +272,7 @@ namespace PelraNor.Modulos.InstaladorManager
                     if (lstLlavesLicenciaDesktop != null && lstLlavesLicenciaDesktop.Count > 0)
                     {
                         var llaveLicencia = lstLlavesLicenciaDesktop.First();
-                        LicenciaDesktop = new Tuple<Guid, IdentificadorApp, EstatusLlaveLicenciaDesktop, string>(llaveLicencia.ObtenerValorCampo<Guid>(nameof(llave.Llave)), (IdentificadorApp)llaveLicencia.ObtenerValorCampo<int>(nameof(llave.IdIdentificadorApp)), (EstatusLlaveLicenciaDesktop)llaveLicencia.ObtenerValorCampo<byte>(nameof(llave.IdEstatusLlaveLicenciaDesktop)), llaveLicencia.ObtenerValorCampo<string>(nameof(llave.Propietario)));
+                        LicenciaDesktop = new Tuple<Guid, IdentificadorApp, EstatusLlaveLicenciaDesktop, string>(llaveLicencia.ObtenerValorCampo<Guid>("Llave"), (IdentificadorApp)llaveLicencia.ObtenerValorCampo<int>("IdIdentificadorApp"), (EstatusLlaveLicenciaDesktop)llaveLicencia.ObtenerValorCampo<byte>("IdEstatusLlaveLicenciaDesktop"), llaveLicencia.ObtenerValorCampo<string>("Propietario"));
 
                     }
                 }

@@ -2,7 +2,6 @@ using PelraNor.Clases;
 using PelraNor.Clases.Sistema;
 using PelraNor.Enums;
 using RalnoNex.Enums;
-using RalnoNex.XAMLHlps;
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -101,7 +100,7 @@ namespace PelraNor.Modulos.InstaladorManager
                         {
                              ConfiguracionSAC cs = PelraNorManager.ObtenerConfiguracion();
                             cs.IdentificadorApp = appActual.Identificador;
-                            cs.ModoInicio = ModoInicioSAC.App; 
+                            cs.ModoInicio = ModoInicioSAC.Actualizacion; 
                             if (this.IdentificadorAppActual == IdentificadorApp.SEFELVAG)
                                 PelraNorManager.EstablecerIdentificadorAppActual(IdentificadorApp.SEFELVAG);
                             PelraNorManager.GuardarConfiguracionDefault(cs);

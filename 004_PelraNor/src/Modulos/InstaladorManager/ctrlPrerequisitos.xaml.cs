@@ -33,13 +33,13 @@ namespace PelraNor.Modulos.InstaladorManager
                 return resultado; 
             }
         }
-        private string resultado = $"{UtileriasSAC.ObtenerRutaActual()}\\Prerequisitos".Replace("\\\\","\\");
+        private string resultado = $"{RalnoNex.Clases.Sistema.UtileriasCore.ObtenerRutaActual()}\\Prerequisitos".Replace("\\\\","\\");
 
         private string RutaTemporal
         {
             get
             {
-                string rutaDestino = $"{UtileriasSAC.ObtenerRutaActual()}\\Temporal".Replace("\\\\", "\\");
+                string rutaDestino = $"{RalnoNex.Clases.Sistema.UtileriasCore.ObtenerRutaActual()}\\Temporal".Replace("\\\\", "\\");
                 if (!Directory.Exists(rutaDestino))
                 {
                     Directory.CreateDirectory(rutaDestino);
@@ -289,10 +289,10 @@ namespace PelraNor.Modulos.InstaladorManager
                     PelraNorManager.OnRegistrarBitacora?.Invoke($"Descargando: '{archivo.NombreArchivo}'...");
 
                     fueDescargado = await S3Helper.DescargarArchivoAsync(new ConfigS3(archivo.BucketS3),
-                                                                            claveS3: archivo.CarpetaS3,//Nombre del archivo con su ruta si se requiere, no contemplar '/'la inicial
-                                                               nombreArchivo: archivo.NombreArchivo,//Nombre con el que se guardará el archivo
-                                                               rutaDestino: rutaArchivoDestino,
-                                                               actualizarProgreso: (int porcentaje) =>
+                                                                            nombreCarpeta: archivo.CarpetaS3,//Nombre del archivo con su ruta si se requiere, no contemplar '/'la inicial
+                                                               nombreArchivoS3: archivo.NombreArchivo,//Nombre con el que se guardará el archivo
+                                                               nombreArchivoDestino: rutaArchivoDestino,
+                                                               onNotificarProgreso: (int porcentaje) =>
                                                                {
                                                                }
                                                                ); ;
@@ -409,8 +409,8 @@ namespace PelraNor.Modulos.InstaladorManager
 
             switch (appActual.Identificador)
             {
-                case IdentificadorApp.POS:
-                case IdentificadorApp.POSRestaurante:
+                case IdentificadorApp.SEFELPOS:
+                case IdentificadorApp.SEFELREST:
                     UtileriasSAC.CambiarIcono(imgIconoBotonIniciar, "InstaladorSEFELPOS.png");
                     break;
                 case IdentificadorApp.Comanda:
@@ -422,7 +422,7 @@ namespace PelraNor.Modulos.InstaladorManager
             Storyboard storyboard = (Storyboard)Resources["OnLoaded1"];
             storyboard.Completed += MiStoryboard_Completed;
             storyboard.Begin();
-            if (PelraNorManager.IdentificadorApp == IdentificadorApp.Manager)
+            if (PelraNorManager.IdentificadorApp == IdentificadorApp.SEFELPOSDesktop)
             {
                 this.lblTipoLicencia.Visibility = Visibility.Visible;
                 this.lblTipoLicencia.Text = "Desktop";

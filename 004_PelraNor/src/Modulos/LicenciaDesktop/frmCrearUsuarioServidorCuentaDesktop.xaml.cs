@@ -85,7 +85,7 @@ namespace PelraNor.Modulos.LicenciaDesktop
 
                 //configuracionBasica
                 //se determina el ambiente
-                SesionManager.EstablecerConfiguracionBasicaWeb(false, RalnoNex.Enums.Entorno.PRODUCCION, String.Empty, VELDEVAN.Clases.ConstantesDAO.CandenaConexionRENDALORServidor);
+                SesionManager.EstablecerConfiguracionBasicaWeb(false, RalnoNex.Enums.Entorno.Produccion, String.Empty, VELDEVAN.Clases.ConstantesDAO.CandenaConexionRENDALORServidor);
                 SesionManagerBase.Usuario = new UsuarioBase();
                 SesionManagerBase.FechaActual = DateTime.Now;
 
@@ -115,7 +115,7 @@ namespace PelraNor.Modulos.LicenciaDesktop
                 usrSrvNuevo.IdentificadorApp = IdentificadorApp.PelraNor;
                 usrSrvNuevo.Usuario = "admin";
                 usrSrvNuevo.Contrasenia = "admin";
-                usrSrvNuevo.TipoUsuario = TipoUsuario.Admin;
+                usrSrvNuevo.TipoUsuario = TipoUsuario.Administrador;
                 usrSrvNuevo.EsSEFELPOS = true;
 
                 //PAra el caso de uso de Licencia Desktop(en los demas casos de uso de usuarios servidor se desconoce el propietario de licencias, pero siempre es el mismo)
@@ -170,9 +170,9 @@ namespace PelraNor.Modulos.LicenciaDesktop
         {
             //Carga inicial de combos y textbox
             this.cboPais.ItemsSource = Utilerias.EnumALista<RalnoNex.Enums.Pais>(null, false, false, false);
-            this.cboPais.SelectedValue = Pais.México;
+            this.cboPais.SelectedValue = Pais.Mexico;
             this.cboEstado.ItemsSource = Utilerias.EnumALista<RalnoNex.Enums.EstadosMexico>(null, false, false, false);
-            this.cboEstado.SelectedValue = EstadosMexico.CDMX;
+            this.cboEstado.SelectedValue = EstadosMexico.DistritoFederal;
             this.txtNombre.Text = this.licenciaDesktop.Item4;
             if (Debugger.IsAttached)
             {

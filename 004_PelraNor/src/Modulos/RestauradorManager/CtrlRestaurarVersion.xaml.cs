@@ -16,7 +16,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
-using static RalnoNex.Clases.Servidor.PelraNorHelper;
 
 namespace PelraNor.Modulos.RestauradorManager
 {
@@ -129,7 +128,7 @@ namespace PelraNor.Modulos.RestauradorManager
             }
 
 
-            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.InstalacionAutomaticaUpdate)
+            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.ActualizacionAutomatica)
             {
 
                 lblTitulo.Text = $"Se está descargando la versión {versionActual.Nombre} de Sistema '{appP.Nombre}'";
@@ -160,7 +159,7 @@ namespace PelraNor.Modulos.RestauradorManager
                 txtRutaApp.Text = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\" + appActual.Identificador;
                 if (!System.IO.File.Exists(ObtenerRutaNombreCarpetaExe(txtRutaApp.Text)))
                 {
-                    var carpetaPadreActual = Directory.GetParent(UtileriasSAC.ObtenerRutaActual()).ToString();
+                    var carpetaPadreActual = Directory.GetParent(RalnoNex.Clases.Sistema.UtileriasCore.ObtenerRutaActual()).ToString();
                     if (System.IO.File.Exists(ObtenerRutaNombreCarpetaExe(carpetaPadreActual)))
                     {
                         txtRutaApp.Text = carpetaPadreActual;
@@ -815,7 +814,7 @@ namespace PelraNor.Modulos.RestauradorManager
             //Verificar si el archivo exe existe en la ruta especificada:
             string archEjecutable = ObtenerRutaNombreCarpetaExe(txtRutaApp.Text);
 
-            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.InstalacionAutomaticaUpdate)
+            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.ActualizacionAutomatica)
             {
                 // In automatic-update mode, the route from configuration replaces whatever is in
                 // the text box. The executable name is fixed here instead of being looked up from
@@ -847,7 +846,7 @@ namespace PelraNor.Modulos.RestauradorManager
             tbPasos.SelectedIndex = 1;
             await IniciarVerificacionArchivos();
 
-            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.InstalacionAutomaticaUpdate)
+            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.ActualizacionAutomatica)
             {
                 //iniciar descarga automática:
                 await ProcesarIniciarDescarga();
@@ -978,7 +977,7 @@ namespace PelraNor.Modulos.RestauradorManager
             btnIniciar.Visibility = Visibility.Hidden;
             btnFinalizar.Visibility = Visibility.Visible;
 
-            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.InstalacionAutomaticaUpdate)
+            if (PelraNorManager.ObtenerConfiguracion().ModoInicio == RalnoNex.Enums.ModoInicioSAC.ActualizacionAutomatica)
             {
                 brdConfirmarActualizacionAutomatica.Visibility = Visibility.Visible;
                 grdDescargaArchivos.Visibility = Visibility.Hidden;

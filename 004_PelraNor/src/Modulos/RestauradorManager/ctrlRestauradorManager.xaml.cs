@@ -1,6 +1,5 @@
 using PelraNor.Clases;
 using PelraNor.Clases.Sistema;
-using PelraNor.Clases.Sistema.BDHelperSAC;
 using PelraNor.Modulos.BDLocal;
 using PelraNor.Modulos.Generales;
 using RalnoNex.Enums;
@@ -77,7 +76,7 @@ namespace PelraNor.Modulos.RestauradorManager
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            this.appActual = AppInfo.BuscarPorIdentificador(this.identificadorApp);
+            this.appActual = BDHelperSAC.AppInfo.BuscarPorIdentificador(this.identificadorApp);
             if (this.appActual != null)
             {
                 this.lblTitulo.Text = $"Herramienta de Reparación Sistema '{this.appActual.Nombre}'";

@@ -22,7 +22,7 @@ namespace PelraNor.Modulos.VersionManager
     public partial class ctrlVersionManager : UserControl
     {
         bool inicializado = false;
-        string carpetaTemporal = UtileriasSAC.ObtenerRutaActual() + "\\Temporal";
+        string carpetaTemporal = RalnoNex.Clases.Sistema.UtileriasCore.ObtenerRutaActual() + "\\Temporal";
         AppInfo appActual = null;
         Tuple<string, int> VersionCodigoUltimaVersion = null;
 

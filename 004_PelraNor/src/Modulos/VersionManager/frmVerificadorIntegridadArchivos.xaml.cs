@@ -1,5 +1,5 @@
 using PelraNor.Clases;
-using PelraNor.Clases.Sistema.BDHelperSAC;
+using PelraNor.Clases.Sistema;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -36,9 +36,9 @@ namespace PelraNor.Modulos.VersionManager
             AppVersion ultVer = null;
             await Task.Run(() =>
             {
-                ultimosArchivos = AppArchivoVersion.ObtenerUltimosActualizados(this.appActual.Id);
+                ultimosArchivos = BDHelperSAC.AppArchivoVersion.ObtenerUltimosActualizados(this.appActual.Id);
 
-                ultVer = AppVersion.ObtenerUltimaVersion(this.appActual);
+                ultVer = BDHelperSAC.AppVersion.ObtenerUltimaVersion(this.appActual);
 
             });
 
