@@ -36,9 +36,13 @@ namespace PelraNor.Clases.Sistema
 
         #region Configuración
 
+        /// <summary>
+        /// configDefault.json en la carpeta del ejecutable, con la ruta armada como la arman
+        /// PelraNorHelper.CrearArchivoConfigDefault y PelraNorHelper.AppVersion al leerla.
+        /// </summary>
         private static string RutaArchivoConfiguracion
         {
-            get { return Path.Combine(UtileriasCore.ObtenerRutaActual(), "configDefault.json"); }
+            get { return UtileriasCore.ObtenerRutaActual() + "\\configDefault.json"; }
         }
 
         /// <summary>

@@ -257,10 +257,10 @@ namespace PelraNor.Modulos.InstaladorManager
                 {
                     LlaveLicenciaDesktop llave = new LlaveLicenciaDesktop();
                     var camposConsulta = new List<Campo>() {
-                        new Campo<int>("IdIdentificadorApp"),
-                        new Campo<Guid>("Llave"),
-                        new Campo<byte>("IdEstatusLlaveLicenciaDesktop"),
-                        new Campo<string>("Propietario")
+                        new Campo<int>(nameof(llave.IdIdentificadorApp)),
+                        new Campo<Guid>(nameof(llave.Llave)),
+                        new Campo<byte>(nameof(llave.IdEstatusLlaveLicenciaDesktop)),
+                        new Campo<string>(nameof(llave.Propietario))
                     };
                     var consulta = $@"
                         select top 1 Llave,IdIdentificadorApp,IdEstatusLlaveLicenciaDesktop,Propietario from LlaveLicenciaDesktop 
@@ -272,7 +272,7 @@ namespace PelraNor.Modulos.InstaladorManager
                     if (lstLlavesLicenciaDesktop != null && lstLlavesLicenciaDesktop.Count > 0)
                     {
                         var llaveLicencia = lstLlavesLicenciaDesktop.First();
-                        LicenciaDesktop = new Tuple<Guid, IdentificadorApp, EstatusLlaveLicenciaDesktop, string>(llaveLicencia.ObtenerValorCampo<Guid>("Llave"), (IdentificadorApp)llaveLicencia.ObtenerValorCampo<int>("IdIdentificadorApp"), (EstatusLlaveLicenciaDesktop)llaveLicencia.ObtenerValorCampo<byte>("IdEstatusLlaveLicenciaDesktop"), llaveLicencia.ObtenerValorCampo<string>("Propietario"));
+                        LicenciaDesktop = new Tuple<Guid, IdentificadorApp, EstatusLlaveLicenciaDesktop, string>(llaveLicencia.ObtenerValorCampo<Guid>(nameof(llave.Llave)), (IdentificadorApp)llaveLicencia.ObtenerValorCampo<int>(nameof(llave.IdIdentificadorApp)), (EstatusLlaveLicenciaDesktop)llaveLicencia.ObtenerValorCampo<byte>(nameof(llave.IdEstatusLlaveLicenciaDesktop)), llaveLicencia.ObtenerValorCampo<string>(nameof(llave.Propietario)));
 
                     }
                 }
