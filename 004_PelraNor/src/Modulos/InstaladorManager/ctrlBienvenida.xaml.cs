@@ -1,11 +1,8 @@
 using CommandLine;
-using PelraNor.Classes;
 using VELDEVAN.Base;
 using VELDEVAN.Clases;
-using RalnoNex.Clases.Context;
 using RalnoNex.Clases.Servidor;
 using RalnoNex.Clases.Sistema;
-using RalnoNex.Controles;
 using RalnoNex.DAO;
 using RalnoNex.Enums;
 using System.Collections.Generic;
@@ -21,7 +18,6 @@ using System.Windows.Media.Animation;
 using PelraNor.Clases.Sistema;
 using PelraNor.Properties;
 using PelraNor.Modulos.Generales;
-using VELDEVAN.Interfaces;
 using RalnoNex.DAO.Tablas.RENDALORServidor;
 using PelraNor.Modulos.LicenciaDesktop;
 using UsuarioServidor = RalnoNex.Clases.Servidor.UsuarioServidor;
@@ -64,7 +60,7 @@ namespace PelraNor.Modulos.InstaladorManager
 
             // The session is set up against the server connection string before any lookup,
             // because BDHelper and BuscarPorGuid run later against it.
-            RalnoNex.Clases.Sistema.SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.PreProduccion, null, ConstantesDAO.CandenaConexionRENDALORServidor);
+            RalnoNex.Clases.Sistema.SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.Produccion, null, ConstantesDAO.CandenaConexionRENDALORServidor);
         }
 
         private void EjecutarAnimacion()
