@@ -386,8 +386,8 @@ namespace RalnoNex.Clases
 
             strCadenaOriginal = ComprobanteManager.GenerarCadenaOriginalCadenaXML(xmlStr, rutaCadenaXSLTLocalEDITABLE);
 
-            // Versions up to 3.3 sign locally with the decrypted private key over a SHA-1 digest
-            // of the UTF-8 cadena original. Other versions get the Sello from
+            // Versions up to 3.3 sign locally with the decrypted private key over a SHA-256 digest
+            // of the UTF-8 cadena original, as CFDI 3.3 requires. Other versions get the Sello from
             // STFinkok.GenerarSelloFinkok instead.
             if (ComprobanteManager.VersionCFDIActual <= 3.3m)
             {
@@ -404,11 +404,11 @@ namespace RalnoNex.Clases
 
                 RSACryptoServiceProvider rsaSSL = opensslkey.DecodeEncryptedPrivateKeyInfo(emisor.ArchivoKEY, securePwd);
 
-                var sha1 = new SHA1CryptoServiceProvider();
+                var sha256 = SHA256.Create();
 
                 byte[] b_strCadenaOriginal = Encoding.UTF8.GetBytes(strCadenaOriginal);
 
-                selloDigitalGenerado = Convert.ToBase64String(rsaSSL.SignData(b_strCadenaOriginal, sha1));
+                selloDigitalGenerado = Convert.ToBase64String(rsaSSL.SignData(b_strCadenaOriginal, sha256));
 
 
             }
@@ -443,7 +443,7 @@ namespace RalnoNex.Clases
             RSACryptoServiceProvider rsaSSL =
                 opensslkey.DecodeEncryptedPrivateKeyInfo(emisor.ArchivoKEY, securePwd);
 
-            // This variant signs with an MD5 digest, unlike the SHA-1 used for versions up to 3.3
+            // This variant signs with an MD5 digest, unlike the SHA-256 used for versions up to 3.3
             // in PrepararTimbrado.
             var hasher = new MD5CryptoServiceProvider();
 

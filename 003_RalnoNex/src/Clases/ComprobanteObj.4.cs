@@ -55,6 +55,8 @@ namespace RalnoNex.Clases
                                 };
                             }
                         }
+                        if (!string.IsNullOrEmpty(propiedadesJson?.Exportacion))
+                            comprobante.Exportacion = (SAT.v40.c_Exportacion)Enum.Parse(typeof(SAT.v40.c_Exportacion), propiedadesJson.Exportacion);
                         break;
                 }
 
@@ -86,11 +88,11 @@ namespace RalnoNex.Clases
                     comprobante.Impuestos = null;
                     if (Convert.ToString(comprobante.Version) == "3.3")
                     {
-                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.CP01;
+                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.P01;
                     }
                     else if (Convert.ToString(comprobante.Version) == "4.0")
                     {
-                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.S01;
+                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.CP01;
                     }
                     else
                     {
@@ -364,11 +366,11 @@ namespace RalnoNex.Clases
                     }
                     if (comprobante.Version == "3.3")
                     {
-                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.S01;
+                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.P01;
                     }
                     else if (comprobante.Version == "4.0")
                     {
-                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.P01;
+                        comprobante.Receptor.UsoCFDI = SAT.v33.c_UsoCFDI.S01;
                     }
                 }
 

@@ -516,7 +516,7 @@ namespace RalnoNex.Clases
             var impuestos =
                 from item in tasasImpuesto
                 where item.Item1 == TipoImpuesto.IVA || item.Item1 == TipoImpuesto.Exento
-                let baseImpuesto = Math.Round(Cantidad * ValorUnitarioOriginal, 2, MidpointRounding.AwayFromZero)
+                let baseImpuesto = Math.Round(Cantidad * ValorUnitarioOriginal - Descuento, 2, MidpointRounding.AwayFromZero)
                 let tasa = item.Item2 / 100
                 select new ComprobanteConceptoImpuestosTraslado ()
                 {
@@ -630,8 +630,8 @@ namespace RalnoNex.Clases
                 {
                     // Retention base and importe are not rounded here, unlike transfers; a rate
                     // given in percent is divided by 100, so 10.6667 becomes 0.106667.
-                    Base = Cantidad * ValorUnitarioOriginal,
-                    Importe = Cantidad * ValorUnitarioOriginal * (item.Item2 / 100),
+                    Base = Cantidad * ValorUnitarioOriginal - Descuento,
+                    Importe = (Cantidad * ValorUnitarioOriginal - Descuento) * (item.Item2 / 100),
                     TasaOCuota = item.Item2 / 100,
                     TipoFactor = c_TipoFactor.Tasa,
                     Impuesto = ObtenerImpuesto(item.Item1)

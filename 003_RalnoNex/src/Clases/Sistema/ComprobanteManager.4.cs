@@ -45,9 +45,9 @@ namespace RalnoNex.Clases.Sistema
             datos.Add("id", uUID);
             datos.Add("re", rfcEmisor);
             datos.Add("rr", rfcReceptor);
-            // Total is padded to 10 integer digits and 6 decimals; 1234.5 becomes
-            // "0000001234.500000".
-            datos.Add("tt", string.Format("{0:0000000000.000000}", Convert.ToDecimal(total)));
+            // Total with up to 6 decimals and no non-significant zeros (CFDI 3.3/4.0); 1234.50
+            // becomes "1234.5".
+            datos.Add("tt", string.Format("{0:0.######}", Convert.ToDecimal(total)));
             // Takes the last 8 characters of the seal, so a non-empty seal shorter than 8
             // characters throws ArgumentOutOfRangeException.
             datos.Add("fe", sello.Substring(sello.Length - 8));
@@ -77,7 +77,7 @@ namespace RalnoNex.Clases.Sistema
             datos.Add("id", Guid.Empty.ToString());
             datos.Add("re", rfcEmisor);
             datos.Add("rr", rfcReceptor);
-            datos.Add("tt", string.Format("{0:0000000000.000000}", Convert.ToDecimal(total)));
+            datos.Add("tt", string.Format("{0:0.######}", Convert.ToDecimal(total)));
             datos.Add("fe", "VLi5SGo%3D");
 
             var URLDecode = @"https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?id="
@@ -126,9 +126,8 @@ namespace RalnoNex.Clases.Sistema
         public static bool RFCValido(string rFCChecar)
         {
             // The pattern takes a 3- or 4-letter prefix (physical persons use 4), a yymmdd date
-            // and a 3-character suffix. The comma inside the classes also accepts ',' as a suffix
-            // character. Lowercase input fails and a null argument throws.
-            var rfcPatron = "^[A-ZÑ&]{3,4}[0-9]{2}[0-1][0-9][0-3][0-9][A-Z,0-9][A-Z,0-9][0-9A]$";
+            // and a 3-character suffix. Lowercase input fails and a null argument throws.
+            var rfcPatron = "^[A-ZÑ&]{3,4}[0-9]{2}[0-1][0-9][0-3][0-9][A-Z0-9][A-Z0-9][0-9A]$";
             var rfcRegex = new Regex(rfcPatron);
             var match = rfcRegex.IsMatch(rFCChecar);
             if (match)
