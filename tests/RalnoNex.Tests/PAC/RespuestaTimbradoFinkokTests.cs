@@ -12,7 +12,7 @@ using RalnoNex.Clases.Sistema;
 using RalnoNex.FinkokWS;
 using Xunit;
 
-namespace RalnoNex.Tests.PAC
+namespace RalnoNex.Tests.Pac
 {
     /// <summary>
     /// La respuesta de timbrado de Finkok, de la red a RespuestaWSPAC, como la lleva STFinkok.Timbrar:
@@ -49,6 +49,7 @@ namespace RalnoNex.Tests.PAC
 
             // Sin base de datos: TimbradoDummyLocal deja fuera ActualizarSello y GuardarComplemento.
             ComprobanteManager.TimbradoDummyLocal = true;
+            ComprobanteManager.VersionCFDIActual = 4.0m;
             var comprobante = respuesta.AgregarTimbreFiscal(new ComprobanteObj(), RalnoNex.Enums.PAC.PACFk10852);
 
             var timbre = Assert.IsType<TimbreFiscalDigitalObj>(Assert.Single(comprobante.Complemento.Items));

@@ -9,7 +9,7 @@ using RalnoNex.SAT.v33;
 using RalnoNex.SAT.v40;
 using Xunit;
 
-namespace RalnoNex.Tests.SAT
+namespace RalnoNex.Tests.Sat
 {
     /// <summary>
     /// Cadena original (Anexo 20) por ComprobanteManager.GenerarCadenaOriginalCadenaXML con la ruta de la

@@ -9,7 +9,7 @@ using RalnoNex.SAT.v33;
 using RalnoNex.SAT.v40;
 using Xunit;
 
-namespace RalnoNex.Tests.SAT
+namespace RalnoNex.Tests.Sat
 {
     /// <summary>
     /// Las clases SAT escritas con XmlSerializer y leídas de regreso como lo hace el programa
