@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Http;
@@ -35,6 +36,16 @@ namespace RalnoNex.Tests.S3
                 RedirectStandardError = true,
                 UseShellExecute = false,
             };
+            // Where .ci/run had to supply flask_cors (.ci/moto-python), moto's Python is shown it here too.
+            for (var carpeta = new DirectoryInfo(AppContext.BaseDirectory); carpeta != null; carpeta = carpeta.Parent)
+            {
+                string motoPython = Path.Combine(carpeta.FullName, ".ci", "moto-python");
+                if (Directory.Exists(motoPython))
+                {
+                    inicio.Environment["PYTHONPATH"] = motoPython + Path.PathSeparator + Environment.GetEnvironmentVariable("PYTHONPATH");
+                    break;
+                }
+            }
             try
             {
                 moto = Process.Start(inicio);
