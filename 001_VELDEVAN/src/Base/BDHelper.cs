@@ -1082,7 +1082,7 @@ namespace VELDEVAN.Base
 
                     if (fnc == null)
                     {
-                        var campo = tabla.Campos.Where(item => item.Nombre == prop.Name).FirstOrDefault();
+                        var campo = tabla.Campos.Where(item => item.Nombre.ToLower() == prop.Name.ToLower()).FirstOrDefault();
                         if (campo == null)
                         {
                             throw new Exception("Campo no encontrado para la propiedad " + prop.Name);
