@@ -82,20 +82,20 @@ namespace RalnoNex.Clases.PACS
         /// <param name="credenciales">Emisor credenciales a utilizar</param>
         public STFinkok(EmisorCredencial credenciales) : base(credenciales)
         {
-            UrlWSDebug = "https://demo-facturacion.finkok.com/servicios/soap/stamp.wsdl";
-            UrlWSProduccion = "https://facturacion.finkok.com/servicios/soap/stamp.wsdl";
+            UrlWSDebug = ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/stamp.wsdl");
+            UrlWSProduccion = ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/stamp.wsdl");
 
-            UrlWSDebugCancelacion = "https://demo-facturacion.finkok.com/servicios/soap/cancel.wsdl";
-            UrlWSProduccionCancelacion = "https://facturacion.finkok.com/servicios/soap/cancel.wsdl";
+            UrlWSDebugCancelacion = ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/cancel.wsdl");
+            UrlWSProduccionCancelacion = ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/cancel.wsdl");
 
-            UrlWSDebugRegistro = "https://demo-facturacion.finkok.com/servicios/soap/registration.wsdl";
-            UrlWSProduccionRegistro = "https://facturacion.finkok.com/servicios/soap/registration.wsdl";
+            UrlWSDebugRegistro = ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/registration.wsdl");
+            UrlWSProduccionRegistro = ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/registration.wsdl");
 
-            UrlWSDebugUtilerias = "https://demo-facturacion.finkok.com/servicios/soap/utilities.wsdl";
-            UrlWSProduccionUtilerias = "https://facturacion.finkok.com/servicios/soap/utilities.wsdl";
+            UrlWSDebugUtilerias = ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/utilities.wsdl");
+            UrlWSProduccionUtilerias = ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/utilities.wsdl");
 
-            UrlWSDebugSign = "https://manifiesto.cfdiquadrum.com.mx:8008/servicios/soap/firmar.wsdl";
-            UrlWSProduccionSign = "https://manifiesto.cfdiquadrum.com.mx/servicios/soap/firmar.wsdl";
+            UrlWSDebugSign = ComprobanteManager.AplicarUrlBasePAC("https://manifiesto.cfdiquadrum.com.mx:8008/servicios/soap/firmar.wsdl");
+            UrlWSProduccionSign = ComprobanteManager.AplicarUrlBasePAC("https://manifiesto.cfdiquadrum.com.mx/servicios/soap/firmar.wsdl");
             
         }
 
@@ -154,12 +154,12 @@ namespace RalnoNex.Clases.PACS
                     if (SesionManager.ModoDebug)
                     {
                         stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebug);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
                     }
                     else
                     {
                         stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccion);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
                     }
 
                     request.xml = cfdi;
@@ -334,7 +334,7 @@ namespace RalnoNex.Clases.PACS
             bi.Security.Mode = BasicHttpSecurityMode.Transport;
 
             var stamp = new FinkokRegWS.ApplicationClient(bi, endPointStr);
-            ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+            ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
 
             FinkokRegWS.getResponse response = stamp.get(new FinkokRegWS.get()
             {
@@ -1015,12 +1015,12 @@ namespace RalnoNex.Clases.PACS
                     if (SesionManager.ModoDebug)
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
                     else
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
 
                     // In the Debug environment nothing is sent, and a successful cancellation is
@@ -1320,12 +1320,12 @@ namespace RalnoNex.Clases.PACS
                 if (SesionManager.ModoDebug)
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
                 else
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
                 var request = new RalnoNex.FinkokWS_Cancel.get_receipt();
                 request.username = UsuarioFinkok;
@@ -1404,12 +1404,12 @@ namespace RalnoNex.Clases.PACS
                     if (SesionManager.ModoDebug)
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
                     else
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
 
                     var request = new RalnoNex.FinkokWS_Cancel.get_sat_status();
@@ -1476,12 +1476,12 @@ namespace RalnoNex.Clases.PACS
                 if (SesionManager.ModoDebug)
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
                 else
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
 
                 var request = new RalnoNex.FinkokWS_Cancel.query_pending_cancellation();
@@ -1586,12 +1586,12 @@ namespace RalnoNex.Clases.PACS
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
                         ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.None;
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
                     else
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
 
                     var request = new RalnoNex.FinkokWS_Cancel.get_pending();
@@ -1665,12 +1665,12 @@ namespace RalnoNex.Clases.PACS
                 if (SesionManager.ModoDebug)
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
                 else
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
 
                 // The receiver's stored certificate, key and FIEL password are used, found by RFC
@@ -1889,12 +1889,12 @@ namespace RalnoNex.Clases.PACS
                 if (SesionManager.ModoDebug)
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
                 else
                 {
                     cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                 }
 
                 Emisor receptor = Emisor.BuscarPorRFC(SesionManager.Usuario.IdUsuarioServidor, rFCReceptor);
@@ -2123,12 +2123,12 @@ namespace RalnoNex.Clases.PACS
                     if (SesionManager.ModoDebug)
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugUtilerias);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
                     else
                     {
                         cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionUtilerias);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
                     }
 
                     var binding = cancela.Endpoint.Binding as System.ServiceModel.BasicHttpBinding;
@@ -2234,12 +2234,12 @@ namespace RalnoNex.Clases.PACS
                     if (SesionManager.ModoDebug)
                     {
                         stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
                     }
                     else
                     {
                         stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
                     }
 
 
@@ -2386,12 +2386,12 @@ namespace RalnoNex.Clases.PACS
                     if (SesionManager.ModoDebug)
                     {
                         stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
                     }
                     else
                     {
                         stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
                     }
 
 
@@ -2496,8 +2496,8 @@ namespace RalnoNex.Clases.PACS
 
             // This endpoint is fixed and ignores ModoDebug. On error it returns null and puts the
             // text in error.
-            client.Endpoint.Address = new System.ServiceModel.EndpointAddress("https://facturacion.finkok.com/servicios/soap/utilities");
-            ((BasicHttpBinding)client.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+            client.Endpoint.Address = new System.ServiceModel.EndpointAddress(ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/utilities"));
+            ((BasicHttpBinding)client.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(client.Endpoint.Address);
 
             var response = client.report_uuid(request);
 
@@ -2529,8 +2529,8 @@ namespace RalnoNex.Clases.PACS
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
             // Same fixed endpoint as GenerarReporte; invoice_type is not set in this request.
-            client.Endpoint.Address = new System.ServiceModel.EndpointAddress("https://facturacion.finkok.com/servicios/soap/utilities");
-            ((BasicHttpBinding)client.Endpoint.Binding).Security.Mode = BasicHttpSecurityMode.Transport;
+            client.Endpoint.Address = new System.ServiceModel.EndpointAddress(ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/utilities"));
+            ((BasicHttpBinding)client.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(client.Endpoint.Address);
 
             var response = client.get_xml(request);
 

@@ -45,6 +45,12 @@ namespace RalnoNex.Clases.Sistema
         public static string RutaXSLTActual { get; set; }
         public static string RutaRootServidor { get; set; }
         public static string RutaOpenssl { get; set; }
+        /// <summary>
+        /// Base (esquema, servidor y puerto, p. ej. "http://127.0.0.1:8080") que, si se establece, reemplaza la de las
+        /// direcciones de los servicios del PAC (STFinkok y ComprobanteManagerNetX); la ruta de cada servicio se conserva.
+        /// Sin valor se usan las direcciones del PAC tal cual.
+        /// </summary>
+        public static string UrlBasePAC { get; set; }
         public static bool SegundaOpcionGenerarSello { get; set; }
         public static bool RecalcularImportesConceptosComplemento { get; set; }
         public static bool PermitirPreciosEnCero { get; set; }
@@ -627,6 +633,29 @@ namespace RalnoNex.Clases.Sistema
                 return true;
 
             return false;
+        }
+
+        /// <summary>
+        /// Dirección del servicio del PAC con la base de UrlBasePAC, si está establecida
+        /// </summary>
+        /// <param name="urlServicio">Dirección del servicio del PAC</param>
+        /// <returns>La dirección a la que se llama</returns>
+        public static string AplicarUrlBasePAC(string urlServicio)
+        {
+            if (string.IsNullOrEmpty(UrlBasePAC))
+                return urlServicio;
+
+            return UrlBasePAC.TrimEnd('/') + new Uri(urlServicio).PathAndQuery;
+        }
+
+        /// <summary>
+        /// Seguridad del enlace según la dirección: TLS para https, ninguna para http
+        /// </summary>
+        /// <param name="direccion">Dirección del servicio del PAC</param>
+        /// <returns>El modo de seguridad del BasicHttpBinding</returns>
+        public static System.ServiceModel.BasicHttpSecurityMode ObtenerModoSeguridadPAC(System.ServiceModel.EndpointAddress direccion)
+        {
+            return direccion.Uri.Scheme == Uri.UriSchemeHttp ? System.ServiceModel.BasicHttpSecurityMode.None : System.ServiceModel.BasicHttpSecurityMode.Transport;
         }
 
         /// <summary>

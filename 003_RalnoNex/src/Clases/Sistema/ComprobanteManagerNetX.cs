@@ -28,52 +28,52 @@ namespace RalnoNex.Clases.Sistema
         /// <summary>
         /// URL del Web Service Debug para los pac Finkok y Quadrum
         /// </summary>
-        private static string UrlWSDebug = "https://demo-facturacion.finkok.com/servicios/soap/stamp.wsdl";
+        private static string UrlWSDebug => ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/stamp.wsdl");
 
         /// <summary>
         /// URL del Web Service Producción para el PAC Finkok
         /// </summary>
-        private static string UrlWSProduccion = "https://facturacion.finkok.com/servicios/soap/stamp.wsdl";
+        private static string UrlWSProduccion => ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/stamp.wsdl");
 
         /// <summary>
         /// URL del Web Service de cancelación de Debug para el pac Finkok
         /// </summary>
-        private static string UrlWSDebugCancelacion = "https://demo-facturacion.finkok.com/servicios/soap/cancel.wsdl";
+        private static string UrlWSDebugCancelacion => ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/cancel.wsdl");
 
         /// <summary>
         /// URL del Web Service de cancelación de Producción para el pac Finkok
         /// </summary>
-        private static string UrlWSProduccionCancelacion = "https://facturacion.finkok.com/servicios/soap/cancel.wsdl";
+        private static string UrlWSProduccionCancelacion => ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/cancel.wsdl");
 
         /// <summary>
         /// URL del Web Service de registro de Debug para el pac Finkok
         /// </summary>
-        private static string UrlWSDebugRegistro = "https://demo-facturacion.finkok.com/servicios/soap/registration.wsdl";
+        private static string UrlWSDebugRegistro => ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/registration.wsdl");
 
         /// <summary>
         /// URL del Web Service de registro de Producción para el pac Finkok
         /// </summary>
-        private static string UrlWSProduccionRegistro = "https://facturacion.finkok.com/servicios/soap/registration.wsdl";
+        private static string UrlWSProduccionRegistro => ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/registration.wsdl");
 
         /// <summary>
         /// URL del Web Service de utilerias de Debug para el pac Finkok
         /// </summary>
-        private static string UrlWSDebugUtilerias = "https://demo-facturacion.finkok.com/servicios/soap/utilities.wsdl";
+        private static string UrlWSDebugUtilerias => ComprobanteManager.AplicarUrlBasePAC("https://demo-facturacion.finkok.com/servicios/soap/utilities.wsdl");
 
         /// <summary>
         /// URL del Web Service de utilerias de Producción para el pac Finkok
         /// </summary>
-        private static string UrlWSProduccionUtilerias = "https://facturacion.finkok.com/servicios/soap/utilities.wsdl";
+        private static string UrlWSProduccionUtilerias => ComprobanteManager.AplicarUrlBasePAC("https://facturacion.finkok.com/servicios/soap/utilities.wsdl");
 
         /// <summary>
         /// URL del Web Service de firmado de Contratos para el pac Finkok
         /// </summary>
-        private static string UrlWSDebugSign = "https://manifiesto.cfdiquadrum.com.mx:8008/servicios/soap/firmar.wsdl";
+        private static string UrlWSDebugSign => ComprobanteManager.AplicarUrlBasePAC("https://manifiesto.cfdiquadrum.com.mx:8008/servicios/soap/firmar.wsdl");
 
         /// <summary>
         /// URL del Web Service de firmado de Contratos de Producción para el pac Finkok
         /// </summary>
-        private static string UrlWSProduccionSign = "https://manifiesto.cfdiquadrum.com.mx/servicios/soap/firmar.wsdl";
+        private static string UrlWSProduccionSign => ComprobanteManager.AplicarUrlBasePAC("https://manifiesto.cfdiquadrum.com.mx/servicios/soap/firmar.wsdl");
 
 
         #endregion
@@ -105,16 +105,16 @@ namespace RalnoNex.Clases.Sistema
                 }
 
                 // ModoDebug chooses the demo or production endpoint. Both use Transport security
-                // because both URLs are HTTPS.
+                // because both URLs are HTTPS (an http ComprobanteManager.UrlBasePAC goes without).
                 if (SesionManager.ModoDebug == true)
                 {
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebug);
-                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport; //Esta linea necesaria para consumir timbrado protegido con SSL
+                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address); //Esta linea necesaria para consumir timbrado protegido con SSL
                 }
                 else
                 {
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccion);
-                    ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport; //Esta linea necesaria para consumir timbrado protegido con SSL
+                    ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address); //Esta linea necesaria para consumir timbrado protegido con SSL
                 }
 
                 FinkokWS.stamp finkokWSStamp = new FinkokWS.stamp();
@@ -318,12 +318,12 @@ namespace RalnoNex.Clases.Sistema
             if (SesionManager.ModoDebug == true)
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
             else
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
 
             // In the Local environment no request is sent to the PAC. A successful response is
@@ -568,12 +568,12 @@ namespace RalnoNex.Clases.Sistema
                 if (SesionManager.ModoDebug == true)
                 {
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
                 }
                 else
                 {
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
                 }
 
 
@@ -648,12 +648,12 @@ namespace RalnoNex.Clases.Sistema
                     // Security mode is set twice. Only the final value, Transport, takes effect.
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
                     ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = System.ServiceModel.BasicHttpSecurityMode.None;
-                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
                 }
                 else
                 {
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
                 }
 
                 var finkokWSGetPending = new FinkokWS_Cancel.get_pending();
@@ -755,12 +755,12 @@ namespace RalnoNex.Clases.Sistema
                 if (SesionManager.ModoDebug == true)
                 {
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugCancelacion);
-                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
                 }
                 else
                 {
                     finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionCancelacion);
-                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                    ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
                 }
 
 
@@ -870,7 +870,7 @@ namespace RalnoNex.Clases.Sistema
             };
 
             FinkokRegWS.ApplicationClient finkokRegWSApplication = new FinkokRegWS.ApplicationClient(finkokRegWSBinding, endpointDir);
-            ((System.ServiceModel.BasicHttpBinding)(finkokRegWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+            ((System.ServiceModel.BasicHttpBinding)(finkokRegWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokRegWSApplication.Endpoint.Address);
 
             var respuestaGetWS = finkokRegWSApplication.get(new FinkokRegWS.get()
             {
@@ -935,12 +935,12 @@ namespace RalnoNex.Clases.Sistema
             if (SesionManager.ModoDebug == true)
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugUtilerias);
-                ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
             else
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionUtilerias);
-                ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
 
             ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).MaxReceivedMessageSize = 2147483647;
@@ -1022,12 +1022,12 @@ namespace RalnoNex.Clases.Sistema
             if (SesionManager.ModoDebug == true)
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
-                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
             else
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
-                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
 
             var finkokWSGetContract = new FinkokWS_Sign.get_contracts();
@@ -1108,12 +1108,12 @@ namespace RalnoNex.Clases.Sistema
             if (SesionManager.ModoDebug == true)
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
-                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
             else
             {
                 finkokWSApplication.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
-                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = BasicHttpSecurityMode.Transport;
+                ((System.ServiceModel.BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
 
             var finkokWSSignContract = new FinkokWS_Sign.sign_contract();

@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using RalnoNex.Clases;
+using RalnoNex.Clases.POCOS;
+using RalnoNex.Clases.Sistema;
+using RalnoNex.Enums;
+using RalnoNex.Interfaces;
+using Xunit;
+
+namespace RalnoNex.Tests.PAC
+{
+    /// <summary>
+    /// Las pruebas del PAC comparten el stand-in y el estado estático de la sesión: corren solas, una tras otra.
+    /// </summary>
+    [CollectionDefinition(Nombre, DisableParallelization = true)]
+    public class PacStandInColeccion : ICollectionFixture<PacStandInFixture>
+    {
+        public const string Nombre = "PAC stand-in";
+    }
+
+    /// <summary>
+    /// Arranca el stand-in del PAC (stubs/Pac) en un puerto libre de 127.0.0.1 con las hojas XSLT de la salida de la
+    /// librería, crea el CSD de prueba del emisor y deja la sesión como la deja quien usa la librería, con
+    /// ComprobanteManager.UrlBasePAC apuntando al stand-in.
+    /// </summary>
+    public class PacStandInFixture : IDisposable
+    {
+        public const string RfcEmisor = "EKU9003173C9";
+        public const string RfcReceptor = "URE180429TM6";
+        public const string NoCertificadoEmisor = "30001000000500003416";
+        public const string UsuarioPAC = "usuario.pruebas@correo.example";
+        public const string ContraseniaPAC = "CONTRASENIA_PRUEBAS";
+
+        private readonly Process pac;
+        private readonly List<string> bitacora = new List<string>();
+        private int folio;
+
+        public string Url { get; }
+
+        /// <summary>
+        /// CSD de prueba del emisor (con su llave privada); el sujeto lleva el RFC como los del SAT
+        /// </summary>
+        public X509Certificate2 CertificadoEmisor { get; }
+
+        /// <summary>
+        /// El mismo certificado en .pfx sin contraseña, como lo pide la firma del contrato
+        /// </summary>
+        public string RutaPfxEmisor { get; }
+
+        public PacStandInFixture()
+        {
+            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
+                raiz = raiz.Parent ?? throw new DirectoryNotFoundException("No se encontró Program.sln arriba de " + AppContext.BaseDirectory);
+            string configuracion = typeof(PacStandInFixture).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
+            string dll = Path.Combine(raiz.FullName, "stubs", "Pac", "bin", configuracion, "net10.0", "Pac.dll");
+
+            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            {
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            inicio.ArgumentList.Add(dll);
+            inicio.ArgumentList.Add("0");
+            inicio.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "SAT"));
+            pac = Process.Start(inicio);
+
+            var listo = new TaskCompletionSource<string>();
+            pac.OutputDataReceived += (_, e) =>
+            {
+                if (e.Data == null)
+                    return;
+                lock (bitacora)
+                    bitacora.Add(e.Data);
+                Match escucha = Regex.Match(e.Data, @"^Pac escuchando en (http://127\.0\.0\.1:\d+)/");
+                if (escucha.Success)
+                    listo.TrySetResult(escucha.Groups[1].Value);
+            };
+            pac.ErrorDataReceived += (_, e) => { lock (bitacora) bitacora.Add(e.Data); };
+            pac.BeginOutputReadLine();
+            pac.BeginErrorReadLine();
+            if (!listo.Task.Wait(TimeSpan.FromSeconds(60)))
+            {
+                pac.Kill(true);
+                lock (bitacora)
+                    throw new InvalidOperationException("El stand-in del PAC no arrancó (" + dll + "): " + string.Join(Environment.NewLine, bitacora));
+            }
+            Url = listo.Task.Result;
+
+            CertificadoEmisor = CrearCsd(RfcEmisor, "ESCUELA KEMPER URGATE", NoCertificadoEmisor);
+            RutaPfxEmisor = Path.Combine(Path.GetTempPath(), $"csd-{Guid.NewGuid()}.pfx");
+            File.WriteAllBytes(RutaPfxEmisor, CertificadoEmisor.Export(X509ContentType.Pkcs12));
+
+            EstablecerSesion();
+        }
+
+        /// <summary>
+        /// Sesión de un usuario que trabaja con el PAC Finkok en producción, con los servicios en el stand-in
+        /// </summary>
+        public void EstablecerSesion()
+        {
+            SesionManager.EstablecerConfiguracion(new ConfiguracionPruebasPac());
+            ComprobanteManager.VersionCFDIActual = 4.0m;
+            ComprobanteManager.UrlBasePAC = Url;
+            ComprobanteManager.FuncionObtenerEstatusSATEspecialSTFinkok = null;
+            ComprobanteManager.FuncionObtenerXMLDesdePACPorUUIDEspecialSTFinkok = null;
+            ComprobanteManager.FuncionObtenerSolicitudesCancelacionSATFinkok = null;
+            ComprobanteManager.FuncionObtenerContratoEspecialSTFinkok = null;
+            ComprobanteManager.FuncionFirmarContratoEspecialSTFinkok = null;
+        }
+
+        /// <summary>
+        /// Líneas que el stand-in escribió ("operación dato detalle") que contienen el texto dado
+        /// </summary>
+        public List<string> Bitacora(string texto)
+        {
+            lock (bitacora)
+                return bitacora.Where(linea => linea != null && linea.Contains(texto)).ToList();
+        }
+
+        /// <summary>
+        /// Un CFDI 4.0 del emisor al receptor por el total dado, sellado con el CSD del emisor sobre la cadena original
+        /// que arma la librería; con alterarTrasSellar el total se cambia después de sellar.
+        /// </summary>
+        public string CfdiSellado(decimal total, bool alterarTrasSellar = false)
+        {
+            decimal subTotal = Math.Round(total / 1.16m, 2);
+            string xml = Plantilla
+                .Replace("{Folio}", Interlocked.Increment(ref folio).ToString())
+                .Replace("{Fecha}", DateTime.Now.AddMinutes(-5).ToString("yyyy-MM-ddTHH:mm:ss"))
+                .Replace("{NoCertificado}", NoCertificadoEmisor)
+                .Replace("{Certificado}", Convert.ToBase64String(CertificadoEmisor.RawData))
+                .Replace("{RfcEmisor}", RfcEmisor)
+                .Replace("{RfcReceptor}", RfcReceptor)
+                .Replace("{SubTotal}", subTotal.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture))
+                .Replace("{Iva}", (total - subTotal).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture))
+                .Replace("{Total}", total.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+
+            string cadena = ComprobanteManager.GenerarCadenaOriginalCadenaXML(xml, Path.Combine(AppContext.BaseDirectory, "SAT", "v40", "cadenaoriginal.xslt"));
+            using (RSA llave = CertificadoEmisor.GetRSAPrivateKey())
+            {
+                string sello = Convert.ToBase64String(llave.SignData(Encoding.UTF8.GetBytes(cadena), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
+                xml = xml.Replace("Sello=\"\"", $"Sello=\"{sello}\"");
+            }
+            if (alterarTrasSellar)
+                xml = xml.Replace($"Total=\"{total.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)}\"", $"Total=\"{(total + 1).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)}\"");
+            return xml;
+        }
+
+        /// <summary>
+        /// Timbra con ComprobanteManagerNetX.TimbrarFinkok (registro del emisor y stamp), lo que la aplicación de
+        /// escritorio delega al servidor; el camino de ComprobanteManager.Timbrar sella con openssl (.bat) en 4.0.
+        /// </summary>
+        public RespuestaWSPACBase Timbrar(decimal total, bool alterarTrasSellar = false)
+        {
+            return ComprobanteManagerNetX.TimbrarFinkok(Encoding.UTF8.GetBytes(CfdiSellado(total, alterarTrasSellar)), UsuarioPAC, ContraseniaPAC, RfcEmisor);
+        }
+
+        /// <summary>
+        /// El certificado y la llave del emisor como los deja el .bat de openssl de STFinkok para cancelar: el
+        /// certificado en PEM precedido de la llave pública (x509 -pubkey) y la llave cifrada con 3DES con la
+        /// contraseña de la cuenta del PAC (rsa -des3).
+        /// </summary>
+        public (byte[] Cer, byte[] Key) CerKeyPemEmisor()
+        {
+            using (RSA llave = CertificadoEmisor.GetRSAPrivateKey())
+            {
+                string cer = llave.ExportSubjectPublicKeyInfoPem() + "\n" + CertificadoEmisor.ExportCertificatePem() + "\n";
+                string key = llave.ExportEncryptedPkcs8PrivateKeyPem(ContraseniaPAC, new PbeParameters(PbeEncryptionAlgorithm.TripleDes3KeyPkcs12, HashAlgorithmName.SHA1, 2048));
+                return (Encoding.UTF8.GetBytes(cer), Encoding.UTF8.GetBytes(key));
+            }
+        }
+
+        private static X509Certificate2 CrearCsd(string rfc, string nombre, string noCertificado)
+        {
+            using (RSA llave = RSA.Create(2048))
+            {
+                var sujeto = new X500DistinguishedNameBuilder();
+                sujeto.AddCommonName(nombre);
+                sujeto.AddOrganizationName(nombre);
+                sujeto.AddOrganizationalUnitName("Pruebas");
+                sujeto.Add("2.5.4.45", $"{rfc} / XAXX010101000");
+                X500DistinguishedName nombreX500 = sujeto.Build();
+                var solicitud = new CertificateRequest(nombreX500, llave, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                // El número de certificado del SAT son los dígitos del número de serie en ASCII
+                using (X509Certificate2 certificado = solicitud.Create(nombreX500, X509SignatureGenerator.CreateForRSA(llave, RSASignaturePadding.Pkcs1),
+                    DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(4), Encoding.ASCII.GetBytes(noCertificado)))
+                {
+                    return certificado.CopyWithPrivateKey(llave);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            if (!pac.HasExited)
+                pac.Kill(true);
+            pac.WaitForExit();
+            pac.Dispose();
+            File.Delete(RutaPfxEmisor);
+            ComprobanteManager.UrlBasePAC = null;
+        }
+
+        private const string Plantilla = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>"
+            + "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/4\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\""
+            + " xsi:schemaLocation=\"http://www.sat.gob.mx/cfd/4 http://www.sat.gob.mx/sitio_internet/cfd/4/cfdv40.xsd\""
+            + " Version=\"4.0\" Serie=\"PAC\" Folio=\"{Folio}\" Fecha=\"{Fecha}\" Sello=\"\" FormaPago=\"01\" NoCertificado=\"{NoCertificado}\""
+            + " Certificado=\"{Certificado}\" SubTotal=\"{SubTotal}\" Moneda=\"MXN\" Total=\"{Total}\" TipoDeComprobante=\"I\""
+            + " Exportacion=\"01\" MetodoPago=\"PUE\" LugarExpedicion=\"20000\">"
+            + "<cfdi:Emisor Rfc=\"{RfcEmisor}\" Nombre=\"ESCUELA KEMPER URGATE\" RegimenFiscal=\"601\"/>"
+            + "<cfdi:Receptor Rfc=\"{RfcReceptor}\" Nombre=\"UNIVERSIDAD ROBOTICA ESPANOLA\" DomicilioFiscalReceptor=\"86991\" RegimenFiscalReceptor=\"601\" UsoCFDI=\"G03\"/>"
+            + "<cfdi:Conceptos><cfdi:Concepto ClaveProdServ=\"84111506\" Cantidad=\"1\" ClaveUnidad=\"E48\" Descripcion=\"Servicio de facturacion\""
+            + " ValorUnitario=\"{SubTotal}\" Importe=\"{SubTotal}\" ObjetoImp=\"02\"><cfdi:Impuestos><cfdi:Traslados>"
+            + "<cfdi:Traslado Base=\"{SubTotal}\" Impuesto=\"002\" TipoFactor=\"Tasa\" TasaOCuota=\"0.160000\" Importe=\"{Iva}\"/>"
+            + "</cfdi:Traslados></cfdi:Impuestos></cfdi:Concepto></cfdi:Conceptos>"
+            + "<cfdi:Impuestos TotalImpuestosTrasladados=\"{Iva}\"><cfdi:Traslados>"
+            + "<cfdi:Traslado Base=\"{SubTotal}\" Impuesto=\"002\" TipoFactor=\"Tasa\" TasaOCuota=\"0.160000\" Importe=\"{Iva}\"/>"
+            + "</cfdi:Traslados></cfdi:Impuestos></cfdi:Comprobante>";
+    }
+
+    /// <summary>
+    /// La configuración que la aplicación da a SesionManager: Finkok en producción, usuario del servidor 1, sin BD
+    /// </summary>
+    public class ConfiguracionPruebasPac : IConfiguracion
+    {
+        public Usuario Usuario { get; } = new Usuario { IdUsuarioServidor = 1 };
+        public bool ModoDebug => false;
+        public Entorno Entorno => Entorno.Produccion;
+        public Enums.PAC PACSeleccionado => Enums.PAC.PACFk10852;
+        public bool EsConexionLocal => true;
+        public string SEFELConnectionString => null;
+        public string SEFELServidorConnectionString => null;
+        public string SEFELConnectionStringUsuario => null;
+        public string SEFELServidorConnectionStringUsuario => null;
+        public bool MSDTCConfigurado => true;
+        public string EmailContrasenia => null;
+        public string EmailCorreo => null;
+        public byte EmailIdModoAtachImagenes => 0;
+        public int EmailPuerto => 0;
+        public string EmailServidorSMTP => null;
+        public bool EmailSSL => false;
+        public string EmailUsuario => null;
+        public double TimbresMaximo => 100;
+        public double TimbresOptimo => 50;
+        public double TimbresMinimo => 10;
+        public string TimbresCorreoNotiMinimo => null;
+        public bool TimbresNotificarMinimo => false;
+        public string GuidUsuarioServidor => "5D2C6E1A-3B7F-4C2E-9A1D-0F4E8B6C2A71";
+        public bool RDLCRepComprobantePredeterminado => true;
+        public string ArchivoRepComprobanteRDLC => null;
+        public bool RDLCRepPedidoPredeterminado => true;
+        public string ArchivoRepPedidoRDLC => null;
+        public bool RDLCRepCotizacionPredeterminado => true;
+        public string ArchivoRepCotizacionRDLC => null;
+        public string ConsumoTimbrePendiente => null;
+        public string ConfigWSFEM => null;
+        public string CorreoSoporte => null;
+
+        public void LlenarSesionManager()
+        {
+            SesionManager.LlenarPropiedades(this);
+            SesionManager.Usuario = Usuario;
+        }
+
+        public void LlenarSesionManager(object contexto) => LlenarSesionManager();
+        public void EstablecerContexto(object contexto) { }
+        public void GuardarConfigTimbres(double timbresMaximo, double timbresMinimo, double timbresOptimo, bool notificarTimbresMinimo, string correoNotiTimbresMinimo) { }
+        public void GuardarConsumoTimbrePendiente(string consumoTimbrePendiente) { }
+        public void GuardarDatosCorreo(string correo, string usuario, string contrasenia, string servidorSMTP, bool sSL, int puerto, byte modoAtachImagenes) { }
+        public void GuardarConfigWSFEM(string configWSFEM) { }
+        public void GuardarMSDTCConfigurado(bool mSDTCConfigurado) { }
+        public void GuardarConexiones(bool esConexionLocal, string cadenaConexion, string cadenaConexionServidor) { }
+        public void GuardarConfigUsuarioServidor(string guidUsuarioServidor, Enums.PAC pAC) { }
+        public void GuardarConfigRDLC(bool rDLCRepComprobantePredeterminado, string archivoRepComprobanteRDLC, bool rDLCRepPedidoPredeterminado, string archivoRepPedidoRDLC, bool rDLCRepCotizacionPredeterminado, string archivoRepCotizacionRDLC, string nombreArchivoComp = null, string nombreArchivoPed = null, string nombreArchivoCot = null) { }
+        public void GuardarSEFELConnectionString(string cadenaConexionP) { }
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using RalnoNex.Clases;
+using RalnoNex.Clases.PACS;
+using RalnoNex.Clases.POCOS;
+using RalnoNex.Clases.Sistema;
+using Xunit;
+
+namespace RalnoNex.Tests.PAC
+{
+    /// <summary>
+    /// Los trabajos del PAC que corren aquí, contra el stand-in stubs/Pac, como los llama quien usa la librería.
+    /// El timbrado y la cancelación van por ComprobanteManagerNetX (lo que el escritorio delega al servidor): en
+    /// ComprobanteManager/STFinkok ambos pasan antes por openssl con archivos .bat, que sólo corren en Windows.
+    /// </summary>
+    [Collection(PacStandInColeccion.Nombre)]
+    public class PacStandInTests
+    {
+        private static readonly XNamespace Tfd = "http://www.sat.gob.mx/TimbreFiscalDigital";
+        private readonly PacStandInFixture pac;
+
+        public PacStandInTests(PacStandInFixture pac)
+        {
+            this.pac = pac;
+            pac.EstablecerSesion();
+        }
+
+        private static string Uuid(string xmlTimbrado)
+        {
+            return (string)XDocument.Parse(xmlTimbrado).Descendants(Tfd + "TimbreFiscalDigital").Single().Attribute("UUID");
+        }
+
+        [Fact]
+        public void VerificarRegistroCliente_DaDeAltaElRFCDesconocidoYDespuesLoEncuentra()
+        {
+            var emisor = new Emisor { RFC = "IIA040805DZ4" };
+
+            Assert.True(ComprobanteManager.VerificarRegistroCliente(emisor));
+            Assert.True(ComprobanteManager.VerificarRegistroCliente(emisor));
+
+            Assert.Equal(new[] { "get IIA040805DZ4 no registrado", "add IIA040805DZ4 Account Created successfully", "get IIA040805DZ4 registrado" },
+                pac.Bitacora("IIA040805DZ4"));
+        }
+
+        [Fact]
+        public void TimbrarFinkok_AgregaElTimbreFiscalDigitalAlCFDISellado()
+        {
+            RespuestaWSPACBase respuesta = pac.Timbrar(580m);
+
+            Assert.False(respuesta.HuboError, respuesta.Mensaje);
+            XDocument timbrado = XDocument.Parse(respuesta.XmlComprobante);
+            XElement timbre = timbrado.Descendants(Tfd + "TimbreFiscalDigital").Single();
+            Assert.Equal("1.1", (string)timbre.Attribute("Version"));
+            Assert.True(Guid.TryParse((string)timbre.Attribute("UUID"), out _));
+            Assert.Equal((string)timbrado.Root.Attribute("Sello"), (string)timbre.Attribute("SelloCFD"));
+            Assert.False(string.IsNullOrEmpty((string)timbre.Attribute("SelloSAT")));
+        }
+
+        [Fact]
+        public void TimbrarFinkok_SelloQueNoVerifica_RegresaLaIncidencia302()
+        {
+            RespuestaWSPACBase respuesta = pac.Timbrar(580m, alterarTrasSellar: true);
+
+            Assert.True(respuesta.HuboError);
+            Assert.Equal("302", respuesta.NumeroError);
+            Assert.Equal("Sello mal formado o inválido", respuesta.Mensaje);
+            Assert.True(string.IsNullOrEmpty(respuesta.XmlComprobante));
+        }
+
+        [Fact]
+        public void ObtenerEstatusSAT_DeUnCFDITimbrado_EsVigenteYCancelableSinAceptacion()
+        {
+            string xml = pac.Timbrar(580m).XmlComprobante;
+
+            RespuestaWSPAC estatus = ComprobanteManager.ObtenerEstatusSAT(xml);
+
+            Assert.False(estatus.HuboError, estatus.Mensaje);
+            Assert.Equal("Vigente", estatus.Estado);
+            Assert.Equal("Cancelable sin aceptación", estatus.EsCancelable);
+            // En producción STFinkok consulta antes la cola de cancelación del PAC
+            Assert.Contains($"query_pending_cancellation {Uuid(xml)} sin solicitud", pac.Bitacora(Uuid(xml)));
+        }
+
+        [Fact]
+        public void ObtenerEstatusSAT_UUIDQueElPACNoConoce_RegresaElError602()
+        {
+            string xml = pac.Timbrar(580m).XmlComprobante;
+            string desconocido = xml.Replace(Uuid(xml), Guid.NewGuid().ToString().ToUpper());
+
+            RespuestaWSPAC estatus = ComprobanteManager.ObtenerEstatusSAT(desconocido);
+
+            Assert.True(estatus.HuboError);
+            Assert.Equal("N - 602: Comprobante no encontrado.", estatus.NumeroError);
+        }
+
+        [Fact]
+        public void ObtenerXMLDesdePACPorUUID_RegresaElXMLTimbrado()
+        {
+            string xml = pac.Timbrar(580m).XmlComprobante;
+
+            Assert.Equal(xml, ComprobanteManager.ObtenerXMLDesdePACPorUUID(PacStandInFixture.RfcEmisor, Uuid(xml)));
+        }
+
+        [Fact]
+        public void ObtenerXMLDesdePACPorUUID_UUIDQueElPACNoConoce_RegresaNulo()
+        {
+            Assert.Null(ComprobanteManager.ObtenerXMLDesdePACPorUUID(PacStandInFixture.RfcEmisor, Guid.NewGuid().ToString().ToUpper()));
+        }
+
+        [Fact]
+        public void CancelarFinkok_SinAceptacion_ElEstatusQuedaCancelado()
+        {
+            string xml = pac.Timbrar(580m).XmlComprobante;
+            var (cer, key) = pac.CerKeyPemEmisor();
+            string datos = UtileriasCore.SerializarJson(new DatosComprobante { Id = 15, Serie = "PAC", Folio = "15", TipoDocumento = Enums.TipoDocumento.Factura, EmisorRFC = PacStandInFixture.RfcEmisor, UUID = Uuid(xml) });
+
+            RespuestaWSPACBase cancelacion = ComprobanteManagerNetX.CancelarFinkok(datos, "02", null, PacStandInFixture.UsuarioPAC, PacStandInFixture.ContraseniaPAC, cer, key);
+
+            Assert.False(cancelacion.HuboError, cancelacion.Mensaje);
+            Assert.Equal($"Folio '{Uuid(xml)}' cancelado correctamente", cancelacion.Mensaje);
+            Assert.Contains("<Acuse", cancelacion.XmlTimbre);
+            Assert.Equal("cancelado", ComprobanteManager.ObtenerEstatusSAT(xml).Estado);
+        }
+
+        [Fact]
+        public void ObtenerSolicitudesCancelacionSAT_ListaLaCancelacionQueEsperaAlReceptor()
+        {
+            ComprobanteManager.VerificarRegistroCliente(new Emisor { RFC = PacStandInFixture.RfcReceptor });
+            string xml = pac.Timbrar(2320m).XmlComprobante;
+            var (cer, key) = pac.CerKeyPemEmisor();
+            string datos = UtileriasCore.SerializarJson(new DatosComprobante { Id = 16, Serie = "PAC", Folio = "16", TipoDocumento = Enums.TipoDocumento.Factura, EmisorRFC = PacStandInFixture.RfcEmisor, UUID = Uuid(xml) });
+            Assert.False(ComprobanteManagerNetX.CancelarFinkok(datos, "02", null, PacStandInFixture.UsuarioPAC, PacStandInFixture.ContraseniaPAC, cer, key).HuboError);
+
+            Assert.Contains(Uuid(xml), ComprobanteManager.ObtenerSolicitudesCancelacionSAT(PacStandInFixture.RfcReceptor));
+        }
+
+        [Fact]
+        public void ObtenerSolicitudesCancelacionSAT_RFCNoRegistradoEnElPAC_LanzaElErrorDelPAC()
+        {
+            var error = Assert.Throws<Exception>(() => ComprobanteManager.ObtenerSolicitudesCancelacionSAT("XOJI740919U48"));
+
+            Assert.Equal("Error de PAC: El RFC del receptor no se encuentra registrado", error.Message);
+        }
+
+        [Fact]
+        public void GenerarReporte_CuentaLosTimbresDelEmisorEnElPeriodo()
+        {
+            var finkok = new STFinkok(null);
+            DateTime desde = DateTime.Today, hasta = DateTime.Now.AddMinutes(5);
+            int antes = finkok.GenerarReporte(desde, hasta, PacStandInFixture.RfcEmisor, out string error).Length;
+            Assert.Equal(string.Empty, error);
+
+            pac.Timbrar(580m);
+            pac.Timbrar(1160m);
+
+            Assert.Equal(antes + 2, finkok.GenerarReporte(desde, hasta, PacStandInFixture.RfcEmisor, out error).Length);
+        }
+
+        [Fact]
+        public void ObtenerYFirmarContratoPAC_ElPACAceptaElContratoFirmadoConElCertificadoDelEmisor()
+        {
+            var empresa = new DatosEmpresaFirmaContrato { Nombre = "ESCUELA KEMPER URGATE", RFC = PacStandInFixture.RfcEmisor, Direccion = "Avenida Universidad 100, Aguascalientes" };
+
+            Tuple<bool, string, string> contrato = ComprobanteManager.ObtenerContratoPAC(empresa);
+            Assert.True(contrato.Item1, contrato.Item2);
+            Assert.Contains(PacStandInFixture.RfcEmisor, contrato.Item2);
+
+            Tuple<bool, string> firma = ComprobanteManager.FirmarContratoPAC(PacStandInFixture.RfcEmisor, contrato.Item2, contrato.Item3, pac.RutaPfxEmisor);
+            Assert.True(firma.Item1, firma.Item2);
+            Assert.Equal($"Contrato firmado correctamente para el RFC {PacStandInFixture.RfcEmisor}", firma.Item2);
+        }
+    }
+}
