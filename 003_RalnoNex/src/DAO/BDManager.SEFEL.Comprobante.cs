@@ -85,7 +85,7 @@ namespace RalnoNex.DAO
                                 { "Subtotal", pos=> Comprobante.ObtenerValorCampo<decimal>(pos) },
                                 { "Moneda", pos=> (c_Moneda)Comprobante.ObtenerValorCampo<byte>(pos)},
                                 { "TipoDeComprobante", pos=>(c_TipoDeComprobante)Comprobante.ObtenerValorCampo<byte>("IdTipoDeComprobante")},
-                                { "MetodoDePago", pos=>(c_MetodoPago)System.Enum.Parse(typeof(c_MetodoPago),Comprobante.ObtenerValorCampo<string>(pos))},
+                                { "MetodoDePago", pos=>(c_MetodoPago)System.Enum.Parse(typeof(c_MetodoPago), Comprobante.ObtenerValorCampo<string>(pos))},
                                 { "FormaDePago", pos=>(c_FormaPago)Convert.ToInt32(Comprobante.ObtenerValorCampo<string>(pos))},
                                 { "LugarExpedicion", pos=>lugarExpedicionC},
                                 { "TipoDocumento", pos=>(TipoDocumento)Comprobante.ObtenerValorCampo<byte>("IdTipoDocumento")},

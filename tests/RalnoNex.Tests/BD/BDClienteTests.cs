@@ -168,6 +168,9 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(comprobante.XmlTimbrado, ComprobanteObj.ObtenerXMLTimbradoPorUUID(uuid));
             Assert.Equal(comprobante.XmlTimbrado, ComprobanteObj.ObtenerXMLTimbrado(comprobante.Guid));
 
+            Assert.Equal(string.Empty, ComprobanteObj.ObtenerXMLTimbradoPorUUID(Guid.NewGuid().ToString()));
+            Assert.Null(ComprobanteObj.Buscar(987654));
+
             Assert.True(ComprobanteObj.ActualizarEstatusComprobante(comprobante.Id, EstatusComprobante.Timbrado));
             Assert.Equal(EstatusComprobante.Timbrado, ComprobanteObj.Buscar(comprobante.Id).EstatusComprobante);
             Assert.Equal(comprobante.Id, ComprobanteObj.BuscarPorFolioSerie("101", "F", Estatus.Activo, IdUsuarioServidor).Id);
@@ -224,6 +227,14 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(116m, Convert.ToDecimal(fila["Monto"]));
             Assert.Equal("03", fila["FormaDePago"]);
             Assert.Equal(uuidPagada, fila["IdDocumento"]);
+        }
+        [Fact]
+        public void MigracionesDeInicio_DejanLaBDSinCambiosPendientes()
+        {
+            // El arranque del fixture ya corrió ChecarCambiosBDInicioRENDALOR (que termina con ChecarIntegridadBDSEFEL).
+            Assert.Equal(0, ScriptServidorManager.ChecarIntegridadBDSEFEL());
+            Assert.True(ScriptServidorManager.ExisteTabla("Cotizacion_Adjuntos", BaseDeDatos.RENDALOR));
+            Assert.True(ScriptServidorManager.ExisteColumna("ComplementoPago", "Version", BaseDeDatos.RENDALOR));
         }
     }
 }

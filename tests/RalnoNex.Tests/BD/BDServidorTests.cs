@@ -300,5 +300,20 @@ namespace RalnoNex.Tests.BD
             Assert.DoesNotContain(pendientes, e => e.Titulo == "Renovar dominio");
             Assert.Equal(new[] { 3, 10, 24 }, pendientes.Where(e => e.Titulo == "Corte semanal").Select(e => e.Fecha.Day).OrderBy(d => d));
         }
+        [Fact]
+        public void RegistrosInexistentes_SeRespondenComoEsperaElCodigo()
+        {
+            Assert.Null(UsuarioServidor.BuscarPorGuid(Guid.NewGuid()));
+            Assert.Equal(0, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(Guid.NewGuid().ToString(), PAC.PACFk10852));
+            Assert.False(UsuarioServidor.ConsumirTimbre(Guid.NewGuid().ToString(), PAC.PACFk10852, Guid.NewGuid().ToString(), "", Guid.NewGuid().ToString(), "cajero", TipoConsumo.Timbrado));
+
+            // Guardar solo actualiza parámetros que ya existen: el de una cuenta sin configuración se rechaza.
+            var error = Assert.Throws<Exception>(() => RalnoNex.DAO.BDManager.SEFELServidor.Configuracion.Guardar(987654, new List<Tuple<ParamConfiguracion, string, string>>
+            {
+                new Tuple<ParamConfiguracion, string, string>(ParamConfiguracion.EmailCorreo, "x@example.com", null),
+            }));
+            Assert.Contains("no encontrado", error.Message);
+            Assert.Empty(Configuracion.ObtenerLista(987654));
+        }
     }
 }

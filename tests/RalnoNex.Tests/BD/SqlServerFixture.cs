@@ -4,7 +4,9 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.DAO;
 using RalnoNex.Enums;
@@ -15,37 +17,49 @@ using Xunit;
 namespace RalnoNex.Tests.BD
 {
     /// <summary>
-    /// Arranca el sustituto de SQL Server (stubs/SqlServer) en un puerto libre con una carpeta de datos nueva,
-    /// apunta las cadenas de conexión a él (RALNONEX_SERVIDOR_BD para ConstantesDAO; SesionManager.EstablecerConfiguracionBasicaApp,
-    /// como al iniciar la app, para la BD del cliente y la del servidor) y crea los esquemas con el código del proyecto: las tablas de
-    /// Tablas/* con Tabla.ObtenerCreateTable, los scripts Scripts/*.sql de la biblioteca y las migraciones de
-    /// ScriptServidorManager.ChecarCambiosBDInicioRENDALOR.
+    /// Las pruebas contra la base de datos comparten el sustituto de SQL Server y las cadenas de conexión (estáticas en
+    /// BDManager/SesionManager): van en esta colección, una tras otra.
+    /// </summary>
+    [CollectionDefinition(Nombre, DisableParallelization = true)]
+    public class ColeccionBD : ICollectionFixture<SqlServerFixture>
+    {
+        public const string Nombre = "BD";
+    }
+
+    /// <summary>
+    /// Arranca el sustituto de SQL Server (stubs/SqlServer) en un puerto libre de 127.0.0.1 con una carpeta de datos
+    /// nueva, apunta a él las cadenas de conexión (RALNONEX_SERVIDOR_BD para la del servidor fijo de ConstantesDAO, y
+    /// la sesión y BDManager para la BD del cliente y la del servidor) y crea los esquemas con lo que trae el proyecto:
+    /// las tablas de DAO/Tablas/* con Tabla.ObtenerCreateTable, los scripts Scripts/RENDALOR.sql y
+    /// Scripts/RENDALORServidor.sql de la librería y las migraciones de ScriptServidorManager.ChecarCambiosBDInicioRENDALOR.
     /// </summary>
     public class SqlServerFixture : IDisposable
     {
         public const string CatalogoCliente = "SEFEL";
+        public const int IdUsuarioServidor = 7;
 
         private readonly Process servidor;
         private readonly string carpeta = Directory.CreateTempSubdirectory("sqlserver").FullName;
-        private readonly List<string> salida = new List<string>();
+        private readonly List<string> bitacora = new List<string>();
 
         public int Puerto { get; }
+        /// <summary>ConstantesDAO.CandenaConexionRENDALORServidor con RALNONEX_SERVIDOR_BD puesta: catálogo RENDALORServidor.</summary>
         public string CadenaServidor { get; }
+        /// <summary>La misma cadena con el catálogo de la BD del cliente.</summary>
         public string CadenaCliente { get; }
 
         public SqlServerFixture()
         {
-            { var c = new NLog.Config.LoggingConfiguration(); c.AddRule(NLog.LogLevel.Warn, NLog.LogLevel.Fatal, new NLog.Targets.MethodCallTarget("c", (e, p) => Console.WriteLine("LOG " + e.LoggerName + " " + e.FormattedMessage + " " + e.Exception + " " + string.Join(" | ", e.Parameters ?? new object[0])))); NLog.LogManager.Configuration = c; }
             servidor = Arrancar(out int puerto);
             Puerto = puerto;
 
             Environment.SetEnvironmentVariable("RALNONEX_SERVIDOR_BD", $"127.0.0.1,{Puerto}");
             CadenaServidor = ConstantesDAO.CandenaConexionRENDALORServidor;
             CadenaCliente = new SqlConnectionStringBuilder(CadenaServidor) { InitialCatalog = CatalogoCliente }.ConnectionString;
-            EstablecerSesionApp();
 
             try
             {
+                EstablecerSesionApp();
                 CrearTablas(BaseDeDatos.RENDALOR, "RalnoNex.DAO.Tablas.SEFEL", "RalnoNex.DAO.Tablas.RENDALOR");
                 EjecutarScript("RENDALOR.sql", CadenaCliente);
                 EsperarAsyncVoid(ScriptServidorManager.ChecarCambiosBDInicioRENDALOR);
@@ -61,30 +75,27 @@ namespace RalnoNex.Tests.BD
         }
 
         /// <summary>
-        /// La sesión como la deja el inicio de la app de escritorio (EstablecerConfiguracionBasicaApp) con un usuario
-        /// del servidor 7; las pruebas que cambian la sesión (p. ej. a modo web) la restablecen con esto.
+        /// La sesión como la deja el inicio de la app de escritorio (EstablecerConfiguracionBasicaApp) con un usuario del
+        /// servidor 7, y las cadenas de BDManager (CambiarCadenaConexion, SEFELServidorConnectionString) en el sustituto.
+        /// Las pruebas que cambian la sesión (p. ej. a modo web) la restablecen con esto.
         /// </summary>
         public void EstablecerSesionApp()
         {
             SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.Produccion, CadenaCliente, CadenaServidor);
             SesionManager.Usuario = new RalnoNex.Clases.Usuario { IdUsuarioServidor = IdUsuarioServidor };
+            BDManager.CambiarCadenaConexion(BaseDeDatos.RENDALOR, CadenaCliente);
+            BDManager.SEFELServidorConnectionString = CadenaServidor;
         }
-
-        public const int IdUsuarioServidor = 7;
 
         private Process Arrancar(out int puerto)
         {
-            // bin/<Configuración>/net10.0 de las pruebas → stubs/SqlServer/bin/<Configuración>/net10.0
-            var salidaPruebas = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-            string configuracion = salidaPruebas.Parent.Name;
-            var raiz = salidaPruebas;
-            while (raiz != null && !File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
-                raiz = raiz.Parent;
-            string dll = Path.Combine(raiz?.FullName ?? "", "stubs", "SqlServer", "bin", configuracion, "net10.0", "SqlServer.dll");
-            if (!File.Exists(dll))
-                throw new InvalidOperationException("No se encontró el sustituto de SQL Server (compilar Program.sln): " + dll);
+            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
+                raiz = raiz.Parent ?? throw new DirectoryNotFoundException("No se encontró Program.sln arriba de " + AppContext.BaseDirectory);
+            string configuracion = typeof(SqlServerFixture).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
+            string dll = Path.Combine(raiz.FullName, "stubs", "SqlServer", "bin", configuracion, "net10.0", "SqlServer.dll");
 
-            var inicio = new ProcessStartInfo("dotnet")
+            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
@@ -94,23 +105,36 @@ namespace RalnoNex.Tests.BD
             inicio.ArgumentList.Add("0");
             inicio.ArgumentList.Add(carpeta);
             var proceso = Process.Start(inicio);
-            var listo = new TaskCompletionSourceSimple();
+
+            const string marca = "SqlServer sustituto escuchando en 127.0.0.1:";
+            var listo = new TaskCompletionSource<int>();
             proceso.OutputDataReceived += (_, e) =>
             {
-                if (e.Data == null) return;
-                lock (salida) salida.Add(e.Data);
-                const string marca = "SqlServer sustituto escuchando en 127.0.0.1:";
-                if (e.Data.StartsWith(marca)) listo.Fijar(int.Parse(e.Data.Substring(marca.Length)));
+                if (e.Data == null)
+                    return;
+                lock (bitacora)
+                    bitacora.Add(e.Data);
+                if (e.Data.StartsWith(marca))
+                    listo.TrySetResult(int.Parse(e.Data.Substring(marca.Length)));
             };
-            proceso.ErrorDataReceived += (_, e) => { if (e.Data != null) lock (salida) salida.Add(e.Data); };
+            proceso.ErrorDataReceived += (_, e) => { lock (bitacora) bitacora.Add(e.Data); };
+            proceso.Exited += (_, _) => listo.TrySetException(new InvalidOperationException("terminó"));
+            proceso.EnableRaisingEvents = true;
             proceso.BeginOutputReadLine();
             proceso.BeginErrorReadLine();
-            if (!listo.Esperar(TimeSpan.FromSeconds(60), proceso, out puerto))
+            try
             {
-                if (!proceso.HasExited) proceso.Kill(true);
-                lock (salida)
-                    throw new InvalidOperationException("El sustituto de SQL Server no arrancó:\n" + string.Join("\n", salida));
+                if (!listo.Task.Wait(TimeSpan.FromSeconds(60)))
+                    throw new TimeoutException();
             }
+            catch (Exception)
+            {
+                if (!proceso.HasExited)
+                    proceso.Kill(true);
+                lock (bitacora)
+                    throw new InvalidOperationException("El sustituto de SQL Server no arrancó (" + dll + "): " + string.Join(Environment.NewLine, bitacora));
+            }
+            puerto = listo.Task.Result;
             return proceso;
         }
 
@@ -125,12 +149,11 @@ namespace RalnoNex.Tests.BD
 
         private static void EjecutarScript(string archivo, string cadena)
         {
-            string ruta = Path.Combine(AppContext.BaseDirectory, "Scripts", archivo);
-            ScriptServidorManager.ExecuteSqlScript(new SqlConnection(cadena), File.ReadAllText(ruta));
+            ScriptServidorManager.ExecuteSqlScript(new SqlConnection(cadena), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scripts", archivo)));
         }
 
         /// <summary>
-        /// Corre un método async void y espera a que termine (un SynchronizationContext que cuenta las operaciones).
+        /// Corre un método async void y espera a que termine: un SynchronizationContext cuenta sus operaciones.
         /// </summary>
         private static void EsperarAsyncVoid(Action metodo)
         {
@@ -156,7 +179,8 @@ namespace RalnoNex.Tests.BD
             public override void OperationStarted() => Interlocked.Increment(ref pendientes);
             public override void OperationCompleted()
             {
-                if (Interlocked.Decrement(ref pendientes) == 0) Terminado.Set();
+                if (Interlocked.Decrement(ref pendientes) == 0)
+                    Terminado.Set();
             }
             public override void Post(SendOrPostCallback d, object state) => ThreadPool.QueueUserWorkItem(_ =>
             {
@@ -165,46 +189,20 @@ namespace RalnoNex.Tests.BD
             });
         }
 
-        private sealed class TaskCompletionSourceSimple
-        {
-            private readonly ManualResetEventSlim evento = new ManualResetEventSlim();
-            private int valor;
-            public void Fijar(int v) { valor = v; evento.Set(); }
-            public bool Esperar(TimeSpan limite, Process proceso, out int v)
-            {
-                var fin = DateTime.UtcNow + limite;
-                while (DateTime.UtcNow < fin && !proceso.HasExited)
-                    if (evento.Wait(200)) break;
-                v = valor;
-                return evento.IsSet;
-            }
-        }
-
         public void Dispose()
         {
-            try
+            if (!servidor.HasExited)
             {
-                if (!servidor.HasExited)
-                {
-                    servidor.Kill(entireProcessTree: true);
-                    servidor.WaitForExit();
-                }
-                servidor.Dispose();
+                servidor.Kill(entireProcessTree: true);
+                servidor.WaitForExit();
             }
-            catch (InvalidOperationException) { }
+            servidor.Dispose();
             SqlConnection.ClearAllPools();
+            // Sin la variable y sin cadenas en BDManager el código queda como en el primer commit.
             Environment.SetEnvironmentVariable("RALNONEX_SERVIDOR_BD", null);
+            BDManager.SEFELConnectionString = string.Empty;
+            BDManager.SEFELServidorConnectionString = string.Empty;
             try { Directory.Delete(carpeta, true); } catch (IOException) { }
         }
-    }
-
-    /// <summary>
-    /// Las pruebas de BD comparten un sustituto y las cadenas de conexión (estáticas en BDManager/SesionManager):
-    /// van en una sola colección, que xunit corre en serie.
-    /// </summary>
-    [CollectionDefinition(Nombre)]
-    public class ColeccionBD : ICollectionFixture<SqlServerFixture>
-    {
-        public const string Nombre = "BD";
     }
 }
