@@ -147,7 +147,8 @@ namespace RalnoNex.Tests.BD
                 ScriptServidorManager.Ejecutar(((Tabla)Activator.CreateInstance(tipo)).ObtenerCreateTable(false, true), baseDeDatos);
         }
 
-        private static void EjecutarScript(string archivo, string cadena)
+        /// <summary>Corre un script Scripts/*.sql de la salida (por lotes separados con GO) en la BD de la cadena.</summary>
+        public static void EjecutarScript(string archivo, string cadena)
         {
             ScriptServidorManager.ExecuteSqlScript(new SqlConnection(cadena), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scripts", archivo)));
         }
@@ -198,10 +199,13 @@ namespace RalnoNex.Tests.BD
             }
             servidor.Dispose();
             SqlConnection.ClearAllPools();
-            // Sin la variable y sin cadenas en BDManager el código queda como en el primer commit.
+            // Sin la variable, sin cadenas en BDManager y con la sesión sin iniciar, las pruebas que siguen no buscan
+            // al sustituto ya detenido.
             Environment.SetEnvironmentVariable("RALNONEX_SERVIDOR_BD", null);
             BDManager.SEFELConnectionString = string.Empty;
             BDManager.SEFELServidorConnectionString = string.Empty;
+            SesionManager.EstablecerConfiguracionBasicaApp(false, Entorno.Produccion, string.Empty, string.Empty);
+            SesionManagerBase.Instanciado = false;
             try { Directory.Delete(carpeta, true); } catch (IOException) { }
         }
     }

@@ -119,7 +119,7 @@ namespace RalnoNex.Clases.Servidor
             {
                 // Only the first row is read; null means no file is configured for that folder and
                 // name.
-                DataTable dt = ScriptServidorManager.Consultar(BDHelperSACCore.Querys.AppInfo.ObtnerInfoArchivoUltimaVersion(carpeta, nombreArchivo), BaseDeDatos.SACCore, 30);
+                DataTable dt = ScriptServidorManager.Consultar(BDHelperSACCore.Querys.AppInfo.ObtnerInfoArchivoUltimaVersion(carpeta, nombreArchivo, idApp), BaseDeDatos.SACCore, 30);
                 if (dt.Rows.Count > 0)
                 {
                     ArchivoActualizacion res = new ArchivoActualizacion();

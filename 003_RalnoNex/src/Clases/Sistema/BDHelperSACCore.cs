@@ -75,9 +75,9 @@ namespace RalnoNex.Clases.Sistema
                 }
 
                 /// <summary>
-                /// Returns the highest-Id version row of the file with this folder and name.
+                /// Returns the highest-Id version row of the file of app idApp with this folder and name.
                 /// </summary>
-                public static string ObtnerInfoArchivoUltimaVersion(string carpeta, string nombreArchivo)
+                public static string ObtnerInfoArchivoUltimaVersion(string carpeta, string nombreArchivo, int idApp)
                 {
                     // Doubling single quotes keeps the values inside the quoted SQL literals, e.g.
                     // O'Neil becomes O''Neil.
@@ -87,7 +87,7 @@ namespace RalnoNex.Clases.Sistema
                     return $@"
                                select top 1 arcv.* from app.Archivo arch 
                                 inner join app.ArchivoVersion arcv on arcv.IdAppArchivo = arch.Id
-                                where arch.Nombre = '{nombreArchivoSeguro}' and arch.Carpeta = '{carpetaSegura}' and arch.IdApp = 2
+                                where arch.Nombre = '{nombreArchivoSeguro}' and arch.Carpeta = '{carpetaSegura}' and arch.IdApp = {idApp}
                                 order by id desc
                     ";
                 }
