@@ -1,3 +1,5 @@
+// System.Data.SqlClient, como el código del proyecto (obsoleto a favor de Microsoft.Data.SqlClient).
+#pragma warning disable CS0618
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
