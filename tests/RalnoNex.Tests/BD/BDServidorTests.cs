@@ -142,6 +142,15 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(10, registro.TimbresAdquiridos);
             Assert.Equal(new DateTime(2024, 6, 1), registro.FechaAdquisicion);
             Assert.Equal(1, RegistroTimbre.ObtenerConta(cuenta.Id));
+
+            // Transferencia a otra cuenta: consume en la fuente y registra en el destino; sin saldo suficiente, -1.
+            var destino = NuevaCuenta("Empresa Sucursal", "ESU010101AB1");
+            Assert.True(destino.Guardar() > 0);
+            Assert.True(UsuarioServidor.TransferirTimbres(cuenta.Id, destino.Id, pac, 2) > 0);
+            Assert.Equal(4, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(guid, pac));
+            Assert.Equal(2, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(destino.Guid.ToString(), pac));
+            Assert.Equal(-1, UsuarioServidor.TransferirTimbres(cuenta.Id, destino.Id, pac, 5));
+            Assert.Equal(4, UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(guid, pac));
         }
         private static LlaveLicenciaDesktop NuevaLlave(Guid llave, string propietario)
         {
