@@ -56,14 +56,14 @@ namespace RalnoNex.Clases.Sistema
                 //https://github.com/jstedfast/MailKit
                 var mimeMessage = new MimeMessage();
 
-                // Accented letters become numeric entities before the address is built. The same
-                // text is used as both display name and address.
+                // Accented letters become numeric entities in the display name only; the address
+                // goes as written.
                 var correoEmisor = ReemplazarCaracteresEspeciales(configuracionCorreo.Correo);
-                mimeMessage.From.Add(new MailboxAddress(Encoding.UTF8, correoEmisor, correoEmisor ?? ""));
+                mimeMessage.From.Add(new MailboxAddress(Encoding.UTF8, correoEmisor, configuracionCorreo.Correo ?? ""));
                 foreach (var destinatario in destinatarios)
                 {
                     var correoDestinatario = ReemplazarCaracteresEspeciales(destinatario);
-                    mimeMessage.To.Add(new MailboxAddress(Encoding.UTF8, correoDestinatario, correoDestinatario ?? ""));
+                    mimeMessage.To.Add(new MailboxAddress(Encoding.UTF8, correoDestinatario, destinatario ?? ""));
                 }
 
                 // Copy recipients are optional; a null list simply adds no Cc.
@@ -72,7 +72,7 @@ namespace RalnoNex.Clases.Sistema
                     foreach (var destinatario in destinatariosCopia)
                     {
                         var correoDestinatario = ReemplazarCaracteresEspeciales(destinatario);
-                        mimeMessage.Cc.Add(new MailboxAddress(Encoding.UTF8, correoDestinatario, correoDestinatario ?? ""));
+                        mimeMessage.Cc.Add(new MailboxAddress(Encoding.UTF8, correoDestinatario, destinatario ?? ""));
                     }
                 }
 
@@ -97,7 +97,8 @@ namespace RalnoNex.Clases.Sistema
                     {
                         if (File.Exists(archivo.Item1))
                         {
-                            attachmentCollection.Add(archivo.Item1);
+                            // Item1 is the file path and Item2 the attachment name.
+                            attachmentCollection.Add(archivo.Item2, File.ReadAllBytes(archivo.Item1));
                         }
                         else
                         {
