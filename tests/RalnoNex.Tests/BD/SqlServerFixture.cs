@@ -3,12 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.DAO;
 using RalnoNex.Enums;
@@ -40,9 +37,8 @@ namespace RalnoNex.Tests.BD
         public const string CatalogoCliente = "SEFEL";
         public const int IdUsuarioServidor = 7;
 
-        private readonly Process servidor;
+        private readonly Sustituto servidor;
         private readonly string carpeta = Directory.CreateTempSubdirectory("sqlserver").FullName;
-        private readonly List<string> bitacora = new List<string>();
 
         public int Puerto { get; }
         /// <summary>ConstantesDAO.CandenaConexionRENDALORServidor con RALNONEX_SERVIDOR_BD puesta: catálogo RENDALORServidor.</summary>
@@ -52,8 +48,8 @@ namespace RalnoNex.Tests.BD
 
         public SqlServerFixture()
         {
-            servidor = Arrancar(out int puerto);
-            Puerto = puerto;
+            servidor = new Sustituto("SqlServer", @"^SqlServer sustituto escuchando en 127\.0\.0\.1:(\d+)", "0", carpeta);
+            Puerto = int.Parse(servidor.Escucha);
 
             Environment.SetEnvironmentVariable("RALNONEX_SERVIDOR_BD", $"127.0.0.1,{Puerto}");
             CadenaServidor = ConstantesDAO.CandenaConexionRENDALORServidor;
@@ -87,57 +83,6 @@ namespace RalnoNex.Tests.BD
             SesionManager.Usuario = new RalnoNex.Clases.Usuario { IdUsuarioServidor = IdUsuarioServidor };
             BDManager.CambiarCadenaConexion(BaseDeDatos.RENDALOR, CadenaCliente);
             BDManager.SEFELServidorConnectionString = CadenaServidor;
-        }
-
-        private Process Arrancar(out int puerto)
-        {
-            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
-                raiz = raiz.Parent ?? throw new DirectoryNotFoundException("No se encontró Program.sln arriba de " + AppContext.BaseDirectory);
-            string configuracion = typeof(SqlServerFixture).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
-            string dll = Path.Combine(raiz.FullName, "stubs", "SqlServer", "bin", configuracion, "net10.0", "SqlServer.dll");
-
-            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-            {
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            inicio.ArgumentList.Add(dll);
-            inicio.ArgumentList.Add("0");
-            inicio.ArgumentList.Add(carpeta);
-            var proceso = Process.Start(inicio);
-
-            const string marca = "SqlServer sustituto escuchando en 127.0.0.1:";
-            var listo = new TaskCompletionSource<int>();
-            proceso.OutputDataReceived += (_, e) =>
-            {
-                if (e.Data == null)
-                    return;
-                lock (bitacora)
-                    bitacora.Add(e.Data);
-                if (e.Data.StartsWith(marca))
-                    listo.TrySetResult(int.Parse(e.Data.Substring(marca.Length)));
-            };
-            proceso.ErrorDataReceived += (_, e) => { lock (bitacora) bitacora.Add(e.Data); };
-            proceso.Exited += (_, _) => listo.TrySetException(new InvalidOperationException("terminó"));
-            proceso.EnableRaisingEvents = true;
-            proceso.BeginOutputReadLine();
-            proceso.BeginErrorReadLine();
-            try
-            {
-                if (!listo.Task.Wait(TimeSpan.FromSeconds(60)))
-                    throw new TimeoutException();
-            }
-            catch (Exception)
-            {
-                if (!proceso.HasExited)
-                    proceso.Kill(true);
-                lock (bitacora)
-                    throw new InvalidOperationException("El sustituto de SQL Server no arrancó (" + dll + "): " + string.Join(Environment.NewLine, bitacora));
-            }
-            puerto = listo.Task.Result;
-            return proceso;
         }
 
         private static void CrearTablas(BaseDeDatos baseDeDatos, params string[] espacios)
@@ -194,11 +139,6 @@ namespace RalnoNex.Tests.BD
 
         public void Dispose()
         {
-            if (!servidor.HasExited)
-            {
-                servidor.Kill(entireProcessTree: true);
-                servidor.WaitForExit();
-            }
             servidor.Dispose();
             SqlConnection.ClearAllPools();
             // Sin la variable, sin cadenas en BDManager y con la sesión sin iniciar, las pruebas que siguen no buscan

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using MimeKit;
 
 namespace RalnoNex.Tests.Correo
@@ -16,52 +12,15 @@ namespace RalnoNex.Tests.Correo
     /// </summary>
     public class SmtpFixture : IDisposable
     {
-        private readonly Process smtp;
-        private readonly List<string> bitacora = new List<string>();
+        private readonly Sustituto smtp;
 
         public int Puerto { get; }
         public string Carpeta { get; } = Directory.CreateTempSubdirectory("smtp").FullName;
 
         public SmtpFixture()
         {
-            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
-                raiz = raiz.Parent ?? throw new DirectoryNotFoundException("No se encontró Program.sln arriba de " + AppContext.BaseDirectory);
-            string configuracion = typeof(SmtpFixture).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
-            string dll = Path.Combine(raiz.FullName, "stubs", "Smtp", "bin", configuracion, "net10.0", "Smtp.dll");
-
-            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-            {
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            inicio.ArgumentList.Add(dll);
-            inicio.ArgumentList.Add("0");
-            inicio.ArgumentList.Add(Carpeta);
-            smtp = Process.Start(inicio);
-
-            var listo = new TaskCompletionSource<int>();
-            smtp.OutputDataReceived += (_, e) =>
-            {
-                if (e.Data == null)
-                    return;
-                lock (bitacora)
-                    bitacora.Add(e.Data);
-                Match escucha = Regex.Match(e.Data, @"^Smtp escuchando en 127\.0\.0\.1:(\d+)");
-                if (escucha.Success)
-                    listo.TrySetResult(int.Parse(escucha.Groups[1].Value));
-            };
-            smtp.ErrorDataReceived += (_, e) => { lock (bitacora) bitacora.Add(e.Data); };
-            smtp.BeginOutputReadLine();
-            smtp.BeginErrorReadLine();
-            if (!listo.Task.Wait(TimeSpan.FromSeconds(60)))
-            {
-                smtp.Kill(true);
-                lock (bitacora)
-                    throw new InvalidOperationException("El sustituto de SMTP no arrancó (" + dll + "): " + string.Join(Environment.NewLine, bitacora));
-            }
-            Puerto = listo.Task.Result;
+            smtp = new Sustituto("Smtp", @"^Smtp escuchando en 127\.0\.0\.1:(\d+)", "0", Carpeta);
+            Puerto = int.Parse(smtp.Escucha);
         }
 
         /// <summary>
@@ -84,9 +43,6 @@ namespace RalnoNex.Tests.Correo
 
         public void Dispose()
         {
-            if (!smtp.HasExited)
-                smtp.Kill(true);
-            smtp.WaitForExit();
             smtp.Dispose();
             try { Directory.Delete(Carpeta, true); } catch (IOException) { }
         }

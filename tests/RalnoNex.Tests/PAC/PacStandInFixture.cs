@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
-using System.Threading.Tasks;
 using RalnoNex.Clases;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
@@ -41,8 +37,7 @@ namespace RalnoNex.Tests.Pac
         public const string UsuarioPAC = "usuario.pruebas@correo.example";
         public const string ContraseniaPAC = "CONTRASENIA_PRUEBAS";
 
-        private readonly Process pac;
-        private readonly List<string> bitacora = new List<string>();
+        private readonly Sustituto pac;
         private int folio;
 
         public string Url { get; }
@@ -59,44 +54,8 @@ namespace RalnoNex.Tests.Pac
 
         public PacStandInFixture()
         {
-            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
-                raiz = raiz.Parent ?? throw new DirectoryNotFoundException("No se encontró Program.sln arriba de " + AppContext.BaseDirectory);
-            string configuracion = typeof(PacStandInFixture).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
-            string dll = Path.Combine(raiz.FullName, "stubs", "Pac", "bin", configuracion, "net10.0", "Pac.dll");
-
-            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-            {
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            inicio.ArgumentList.Add(dll);
-            inicio.ArgumentList.Add("0");
-            inicio.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "SAT"));
-            pac = Process.Start(inicio);
-
-            var listo = new TaskCompletionSource<string>();
-            pac.OutputDataReceived += (_, e) =>
-            {
-                if (e.Data == null)
-                    return;
-                lock (bitacora)
-                    bitacora.Add(e.Data);
-                Match escucha = Regex.Match(e.Data, @"^Pac escuchando en (http://127\.0\.0\.1:\d+)/");
-                if (escucha.Success)
-                    listo.TrySetResult(escucha.Groups[1].Value);
-            };
-            pac.ErrorDataReceived += (_, e) => { lock (bitacora) bitacora.Add(e.Data); };
-            pac.BeginOutputReadLine();
-            pac.BeginErrorReadLine();
-            if (!listo.Task.Wait(TimeSpan.FromSeconds(60)))
-            {
-                pac.Kill(true);
-                lock (bitacora)
-                    throw new InvalidOperationException("El stand-in del PAC no arrancó (" + dll + "): " + string.Join(Environment.NewLine, bitacora));
-            }
-            Url = listo.Task.Result;
+            pac = new Sustituto("Pac", @"^Pac escuchando en (http://127\.0\.0\.1:\d+)/", "0", Path.Combine(AppContext.BaseDirectory, "SAT"));
+            Url = pac.Escucha;
 
             CertificadoEmisor = CrearCsd(RfcEmisor, "ESCUELA KEMPER URGATE", NoCertificadoEmisor);
             RutaPfxEmisor = Path.Combine(Path.GetTempPath(), $"csd-{Guid.NewGuid()}.pfx");
@@ -125,8 +84,7 @@ namespace RalnoNex.Tests.Pac
         /// </summary>
         public List<string> Bitacora(string texto)
         {
-            lock (bitacora)
-                return bitacora.Where(linea => linea != null && linea.Contains(texto)).ToList();
+            return pac.Bitacora().Where(linea => linea.Contains(texto)).ToList();
         }
 
         /// <summary>
@@ -204,9 +162,6 @@ namespace RalnoNex.Tests.Pac
 
         public void Dispose()
         {
-            if (!pac.HasExited)
-                pac.Kill(true);
-            pac.WaitForExit();
             pac.Dispose();
             File.Delete(RutaPfxEmisor);
             ComprobanteManager.UrlBasePAC = null;
