@@ -35,7 +35,7 @@ namespace RalnoNex.Clases.Sistema
                 // A caller-supplied name overrides both attachments, so the PDF and XML share one
                 // base name and differ only in extension.
                 string nombreArchivoXML = !string.IsNullOrEmpty(nombreArchivoPDFParam) ? $"{nombreArchivoPDFParam}.xml"
-                        : string.Format("{0}_{1}{4}{2}_{3}.xml", comprobante.TipoDocumento.DescripcionEnum(), //Tipo
+                        : string.Format("{0}_{1}{4}{2}_{3}.xml", UtileriasCore.DescripcionEnum(comprobante.TipoDocumento), //Tipo
                                                                comprobante.Serie ?? "",  //Serie
                                                                comprobante.Folio, //Folio
                                                                comprobante.Fecha.ToString("dd-MM-yyyy"), //Fecha
