@@ -925,12 +925,12 @@ namespace VELDEVAN.Base
                            where  {cond}                                                                                                     
                     ";
         }
-        public static bool Actualizar<T>(BDConfig bdCfg, T tabla, List<Campo> camposActualizar = null, List<Campo> camposCondicion = null, bool porGuid = false) where T : Tabla
+        public static bool Actualizar<T>(BDConfig bdCfg, T tabla, List<Campo> camposActualizar = null, List<Campo> camposCondicion = null, bool porGuid = false, string condicion = null) where T : Tabla
         {
             string query = string.Empty;
             try
             {
-                query = ObtenerQueryUpdate(tabla, camposActualizar, camposCondicion, porGuid);
+                query = ObtenerQueryUpdate(tabla, camposActualizar, camposCondicion, porGuid, condicion);
                 return ScriptManager.Ejecutar(query, bdCfg) >= 0;
             }
             catch (Exception ex)
@@ -955,17 +955,7 @@ namespace VELDEVAN.Base
             {
                 camposActualizar = camposActualizar.Where(item => tabla.Campos.Any(campo => campo.Nombre.ToLower() == item.Nombre.ToLower())).ToList();
             }
-            string query = string.Empty;
-            try
-            {
-                query = ObtenerQueryUpdate(tabla, camposActualizar, null, false, where);
-                return ScriptManager.Ejecutar(query, bdCfg) >= 0;
-            }
-            catch (Exception ex)
-            {
-                log.Error("Error al ejecutar actualizar en tabla " + tabla.Nombre + ":" + query, ex);
-                return false;
-            }
+            return Actualizar<Tabla>(bdCfg, tabla, camposActualizar, null, false, where);
         }
 
         /// <summary>
