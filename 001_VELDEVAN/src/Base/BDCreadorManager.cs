@@ -16,7 +16,7 @@ namespace VELDEVAN.Base
         public async static Task CrearBaseDeDatosPorBase(string cadenaConexionUsr, bool limpiarBaseDatos = true)
         {
             //1- obtenemos los datos de la conexión
-            var datosCnxUsr = RalnoNex.Clases.Sistema.UtileriasCore.Red.ObtenerDatosCadenaConexion(cadenaConexionUsr);
+            var datosCnxUsr = RalnoNex.Clases.Sistema.Utilerias.Red.ObtenerDatosCadenaConexion(cadenaConexionUsr);
             //2-obtenemos las opciones a partir de como se llama el server db que estó en el file
             var opcServer = RalnoNex.Clases.Sistema.Constantes.ServidoresPermitidos.Where(item => item.Nombre.Trim().ToLower() == datosCnxUsr.Servidor.Trim().ToLower()).FirstOrDefault();
 
@@ -159,7 +159,7 @@ namespace VELDEVAN.Base
         /// Builds a connection string to the server's admin database with the same credentials and
         /// timeout as the user connection.
         /// </summary>
-        private static string ObtenerCadenaConexionAdminOMaster(RalnoNex.Clases.Sistema.UtileriasCore.Red.DatosConexionBD datosCnx)
+        private static string ObtenerCadenaConexionAdminOMaster(RalnoNex.Clases.Sistema.Utilerias.Red.DatosConexionBD datosCnx)
         {
             
             var opcServer = RalnoNex.Clases.Sistema.Constantes.ServidoresPermitidos.Where(item => item.Nombre.Trim().ToLower() == datosCnx.Servidor.Trim().ToLower()).FirstOrDefault();
@@ -182,7 +182,7 @@ namespace VELDEVAN.Base
                         break;
 				}
 
-				return RalnoNex.Clases.Sistema.UtileriasCore.Red.ObtenerCadenaConexion(new RalnoNex.Clases.Sistema.UtileriasCore.Red.DatosConexionBD()
+				return RalnoNex.Clases.Sistema.Utilerias.Red.ObtenerCadenaConexion(new RalnoNex.Clases.Sistema.Utilerias.Red.DatosConexionBD()
                 {
                     BaseDatos = nombreBase,
                     Contrasenia = datosCnx.Contrasenia,
@@ -209,13 +209,13 @@ namespace VELDEVAN.Base
         /// </summary>
         private static string EscaparLiteral(string valor) => valor?.Replace("'", "''");
 
-        private static string ObtenerScriptPorTipoServidor(RalnoNex.Clases.Sistema.UtileriasCore.Red.DatosConexionBD datosCnx, RalnoNex.Clases.Sistema.ServidorPermitidoRENDALOR servPerm)
+        private static string ObtenerScriptPorTipoServidor(RalnoNex.Clases.Sistema.Utilerias.Red.DatosConexionBD datosCnx, RalnoNex.Clases.Sistema.ServidorPermitidoRENDALOR servPerm)
         {
 
                 return ObtenerScriptRestaurarPorTipoServidor(servPerm.TipoServidor, datosCnx);
         }
 
-        private static string ObtenerScriptRestaurarPorTipoServidor(TipoServidorPermitidoRENDALOR tipoServidor, RalnoNex.Clases.Sistema.UtileriasCore.Red.DatosConexionBD datosCnx)
+        private static string ObtenerScriptRestaurarPorTipoServidor(TipoServidorPermitidoRENDALOR tipoServidor, RalnoNex.Clases.Sistema.Utilerias.Red.DatosConexionBD datosCnx)
         {
             string script = string.Empty;
 

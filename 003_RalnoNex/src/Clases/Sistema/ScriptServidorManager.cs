@@ -1344,7 +1344,7 @@ namespace RalnoNex.Clases.Sistema
         /// <param name="onNotificar">The on notificar.</param>
         public static async void CrearRespaldo(string cadCnxServidor, string archivo, Action<Tuple<string, double, double, bool>> onNotificar = null)
         {
-            UtileriasCore.Red.DatosConexionBD datos = null;
+            Utilerias.Red.DatosConexionBD datos = null;
             await Task.Run(() =>
             {
                  datos = Utilerias.Red.ObtenerDatosCadenaConexion(cadCnxServidor);
@@ -1426,7 +1426,7 @@ namespace RalnoNex.Clases.Sistema
         }
 
 
-        public static string ObtenerCadenaRDSAdminPorDatosCadenaUsuario(UtileriasCore.Red.DatosConexionBD datos)
+        public static string ObtenerCadenaRDSAdminPorDatosCadenaUsuario(Utilerias.Red.DatosConexionBD datos)
         {
             return Utilerias.Red.ObtenerCadenaConexion(datos.Servidor, datos.Usuario, datos.Contrasenia, "rdsadmin", datos.SeguridadIntegrada, datos.GuardarContrasenia, datos.SegundosTimeout);
         }
@@ -2026,7 +2026,7 @@ GO
             /// <param name="datosCnxUsr">The datos MNX usr.</param>
             /// <param name="nombreArchivoRespaldo">The Nombre archivo respaldo.</param>
             /// <param name="onRespaldado">The on respaldado.</param>
-            public static async void CrearRespaldoServidorAmazonRDS(UtileriasCore.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
+            public static async void CrearRespaldoServidorAmazonRDS(Utilerias.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
             {
                 var cnxString = ObtenerCadenaRDSAdminPorDatosCadenaUsuario(datosCnxUsr);
                 try
@@ -2089,7 +2089,7 @@ GO
             /// <param name="datosCnxUsr">The datos MNX usr.</param>
             /// <param name="nombreArchivoRespaldo">The Nombre archivo respaldo.</param>
             /// <param name="onRespaldado">The on respaldado.</param>
-            public static async void RestaurarRespaldoServidorAmazonRDS(UtileriasCore.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
+            public static async void RestaurarRespaldoServidorAmazonRDS(Utilerias.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
             {
 
                 var cnxString = ObtenerCadenaRDSAdminPorDatosCadenaUsuario(datosCnxUsr);
@@ -2148,7 +2148,7 @@ GO
             /// <param name="datosCnxUsr"></param>
             /// <param name="nombreArchivoRespaldo"></param>
             /// <param name="onRespaldado"></param>
-            public static async void CrearRespaldoServidorSQLCompleto(UtileriasCore.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
+            public static async void CrearRespaldoServidorSQLCompleto(Utilerias.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
             {
                 //lugar para guardar el respaldo
                 string carpetaRespaldoBaseDatos = Constantes.RutaRespaldosSQLServerLinux;
@@ -2183,7 +2183,7 @@ GO
             /// <param name="datosCnxUsr"></param>
             /// <param name="nombreArchivoRespaldo"></param>
             /// <param name="onRespaldado"></param>
-            public static async void RestaurarRespaldoServidorSQLCompleto(UtileriasCore.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
+            public static async void RestaurarRespaldoServidorSQLCompleto(Utilerias.Red.DatosConexionBD datosCnxUsr, string nombreArchivoRespaldo, Action<bool> onRespaldado)
             {
                 //lugar donde se guarda el respaldo
                 string carpetaRespaldoBaseDatos = Constantes.RutaRespaldosSQLServerLinux;
@@ -2300,7 +2300,7 @@ GO
 
 
 
-            public static void BorrarBaseDatosPorTipoServidor(UtileriasCore.Red.DatosConexionBD datosCnxUsr)
+            public static void BorrarBaseDatosPorTipoServidor(Utilerias.Red.DatosConexionBD datosCnxUsr)
             {
 
                 var servidorPermitido = Constantes.ServidoresPermitidos.Where(item => item.Nombre.Trim().ToLower() == datosCnxUsr.Servidor.Trim().ToLower()).FirstOrDefault();
@@ -2320,7 +2320,7 @@ GO
             /// Borrar bd SQL Server SQLExpress u SQLServer
             /// </summary>
             /// <param name="datosCnxUsr"></param>
-            public static void BorrarBaseDatosSQLCompleto(UtileriasCore.Red.DatosConexionBD datosCnxUsr)
+            public static void BorrarBaseDatosSQLCompleto(Utilerias.Red.DatosConexionBD datosCnxUsr)
             {
                 string scriptBorrarBD = $@"
 
@@ -2351,7 +2351,7 @@ GO
             /// Borrar bd en RDS amazon
             /// </summary>
             /// <param name="datos"></param>
-            public static void BorrarBaseDatosAmazonRDS(UtileriasCore.Red.DatosConexionBD datos)
+            public static void BorrarBaseDatosAmazonRDS(Utilerias.Red.DatosConexionBD datos)
             {
                 string scriptBorrarBD = $@"
                                 declare @Sql varchar(1000), @databasename varchar(100) 

@@ -1965,9 +1965,25 @@ namespace RalnoNex.Clases.Sistema
                 return UtileriasCore.Red.ObtenerCadenaConexion(servidor, usuario, contrasenia, baseDatos, seguridadIntegrada, guardarContrasenia, segundosTimeout);
             }
 
-            public static UtileriasCore.Red.DatosConexionBD ObtenerDatosCadenaConexion(string cadenaConexion)
+            /// <summary>
+            /// Splits a connection string into its parts with SqlConnectionStringBuilder. An
+            /// invalid string throws from the builder.
+            /// </summary>
+            public static DatosConexionBD ObtenerDatosCadenaConexion(string cadenaConexion)
             {
-                return UtileriasCore.Red.ObtenerDatosCadenaConexion(cadenaConexion);
+                SqlConnectionStringBuilder sqlCnxStrB = new SqlConnectionStringBuilder(cadenaConexion);
+
+                var resultado = new DatosConexionBD()
+                {
+                    Servidor = sqlCnxStrB.DataSource,
+                    BaseDatos = sqlCnxStrB.InitialCatalog,
+                    SeguridadIntegrada = sqlCnxStrB.IntegratedSecurity,
+                    Usuario = sqlCnxStrB.UserID,
+                    Contrasenia = sqlCnxStrB.Password,
+                    GuardarContrasenia = sqlCnxStrB.PersistSecurityInfo,
+                    SegundosTimeout = sqlCnxStrB.ConnectTimeout
+                };
+                return resultado;
             }
 
             /// <summary>
@@ -2155,7 +2171,18 @@ namespace RalnoNex.Clases.Sistema
                 }
             }
 
-            public static string ObtenerCadenaConexion(UtileriasCore.Red.DatosConexionBD datosCnx)
+            public class DatosConexionBD
+            {
+                public string Servidor;
+                public string Usuario;
+                public string Contrasenia;
+                public string BaseDatos;
+                public bool SeguridadIntegrada;
+                public bool GuardarContrasenia;
+                public int SegundosTimeout;
+            }
+
+            public static string ObtenerCadenaConexion(DatosConexionBD datosCnx)
             {
                 return Utilerias.Red.ObtenerCadenaConexion(datosCnx.Servidor, datosCnx.Usuario, datosCnx.Contrasenia, datosCnx.BaseDatos, datosCnx.SeguridadIntegrada, datosCnx.GuardarContrasenia, datosCnx.SegundosTimeout);
             }

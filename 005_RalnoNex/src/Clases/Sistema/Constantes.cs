@@ -111,28 +111,28 @@ namespace RalnoNex.Clases.Sistema
       {
         throw new ValidationException($"Servidor con nombre corto '{nombreCorto}' no encontrado");
       }
-      return UtileriasCore.Red.ObtenerCadenaConexion(ObtenerDatosCadenaConexionDefaultServidorRENDALOR(servidor));
+      return Utilerias.Red.ObtenerCadenaConexion(ObtenerDatosCadenaConexionDefaultServidorRENDALOR(servidor));
     }
 
-    public static UtileriasCore.Red.DatosConexionBD ObtenerDatosCadenaConexionDefaultServidorRENDALOR(ServidorPermitidoRENDALOR servidor)
+    public static Utilerias.Red.DatosConexionBD ObtenerDatosCadenaConexionDefaultServidorRENDALOR(ServidorPermitidoRENDALOR servidor)
     {
-      UtileriasCore.Red.DatosConexionBD datosConexion = null;
+      Utilerias.Red.DatosConexionBD datosConexion = null;
       switch (servidor.TipoServidor)
       {
         case TipoServidorPermitidoRENDALOR.Azure:
-          datosConexion = UtileriasCore.Red.ObtenerDatosCadenaConexion($"Data Source={servidor.Nombre};Initial Catalog=master;Integrated Security=False;Persist Security Info=True;User ID=usuarioapp@sqlazure1;Password=\"{ObtenerContraseniaRendalorServidor()}\";Connect Timeout=30");
+          datosConexion = Utilerias.Red.ObtenerDatosCadenaConexion($"Data Source={servidor.Nombre};Initial Catalog=master;Integrated Security=False;Persist Security Info=True;User ID=usuarioapp@sqlazure1;Password=\"{ObtenerContraseniaRendalorServidor()}\";Connect Timeout=30");
           break;
         case TipoServidorPermitidoRENDALOR.AmazonRDS:
-          datosConexion = UtileriasCore.Red.ObtenerDatosCadenaConexion($"Data Source={servidor.Nombre};Initial Catalog=rdsadmin;Integrated Security=False;Persist Security Info=True;User ID=usuarioapp;Password=\"{ObtenerContraseniaRendalorServidor()}\";Connect Timeout=30");
+          datosConexion = Utilerias.Red.ObtenerDatosCadenaConexion($"Data Source={servidor.Nombre};Initial Catalog=rdsadmin;Integrated Security=False;Persist Security Info=True;User ID=usuarioapp;Password=\"{ObtenerContraseniaRendalorServidor()}\";Connect Timeout=30");
           break;
         case TipoServidorPermitidoRENDALOR.SQLCompleto:
-          datosConexion = UtileriasCore.Red.ObtenerDatosCadenaConexion($"Data Source={servidor.Nombre};Initial Catalog=master;Integrated Security=False;Persist Security Info=True;User ID=usuarioapp;Password=\"{ObtenerContraseniaRendalorServidor()}\";Connect Timeout=30");
+          datosConexion = Utilerias.Red.ObtenerDatosCadenaConexion($"Data Source={servidor.Nombre};Initial Catalog=master;Integrated Security=False;Persist Security Info=True;User ID=usuarioapp;Password=\"{ObtenerContraseniaRendalorServidor()}\";Connect Timeout=30");
           break;
         case TipoServidorPermitidoRENDALOR.LocalDBV11:
-          datosConexion = UtileriasCore.Red.ObtenerDatosCadenaConexion("Data Source=(LocalDB)\\MSSQLLocalDB;AttachDbFilename=|DataDirectory|\\DAO\\SEFELPOS.mdf;Integrated Security=True");
+          datosConexion = Utilerias.Red.ObtenerDatosCadenaConexion("Data Source=(LocalDB)\\MSSQLLocalDB;AttachDbFilename=|DataDirectory|\\DAO\\SEFELPOS.mdf;Integrated Security=True");
           break;
         case TipoServidorPermitidoRENDALOR.LocalDB:
-          datosConexion = UtileriasCore.Red.ObtenerDatosCadenaConexion("Server=(localdb)\\\\mssqllocaldb;Database=SEFELPOS;Trusted_Connection=True;TrustServerCertificate=True");
+          datosConexion = Utilerias.Red.ObtenerDatosCadenaConexion("Server=(localdb)\\\\mssqllocaldb;Database=SEFELPOS;Trusted_Connection=True;TrustServerCertificate=True");
           break;
       }
       return datosConexion;

@@ -254,38 +254,6 @@ namespace RalnoNex.Clases.Sistema
                 return hayConexion;
             }
 
-            public class DatosConexionBD
-            {
-                public string Servidor;
-                public string Usuario;
-                public string Contrasenia;
-                public string BaseDatos;
-                public bool SeguridadIntegrada;
-                public bool GuardarContrasenia;
-                public int SegundosTimeout;
-            }
-
-            /// <summary>
-            /// Splits a connection string into its parts with SqlConnectionStringBuilder. An
-            /// invalid string throws from the builder.
-            /// </summary>
-            public static DatosConexionBD ObtenerDatosCadenaConexion(string cadenaConexion)
-            {
-                SqlConnectionStringBuilder sqlCnxStrB = new SqlConnectionStringBuilder(cadenaConexion);
-
-                var resultado = new DatosConexionBD()
-                {
-                    Servidor = sqlCnxStrB.DataSource,
-                    BaseDatos = sqlCnxStrB.InitialCatalog,
-                    SeguridadIntegrada = sqlCnxStrB.IntegratedSecurity,
-                    Usuario = sqlCnxStrB.UserID,
-                    Contrasenia = sqlCnxStrB.Password,
-                    GuardarContrasenia = sqlCnxStrB.PersistSecurityInfo,
-                    SegundosTimeout = sqlCnxStrB.ConnectTimeout
-                };
-                return resultado;
-            }
-
             public static string ObtenerCadenaConexion(string servidor, string usuario, string contrasenia, string baseDatos, bool seguridadIntegrada, bool guardarContrasenia, int segundosTimeout = 60)
             {
                 var sqlCnxStrB = new SqlConnectionStringBuilder
@@ -304,11 +272,6 @@ namespace RalnoNex.Clases.Sistema
                 }
 
                 return sqlCnxStrB.ConnectionString;
-            }
-
-            public static string ObtenerCadenaConexion(DatosConexionBD datosCnx)
-            {
-                return ObtenerCadenaConexion(datosCnx.Servidor, datosCnx.Usuario, datosCnx.Contrasenia, datosCnx.BaseDatos, datosCnx.SeguridadIntegrada, datosCnx.GuardarContrasenia, datosCnx.SegundosTimeout);
             }
         }
     }
