@@ -1370,12 +1370,11 @@ namespace RalnoNex.Clases.Sistema
         {
             string version = string.Empty;
 
-            // Without ClickOnce on .NET, the version is read from the assembly that started the
-            // process; without one, a fixed placeholder text is returned.
-            Version versionEnsamblado = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version;
-            if (versionEnsamblado != null)
+            // Without a ClickOnce deployment, a fixed placeholder text is returned. On .NET the
+            // ClickOnce launcher hands its deployment to the process in environment variables.
+            if (bool.TryParse(Environment.GetEnvironmentVariable("ClickOnce_IsNetworkDeployed"), out bool desplegadoClickOnce) && desplegadoClickOnce)
             {
-                version = versionEnsamblado.ToString();
+                version = Environment.GetEnvironmentVariable("ClickOnce_CurrentVersion");
             }
             else
             {
