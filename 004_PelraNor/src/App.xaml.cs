@@ -58,7 +58,7 @@ namespace PelraNor
             }
             if (!string.IsNullOrEmpty(opciones.RutaInstalacion))
             {
-                PelraNorManager.RutaInstalacion = opciones.RutaInstalacion;
+                configuracion.RutaInstalacion = opciones.RutaInstalacion;
             }
             int idUltimaVersionInstalada = opciones.IdUltimaVersionInstalada ?? configuracion.IdUltimaVersionInstalada;
             IdentificadorApp identificadorApp = configuracion.IdentificadorApp;
@@ -69,7 +69,6 @@ namespace PelraNor
                     var ctrlInstalador = new ctrlInstaladorManager();
                     ctrlInstalador.Inicializar();
                     ctrlInstalador.OnFinalizar = Cerrar;
-                    ctrlInstalador.OnCerrar = Cerrar;
                     Mostrar(ctrlInstalador, 800, 600, "Instalador de Sistema");
                     break;
 

@@ -133,7 +133,6 @@ namespace PelraNor.Clases.Sistema
         public static string RutaInstalacion
         {
             get { return ObtenerConfiguracion().RutaInstalacion; }
-            set { ObtenerConfiguracion().RutaInstalacion = value; }
         }
 
         public static IdentificadorApp IdentificadorApp
