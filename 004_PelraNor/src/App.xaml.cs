@@ -129,11 +129,5 @@ namespace PelraNor
         {
             Shutdown(0);
         }
-
-        private void Application_Exit(object sender, ExitEventArgs e)
-        {
-            // ctrlBienvenida deja aquí la fecha en que se superaron los intentos; se guarda al salir.
-            PelraNor.Properties.Settings.Default.Save();
-        }
     }
 }

@@ -5,7 +5,6 @@ namespace PelraNor.Properties
 {
     /// <summary>
     /// Configuración de usuario de PelraNor (user.config del usuario de Windows).
-    /// App la guarda al salir.
     /// </summary>
     internal sealed class Settings : ApplicationSettingsBase
     {

@@ -292,10 +292,9 @@ namespace PelraNor.Modulos.InstaladorManager
                 return true;
             }
 
-            // Reached when the limit is hit or today is already marked. The date is assigned but
-            // Save is not called here, so whether it outlives the process depends on code
-            // elsewhere.
+            // Reached when the limit is hit or today is already marked.
             Settings.Default.FechaIntentosSobrepasado = DateTime.Now;
+            Settings.Default.Save();
             MessageBox.Show("Máximo de intentos superado, favor de intentarlo con archivo llave", "Instalación de Sistema", MessageBoxButton.OK, MessageBoxImage.Warning);
             return false;
         }
