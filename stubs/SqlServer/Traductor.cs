@@ -194,9 +194,6 @@ sealed partial class Interprete
                     "@@rowcount" => "@__filas",
                     "@@trancount" => "@__trancount",
                     "@@spid" => "@__spid",
-                    "@@error" => "0",
-                    "@@servername" => "'SqlServerSustituto'",
-                    "@@version" => "'Microsoft SQL Server (sustituto sobre SQLite)'",
                     _ => throw NoSoportado(g),
                 };
             case UnaryExpression u:
