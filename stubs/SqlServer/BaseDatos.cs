@@ -170,14 +170,6 @@ sealed class BaseDatos
         catch (SqliteException) { throw new ErrorSql(2714, $"There is already an object named '{nombre}' in the database."); }
     }
 
-    public bool EliminarProcedimiento(string nombre)
-    {
-        using var c = Conexion.CreateCommand();
-        c.CommandText = "DELETE FROM [__procedimientos] WHERE nombre = @n";
-        c.Parameters.AddWithValue("@n", nombre);
-        return c.ExecuteNonQuery() > 0;
-    }
-
     /// <summary>Definición analizada de un procedimiento guardado, o null si no existe.</summary>
     public ProcedureStatementBody Procedimiento(string nombre)
     {

@@ -32,7 +32,6 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
     const int MaximoVueltas = 1_000_000;
     Ambito ambito = new();
     bool enProcedimiento;
-    int dentroDeTry;
 
     public static TSqlScript Analizar(string sql)
     {
@@ -123,12 +122,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         catch (SqliteException ex)
         {
             var e = Traducir(ex);
-            if (!e.SoloSentencia || dentroDeTry > 0) throw e;
-            Error(e);
-            return Flujo.Normal;
-        }
-        catch (ErrorSql e) when (e.SoloSentencia && dentroDeTry == 0)
-        {
+            if (!e.SoloSentencia) throw e;
             Error(e);
             return Flujo.Normal;
         }
@@ -178,33 +172,12 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
                 }
                 break;
             case BeginEndBlockStatement x: return Ejecutar(x.StatementList.Statements, texto);
-            case TryCatchStatement x:
-                {
-                    ErrorSql atrapado;
-                    dentroDeTry++;
-                    try { return Ejecutar(x.TryStatements.Statements, texto); }
-                    catch (ErrorSql e) { atrapado = e; }
-                    catch (SqliteException e) { atrapado = Traducir(e); }
-                    finally { dentroDeTry--; }
-                    sesion.UltimoError = atrapado;
-                    return Ejecutar(x.CatchStatements.Statements, texto);
-                }
             case BreakStatement: return Flujo.Romper;
             case ContinueStatement: return Flujo.Continuar;
             case ReturnStatement x:
                 ambito.Retorno = x.Expression == null ? 0 : Convert.ToInt32(Tipos.AVariable(Evaluar(x.Expression), "int") ?? 0L);
                 return Flujo.Retornar;
             case PrintStatement x: respuesta.Mensaje(0, 0, Convert.ToString(Evaluar(x.Expression)) ?? ""); break;
-            case RaiseErrorStatement x:
-                {
-                    string mensaje = Convert.ToString(Evaluar(x.FirstParameter));
-                    int severidad = Convert.ToInt32(Tipos.AVariable(Evaluar(x.SecondParameter), "int") ?? 16L);
-                    if (severidad <= 10) respuesta.Mensaje(50000, (byte)severidad, mensaje);
-                    else throw new ErrorSql(50000, mensaje, (byte)Math.Min(severidad, 16)) { SoloSentencia = true };
-                    break;
-                }
-            case ThrowStatement x:
-                throw new ErrorSql(Convert.ToInt32(Tipos.AVariable(Evaluar(x.ErrorNumber), "int")), Convert.ToString(Evaluar(x.Message)));
             case ExecuteStatement x: Exec(x.ExecuteSpecification); break;
             case ProcedureStatementBody x:
                 {
@@ -212,22 +185,12 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
                     bd.GuardarProcedimiento(nombre, texto.Substring(x.StartOffset, x.FragmentLength), x is not CreateProcedureStatement);
                     break;
                 }
-            case DropProcedureStatement x:
-                foreach (var o in x.Objects)
-                    if (!bd.EliminarProcedimiento(NombreTabla(o, out _)) && !x.IsIfExists)
-                        throw new ErrorSql(3701, $"Cannot drop the procedure '{o.BaseIdentifier.Value}', because it does not exist or you do not have permission.");
-                break;
             case BeginTransactionStatement: sesion.Puntos.Add(bd.AbrirPunto()); break;
             case CommitTransactionStatement:
                 if (sesion.Puntos.Count == 0) throw new ErrorSql(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
                 bd.ConfirmarPunto(sesion.Puntos[^1]);
                 sesion.Puntos.RemoveAt(sesion.Puntos.Count - 1);
                 break;
-            case RollbackTransactionStatement:
-                if (sesion.Puntos.Count == 0) throw new ErrorSql(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-                sesion.RevertirTodo();
-                break;
-            case SaveTransactionStatement: break;
             case EnableDisableTriggerStatement or AlterTableTriggerModificationStatement or AlterTableAlterColumnStatement
                 or AlterTableConstraintModificationStatement: break;
             case BackupDatabaseStatement or BackupTransactionLogStatement or RestoreStatement or AlterDatabaseStatement or KillStatement
@@ -375,10 +338,7 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         foreach (var (nombre, v) in ambito.Variables) c.Parameters.AddWithValue(Parametro(nombre), v.Valor ?? DBNull.Value);
         c.Parameters.AddWithValue("@__identidad", (object)sesion.Identidad ?? DBNull.Value);
         c.Parameters.AddWithValue("@__filas", sesion.FilasAfectadas);
-        c.Parameters.AddWithValue("@__trancount", (long)sesion.Puntos.Count);
         c.Parameters.AddWithValue("@__spid", (long)sesion.Spid);
-        c.Parameters.AddWithValue("@__error_numero", (object)sesion.UltimoError?.Numero ?? DBNull.Value);
-        c.Parameters.AddWithValue("@__error_mensaje", (object)sesion.UltimoError?.Message ?? DBNull.Value);
         foreach (var (nombre, v) in extra) c.Parameters.AddWithValue(nombre, v ?? DBNull.Value);
         return c;
     }

@@ -64,8 +64,6 @@ sealed class Sesion(Servidor servidor, TcpClient cliente, int spid)
     public long? Identidad { get; set; }
     public long FilasAfectadas { get; set; }
     public bool SinCuenta { get; set; }
-    /// <summary>Error atrapado por el último BEGIN CATCH (ERROR_NUMBER(), ERROR_MESSAGE()).</summary>
-    public ErrorSql UltimoError { get; set; }
     /// <summary>SAVEPOINTs de la transacción de esta sesión, del más externo al más interno.</summary>
     public List<string> Puntos { get; } = [];
     /// <summary>True cuando el cliente mandó ATTENTION (cancelación o tiempo agotado) a media ejecución.</summary>

@@ -192,7 +192,6 @@ sealed partial class Interprete
                 {
                     "@@identity" => "@__identidad",
                     "@@rowcount" => "@__filas",
-                    "@@trancount" => "@__trancount",
                     "@@spid" => "@__spid",
                     _ => throw NoSoportado(g),
                 };
@@ -306,9 +305,6 @@ sealed partial class Interprete
             case "dateadd" or "datediff": return $"{nombre}({Parte()}, {Arg(1)}, {Arg(2)})";
             case "datepart": return $"datepart({Parte()}, {Arg(1)})";
             case "scope_identity": return "@__identidad";
-            case "error_number": return "@__error_numero";
-            case "error_message": return "@__error_mensaje";
-            case "xact_state": return "(@__trancount > 0)";
             case "ident_current": return $"(SELECT seq FROM sqlite_sequence WHERE name = objnombre({Arg(0)}))";
             case "object_id":
                 return $"(SELECT object_id FROM [sys_objects] WHERE object_id = objid({Arg(0)})" + (p.Count > 1 ? $" AND type = trim({Arg(1)})" : "") + ")";
