@@ -378,10 +378,7 @@ static class Funciones
         // NOCASE de SQLite solo iguala mayúsculas ASCII; la intercalación CI_AS de SQL Server
         // también iguala Ñ/ñ, É/é...
         c.CreateCollation("NOCASE", (a, b) => string.Compare(a, b, StringComparison.OrdinalIgnoreCase));
-        c.CreateFunction<object, object>("upper", v => v is string s ? s.ToUpperInvariant() : v is DBNull ? null : v, true);
-        c.CreateFunction<object, object>("lower", v => v is string s ? s.ToLowerInvariant() : v is DBNull ? null : v, true);
         c.CreateFunction("getdate", () => Tipos.TextoFecha(DateTime.Now), false);
-        c.CreateFunction("getutcdate", () => Tipos.TextoFecha(DateTime.UtcNow), false);
         c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
         c.CreateFunction("db_name", () => bd.Nombre, true);
         c.CreateFunction<object, object>("db_id", n => n is string s ? bd.Servidor.IdBase(s) : null, false);
@@ -391,18 +388,8 @@ static class Funciones
         c.CreateFunction<object, long>("isnumeric", v => v is long or double || v is string s && Tipos.Numero(s) != null ? 1 : 0, true);
         c.CreateFunction<object, object>("fechahora", v => v is null or DBNull ? null : Tipos.AVariable(v, "datetime"), true);
         c.CreateFunction<object, object>("abit", v => v is null or DBNull ? null : Tipos.AVariable(v, "bit"), true);
-        c.CreateFunction<object, object>("year", v => Parte("year", v), true);
-        c.CreateFunction<object, object>("month", v => Parte("month", v), true);
-        c.CreateFunction<object, object>("day", v => Parte("day", v), true);
-        c.CreateFunction<string, object, object>("datepart", Parte, true);
-        c.CreateFunction<string, object, object, object>("dateadd", SumarFecha, true);
-        c.CreateFunction<string, object, object, object>("datediff", DiferenciaFechas, true);
-        c.CreateFunction<object, object, object, object>("charindex", (a, b, i) =>
-            a is string x && b is string y ? (long)(y.IndexOf(x, Math.Max(0, (int)((long?)Tipos.Numero(i) ?? 1) - 1), StringComparison.OrdinalIgnoreCase) + 1) : null, true);
-        c.CreateFunction<object, object, object>("json_value", (j, r) => ValorJson(j, r, false), true);
-        c.CreateFunction<object, object, object>("json_query", (j, r) => ValorJson(j, r, true), true);
+        c.CreateFunction<object, object, object>("json_value", ValorJson, true);
         c.CreateFunction<object, long>("objid", n => Catalogo.IdObjeto(Catalogo.NombreObjeto(n as string)), true);
-        c.CreateFunction<object, string>("objnombre", n => Catalogo.NombreObjeto(n as string), true);
         c.CreateFunction<object, string>("esquema", n => Catalogo.Esquema(n as string), true);
         c.CreateFunction<object, string>("base", n => Catalogo.Base(n as string), true);
         c.CreateFunction<object, object>("tipo_nombre", t => Tipos.Partir(t as string).nombre, true);
@@ -465,78 +452,12 @@ static class Funciones
         return regex.IsMatch(v) ? 1L : 0L;
     }
 
-    static DateTime? Fecha(object v) => v is string s ? Tipos.LeerFecha(s) : null;
-
-    static object Parte(string parte, object v)
-    {
-        var f = Fecha(v);
-        if (f == null) return null;
-        return parte.ToLowerInvariant() switch
-        {
-            "year" or "yy" or "yyyy" => f.Value.Year,
-            "month" or "mm" or "m" => f.Value.Month,
-            "day" or "dd" or "d" => f.Value.Day,
-            "hour" or "hh" => f.Value.Hour,
-            "minute" or "mi" or "n" => f.Value.Minute,
-            "second" or "ss" or "s" => f.Value.Second,
-            "weekday" or "dw" => (long)f.Value.DayOfWeek + 1,
-            "dayofyear" or "dy" or "y" => f.Value.DayOfYear,
-            _ => throw new InvalidOperationException($"'{parte}' is not a recognized datepart option."),
-        };
-    }
-
-    static object SumarFecha(string parte, object n, object v)
-    {
-        var f = Fecha(v);
-        var k = Tipos.Numero(n);
-        if (f == null || k == null) return null;
-        int m = (int)k.Value;
-        var r = parte.ToLowerInvariant() switch
-        {
-            "year" or "yy" or "yyyy" => f.Value.AddYears(m),
-            "month" or "mm" or "m" => f.Value.AddMonths(m),
-            "day" or "dd" or "d" or "dayofyear" or "dy" or "y" or "weekday" or "dw" => f.Value.AddDays(m),
-            "week" or "wk" or "ww" => f.Value.AddDays(7 * m),
-            "hour" or "hh" => f.Value.AddHours(m),
-            "minute" or "mi" or "n" => f.Value.AddMinutes(m),
-            "second" or "ss" or "s" => f.Value.AddSeconds(m),
-            "millisecond" or "ms" => f.Value.AddMilliseconds(m),
-            _ => throw new InvalidOperationException($"'{parte}' is not a recognized dateadd option."),
-        };
-        return Tipos.TextoFecha(r);
-    }
-
-    static object DiferenciaFechas(string parte, object a, object b)
-    {
-        var f1 = Fecha(a);
-        var f2 = Fecha(b);
-        if (f1 == null || f2 == null) return null;
-        DateTime x = f1.Value, y = f2.Value;
-        return parte.ToLowerInvariant() switch
-        {
-            "year" or "yy" or "yyyy" => (long)(y.Year - x.Year),
-            "month" or "mm" or "m" => (long)((y.Year - x.Year) * 12 + y.Month - x.Month),
-            "day" or "dd" or "d" => (long)(y.Date - x.Date).TotalDays,
-            "hour" or "hh" => (long)(Truncar(y, TimeSpan.TicksPerHour) - Truncar(x, TimeSpan.TicksPerHour)) / TimeSpan.TicksPerHour,
-            "minute" or "mi" or "n" => (long)(Truncar(y, TimeSpan.TicksPerMinute) - Truncar(x, TimeSpan.TicksPerMinute)) / TimeSpan.TicksPerMinute,
-            "second" or "ss" or "s" => (long)(Truncar(y, TimeSpan.TicksPerSecond) - Truncar(x, TimeSpan.TicksPerSecond)) / TimeSpan.TicksPerSecond,
-            "millisecond" or "ms" => (long)(y - x).TotalMilliseconds,
-            _ => throw new InvalidOperationException($"'{parte}' is not a recognized datediff option."),
-        };
-    }
-
-    static long Truncar(DateTime f, long unidad) => f.Ticks / unidad * unidad;
-
     /// <summary>
-    /// JSON_VALUE (un escalar como texto, null para objetos y arreglos) y JSON_QUERY (el objeto o
-    /// arreglo como texto) con rutas $.a.b[0] en modo lax.
+    /// JSON_VALUE: un escalar como texto (null para objetos y arreglos), con rutas $.a.b[0].
     /// </summary>
-    static object ValorJson(object json, object ruta, bool consulta)
+    static object ValorJson(object json, object ruta)
     {
         if (json is not string texto || ruta is not string r) return null;
-        r = r.Trim();
-        if (r.StartsWith("strict ", StringComparison.OrdinalIgnoreCase)) r = r[7..].Trim();
-        if (r.StartsWith("lax ", StringComparison.OrdinalIgnoreCase)) r = r[4..].Trim();
         JsonElement e;
         try { e = JsonDocument.Parse(texto).RootElement; }
         catch (JsonException) { throw new InvalidOperationException("JSON text is not properly formatted."); }
@@ -554,8 +475,6 @@ static class Funciones
                 if (e.ValueKind != JsonValueKind.Object || !e.TryGetProperty(nombre, out e)) return null;
             }
         }
-        bool compuesto = e.ValueKind is JsonValueKind.Object or JsonValueKind.Array;
-        if (consulta) return compuesto ? e.GetRawText() : null;
         return e.ValueKind switch
         {
             JsonValueKind.String => e.GetString(),
@@ -603,11 +522,6 @@ static class Catalogo
             esquema(m.name) AS CONSTRAINT_SCHEMA, 'PK_' || base(m.name) COLLATE NOCASE AS CONSTRAINT_NAME
         FROM main.sqlite_master m JOIN pragma_table_info(m.name, 'main') p WHERE m.type = 'table' AND p.pk > 0 AND {Filtro}
         """,
-        "CREATE TEMP VIEW IF NOT EXISTS [is_key_column_usage] AS SELECT *, 1 AS ORDINAL_POSITION FROM [is_constraint_column_usage]",
-        """
-        CREATE TEMP VIEW IF NOT EXISTS [is_routines] AS SELECT db_name() AS ROUTINE_CATALOG, esquema(nombre) COLLATE NOCASE AS ROUTINE_SCHEMA,
-            base(nombre) COLLATE NOCASE AS ROUTINE_NAME, 'PROCEDURE' AS ROUTINE_TYPE, definicion AS ROUTINE_DEFINITION FROM main.[__procedimientos]
-        """,
         """
         CREATE TEMP VIEW IF NOT EXISTS [sys_schemas] AS SELECT 1 AS schema_id, 'dbo' COLLATE NOCASE AS name UNION ALL SELECT 2, 'guest'
             UNION ALL SELECT 3, 'INFORMATION_SCHEMA' UNION ALL SELECT 4, 'sys' UNION ALL SELECT rowid + 4, nombre FROM main.[__esquemas]
@@ -622,7 +536,6 @@ static class Catalogo
             'P', 'SQL_STORED_PROCEDURE', getdate(), getdate() FROM main.[__procedimientos] p
         """,
         "CREATE TEMP VIEW IF NOT EXISTS [sys_tables] AS SELECT * FROM [sys_objects] WHERE type = 'U'",
-        "CREATE TEMP VIEW IF NOT EXISTS [sys_procedures] AS SELECT * FROM [sys_objects] WHERE type = 'P'",
         $"""
         CREATE TEMP VIEW IF NOT EXISTS [sys_columns] AS SELECT objid(m.name) AS object_id, p.name COLLATE NOCASE AS name, p.cid + 1 AS column_id,
             tipo_id(p.type) AS system_type_id, tipo_id(p.type) AS user_type_id, tipo_bytes(p.type) AS max_length,

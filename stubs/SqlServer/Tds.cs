@@ -111,7 +111,6 @@ sealed class LectorTds(byte[] datos, int posicion = 0)
     public byte[] Bytes(int n) { var v = datos.AsSpan(Posicion, n).ToArray(); Posicion += n; return v; }
     public string Unicode(int caracteres) => Encoding.Unicode.GetString(Bytes(caracteres * 2));
     public string BVarchar() => Unicode(Byte());
-    public string UsVarchar() => Unicode(UShort());
 
     /// <summary>Salta ALL_HEADERS (TDS 7.2+) al inicio de un lote, RPC o petición de transacción.</summary>
     public void SaltarEncabezados() => Posicion += Int();

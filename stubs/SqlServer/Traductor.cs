@@ -46,22 +46,8 @@ sealed partial class Interprete
     {
         QuerySpecification e => Especificacion(e, tipos),
         QueryParenthesisExpression p => Consulta(p.QueryExpression, tipos),
-        BinaryQueryExpression b => Miembro(b.FirstQueryExpression, tipos) + " " + b.BinaryQueryExpressionType switch
-        {
-            BinaryQueryExpressionType.Union => b.All ? "UNION ALL" : "UNION",
-            BinaryQueryExpressionType.Except => "EXCEPT",
-            _ => "INTERSECT",
-        } + " " + Miembro(b.SecondQueryExpression, null) + Orden(b.OrderByClause) + Limite(null, b.OffsetClause),
         _ => throw NoSoportado(q),
     };
-
-    /// <summary>Un miembro de UNION con TOP u ORDER BY va como subconsulta (SQLite no los admite ahí).</summary>
-    string Miembro(QueryExpression q, List<string> tipos)
-    {
-        while (q is QueryParenthesisExpression p) q = p.QueryExpression;
-        return q is QuerySpecification e && (e.TopRowFilter != null || e.OrderByClause != null)
-            ? "SELECT * FROM (" + Consulta(q, tipos) + ")" : Consulta(q, tipos);
-    }
 
     string Especificacion(QuerySpecification q, List<string> tipos)
     {
@@ -126,7 +112,7 @@ sealed partial class Interprete
                 return "(" + Consulta(d.QueryExpression) + ")" + (d.Alias != null ? " AS " + Id(d.Alias.Value) : "");
             case OpenJsonTableReference o:
                 if (o.SchemaDeclarationItems.Count > 0) throw NoSoportado(o);
-                return "json_each(" + Expresion(o.Variable) + (o.RowPattern != null ? ", " + RutaJson(o.RowPattern) : "") + ")"
+                return "json_each(" + Expresion(o.Variable) + (o.RowPattern != null ? ", " + Expresion(o.RowPattern) : "") + ")"
                     + (o.Alias != null ? " AS " + Id(o.Alias.Value) : "");
             case JoinParenthesisTableReference p:
                 return "(" + Tabla(p.Join) + ")";
@@ -141,24 +127,12 @@ sealed partial class Interprete
             case UnqualifiedJoin u:
                 return u.UnqualifiedJoinType switch
                 {
-                    UnqualifiedJoinType.CrossJoin => Tabla(u.FirstTableReference) + " CROSS JOIN " + Tabla(u.SecondTableReference),
                     UnqualifiedJoinType.CrossApply when u.SecondTableReference is OpenJsonTableReference => Tabla(u.FirstTableReference) + " JOIN " + Tabla(u.SecondTableReference),
-                    UnqualifiedJoinType.OuterApply when u.SecondTableReference is OpenJsonTableReference => Tabla(u.FirstTableReference) + " LEFT JOIN " + Tabla(u.SecondTableReference) + " ON 1",
                     _ => throw NoSoportado(u),
                 };
             default:
                 throw NoSoportado(t);
         }
-    }
-
-    /// <summary>Ruta JSON sin el prefijo lax/strict de SQL Server.</summary>
-    string RutaJson(ScalarExpression ruta)
-    {
-        if (ruta is not StringLiteral s) return Expresion(ruta);
-        string r = s.Value.Trim();
-        foreach (var prefijo in new[] { "lax ", "strict " })
-            if (r.StartsWith(prefijo, Ci)) r = r[prefijo.Length..].Trim();
-        return Cadena(r);
     }
 
     #endregion
@@ -200,8 +174,6 @@ sealed partial class Interprete
             case BinaryExpression b: return Binaria(b);
             case ParenthesisExpression p: return "(" + Expresion(p.Expression) + ")";
             case FunctionCall f: return Funcion(f);
-            case LeftFunctionCall l: return $"substr({Expresion(l.Parameters[0])}, 1, {Expresion(l.Parameters[1])})";
-            case RightFunctionCall r: return $"substr({Expresion(r.Parameters[0])}, -({Expresion(r.Parameters[1])}))";
             case CastCall c: return Conversion(c.DataType, c.Parameter);
             case ConvertCall c: return Conversion(c.DataType, c.Parameter);
             case TryCastCall c: return Conversion(c.DataType, c.Parameter);
@@ -214,8 +186,6 @@ sealed partial class Interprete
                 return "CASE " + Expresion(s.InputExpression) + string.Concat(s.WhenClauses.Select(w => " WHEN " + Expresion(w.WhenExpression) + " THEN " + Expresion(w.ThenExpression)))
                     + (s.ElseExpression != null ? " ELSE " + Expresion(s.ElseExpression) : "") + " END";
             case CoalesceExpression c: return "coalesce(" + string.Join(", ", c.Expressions.Select(Expresion)) + ")";
-            case NullIfExpression n: return $"nullif({Expresion(n.FirstExpression)}, {Expresion(n.SecondExpression)})";
-            case IIfCall i: return $"iif({Predicado(i.Predicate)}, {Expresion(i.ThenExpression)}, {Expresion(i.ElseExpression)})";
             case ScalarSubquery s: return "(" + Consulta(s.QueryExpression) + ")";
             default: throw NoSoportado(e);
         }
@@ -265,12 +235,11 @@ sealed partial class Interprete
                     var t = Tipos.De(NombreTipo(e is CastCall c ? c.DataType : ((ConvertCall)e).DataType));
                     return t?.Clase == Clase.Texto ? true : t?.Clase is Clase.Entero or Clase.Decimal or Clase.Flotante ? false : null;
                 }
-            case LeftFunctionCall or RightFunctionCall: return true;
             case FunctionCall f:
                 return f.FunctionName.Value.ToLowerInvariant() switch
                 {
-                    "ltrim" or "rtrim" or "trim" or "upper" or "lower" or "replace" or "substring" or "concat" or "newid" or "json_value" => true,
-                    "len" or "count" or "charindex" or "year" or "month" or "day" or "datediff" or "abs" or "round" or "sum" or "avg" => false,
+                    "ltrim" or "rtrim" or "trim" or "replace" or "substring" or "concat" or "newid" or "json_value" => true,
+                    "len" or "count" or "abs" or "round" or "sum" => false,
                     _ => null,
                 };
             case BinaryExpression b:
@@ -290,27 +259,17 @@ sealed partial class Interprete
         var p = f.Parameters;
         string Arg(int i) => Expresion(p[i]);
         string Args() => string.Join(", ", p.Select(Expresion));
-        // dateadd/datediff/datepart reciben la parte de la fecha como identificador (day, month...).
-        string Parte() => Cadena(p[0] is ColumnReferenceExpression c ? c.MultiPartIdentifier.Identifiers[^1].Value : ((Literal)p[0]).Value);
         switch (nombre)
         {
             case "getdate" or "sysdatetime" or "current_timestamp": return "getdate()";
-            case "getutcdate" or "sysutcdatetime": return "getutcdate()";
             case "newid" or "newsequentialid": return "newid()";
             case "isnull": return $"ifnull({Arg(0)}, {Arg(1)})";
             case "len": return $"length(rtrim({Arg(0)}))";
-            case "datalength": return $"length(CAST({Arg(0)} AS BLOB))";
             case "substring": return $"substr({Args()})";
-            case "charindex": return p.Count == 2 ? $"instr({Arg(1)}, {Arg(0)})" : $"charindex({Args()})";
-            case "dateadd" or "datediff": return $"{nombre}({Parte()}, {Arg(1)}, {Arg(2)})";
-            case "datepart": return $"datepart({Parte()}, {Arg(1)})";
             case "scope_identity": return "@__identidad";
-            case "ident_current": return $"(SELECT seq FROM sqlite_sequence WHERE name = objnombre({Arg(0)}))";
             case "object_id":
                 return $"(SELECT object_id FROM [sys_objects] WHERE object_id = objid({Arg(0)})" + (p.Count > 1 ? $" AND type = trim({Arg(1)})" : "") + ")";
             case "db_name" when p.Count == 0: return "db_name()";
-            case "count_big": nombre = "count"; break;
-            case "ceiling": nombre = "ceil"; break;
         }
         string distinto = f.UniqueRowFilter == UniqueRowFilter.Distinct ? "DISTINCT " : "";
         string argumentos = p.Count == 1 && p[0] is ColumnReferenceExpression { ColumnType: ColumnType.Wildcard } ? "*" : Args();
@@ -358,8 +317,8 @@ sealed partial class Interprete
         {
             "scope_identity" => "decimal(38,0)",
             "count" => "int",
-            "row_number" or "rank" or "dense_rank" or "count_big" => "bigint",
-            "getdate" or "sysdatetime" or "getutcdate" => "datetime",
+            "row_number" => "bigint",
+            "getdate" or "sysdatetime" => "datetime",
             "newid" => "uniqueidentifier",
             "isnull" => TipoSugerido(f.Parameters[0]),
             _ => null,
@@ -529,20 +488,6 @@ sealed partial class Interprete
                 EjecutarSql($"CREATE {(i.Unique ? "UNIQUE " : "")}INDEX {Id(i.Name.Value)} ON {Id(NombreTabla(i.OnName, out _))} ({ColumnasIndice(i.Columns)})"
                     + (i.FilterPredicate != null ? " WHERE " + Predicado(i.FilterPredicate) : ""));
                 return true;
-            case DropIndexStatement d:
-                foreach (var c in d.DropIndexClauses)
-                {
-                    string indice = c switch { DropIndexClause x => x.Index.Value, BackwardsCompatibleDropIndexClause x => x.Index.ChildIdentifier.Value, _ => throw NoSoportado(c) };
-                    EjecutarSql($"DROP INDEX {(d.IsIfExists ? "IF EXISTS " : "")}{Id(indice)}");
-                }
-                return true;
-            case TruncateTableStatement t:
-                {
-                    string tabla = NombreTabla(t.TableName, out _);
-                    EjecutarSql($"DELETE FROM {Id(tabla)}");
-                    if (bd.TieneIdentidad(tabla)) EjecutarSql($"DELETE FROM sqlite_sequence WHERE name = {Cadena(tabla)}");
-                    return true;
-                }
             case CreateSchemaStatement c:
                 if (Consultar($"SELECT 1 FROM [sys_schemas] WHERE name = {Cadena(c.Name.Value)}").Filas.Count > 0)
                     throw new ErrorSql(2714, $"There is already an object named '{c.Name.Value}' in the database.");
