@@ -495,6 +495,16 @@ static class Catalogo
 {
     const string Filtro = "m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND m.name NOT LIKE '!_!_%' ESCAPE '!'";
 
+    /// <summary>sys.types: nombre, system_type_id y max_length de cada tipo.</summary>
+    static readonly (string nombre, long id, long largo)[] TiposSistema =
+    [
+        ("bigint", 127, 8), ("binary", 173, 8000), ("bit", 104, 1), ("char", 175, 8000), ("date", 40, 3), ("datetime", 61, 8), ("datetime2", 42, 8),
+        ("decimal", 106, 17), ("float", 62, 8), ("image", 34, 16), ("int", 56, 4), ("money", 60, 8), ("nchar", 239, 8000), ("ntext", 99, 16),
+        ("numeric", 108, 17), ("nvarchar", 231, 8000), ("real", 59, 4), ("smalldatetime", 58, 4), ("smallint", 52, 2), ("smallmoney", 122, 4),
+        ("text", 35, 16), ("time", 41, 5), ("tinyint", 48, 1), ("uniqueidentifier", 36, 16), ("varbinary", 165, 8000), ("varchar", 167, 8000),
+        ("xml", 241, -1), ("sysname", 231, 256),
+    ];
+
     public static readonly string[] Vistas =
     [
         $"""
@@ -550,13 +560,10 @@ static class Catalogo
             CASE i.origin WHEN 'u' THEN 1 ELSE 0 END AS is_unique_constraint
         FROM main.sqlite_master m JOIN pragma_index_list(m.name, 'main') i WHERE m.type = 'table' AND {Filtro}
         """,
-        """
+        $"""
         CREATE TEMP VIEW IF NOT EXISTS [sys_types] AS SELECT column1 COLLATE NOCASE AS name, column2 AS system_type_id,
             CASE column1 WHEN 'sysname' THEN 256 ELSE column2 END AS user_type_id, column3 AS max_length
-        FROM (VALUES ('bigint',127,8),('binary',173,8000),('bit',104,1),('char',175,8000),('date',40,3),('datetime',61,8),('datetime2',42,8),
-            ('decimal',106,17),('float',62,8),('image',34,16),('int',56,4),('money',60,8),('nchar',239,8000),('ntext',99,16),('numeric',108,17),
-            ('nvarchar',231,8000),('real',59,4),('smalldatetime',58,4),('smallint',52,2),('smallmoney',122,4),('text',35,16),('time',41,5),
-            ('tinyint',48,1),('uniqueidentifier',36,16),('varbinary',165,8000),('varchar',167,8000),('xml',241,-1),('sysname',231,256))
+        FROM (VALUES {string.Join(", ", TiposSistema.Select(t => $"('{t.nombre}', {t.id}, {t.largo})"))})
         """,
         """
         CREATE TEMP VIEW IF NOT EXISTS [sys_default_constraints] AS SELECT 0 AS object_id, '' AS name, 0 AS parent_object_id,
@@ -635,11 +642,5 @@ static class Catalogo
         };
     }
 
-    public static long IdTipo(string nombre) => nombre switch
-    {
-        "bigint" => 127, "binary" => 173, "bit" => 104, "char" => 175, "date" => 40, "datetime" => 61, "datetime2" => 42, "decimal" => 106,
-        "float" => 62, "image" => 34, "int" => 56, "money" => 60, "nchar" => 239, "ntext" => 99, "numeric" => 108, "nvarchar" => 231,
-        "real" => 59, "smalldatetime" => 58, "smallint" => 52, "smallmoney" => 122, "text" => 35, "time" => 41, "tinyint" => 48,
-        "uniqueidentifier" => 36, "varbinary" => 165, "varchar" => 167, "xml" => 241, _ => 0,
-    };
+    public static long IdTipo(string nombre) => TiposSistema.FirstOrDefault(t => t.nombre == nombre).id;
 }
