@@ -25,14 +25,8 @@ namespace ThoughtWorks.QRCode.Codec
 
         public QRCodeImagen Encode(string content)
         {
-            QRCodeGenerator.ECCLevel nivel;
-            switch (QRCodeErrorCorrect)
-            {
-                case ERROR_CORRECTION.L: nivel = QRCodeGenerator.ECCLevel.L; break;
-                case ERROR_CORRECTION.Q: nivel = QRCodeGenerator.ECCLevel.Q; break;
-                case ERROR_CORRECTION.H: nivel = QRCodeGenerator.ECCLevel.H; break;
-                default: nivel = QRCodeGenerator.ECCLevel.M; break;
-            }
+            // Same level names in both libraries.
+            QRCodeGenerator.ECCLevel nivel = Enum.Parse<QRCodeGenerator.ECCLevel>(QRCodeErrorCorrect.ToString());
 
             using (QRCodeGenerator generador = new QRCodeGenerator())
             using (QRCodeData datos = generador.CreateQrCode(content, nivel, requestedVersion: QRCodeVersion > 0 ? QRCodeVersion : -1))
