@@ -343,9 +343,9 @@ sealed partial class Interprete(Sesion sesion, BaseDatos bd, Respuesta respuesta
         return c;
     }
 
-    int EjecutarSql(string sql)
+    int EjecutarSql(string sql, params (string nombre, object valor)[] extra)
     {
-        using var c = Comando(sql);
+        using var c = Comando(sql, extra);
         return c.ExecuteNonQuery();
     }
 

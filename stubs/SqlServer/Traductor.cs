@@ -474,7 +474,7 @@ sealed partial class Interprete
                             if (e.IsIfExists && bd.TipoColumna("main", tabla, nombre) == null) continue;
                             EjecutarSql($"ALTER TABLE {Id(tabla)} DROP COLUMN {Id(nombre)}");
                         }
-                        else if (Consultar($"SELECT 1 FROM sqlite_master WHERE type = 'index' AND name = {Cadena(nombre)}").Filas.Count > 0)
+                        else if (Consultar("SELECT 1 FROM sqlite_master WHERE type = 'index' AND name = @__nombre", null, ("@__nombre", nombre)).Filas.Count > 0)
                             EjecutarSql($"DROP INDEX {Id(nombre)}");
                         else if (!e.IsIfExists)
                             throw new ErrorSql(3728, $"'{nombre}' is not a constraint.");
@@ -489,9 +489,9 @@ sealed partial class Interprete
                     + (i.FilterPredicate != null ? " WHERE " + Predicado(i.FilterPredicate) : ""));
                 return true;
             case CreateSchemaStatement c:
-                if (Consultar($"SELECT 1 FROM [sys_schemas] WHERE name = {Cadena(c.Name.Value)}").Filas.Count > 0)
+                if (Consultar("SELECT 1 FROM [sys_schemas] WHERE name = @__nombre", null, ("@__nombre", c.Name.Value)).Filas.Count > 0)
                     throw new ErrorSql(2714, $"There is already an object named '{c.Name.Value}' in the database.");
-                EjecutarSql($"INSERT INTO [__esquemas] (nombre) VALUES ({Cadena(c.Name.Value)})");
+                EjecutarSql("INSERT INTO [__esquemas] (nombre) VALUES (@__nombre)", ("@__nombre", c.Name.Value));
                 return true;
             default:
                 return false;
@@ -524,7 +524,7 @@ sealed partial class Interprete
         }
         EjecutarSql($"CREATE {(temporal ? "TEMP " : "")}TABLE {Id(tabla)} ({string.Join(", ", partes)})");
         if (identidad?.IdentityOptions.IdentitySeed is IntegerLiteral semilla && semilla.Value != "1")
-            EjecutarSql($"INSERT INTO sqlite_sequence (name, seq) VALUES ({Cadena(tabla)}, {long.Parse(semilla.Value) - 1})");
+            EjecutarSql("INSERT INTO sqlite_sequence (name, seq) VALUES (@__tabla, @__semilla)", ("@__tabla", tabla), ("@__semilla", long.Parse(semilla.Value) - 1));
     }
 
     /// <summary>Definición de una columna para CREATE TABLE o ALTER TABLE ADD (donde el DEFAULT
