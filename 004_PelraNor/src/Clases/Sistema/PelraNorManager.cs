@@ -167,7 +167,7 @@ namespace PelraNor.Clases.Sistema
         public static List<AppArchivoVersion> ObtenerArchivosDesdeCarpeta(string carpeta)
         {
             var archivos = new List<AppArchivoVersion>();
-            if (string.IsNullOrEmpty(carpeta) || !Directory.Exists(carpeta))
+            if (!Directory.Exists(carpeta))
             {
                 return archivos;
             }
