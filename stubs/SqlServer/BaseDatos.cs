@@ -170,14 +170,6 @@ sealed class BaseDatos
         catch (SqliteException) { throw new ErrorSql(2714, $"There is already an object named '{nombre}' in the database."); }
     }
 
-    public bool EliminarProcedimiento(string nombre)
-    {
-        using var c = Conexion.CreateCommand();
-        c.CommandText = "DELETE FROM [__procedimientos] WHERE nombre = @n";
-        c.Parameters.AddWithValue("@n", nombre);
-        return c.ExecuteNonQuery() > 0;
-    }
-
     /// <summary>Definición analizada de un procedimiento guardado, o null si no existe.</summary>
     public ProcedureStatementBody Procedimiento(string nombre)
     {
@@ -386,10 +378,7 @@ static class Funciones
         // NOCASE de SQLite solo iguala mayúsculas ASCII; la intercalación CI_AS de SQL Server
         // también iguala Ñ/ñ, É/é...
         c.CreateCollation("NOCASE", (a, b) => string.Compare(a, b, StringComparison.OrdinalIgnoreCase));
-        c.CreateFunction<object, object>("upper", v => v is string s ? s.ToUpperInvariant() : v is DBNull ? null : v, true);
-        c.CreateFunction<object, object>("lower", v => v is string s ? s.ToLowerInvariant() : v is DBNull ? null : v, true);
         c.CreateFunction("getdate", () => Tipos.TextoFecha(DateTime.Now), false);
-        c.CreateFunction("getutcdate", () => Tipos.TextoFecha(DateTime.UtcNow), false);
         c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
         c.CreateFunction("db_name", () => bd.Nombre, true);
         c.CreateFunction<object, object>("db_id", n => n is string s ? bd.Servidor.IdBase(s) : null, false);
@@ -399,18 +388,8 @@ static class Funciones
         c.CreateFunction<object, long>("isnumeric", v => v is long or double || v is string s && Tipos.Numero(s) != null ? 1 : 0, true);
         c.CreateFunction<object, object>("fechahora", v => v is null or DBNull ? null : Tipos.AVariable(v, "datetime"), true);
         c.CreateFunction<object, object>("abit", v => v is null or DBNull ? null : Tipos.AVariable(v, "bit"), true);
-        c.CreateFunction<object, object>("year", v => Parte("year", v), true);
-        c.CreateFunction<object, object>("month", v => Parte("month", v), true);
-        c.CreateFunction<object, object>("day", v => Parte("day", v), true);
-        c.CreateFunction<string, object, object>("datepart", Parte, true);
-        c.CreateFunction<string, object, object, object>("dateadd", SumarFecha, true);
-        c.CreateFunction<string, object, object, object>("datediff", DiferenciaFechas, true);
-        c.CreateFunction<object, object, object, object>("charindex", (a, b, i) =>
-            a is string x && b is string y ? (long)(y.IndexOf(x, Math.Max(0, (int)((long?)Tipos.Numero(i) ?? 1) - 1), StringComparison.OrdinalIgnoreCase) + 1) : null, true);
-        c.CreateFunction<object, object, object>("json_value", (j, r) => ValorJson(j, r, false), true);
-        c.CreateFunction<object, object, object>("json_query", (j, r) => ValorJson(j, r, true), true);
+        c.CreateFunction<object, object, object>("json_value", ValorJson, true);
         c.CreateFunction<object, long>("objid", n => Catalogo.IdObjeto(Catalogo.NombreObjeto(n as string)), true);
-        c.CreateFunction<object, string>("objnombre", n => Catalogo.NombreObjeto(n as string), true);
         c.CreateFunction<object, string>("esquema", n => Catalogo.Esquema(n as string), true);
         c.CreateFunction<object, string>("base", n => Catalogo.Base(n as string), true);
         c.CreateFunction<object, object>("tipo_nombre", t => Tipos.Partir(t as string).nombre, true);
@@ -473,78 +452,12 @@ static class Funciones
         return regex.IsMatch(v) ? 1L : 0L;
     }
 
-    static DateTime? Fecha(object v) => v is string s ? Tipos.LeerFecha(s) : null;
-
-    static object Parte(string parte, object v)
-    {
-        var f = Fecha(v);
-        if (f == null) return null;
-        return parte.ToLowerInvariant() switch
-        {
-            "year" or "yy" or "yyyy" => f.Value.Year,
-            "month" or "mm" or "m" => f.Value.Month,
-            "day" or "dd" or "d" => f.Value.Day,
-            "hour" or "hh" => f.Value.Hour,
-            "minute" or "mi" or "n" => f.Value.Minute,
-            "second" or "ss" or "s" => f.Value.Second,
-            "weekday" or "dw" => (long)f.Value.DayOfWeek + 1,
-            "dayofyear" or "dy" or "y" => f.Value.DayOfYear,
-            _ => throw new InvalidOperationException($"'{parte}' is not a recognized datepart option."),
-        };
-    }
-
-    static object SumarFecha(string parte, object n, object v)
-    {
-        var f = Fecha(v);
-        var k = Tipos.Numero(n);
-        if (f == null || k == null) return null;
-        int m = (int)k.Value;
-        var r = parte.ToLowerInvariant() switch
-        {
-            "year" or "yy" or "yyyy" => f.Value.AddYears(m),
-            "month" or "mm" or "m" => f.Value.AddMonths(m),
-            "day" or "dd" or "d" or "dayofyear" or "dy" or "y" or "weekday" or "dw" => f.Value.AddDays(m),
-            "week" or "wk" or "ww" => f.Value.AddDays(7 * m),
-            "hour" or "hh" => f.Value.AddHours(m),
-            "minute" or "mi" or "n" => f.Value.AddMinutes(m),
-            "second" or "ss" or "s" => f.Value.AddSeconds(m),
-            "millisecond" or "ms" => f.Value.AddMilliseconds(m),
-            _ => throw new InvalidOperationException($"'{parte}' is not a recognized dateadd option."),
-        };
-        return Tipos.TextoFecha(r);
-    }
-
-    static object DiferenciaFechas(string parte, object a, object b)
-    {
-        var f1 = Fecha(a);
-        var f2 = Fecha(b);
-        if (f1 == null || f2 == null) return null;
-        DateTime x = f1.Value, y = f2.Value;
-        return parte.ToLowerInvariant() switch
-        {
-            "year" or "yy" or "yyyy" => (long)(y.Year - x.Year),
-            "month" or "mm" or "m" => (long)((y.Year - x.Year) * 12 + y.Month - x.Month),
-            "day" or "dd" or "d" => (long)(y.Date - x.Date).TotalDays,
-            "hour" or "hh" => (long)(Truncar(y, TimeSpan.TicksPerHour) - Truncar(x, TimeSpan.TicksPerHour)) / TimeSpan.TicksPerHour,
-            "minute" or "mi" or "n" => (long)(Truncar(y, TimeSpan.TicksPerMinute) - Truncar(x, TimeSpan.TicksPerMinute)) / TimeSpan.TicksPerMinute,
-            "second" or "ss" or "s" => (long)(Truncar(y, TimeSpan.TicksPerSecond) - Truncar(x, TimeSpan.TicksPerSecond)) / TimeSpan.TicksPerSecond,
-            "millisecond" or "ms" => (long)(y - x).TotalMilliseconds,
-            _ => throw new InvalidOperationException($"'{parte}' is not a recognized datediff option."),
-        };
-    }
-
-    static long Truncar(DateTime f, long unidad) => f.Ticks / unidad * unidad;
-
     /// <summary>
-    /// JSON_VALUE (un escalar como texto, null para objetos y arreglos) y JSON_QUERY (el objeto o
-    /// arreglo como texto) con rutas $.a.b[0] en modo lax.
+    /// JSON_VALUE: un escalar como texto (null para objetos y arreglos), con rutas $.a.b[0].
     /// </summary>
-    static object ValorJson(object json, object ruta, bool consulta)
+    static object ValorJson(object json, object ruta)
     {
         if (json is not string texto || ruta is not string r) return null;
-        r = r.Trim();
-        if (r.StartsWith("strict ", StringComparison.OrdinalIgnoreCase)) r = r[7..].Trim();
-        if (r.StartsWith("lax ", StringComparison.OrdinalIgnoreCase)) r = r[4..].Trim();
         JsonElement e;
         try { e = JsonDocument.Parse(texto).RootElement; }
         catch (JsonException) { throw new InvalidOperationException("JSON text is not properly formatted."); }
@@ -562,8 +475,6 @@ static class Funciones
                 if (e.ValueKind != JsonValueKind.Object || !e.TryGetProperty(nombre, out e)) return null;
             }
         }
-        bool compuesto = e.ValueKind is JsonValueKind.Object or JsonValueKind.Array;
-        if (consulta) return compuesto ? e.GetRawText() : null;
         return e.ValueKind switch
         {
             JsonValueKind.String => e.GetString(),
@@ -583,6 +494,16 @@ static class Funciones
 static class Catalogo
 {
     const string Filtro = "m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND m.name NOT LIKE '!_!_%' ESCAPE '!'";
+
+    /// <summary>sys.types: nombre, system_type_id y max_length de cada tipo.</summary>
+    static readonly (string nombre, long id, long largo)[] TiposSistema =
+    [
+        ("bigint", 127, 8), ("binary", 173, 8000), ("bit", 104, 1), ("char", 175, 8000), ("date", 40, 3), ("datetime", 61, 8), ("datetime2", 42, 8),
+        ("decimal", 106, 17), ("float", 62, 8), ("image", 34, 16), ("int", 56, 4), ("money", 60, 8), ("nchar", 239, 8000), ("ntext", 99, 16),
+        ("numeric", 108, 17), ("nvarchar", 231, 8000), ("real", 59, 4), ("smalldatetime", 58, 4), ("smallint", 52, 2), ("smallmoney", 122, 4),
+        ("text", 35, 16), ("time", 41, 5), ("tinyint", 48, 1), ("uniqueidentifier", 36, 16), ("varbinary", 165, 8000), ("varchar", 167, 8000),
+        ("xml", 241, -1), ("sysname", 231, 256),
+    ];
 
     public static readonly string[] Vistas =
     [
@@ -611,11 +532,6 @@ static class Catalogo
             esquema(m.name) AS CONSTRAINT_SCHEMA, 'PK_' || base(m.name) COLLATE NOCASE AS CONSTRAINT_NAME
         FROM main.sqlite_master m JOIN pragma_table_info(m.name, 'main') p WHERE m.type = 'table' AND p.pk > 0 AND {Filtro}
         """,
-        "CREATE TEMP VIEW IF NOT EXISTS [is_key_column_usage] AS SELECT *, 1 AS ORDINAL_POSITION FROM [is_constraint_column_usage]",
-        """
-        CREATE TEMP VIEW IF NOT EXISTS [is_routines] AS SELECT db_name() AS ROUTINE_CATALOG, esquema(nombre) COLLATE NOCASE AS ROUTINE_SCHEMA,
-            base(nombre) COLLATE NOCASE AS ROUTINE_NAME, 'PROCEDURE' AS ROUTINE_TYPE, definicion AS ROUTINE_DEFINITION FROM main.[__procedimientos]
-        """,
         """
         CREATE TEMP VIEW IF NOT EXISTS [sys_schemas] AS SELECT 1 AS schema_id, 'dbo' COLLATE NOCASE AS name UNION ALL SELECT 2, 'guest'
             UNION ALL SELECT 3, 'INFORMATION_SCHEMA' UNION ALL SELECT 4, 'sys' UNION ALL SELECT rowid + 4, nombre FROM main.[__esquemas]
@@ -630,7 +546,6 @@ static class Catalogo
             'P', 'SQL_STORED_PROCEDURE', getdate(), getdate() FROM main.[__procedimientos] p
         """,
         "CREATE TEMP VIEW IF NOT EXISTS [sys_tables] AS SELECT * FROM [sys_objects] WHERE type = 'U'",
-        "CREATE TEMP VIEW IF NOT EXISTS [sys_procedures] AS SELECT * FROM [sys_objects] WHERE type = 'P'",
         $"""
         CREATE TEMP VIEW IF NOT EXISTS [sys_columns] AS SELECT objid(m.name) AS object_id, p.name COLLATE NOCASE AS name, p.cid + 1 AS column_id,
             tipo_id(p.type) AS system_type_id, tipo_id(p.type) AS user_type_id, tipo_bytes(p.type) AS max_length,
@@ -645,13 +560,10 @@ static class Catalogo
             CASE i.origin WHEN 'u' THEN 1 ELSE 0 END AS is_unique_constraint
         FROM main.sqlite_master m JOIN pragma_index_list(m.name, 'main') i WHERE m.type = 'table' AND {Filtro}
         """,
-        """
+        $"""
         CREATE TEMP VIEW IF NOT EXISTS [sys_types] AS SELECT column1 COLLATE NOCASE AS name, column2 AS system_type_id,
             CASE column1 WHEN 'sysname' THEN 256 ELSE column2 END AS user_type_id, column3 AS max_length
-        FROM (VALUES ('bigint',127,8),('binary',173,8000),('bit',104,1),('char',175,8000),('date',40,3),('datetime',61,8),('datetime2',42,8),
-            ('decimal',106,17),('float',62,8),('image',34,16),('int',56,4),('money',60,8),('nchar',239,8000),('ntext',99,16),('numeric',108,17),
-            ('nvarchar',231,8000),('real',59,4),('smalldatetime',58,4),('smallint',52,2),('smallmoney',122,4),('text',35,16),('time',41,5),
-            ('tinyint',48,1),('uniqueidentifier',36,16),('varbinary',165,8000),('varchar',167,8000),('xml',241,-1),('sysname',231,256))
+        FROM (VALUES {string.Join(", ", TiposSistema.Select(t => $"('{t.nombre}', {t.id}, {t.largo})"))})
         """,
         """
         CREATE TEMP VIEW IF NOT EXISTS [sys_default_constraints] AS SELECT 0 AS object_id, '' AS name, 0 AS parent_object_id,
@@ -730,11 +642,5 @@ static class Catalogo
         };
     }
 
-    public static long IdTipo(string nombre) => nombre switch
-    {
-        "bigint" => 127, "binary" => 173, "bit" => 104, "char" => 175, "date" => 40, "datetime" => 61, "datetime2" => 42, "decimal" => 106,
-        "float" => 62, "image" => 34, "int" => 56, "money" => 60, "nchar" => 239, "ntext" => 99, "numeric" => 108, "nvarchar" => 231,
-        "real" => 59, "smalldatetime" => 58, "smallint" => 52, "smallmoney" => 122, "text" => 35, "time" => 41, "tinyint" => 48,
-        "uniqueidentifier" => 36, "varbinary" => 165, "varchar" => 167, "xml" => 241, _ => 0,
-    };
+    public static long IdTipo(string nombre) => TiposSistema.FirstOrDefault(t => t.nombre == nombre).id;
 }

@@ -133,7 +133,6 @@ namespace PelraNor.Clases.Sistema
         public static string RutaInstalacion
         {
             get { return ObtenerConfiguracion().RutaInstalacion; }
-            set { ObtenerConfiguracion().RutaInstalacion = value; }
         }
 
         public static IdentificadorApp IdentificadorApp
@@ -168,7 +167,7 @@ namespace PelraNor.Clases.Sistema
         public static List<AppArchivoVersion> ObtenerArchivosDesdeCarpeta(string carpeta)
         {
             var archivos = new List<AppArchivoVersion>();
-            if (string.IsNullOrEmpty(carpeta) || !Directory.Exists(carpeta))
+            if (!Directory.Exists(carpeta))
             {
                 return archivos;
             }
