@@ -146,6 +146,7 @@ namespace RalnoNex.Tests.Pac
         [Fact]
         public void GenerarReporte_CuentaLosTimbresDelEmisorEnElPeriodo()
         {
+            ComprobanteManager.VerificarRegistroCliente(new Emisor { RFC = PacStandInFixture.RfcEmisor });
             var finkok = new STFinkok(null);
             DateTime desde = DateTime.Today, hasta = DateTime.Now.AddMinutes(5);
             int antes = finkok.GenerarReporte(desde, hasta, PacStandInFixture.RfcEmisor, out string error).Length;
