@@ -48,9 +48,17 @@ namespace RalnoNex.Tests.Pac
             Assert.Equal("Comprobante timbrado satisfactoriamente", respuesta.TipoExcepcion);
 
             // Sin base de datos: TimbradoDummyLocal deja fuera ActualizarSello y GuardarComplemento.
+            ComprobanteObj comprobante;
             ComprobanteManager.TimbradoDummyLocal = true;
-            ComprobanteManager.VersionCFDIActual = 4.0m;
-            var comprobante = respuesta.AgregarTimbreFiscal(new ComprobanteObj(), RalnoNex.Enums.PAC.PACFk10852);
+            try
+            {
+                ComprobanteManager.VersionCFDIActual = 4.0m;
+                comprobante = respuesta.AgregarTimbreFiscal(new ComprobanteObj(), RalnoNex.Enums.PAC.PACFk10852);
+            }
+            finally
+            {
+                ComprobanteManager.TimbradoDummyLocal = false;
+            }
 
             var timbre = Assert.IsType<TimbreFiscalDigitalObj>(Assert.Single(comprobante.Complemento.Items));
             Assert.Equal("5E2D6AFF-2DD7-43D1-83D3-14C1ACA396D9", timbre.UUID);
