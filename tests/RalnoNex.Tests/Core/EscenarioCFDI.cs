@@ -138,24 +138,16 @@ namespace RalnoNex.Tests.Core
     /// </summary>
     internal static class EscenarioCFDI
     {
-        private static readonly object candado = new object();
-        private static ConfiguracionPrueba configuracion;
-
         public static string RutaXSLT33 => Path.Combine(AppContext.BaseDirectory, "SAT", "v33", "cadenaoriginal_3_3.xslt");
 
-        /// <summary>Establece la sesión una vez por proceso y fija la versión de CFDI.</summary>
-        public static ConfiguracionPrueba IniciarSesion(decimal versionCFDI)
+        /// <summary>
+        /// Establece la sesión con la configuración de prueba y fija la versión de CFDI: cada prueba la deja como la
+        /// necesita, sea cual sea la que dejó la prueba anterior.
+        /// </summary>
+        public static void IniciarSesion(decimal versionCFDI)
         {
-            lock (candado)
-            {
-                if (configuracion == null)
-                {
-                    configuracion = new ConfiguracionPrueba();
-                    SesionManager.EstablecerConfiguracion(configuracion);
-                }
-            }
+            SesionManager.EstablecerConfiguracion(new ConfiguracionPrueba());
             ComprobanteManager.VersionCFDIActual = versionCFDI;
-            return configuracion;
         }
 
         public static Emisor CrearEmisor()
