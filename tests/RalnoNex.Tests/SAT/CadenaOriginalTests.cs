@@ -6,8 +6,8 @@ using RalnoNex.Clases;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
 using RalnoNex.SAT.v33;
-using RalnoNex.SAT.v40;
 using Xunit;
+using static RalnoNex.Tests.Core.EscenarioCFDI;
 
 namespace RalnoNex.Tests.Sat
 {
@@ -88,65 +88,27 @@ namespace RalnoNex.Tests.Sat
             }
         }
 
+        /// <summary>La factura de EscenarioCFDI (emisor, receptor, serie y folio) con una fecha fija.</summary>
+        private static ComprobanteObj FacturaDel6DeMayo()
+        {
+            var comprobante = CrearFactura(4.0m);
+            comprobante.Fecha = new DateTime(2024, 5, 6, 7, 8, 9);
+            return comprobante;
+        }
+
         [Fact]
         public void CadenaOriginal40_TrasladoExento_SinTasaNiImporteNiTotalTrasladados()
         {
-            int mxn = (int)c_Moneda.MXN;
-            var comprobante = new Comprobante40
-            {
-                Fecha = new DateTime(2024, 5, 6, 7, 8, 9),
-                FormaPago = c_FormaPago.Efectivo,
-                NoCertificado = "30001000000500003416",
-                Moneda = c_Moneda.MXN,
-                SubTotal = 1000m,
-                Total = 1000m,
-                TipoDeComprobante = c_TipoDeComprobante.I,
-                Exportacion = c_Exportacion.Item01,
-                MetodoPago = c_MetodoPago.PUE,
-                LugarExpedicion = 26015,
-                Emisor = new ComprobanteEmisor { Rfc = "EKU9003173C9", Nombre = "ESCUELA KEMPER URGATE", RegimenFiscal = c_RegimenFiscal.GeneralDeLeyPersonasMorales },
-                Receptor = new ComprobanteReceptor40 { Rfc = "URE180429TM6", Nombre = "UNIVERSIDAD ROBOTICA ESPAÑOLA", DomicilioFiscalReceptor = "86991", RegimenFiscalReceptor = c_RegimenFiscal.GeneralDeLeyPersonasMorales, UsoCFDI = c_UsoCFDI.G03 },
-                Conceptos = new[]
-                {
-                    new ComprobanteConcepto40
-                    {
-                        ClaveProdServ = "85121800", Cantidad = 1m, ClaveUnidad = "E48", Descripcion = "Consulta", ValorUnitario = 1000m, Importe = 1000m,
-                        ObjetoImp = c_ObjetoImp.Item02, c_MonedaComprobante = mxn,
-                        Impuestos = new ComprobanteConceptoImpuestos
-                        {
-                            Traslados = new[] { new ComprobanteConceptoImpuestosTraslado { Base = 1000m, Impuesto = c_Impuesto.IVA, TipoFactor = c_TipoFactor.Exento, c_MonedaComprobante = mxn } }
-                        }
-                    }
-                },
-                Impuestos = new ComprobanteImpuestos40
-                {
-                    Traslados = new[] { new ComprobanteImpuestosTraslado40 { Base = 1000m, Impuesto = c_Impuesto.IVA, TipoFactor = c_TipoFactor.Exento, c_MonedaComprobante = mxn } }
-                }
-            };
+            var comprobante = FacturaDel6DeMayo();
+            comprobante.Conceptos.Add(CrearConcepto(1, 1000m, "Consulta", (TipoImpuesto.Exento, 0m)));
+            comprobante.ActualizarTotalesEImpuestos();
 
-            string cadena = ComprobanteManager.GenerarCadenaOriginalCadenaXML(SerializacionSATTests.Serializar(comprobante, "http://www.sat.gob.mx/cfd/4"), RutaXslt40);
+            string cadena = ComprobanteManager.GenerarCadenaOriginalCadenaXML(comprobante.GenerarXML(), RutaXslt40);
 
-            Assert.Equal("||4.0|2024-05-06T07:08:09|01|30001000000500003416|1000.00|MXN|1000.00|I|01|PUE|26015" +
-                "|EKU9003173C9|ESCUELA KEMPER URGATE|601|URE180429TM6|UNIVERSIDAD ROBOTICA ESPAÑOLA|86991|601|G03" +
-                "|85121800|1.000000|E48|Consulta|1000.000000|1000.00|02|1000.00|002|Exento" +
+            Assert.Equal("||4.0|A|15|2024-05-06T07:08:09|01||1000.00|MXN|1000.00|I|01|PUE|64000" +
+                "|EKU9003173C9|ESCUELA KEMPER URGATE|601|IIA040805DZ4|INDISTRIA ILUMINADORA DE ALMACENES|62661|601|G03" +
+                "|01010101|1.000000|H87|Pieza|Consulta|1000.000000|1000.00|02|1000.00|002|Exento" +
                 "|1000.00|002|Exento||", cadena);
-        }
-
-        private static ComprobanteObj ComprobanteNuevo()
-        {
-            // GenerarXMLBase lee el PAC de la sesión: sólo hace falta una sesión de aplicación
-            if (!SesionManagerBase.Instanciado)
-                SesionManagerBase.EstablecerConfiguracionBasicaApp(false, Entorno.Desarrollo, string.Empty, string.Empty);
-            ComprobanteManager.VersionCFDIActual = 4.0m;
-
-            var emisor = new Emisor { RFC = "EKU9003173C9", Nombre = "ESCUELA KEMPER URGATE", DomicilioFiscal = new Ubicacion { CodigoPostal = "26015" } };
-            var comprobante = new ComprobanteObj(emisor) { Fecha = new DateTime(2024, 5, 6, 7, 8, 9) };
-            comprobante.Receptor.RFC = "URE180429TM6";
-            comprobante.Receptor.Nombre = "UNIVERSIDAD ROBOTICA ESPAÑOLA";
-            comprobante.Receptor.RegimenFiscal = c_RegimenFiscal.GeneralDeLeyPersonasMorales;
-            comprobante.Receptor.UsoCFDI = c_UsoCFDI.G03;
-            comprobante.Receptor.Domicilio = new Ubicacion { CodigoPostal = "86991" };
-            return comprobante;
         }
 
         [Fact]
@@ -156,7 +118,7 @@ namespace RalnoNex.Tests.Sat
             var pago = new PagosPagoObj { FechaPago = new DateTime(2024, 5, 10, 12, 0, 0), FormaDePago = c_FormaPago.TransferenciaElectronica, Moneda = c_Moneda.MXN, Monto = 116m, DoctosRelacionados = new List<DoctoRelacionadoObj>() };
             pago.DoctosRelacionados.Add(new DoctoRelacionadoObj { IdDocumento = "4A1B43E2-1183-4AD4-A3DE-C2DA787AE56A", Serie = "A", Folio = "7", Moneda = c_Moneda.MXN, NumParcialidad = 1, ImporteSaldoAnt = 116m, ImportePagado = 116m, ImporteSaldoInsoluto = 0m });
             var complementoPago = new ComplementoPagoObj { Pagos = new List<PagosPagoObj> { pago }, PropiedadesJsonStr = "{\"PagosTotales\":{\"MontoTotalPagos\":116}}" };
-            var comprobante = ComprobanteNuevo();
+            var comprobante = FacturaDel6DeMayo();
             comprobante.Subtotal = 0;
             comprobante.Moneda = c_Moneda.XXX;
             comprobante.Total = 0;
@@ -170,7 +132,7 @@ namespace RalnoNex.Tests.Sat
             string cadena = ComprobanteManager.GenerarCadenaOriginalCadenaXML(xml, RutaXslt40);
 
             Assert.Contains("<pago20:Pagos Version=\"2.0\"><pago20:Totales MontoTotalPagos=\"116.00\" />", xml);
-            Assert.StartsWith("||4.0|2024-05-06T07:08:09||0|XXX|0|P|01|26015|", cadena);
+            Assert.StartsWith("||4.0|A|15|2024-05-06T07:08:09||0|XXX|0|P|01|64000|", cadena);
             Assert.EndsWith("|84111506|1|ACT|Pago|0|0|01" +
                 "|2.0|116.00" +
                 "|2024-05-10T12:00:00|03|MXN|116.00" +
@@ -180,7 +142,7 @@ namespace RalnoNex.Tests.Sat
         [Fact]
         public void CadenaOriginal40_ConCartaPorte31()
         {
-            var comprobante = ComprobanteNuevo();
+            var comprobante = FacturaDel6DeMayo();
             var concepto = new Concepto(2, "Pieza", "Tornillo", 200m, 100m) { ClaveProdServ = "31161500", ClaveUnidad = "H87" };
             concepto.TasasImpuesto.Add(new Tuple<TipoImpuesto, decimal, decimal>(TipoImpuesto.IVA, 16m, 0m));
             comprobante.Conceptos.Add(concepto);
@@ -202,7 +164,7 @@ namespace RalnoNex.Tests.Sat
 
             string cadena = ComprobanteManager.GenerarCadenaOriginalCadenaXML(comprobante.GenerarXML(), RutaXslt40);
 
-            Assert.StartsWith("||4.0|2024-05-06T07:08:09|01||200.00|MXN|232.00|I|01|PUE|26015|", cadena);
+            Assert.StartsWith("||4.0|A|15|2024-05-06T07:08:09|01||200.00|MXN|232.00|I|01|PUE|64000|", cadena);
             Assert.EndsWith("|32.00" +
                 "|3.1|CCC1A2B3-C4D5-4E6F-8A9B-0C1D2E3F4A5B|No|120.5" +
                 "|Origen|OR000001|EKU9003173C9|2024-05-06T08:00:00|COA|MEX|26015" +

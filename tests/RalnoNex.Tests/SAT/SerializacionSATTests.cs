@@ -21,7 +21,7 @@ namespace RalnoNex.Tests.Sat
         private static readonly XNamespace Cfd4 = "http://www.sat.gob.mx/cfd/4";
         private static readonly XNamespace Cfd3 = "http://www.sat.gob.mx/cfd/3";
 
-        internal static string Serializar<T>(T comprobante, XNamespace espacio)
+        private static string Serializar<T>(T comprobante, XNamespace espacio)
         {
             var namespaces = new XmlSerializerNamespaces();
             namespaces.Add("cfdi", espacio.NamespaceName);
