@@ -26,13 +26,14 @@ namespace RalnoNex.Tests.Core
 
     /// <summary>
     /// La configuración que el programa que usa la librería le entrega a SesionManager: valores
-    /// fijos, y lo que SesionManager manda guardar queda a la vista.
+    /// fijos (modo, entorno y usuario a elección de quien la crea), y lo que SesionManager manda
+    /// guardar queda a la vista.
     /// </summary>
     internal sealed class ConfiguracionPrueba : IConfiguracion
     {
-        public Usuario Usuario => null;
-        public bool ModoDebug => true;
-        public Entorno Entorno => Entorno.Desarrollo;
+        public Usuario Usuario { get; init; }
+        public bool ModoDebug { get; init; } = true;
+        public Entorno Entorno { get; init; } = Entorno.Desarrollo;
         public PAC PACSeleccionado => PAC.PACFk10852;
         public bool EsConexionLocal => true;
         public string SEFELConnectionString => "Server=127.0.0.1;Database=RENDALOR;User Id=sa;Password=x";
@@ -65,8 +66,13 @@ namespace RalnoNex.Tests.Core
 
         public object[] DatosCorreoGuardados { get; private set; }
 
-        public void LlenarSesionManager() => SesionManager.LlenarPropiedades(this);
-        public void LlenarSesionManager(object contexto) => SesionManager.LlenarPropiedades(this);
+        public void LlenarSesionManager()
+        {
+            SesionManager.LlenarPropiedades(this);
+            SesionManager.Usuario = Usuario;
+        }
+
+        public void LlenarSesionManager(object contexto) => LlenarSesionManager();
         public void EstablecerContexto(object contexto) { }
         public void GuardarConfigTimbres(double timbresMaximo, double timbresMinimo, double timbresOptimo, bool notificarTimbresMinimo, string correoNotiTimbresMinimo) { }
         public void GuardarConsumoTimbrePendiente(string consumoTimbrePendiente) { }

@@ -10,7 +10,7 @@ using RalnoNex.Clases;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
-using RalnoNex.Interfaces;
+using RalnoNex.Tests.Core;
 using Xunit;
 
 namespace RalnoNex.Tests.Pac
@@ -69,7 +69,7 @@ namespace RalnoNex.Tests.Pac
         /// </summary>
         public void EstablecerSesion()
         {
-            SesionManager.EstablecerConfiguracion(new ConfiguracionPruebasPac());
+            SesionManager.EstablecerConfiguracion(new ConfiguracionPrueba { ModoDebug = false, Entorno = Entorno.Produccion, Usuario = new Usuario { IdUsuarioServidor = 1 } });
             ComprobanteManager.VersionCFDIActual = 4.0m;
             ComprobanteManager.UrlBasePAC = Url;
             ComprobanteManager.FuncionObtenerEstatusSATEspecialSTFinkok = null;
@@ -182,62 +182,5 @@ namespace RalnoNex.Tests.Pac
             + "<cfdi:Impuestos TotalImpuestosTrasladados=\"{Iva}\"><cfdi:Traslados>"
             + "<cfdi:Traslado Base=\"{SubTotal}\" Impuesto=\"002\" TipoFactor=\"Tasa\" TasaOCuota=\"0.160000\" Importe=\"{Iva}\"/>"
             + "</cfdi:Traslados></cfdi:Impuestos></cfdi:Comprobante>";
-    }
-
-    /// <summary>
-    /// La configuración que la aplicación da a SesionManager: Finkok en producción, usuario del servidor 1, sin BD
-    /// </summary>
-    public class ConfiguracionPruebasPac : IConfiguracion
-    {
-        public Usuario Usuario { get; } = new Usuario { IdUsuarioServidor = 1 };
-        public bool ModoDebug => false;
-        public Entorno Entorno => Entorno.Produccion;
-        public Enums.PAC PACSeleccionado => Enums.PAC.PACFk10852;
-        public bool EsConexionLocal => true;
-        public string SEFELConnectionString => null;
-        public string SEFELServidorConnectionString => null;
-        public string SEFELConnectionStringUsuario => null;
-        public string SEFELServidorConnectionStringUsuario => null;
-        public bool MSDTCConfigurado => true;
-        public string EmailContrasenia => null;
-        public string EmailCorreo => null;
-        public byte EmailIdModoAtachImagenes => 0;
-        public int EmailPuerto => 0;
-        public string EmailServidorSMTP => null;
-        public bool EmailSSL => false;
-        public string EmailUsuario => null;
-        public double TimbresMaximo => 100;
-        public double TimbresOptimo => 50;
-        public double TimbresMinimo => 10;
-        public string TimbresCorreoNotiMinimo => null;
-        public bool TimbresNotificarMinimo => false;
-        public string GuidUsuarioServidor => "5D2C6E1A-3B7F-4C2E-9A1D-0F4E8B6C2A71";
-        public bool RDLCRepComprobantePredeterminado => true;
-        public string ArchivoRepComprobanteRDLC => null;
-        public bool RDLCRepPedidoPredeterminado => true;
-        public string ArchivoRepPedidoRDLC => null;
-        public bool RDLCRepCotizacionPredeterminado => true;
-        public string ArchivoRepCotizacionRDLC => null;
-        public string ConsumoTimbrePendiente => null;
-        public string ConfigWSFEM => null;
-        public string CorreoSoporte => null;
-
-        public void LlenarSesionManager()
-        {
-            SesionManager.LlenarPropiedades(this);
-            SesionManager.Usuario = Usuario;
-        }
-
-        public void LlenarSesionManager(object contexto) => LlenarSesionManager();
-        public void EstablecerContexto(object contexto) { }
-        public void GuardarConfigTimbres(double timbresMaximo, double timbresMinimo, double timbresOptimo, bool notificarTimbresMinimo, string correoNotiTimbresMinimo) { }
-        public void GuardarConsumoTimbrePendiente(string consumoTimbrePendiente) { }
-        public void GuardarDatosCorreo(string correo, string usuario, string contrasenia, string servidorSMTP, bool sSL, int puerto, byte modoAtachImagenes) { }
-        public void GuardarConfigWSFEM(string configWSFEM) { }
-        public void GuardarMSDTCConfigurado(bool mSDTCConfigurado) { }
-        public void GuardarConexiones(bool esConexionLocal, string cadenaConexion, string cadenaConexionServidor) { }
-        public void GuardarConfigUsuarioServidor(string guidUsuarioServidor, Enums.PAC pAC) { }
-        public void GuardarConfigRDLC(bool rDLCRepComprobantePredeterminado, string archivoRepComprobanteRDLC, bool rDLCRepPedidoPredeterminado, string archivoRepPedidoRDLC, bool rDLCRepCotizacionPredeterminado, string archivoRepCotizacionRDLC, string nombreArchivoComp = null, string nombreArchivoPed = null, string nombreArchivoCot = null) { }
-        public void GuardarSEFELConnectionString(string cadenaConexionP) { }
     }
 }
