@@ -99,6 +99,7 @@ namespace RalnoNex.Tests.Core
 
         public byte[] ArchivoCER { get; }
         public byte[] ArchivoKEY { get; }
+        /// <summary>El certificado del .cer con su llave privada.</summary>
         public X509Certificate2 Certificado { get; }
         /// <summary>Un certificado de FIEL de la misma persona: el sujeto sin sucursal (OU).</summary>
         public byte[] ArchivoCERFIEL { get; }
@@ -113,8 +114,11 @@ namespace RalnoNex.Tests.Core
                 ArchivoCER = CrearCertificado(rsa, "Sucursal Matriz");
                 ArchivoCERFIEL = CrearCertificado(rsa, null);
                 ArchivoKEY = rsa.ExportEncryptedPkcs8PrivateKey(Contrasenia, new PbeParameters(PbeEncryptionAlgorithm.Aes256Cbc, HashAlgorithmName.SHA256, 2048));
+                using (X509Certificate2 publico = X509CertificateLoader.LoadCertificate(ArchivoCER))
+                {
+                    Certificado = publico.CopyWithPrivateKey(rsa);
+                }
             }
-            Certificado = X509CertificateLoader.LoadCertificate(ArchivoCER);
         }
 
         private static byte[] CrearCertificado(RSA rsa, string sucursal)

@@ -26,14 +26,13 @@ namespace RalnoNex.Tests.Pac
 
     /// <summary>
     /// Arranca el stand-in del PAC (stubs/Pac) en un puerto libre de 127.0.0.1 con las hojas XSLT de la salida de la
-    /// librería, crea el CSD de prueba del emisor y deja la sesión como la deja quien usa la librería, con
+    /// librería, guarda el CSD de prueba del emisor en .pfx y deja la sesión como la deja quien usa la librería, con
     /// ComprobanteManager.UrlBasePAC apuntando al stand-in.
     /// </summary>
     public class PacStandInFixture : IDisposable
     {
-        public const string RfcEmisor = "EKU9003173C9";
+        public const string RfcEmisor = CSDPrueba.RFC;
         public const string RfcReceptor = "URE180429TM6";
-        public const string NoCertificadoEmisor = "30001000000500003416";
         public const string UsuarioPAC = "usuario.pruebas@correo.example";
         public const string ContraseniaPAC = "CONTRASENIA_PRUEBAS";
 
@@ -43,12 +42,7 @@ namespace RalnoNex.Tests.Pac
         public string Url { get; }
 
         /// <summary>
-        /// CSD de prueba del emisor (con su llave privada); el sujeto lleva el RFC como los del SAT
-        /// </summary>
-        public X509Certificate2 CertificadoEmisor { get; }
-
-        /// <summary>
-        /// El mismo certificado en .pfx sin contraseña, como lo pide la firma del contrato
+        /// El CSD de prueba del emisor (CSDPrueba) en .pfx sin contraseña, como lo pide la firma del contrato
         /// </summary>
         public string RutaPfxEmisor { get; }
 
@@ -57,9 +51,8 @@ namespace RalnoNex.Tests.Pac
             pac = new Sustituto("Pac", @"^Pac escuchando en (http://127\.0\.0\.1:\d+)/", "0", Path.Combine(AppContext.BaseDirectory, "SAT"));
             Url = pac.Escucha;
 
-            CertificadoEmisor = CrearCsd(RfcEmisor, "ESCUELA KEMPER URGATE", NoCertificadoEmisor);
             RutaPfxEmisor = Path.Combine(Path.GetTempPath(), $"csd-{Guid.NewGuid()}.pfx");
-            File.WriteAllBytes(RutaPfxEmisor, CertificadoEmisor.Export(X509ContentType.Pkcs12));
+            File.WriteAllBytes(RutaPfxEmisor, CSDPrueba.Instancia.Certificado.Export(X509ContentType.Pkcs12));
 
             EstablecerSesion();
         }
@@ -97,8 +90,8 @@ namespace RalnoNex.Tests.Pac
             string xml = Plantilla
                 .Replace("{Folio}", Interlocked.Increment(ref folio).ToString())
                 .Replace("{Fecha}", DateTime.Now.AddMinutes(-5).ToString("yyyy-MM-ddTHH:mm:ss"))
-                .Replace("{NoCertificado}", NoCertificadoEmisor)
-                .Replace("{Certificado}", Convert.ToBase64String(CertificadoEmisor.RawData))
+                .Replace("{NoCertificado}", CSDPrueba.NoCertificado)
+                .Replace("{Certificado}", Convert.ToBase64String(CSDPrueba.Instancia.Certificado.RawData))
                 .Replace("{RfcEmisor}", RfcEmisor)
                 .Replace("{RfcReceptor}", RfcReceptor)
                 .Replace("{SubTotal}", subTotal.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture))
@@ -106,7 +99,7 @@ namespace RalnoNex.Tests.Pac
                 .Replace("{Total}", total.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 
             string cadena = ComprobanteManager.GenerarCadenaOriginalCadenaXML(xml, Path.Combine(AppContext.BaseDirectory, "SAT", "v40", "cadenaoriginal.xslt"));
-            using (RSA llave = CertificadoEmisor.GetRSAPrivateKey())
+            using (RSA llave = CSDPrueba.Instancia.Certificado.GetRSAPrivateKey())
             {
                 string sello = Convert.ToBase64String(llave.SignData(Encoding.UTF8.GetBytes(cadena), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
                 xml = xml.Replace("Sello=\"\"", $"Sello=\"{sello}\"");
@@ -132,31 +125,11 @@ namespace RalnoNex.Tests.Pac
         /// </summary>
         public (byte[] Cer, byte[] Key) CerKeyPemEmisor()
         {
-            using (RSA llave = CertificadoEmisor.GetRSAPrivateKey())
+            using (RSA llave = CSDPrueba.Instancia.Certificado.GetRSAPrivateKey())
             {
-                string cer = llave.ExportSubjectPublicKeyInfoPem() + "\n" + CertificadoEmisor.ExportCertificatePem() + "\n";
+                string cer = llave.ExportSubjectPublicKeyInfoPem() + "\n" + CSDPrueba.Instancia.Certificado.ExportCertificatePem() + "\n";
                 string key = llave.ExportEncryptedPkcs8PrivateKeyPem(ContraseniaPAC, new PbeParameters(PbeEncryptionAlgorithm.TripleDes3KeyPkcs12, HashAlgorithmName.SHA1, 2048));
                 return (Encoding.UTF8.GetBytes(cer), Encoding.UTF8.GetBytes(key));
-            }
-        }
-
-        private static X509Certificate2 CrearCsd(string rfc, string nombre, string noCertificado)
-        {
-            using (RSA llave = RSA.Create(2048))
-            {
-                var sujeto = new X500DistinguishedNameBuilder();
-                sujeto.AddCommonName(nombre);
-                sujeto.AddOrganizationName(nombre);
-                sujeto.AddOrganizationalUnitName("Pruebas");
-                sujeto.Add("2.5.4.45", $"{rfc} / XAXX010101000");
-                X500DistinguishedName nombreX500 = sujeto.Build();
-                var solicitud = new CertificateRequest(nombreX500, llave, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                // El número de certificado del SAT son los dígitos del número de serie en ASCII
-                using (X509Certificate2 certificado = solicitud.Create(nombreX500, X509SignatureGenerator.CreateForRSA(llave, RSASignaturePadding.Pkcs1),
-                    DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(4), Encoding.ASCII.GetBytes(noCertificado)))
-                {
-                    return certificado.CopyWithPrivateKey(llave);
-                }
             }
         }
 
