@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -10,8 +12,8 @@ using System.Threading.Tasks;
 namespace RalnoNex.Tests
 {
     /// <summary>
-    /// Un sustituto de stubs/ (se compila junto con las pruebas) corriendo como proceso hijo: se arranca con sus
-    /// argumentos, se espera la línea con la que avisa que escucha y se detiene al desecharlo.
+    /// Un sustituto de stubs/ (se compila junto con las pruebas) o moto_server corriendo como proceso hijo: se arranca
+    /// con sus argumentos, se espera la línea con la que avisa que escucha y se detiene al desecharlo.
     /// </summary>
     public sealed class Sustituto : IDisposable
     {
@@ -24,26 +26,23 @@ namespace RalnoNex.Tests
         public string Escucha { get; }
 
         public Sustituto(string nombre, string lineaListo, params string[] argumentos)
+            : this(InicioDll(nombre, argumentos), nombre, lineaListo)
         {
-            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
-                raiz = raiz.Parent ?? throw new DirectoryNotFoundException("No se encontró Program.sln arriba de " + AppContext.BaseDirectory);
-            string configuracion = typeof(Sustituto).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
-            string dll = Path.Combine(raiz.FullName, "stubs", nombre, "bin", configuracion, "net10.0", nombre + ".dll");
+        }
 
-            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-            {
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            inicio.ArgumentList.Add(dll);
-            foreach (string argumento in argumentos)
-                inicio.ArgumentList.Add(argumento);
+        /// <summary>
+        /// Un sustituto que no es de stubs/ (moto_server): el programa de inicio tal cual; la línea de aviso se
+        /// busca en su salida estándar y en la de errores.
+        /// </summary>
+        public Sustituto(ProcessStartInfo inicio, string nombre, string lineaListo)
+        {
+            inicio.RedirectStandardOutput = true;
+            inicio.RedirectStandardError = true;
+            inicio.UseShellExecute = false;
             proceso = Process.Start(inicio);
 
             var listo = new TaskCompletionSource<string>();
-            proceso.OutputDataReceived += (_, e) =>
+            DataReceivedEventHandler leer = (_, e) =>
             {
                 if (e.Data == null)
                     return;
@@ -53,7 +52,8 @@ namespace RalnoNex.Tests
                 if (escucha.Success)
                     listo.TrySetResult(escucha.Groups[1].Value);
             };
-            proceso.ErrorDataReceived += (_, e) => { lock (bitacora) bitacora.Add(e.Data); };
+            proceso.OutputDataReceived += leer;
+            proceso.ErrorDataReceived += leer;
             proceso.Exited += (_, _) => listo.TrySetException(new InvalidOperationException("terminó"));
             proceso.EnableRaisingEvents = true;
             proceso.BeginOutputReadLine();
@@ -66,9 +66,39 @@ namespace RalnoNex.Tests
             catch (Exception)
             {
                 Dispose();
-                throw new InvalidOperationException($"El sustituto {nombre} no arrancó ({dll}): " + string.Join(Environment.NewLine, Bitacora()));
+                throw new InvalidOperationException($"El sustituto {nombre} no arrancó ({inicio.FileName} {inicio.Arguments}{string.Join(" ", inicio.ArgumentList)}): "
+                    + string.Join(Environment.NewLine, Bitacora()));
             }
             Escucha = listo.Task.Result;
+        }
+
+        /// <summary>
+        /// El .dll del sustituto de stubs/ compilado con la misma configuración que las pruebas, con dotnet
+        /// </summary>
+        private static ProcessStartInfo InicioDll(string nombre, string[] argumentos)
+        {
+            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(raiz.FullName, "Program.sln")))
+                raiz = raiz.Parent ?? throw new DirectoryNotFoundException("No se encontró Program.sln arriba de " + AppContext.BaseDirectory);
+            string configuracion = typeof(Sustituto).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>().Configuration;
+
+            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet");
+            inicio.ArgumentList.Add(Path.Combine(raiz.FullName, "stubs", nombre, "bin", configuracion, "net10.0", nombre + ".dll"));
+            foreach (string argumento in argumentos)
+                inicio.ArgumentList.Add(argumento);
+            return inicio;
+        }
+
+        /// <summary>
+        /// Un puerto de 127.0.0.1 en el que nadie escucha (el sistema lo da libre y se suelta enseguida)
+        /// </summary>
+        public static int PuertoLibre()
+        {
+            var escucha = new TcpListener(IPAddress.Loopback, 0);
+            escucha.Start();
+            int puerto = ((IPEndPoint)escucha.LocalEndpoint).Port;
+            escucha.Stop();
+            return puerto;
         }
 
         /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using RalnoNex.Clases;
 using RalnoNex.Clases.Sistema;
@@ -24,10 +22,7 @@ namespace RalnoNex.Tests.DAO
 
         public BDSinServidor()
         {
-            var escucha = new TcpListener(IPAddress.Loopback, 0);
-            escucha.Start();
-            int puerto = ((IPEndPoint)escucha.LocalEndpoint).Port;
-            escucha.Stop();
+            int puerto = Sustituto.PuertoLibre();
             BDManager.SEFELConnectionString = $"Server=127.0.0.1,{puerto};Database=RENDALOR;User Id=sa;Password=x;Connect Timeout=1";
             BDManager.SEFELServidorConnectionString = $"Server=127.0.0.1,{puerto};Database=RENDALORServidor;User Id=sa;Password=x;Connect Timeout=1";
             // Sin esto ObtenerConexion prueba antes cada cadena con 30 s de espera.

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
 using System.Text;
@@ -129,13 +128,7 @@ namespace RalnoNex.Tests.Pac
                 $"xmlns:tns=\"http://facturacion.finkok.com/stamp\" xmlns:v=\"{NsVistas}\"><senv:Body><tns:stampResponse><tns:stampResult>" +
                 stampResult + "</tns:stampResult></tns:stampResponse></senv:Body></senv:Envelope>";
 
-            int puerto;
-            using (var libre = new TcpListener(IPAddress.Loopback, 0))
-            {
-                libre.Start();
-                puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
-                libre.Stop();
-            }
+            int puerto = Sustituto.PuertoLibre();
             using var escucha = new HttpListener();
             escucha.Prefixes.Add($"http://127.0.0.1:{puerto}/");
             escucha.Start();

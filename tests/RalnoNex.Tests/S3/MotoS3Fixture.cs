@@ -1,11 +1,7 @@
 using System;
-using System.IO;
+using System.ComponentModel;
 using System.Diagnostics;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
+using System.IO;
 using Amazon.S3;
 using Amazon.S3.Model;
 using RalnoNex.Clases.Sistema;
@@ -20,22 +16,11 @@ namespace RalnoNex.Tests.S3
     {
         public const string Bucket = "pelranor-pruebas";
 
-        private readonly Process moto;
-        private readonly StringBuilder salida = new StringBuilder();
+        private readonly Sustituto moto;
 
         public MotoS3Fixture()
         {
-            var escucha = new TcpListener(IPAddress.Loopback, 0);
-            escucha.Start();
-            int puerto = ((IPEndPoint)escucha.LocalEndpoint).Port;
-            escucha.Stop();
-
-            var inicio = new ProcessStartInfo("moto_server", $"-H 127.0.0.1 -p {puerto}")
-            {
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
+            var inicio = new ProcessStartInfo("moto_server", $"-H 127.0.0.1 -p {Sustituto.PuertoLibre()}");
             // Where .ci/run had to supply flask_cors (.ci/moto-python), moto's Python is shown it here too.
             for (var carpeta = new DirectoryInfo(AppContext.BaseDirectory); carpeta != null; carpeta = carpeta.Parent)
             {
@@ -48,20 +33,13 @@ namespace RalnoNex.Tests.S3
             }
             try
             {
-                moto = Process.Start(inicio);
+                moto = new Sustituto(inicio, "moto_server", @"Running on (http://127\.0\.0\.1:\d+)");
             }
-            catch (Exception e)
+            catch (Win32Exception e)
             {
                 throw new InvalidOperationException("No se encontró moto_server (Python moto); ver README, sección Stand-ins: " + e.Message, e);
             }
-            moto.OutputDataReceived += (_, e) => { lock (salida) salida.AppendLine(e.Data); };
-            moto.ErrorDataReceived += (_, e) => { lock (salida) salida.AppendLine(e.Data); };
-            moto.BeginOutputReadLine();
-            moto.BeginErrorReadLine();
-
-            string url = $"http://127.0.0.1:{puerto}";
-            EsperarMoto(url);
-            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", url);
+            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", moto.Escucha);
 
             using (var cliente = new AmazonS3Client(Constantes.S3_AccessKeyID, Constantes.S3_SecretAccessKey, Amazon.RegionEndpoint.USWest2))
             {
@@ -69,38 +47,8 @@ namespace RalnoNex.Tests.S3
             }
         }
 
-        private void EsperarMoto(string url)
-        {
-            using (var http = new HttpClient())
-            {
-                var limite = DateTime.UtcNow.AddSeconds(60);
-                while (DateTime.UtcNow < limite)
-                {
-                    if (moto.HasExited)
-                        break;
-                    try
-                    {
-                        http.GetAsync(url).GetAwaiter().GetResult();
-                        return;
-                    }
-                    catch (HttpRequestException)
-                    {
-                        Thread.Sleep(250);
-                    }
-                }
-            }
-            Dispose();
-            lock (salida)
-                throw new InvalidOperationException("moto_server no arrancó en " + url + ":\n" + salida);
-        }
-
         public void Dispose()
         {
-            if (!moto.HasExited)
-            {
-                moto.Kill(entireProcessTree: true);
-                moto.WaitForExit();
-            }
             moto.Dispose();
         }
     }
