@@ -84,14 +84,15 @@ namespace RalnoNex.Tests.Correo
             byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
             string mensaje = $"<p>Estimado cliente, le enviamos su factura F-201.</p><img src=\"data:image/png;base64,{Convert.ToBase64String(png)}\" />";
 
-            bool enviado = ComprobanteManager.EnviarPorCorreo(factura, new List<string> { "compras@cliente.mx", "pagos@cliente.mx" }, new List<string> { "contador@empresa.mx" },
-                "Factura F-201", mensaje, true, rutaPdf, configuracionCorreo: Cuenta());
+            bool enviado = ComprobanteManager.EnviarPorCorreo(factura, new List<string> { "compras@cliente.mx", "peña@cliente.mx" }, new List<string> { "josé.lópez@cliente.mx" },
+                "Factura F-201", mensaje, true, rutaPdf, configuracionCorreo: Cuenta("facturación@empresa.mx"));
 
             Assert.True(enviado, CorreoHelper.UltimoError);
             MimeMessage correo = Assert.Single(smtp.Mensajes());
-            Assert.Equal("facturas@empresa.mx", Assert.Single(correo.From.Mailboxes).Address);
-            Assert.Equal(new[] { "compras@cliente.mx", "pagos@cliente.mx" }, correo.To.Mailboxes.Select(m => m.Address));
-            Assert.Equal("contador@empresa.mx", Assert.Single(correo.Cc.Mailboxes).Address);
+            // Las direcciones con ñ y acentos van tal cual
+            Assert.Equal("facturación@empresa.mx", Assert.Single(correo.From.Mailboxes).Address);
+            Assert.Equal(new[] { "compras@cliente.mx", "peña@cliente.mx" }, correo.To.Mailboxes.Select(m => m.Address));
+            Assert.Equal("josé.lópez@cliente.mx", Assert.Single(correo.Cc.Mailboxes).Address);
             Assert.Equal("Factura F-201", correo.Subject);
             Assert.Contains("le enviamos su factura F-201", correo.HtmlBody);
 
@@ -147,20 +148,6 @@ namespace RalnoNex.Tests.Correo
             Assert.Equal(error.Message, CorreoHelper.UltimoError);
             Assert.Empty(smtp.Mensajes());
             Assert.False(ComprobanteObj.Buscar(factura.Id).CorreoEnviado);
-        }
-
-        [Fact]
-        public void EnviarPorCorreo_DireccionesConEñeYAcentos_LleganTalCual()
-        {
-            ComprobanteObj factura = FacturaGuardada("205", "CCO010101AB5");
-
-            Assert.True(ComprobanteManager.EnviarPorCorreo(factura, new List<string> { "peña@cliente.mx" }, new List<string> { "josé.lópez@cliente.mx" },
-                "Factura F-205", "<p>Su factura</p>", false, configuracionCorreo: Cuenta("facturación@empresa.mx")), CorreoHelper.UltimoError);
-
-            MimeMessage correo = Assert.Single(smtp.Mensajes());
-            Assert.Equal("facturación@empresa.mx", Assert.Single(correo.From.Mailboxes).Address);
-            Assert.Equal("peña@cliente.mx", Assert.Single(correo.To.Mailboxes).Address);
-            Assert.Equal("josé.lópez@cliente.mx", Assert.Single(correo.Cc.Mailboxes).Address);
         }
 
         public void Dispose()
