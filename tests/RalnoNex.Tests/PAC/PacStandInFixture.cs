@@ -73,11 +73,16 @@ namespace RalnoNex.Tests.Pac
         }
 
         /// <summary>
-        /// Líneas que el stand-in escribió ("operación dato detalle") que contienen el texto dado
+        /// Líneas que el stand-in escribió ("operación dato detalle") que contienen el texto dado. Su salida se lee
+        /// aparte y llega después de la respuesta: se espera (hasta 10 s) a que haya al menos las esperadas.
         /// </summary>
-        public List<string> Bitacora(string texto)
+        public List<string> Bitacora(string texto, int esperadas)
         {
-            return pac.Bitacora().Where(linea => linea.Contains(texto)).ToList();
+            var limite = DateTime.UtcNow.AddSeconds(10);
+            List<string> lineas;
+            while ((lineas = pac.Bitacora().Where(linea => linea.Contains(texto)).ToList()).Count < esperadas && DateTime.UtcNow < limite)
+                Thread.Sleep(20);
+            return lineas;
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace RalnoNex.Tests.Pac
             Assert.True(ComprobanteManager.VerificarRegistroCliente(emisor));
 
             Assert.Equal(new[] { "get IIA040805DZ4 no registrado", "add IIA040805DZ4 Account Created successfully", "get IIA040805DZ4 registrado" },
-                pac.Bitacora("IIA040805DZ4"));
+                pac.Bitacora("IIA040805DZ4", 3));
         }
 
         [Fact]
@@ -79,7 +79,7 @@ namespace RalnoNex.Tests.Pac
             Assert.Equal("Vigente", estatus.Estado);
             Assert.Equal("Cancelable sin aceptación", estatus.EsCancelable);
             // En producción STFinkok consulta antes la cola de cancelación del PAC
-            Assert.Contains($"query_pending_cancellation {Uuid(xml)} sin solicitud", pac.Bitacora(Uuid(xml)));
+            Assert.Contains($"query_pending_cancellation {Uuid(xml)} sin solicitud", pac.Bitacora(Uuid(xml), 3));
         }
 
         [Fact]
