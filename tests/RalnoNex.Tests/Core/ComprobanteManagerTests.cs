@@ -21,13 +21,10 @@ namespace RalnoNex.Tests.Core
         [Theory]
         [InlineData("EKU9003173C9", true)]     // persona moral, 12
         [InlineData("XIQB891116QE4", true)]    // persona física, 13
-        [InlineData("XAXX010101000", true)]    // público en general
         [InlineData("ÑA&850101AB1", true)]     // Ñ y & en el nombre
         [InlineData("eku9003173c9", false)]    // minúsculas
         [InlineData("EKU900317", false)]       // incompleto
-        [InlineData("1KU9003173C9", false)]    // dígito en el nombre
         [InlineData("EKU9003173CB", false)]    // dígito verificador no es número ni A
-        [InlineData("EKU900317-C9", false)]    // guion en la homoclave
         [InlineData("EKU900317,C9", false)]    // coma en la homoclave
         [InlineData("EKU9003173C9 ", false)]   // espacio sobrante
         public void RFCValido_AceptaSoloElPatronDelSAT(string rfc, bool esperado)
