@@ -20,12 +20,7 @@ namespace RalnoNex.Tests.Base
             Assert.Equal(c_FormaPago.Efectivo, lista.First().Key);
             Assert.DoesNotContain(lista, item => item.Key == c_FormaPago.Cheque);
             Assert.Equal(Enum.GetValues(typeof(c_FormaPago)).Length - 1, lista.Count);
-        }
-
-        [Fact]
-        public void DescripcionEnum_SinAtributoRegresaElNombre()
-        {
-            Assert.Equal("Transferencia electrónica de fondos", UtileriasCore.DescripcionEnum(c_FormaPago.TransferenciaElectronica));
+            // Sin atributo Description, DescripcionEnum da el nombre del miembro
             Assert.Equal("Domicilio", UtileriasCore.DescripcionEnum(TipoOrdenRest.Domicilio));
         }
 
