@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using AmazonApiHelper;
 using Xunit;
@@ -27,10 +30,11 @@ namespace RalnoNex.Tests.S3
             {
                 string origen = Path.Combine(carpetaLocal, guid + ".orig");
                 File.WriteAllBytes(origen, contenido);
-                int ultimoPorcentaje = -1;
+                var porcentajes = new ConcurrentQueue<int>();
 
-                Assert.True(await S3Helper.SubirArchivoAsync(config, carpeta, origen, guid, p => ultimoPorcentaje = p), S3Helper.UltimoError);
-                Assert.Equal(100, ultimoPorcentaje);
+                Assert.True(await S3Helper.SubirArchivoAsync(config, carpeta, origen, guid, porcentajes.Enqueue), S3Helper.UltimoError);
+                // El SDK avisa el avance desde el ThreadPool: el 100 puede llegar después de que termina la subida
+                Assert.True(SpinWait.SpinUntil(() => porcentajes.Contains(100), TimeSpan.FromSeconds(5)));
                 Assert.True(await S3Helper.ExisteArchivoSync(config, $"{carpeta}/{guid}"));
             }
 
