@@ -26,13 +26,14 @@ namespace RalnoNex.Tests.Core
 
     /// <summary>
     /// La configuración que el programa que usa la librería le entrega a SesionManager: valores
-    /// fijos, y lo que SesionManager manda guardar queda a la vista.
+    /// fijos (modo, entorno y usuario a elección de quien la crea), y lo que SesionManager manda
+    /// guardar queda a la vista.
     /// </summary>
     internal sealed class ConfiguracionPrueba : IConfiguracion
     {
-        public Usuario Usuario => null;
-        public bool ModoDebug => true;
-        public Entorno Entorno => Entorno.Desarrollo;
+        public Usuario Usuario { get; init; }
+        public bool ModoDebug { get; init; } = true;
+        public Entorno Entorno { get; init; } = Entorno.Desarrollo;
         public PAC PACSeleccionado => PAC.PACFk10852;
         public bool EsConexionLocal => true;
         public string SEFELConnectionString => "Server=127.0.0.1;Database=RENDALOR;User Id=sa;Password=x";
@@ -65,8 +66,13 @@ namespace RalnoNex.Tests.Core
 
         public object[] DatosCorreoGuardados { get; private set; }
 
-        public void LlenarSesionManager() => SesionManager.LlenarPropiedades(this);
-        public void LlenarSesionManager(object contexto) => SesionManager.LlenarPropiedades(this);
+        public void LlenarSesionManager()
+        {
+            SesionManager.LlenarPropiedades(this);
+            SesionManager.Usuario = Usuario;
+        }
+
+        public void LlenarSesionManager(object contexto) => LlenarSesionManager();
         public void EstablecerContexto(object contexto) { }
         public void GuardarConfigTimbres(double timbresMaximo, double timbresMinimo, double timbresOptimo, bool notificarTimbresMinimo, string correoNotiTimbresMinimo) { }
         public void GuardarConsumoTimbrePendiente(string consumoTimbrePendiente) { }
@@ -93,6 +99,7 @@ namespace RalnoNex.Tests.Core
 
         public byte[] ArchivoCER { get; }
         public byte[] ArchivoKEY { get; }
+        /// <summary>El certificado del .cer con su llave privada.</summary>
         public X509Certificate2 Certificado { get; }
         /// <summary>Un certificado de FIEL de la misma persona: el sujeto sin sucursal (OU).</summary>
         public byte[] ArchivoCERFIEL { get; }
@@ -107,8 +114,11 @@ namespace RalnoNex.Tests.Core
                 ArchivoCER = CrearCertificado(rsa, "Sucursal Matriz");
                 ArchivoCERFIEL = CrearCertificado(rsa, null);
                 ArchivoKEY = rsa.ExportEncryptedPkcs8PrivateKey(Contrasenia, new PbeParameters(PbeEncryptionAlgorithm.Aes256Cbc, HashAlgorithmName.SHA256, 2048));
+                using (X509Certificate2 publico = X509CertificateLoader.LoadCertificate(ArchivoCER))
+                {
+                    Certificado = publico.CopyWithPrivateKey(rsa);
+                }
             }
-            Certificado = X509CertificateLoader.LoadCertificate(ArchivoCER);
         }
 
         private static byte[] CrearCertificado(RSA rsa, string sucursal)
@@ -138,24 +148,16 @@ namespace RalnoNex.Tests.Core
     /// </summary>
     internal static class EscenarioCFDI
     {
-        private static readonly object candado = new object();
-        private static ConfiguracionPrueba configuracion;
-
         public static string RutaXSLT33 => Path.Combine(AppContext.BaseDirectory, "SAT", "v33", "cadenaoriginal_3_3.xslt");
 
-        /// <summary>Establece la sesión una vez por proceso y fija la versión de CFDI.</summary>
-        public static ConfiguracionPrueba IniciarSesion(decimal versionCFDI)
+        /// <summary>
+        /// Establece la sesión con la configuración de prueba y fija la versión de CFDI: cada prueba la deja como la
+        /// necesita, sea cual sea la que dejó la prueba anterior.
+        /// </summary>
+        public static void IniciarSesion(decimal versionCFDI)
         {
-            lock (candado)
-            {
-                if (configuracion == null)
-                {
-                    configuracion = new ConfiguracionPrueba();
-                    SesionManager.EstablecerConfiguracion(configuracion);
-                }
-            }
+            SesionManager.EstablecerConfiguracion(new ConfiguracionPrueba());
             ComprobanteManager.VersionCFDIActual = versionCFDI;
-            return configuracion;
         }
 
         public static Emisor CrearEmisor()

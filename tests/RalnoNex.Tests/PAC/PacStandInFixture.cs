@@ -10,7 +10,7 @@ using RalnoNex.Clases;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
-using RalnoNex.Interfaces;
+using RalnoNex.Tests.Core;
 using Xunit;
 
 namespace RalnoNex.Tests.Pac
@@ -26,14 +26,13 @@ namespace RalnoNex.Tests.Pac
 
     /// <summary>
     /// Arranca el stand-in del PAC (stubs/Pac) en un puerto libre de 127.0.0.1 con las hojas XSLT de la salida de la
-    /// librería, crea el CSD de prueba del emisor y deja la sesión como la deja quien usa la librería, con
+    /// librería, guarda el CSD de prueba del emisor en .pfx y deja la sesión como la deja quien usa la librería, con
     /// ComprobanteManager.UrlBasePAC apuntando al stand-in.
     /// </summary>
     public class PacStandInFixture : IDisposable
     {
-        public const string RfcEmisor = "EKU9003173C9";
+        public const string RfcEmisor = CSDPrueba.RFC;
         public const string RfcReceptor = "URE180429TM6";
-        public const string NoCertificadoEmisor = "30001000000500003416";
         public const string UsuarioPAC = "usuario.pruebas@correo.example";
         public const string ContraseniaPAC = "CONTRASENIA_PRUEBAS";
 
@@ -43,12 +42,7 @@ namespace RalnoNex.Tests.Pac
         public string Url { get; }
 
         /// <summary>
-        /// CSD de prueba del emisor (con su llave privada); el sujeto lleva el RFC como los del SAT
-        /// </summary>
-        public X509Certificate2 CertificadoEmisor { get; }
-
-        /// <summary>
-        /// El mismo certificado en .pfx sin contraseña, como lo pide la firma del contrato
+        /// El CSD de prueba del emisor (CSDPrueba) en .pfx sin contraseña, como lo pide la firma del contrato
         /// </summary>
         public string RutaPfxEmisor { get; }
 
@@ -57,9 +51,8 @@ namespace RalnoNex.Tests.Pac
             pac = new Sustituto("Pac", @"^Pac escuchando en (http://127\.0\.0\.1:\d+)/", "0", Path.Combine(AppContext.BaseDirectory, "SAT"));
             Url = pac.Escucha;
 
-            CertificadoEmisor = CrearCsd(RfcEmisor, "ESCUELA KEMPER URGATE", NoCertificadoEmisor);
             RutaPfxEmisor = Path.Combine(Path.GetTempPath(), $"csd-{Guid.NewGuid()}.pfx");
-            File.WriteAllBytes(RutaPfxEmisor, CertificadoEmisor.Export(X509ContentType.Pkcs12));
+            File.WriteAllBytes(RutaPfxEmisor, CSDPrueba.Instancia.Certificado.Export(X509ContentType.Pkcs12));
 
             EstablecerSesion();
         }
@@ -69,7 +62,7 @@ namespace RalnoNex.Tests.Pac
         /// </summary>
         public void EstablecerSesion()
         {
-            SesionManager.EstablecerConfiguracion(new ConfiguracionPruebasPac());
+            SesionManager.EstablecerConfiguracion(new ConfiguracionPrueba { ModoDebug = false, Entorno = Entorno.Produccion, Usuario = new Usuario { IdUsuarioServidor = 1 } });
             ComprobanteManager.VersionCFDIActual = 4.0m;
             ComprobanteManager.UrlBasePAC = Url;
             ComprobanteManager.FuncionObtenerEstatusSATEspecialSTFinkok = null;
@@ -80,11 +73,16 @@ namespace RalnoNex.Tests.Pac
         }
 
         /// <summary>
-        /// Líneas que el stand-in escribió ("operación dato detalle") que contienen el texto dado
+        /// Líneas que el stand-in escribió ("operación dato detalle") que contienen el texto dado. Su salida se lee
+        /// aparte y llega después de la respuesta: se espera (hasta 10 s) a que haya al menos las esperadas.
         /// </summary>
-        public List<string> Bitacora(string texto)
+        public List<string> Bitacora(string texto, int esperadas)
         {
-            return pac.Bitacora().Where(linea => linea.Contains(texto)).ToList();
+            var limite = DateTime.UtcNow.AddSeconds(10);
+            List<string> lineas;
+            while ((lineas = pac.Bitacora().Where(linea => linea.Contains(texto)).ToList()).Count < esperadas && DateTime.UtcNow < limite)
+                Thread.Sleep(20);
+            return lineas;
         }
 
         /// <summary>
@@ -97,8 +95,8 @@ namespace RalnoNex.Tests.Pac
             string xml = Plantilla
                 .Replace("{Folio}", Interlocked.Increment(ref folio).ToString())
                 .Replace("{Fecha}", DateTime.Now.AddMinutes(-5).ToString("yyyy-MM-ddTHH:mm:ss"))
-                .Replace("{NoCertificado}", NoCertificadoEmisor)
-                .Replace("{Certificado}", Convert.ToBase64String(CertificadoEmisor.RawData))
+                .Replace("{NoCertificado}", CSDPrueba.NoCertificado)
+                .Replace("{Certificado}", Convert.ToBase64String(CSDPrueba.Instancia.Certificado.RawData))
                 .Replace("{RfcEmisor}", RfcEmisor)
                 .Replace("{RfcReceptor}", RfcReceptor)
                 .Replace("{SubTotal}", subTotal.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture))
@@ -106,7 +104,7 @@ namespace RalnoNex.Tests.Pac
                 .Replace("{Total}", total.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 
             string cadena = ComprobanteManager.GenerarCadenaOriginalCadenaXML(xml, Path.Combine(AppContext.BaseDirectory, "SAT", "v40", "cadenaoriginal.xslt"));
-            using (RSA llave = CertificadoEmisor.GetRSAPrivateKey())
+            using (RSA llave = CSDPrueba.Instancia.Certificado.GetRSAPrivateKey())
             {
                 string sello = Convert.ToBase64String(llave.SignData(Encoding.UTF8.GetBytes(cadena), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
                 xml = xml.Replace("Sello=\"\"", $"Sello=\"{sello}\"");
@@ -132,31 +130,11 @@ namespace RalnoNex.Tests.Pac
         /// </summary>
         public (byte[] Cer, byte[] Key) CerKeyPemEmisor()
         {
-            using (RSA llave = CertificadoEmisor.GetRSAPrivateKey())
+            using (RSA llave = CSDPrueba.Instancia.Certificado.GetRSAPrivateKey())
             {
-                string cer = llave.ExportSubjectPublicKeyInfoPem() + "\n" + CertificadoEmisor.ExportCertificatePem() + "\n";
+                string cer = llave.ExportSubjectPublicKeyInfoPem() + "\n" + CSDPrueba.Instancia.Certificado.ExportCertificatePem() + "\n";
                 string key = llave.ExportEncryptedPkcs8PrivateKeyPem(ContraseniaPAC, new PbeParameters(PbeEncryptionAlgorithm.TripleDes3KeyPkcs12, HashAlgorithmName.SHA1, 2048));
                 return (Encoding.UTF8.GetBytes(cer), Encoding.UTF8.GetBytes(key));
-            }
-        }
-
-        private static X509Certificate2 CrearCsd(string rfc, string nombre, string noCertificado)
-        {
-            using (RSA llave = RSA.Create(2048))
-            {
-                var sujeto = new X500DistinguishedNameBuilder();
-                sujeto.AddCommonName(nombre);
-                sujeto.AddOrganizationName(nombre);
-                sujeto.AddOrganizationalUnitName("Pruebas");
-                sujeto.Add("2.5.4.45", $"{rfc} / XAXX010101000");
-                X500DistinguishedName nombreX500 = sujeto.Build();
-                var solicitud = new CertificateRequest(nombreX500, llave, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                // El número de certificado del SAT son los dígitos del número de serie en ASCII
-                using (X509Certificate2 certificado = solicitud.Create(nombreX500, X509SignatureGenerator.CreateForRSA(llave, RSASignaturePadding.Pkcs1),
-                    DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(4), Encoding.ASCII.GetBytes(noCertificado)))
-                {
-                    return certificado.CopyWithPrivateKey(llave);
-                }
             }
         }
 
@@ -182,62 +160,5 @@ namespace RalnoNex.Tests.Pac
             + "<cfdi:Impuestos TotalImpuestosTrasladados=\"{Iva}\"><cfdi:Traslados>"
             + "<cfdi:Traslado Base=\"{SubTotal}\" Impuesto=\"002\" TipoFactor=\"Tasa\" TasaOCuota=\"0.160000\" Importe=\"{Iva}\"/>"
             + "</cfdi:Traslados></cfdi:Impuestos></cfdi:Comprobante>";
-    }
-
-    /// <summary>
-    /// La configuración que la aplicación da a SesionManager: Finkok en producción, usuario del servidor 1, sin BD
-    /// </summary>
-    public class ConfiguracionPruebasPac : IConfiguracion
-    {
-        public Usuario Usuario { get; } = new Usuario { IdUsuarioServidor = 1 };
-        public bool ModoDebug => false;
-        public Entorno Entorno => Entorno.Produccion;
-        public Enums.PAC PACSeleccionado => Enums.PAC.PACFk10852;
-        public bool EsConexionLocal => true;
-        public string SEFELConnectionString => null;
-        public string SEFELServidorConnectionString => null;
-        public string SEFELConnectionStringUsuario => null;
-        public string SEFELServidorConnectionStringUsuario => null;
-        public bool MSDTCConfigurado => true;
-        public string EmailContrasenia => null;
-        public string EmailCorreo => null;
-        public byte EmailIdModoAtachImagenes => 0;
-        public int EmailPuerto => 0;
-        public string EmailServidorSMTP => null;
-        public bool EmailSSL => false;
-        public string EmailUsuario => null;
-        public double TimbresMaximo => 100;
-        public double TimbresOptimo => 50;
-        public double TimbresMinimo => 10;
-        public string TimbresCorreoNotiMinimo => null;
-        public bool TimbresNotificarMinimo => false;
-        public string GuidUsuarioServidor => "5D2C6E1A-3B7F-4C2E-9A1D-0F4E8B6C2A71";
-        public bool RDLCRepComprobantePredeterminado => true;
-        public string ArchivoRepComprobanteRDLC => null;
-        public bool RDLCRepPedidoPredeterminado => true;
-        public string ArchivoRepPedidoRDLC => null;
-        public bool RDLCRepCotizacionPredeterminado => true;
-        public string ArchivoRepCotizacionRDLC => null;
-        public string ConsumoTimbrePendiente => null;
-        public string ConfigWSFEM => null;
-        public string CorreoSoporte => null;
-
-        public void LlenarSesionManager()
-        {
-            SesionManager.LlenarPropiedades(this);
-            SesionManager.Usuario = Usuario;
-        }
-
-        public void LlenarSesionManager(object contexto) => LlenarSesionManager();
-        public void EstablecerContexto(object contexto) { }
-        public void GuardarConfigTimbres(double timbresMaximo, double timbresMinimo, double timbresOptimo, bool notificarTimbresMinimo, string correoNotiTimbresMinimo) { }
-        public void GuardarConsumoTimbrePendiente(string consumoTimbrePendiente) { }
-        public void GuardarDatosCorreo(string correo, string usuario, string contrasenia, string servidorSMTP, bool sSL, int puerto, byte modoAtachImagenes) { }
-        public void GuardarConfigWSFEM(string configWSFEM) { }
-        public void GuardarMSDTCConfigurado(bool mSDTCConfigurado) { }
-        public void GuardarConexiones(bool esConexionLocal, string cadenaConexion, string cadenaConexionServidor) { }
-        public void GuardarConfigUsuarioServidor(string guidUsuarioServidor, Enums.PAC pAC) { }
-        public void GuardarConfigRDLC(bool rDLCRepComprobantePredeterminado, string archivoRepComprobanteRDLC, bool rDLCRepPedidoPredeterminado, string archivoRepPedidoRDLC, bool rDLCRepCotizacionPredeterminado, string archivoRepCotizacionRDLC, string nombreArchivoComp = null, string nombreArchivoPed = null, string nombreArchivoCot = null) { }
-        public void GuardarSEFELConnectionString(string cadenaConexionP) { }
     }
 }

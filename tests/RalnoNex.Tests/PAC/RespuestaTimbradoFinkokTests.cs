@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
 using System.Text;
@@ -48,9 +47,17 @@ namespace RalnoNex.Tests.Pac
             Assert.Equal("Comprobante timbrado satisfactoriamente", respuesta.TipoExcepcion);
 
             // Sin base de datos: TimbradoDummyLocal deja fuera ActualizarSello y GuardarComplemento.
+            ComprobanteObj comprobante;
             ComprobanteManager.TimbradoDummyLocal = true;
-            ComprobanteManager.VersionCFDIActual = 4.0m;
-            var comprobante = respuesta.AgregarTimbreFiscal(new ComprobanteObj(), RalnoNex.Enums.PAC.PACFk10852);
+            try
+            {
+                ComprobanteManager.VersionCFDIActual = 4.0m;
+                comprobante = respuesta.AgregarTimbreFiscal(new ComprobanteObj(), RalnoNex.Enums.PAC.PACFk10852);
+            }
+            finally
+            {
+                ComprobanteManager.TimbradoDummyLocal = false;
+            }
 
             var timbre = Assert.IsType<TimbreFiscalDigitalObj>(Assert.Single(comprobante.Complemento.Items));
             Assert.Equal("5E2D6AFF-2DD7-43D1-83D3-14C1ACA396D9", timbre.UUID);
@@ -121,13 +128,7 @@ namespace RalnoNex.Tests.Pac
                 $"xmlns:tns=\"http://facturacion.finkok.com/stamp\" xmlns:v=\"{NsVistas}\"><senv:Body><tns:stampResponse><tns:stampResult>" +
                 stampResult + "</tns:stampResult></tns:stampResponse></senv:Body></senv:Envelope>";
 
-            int puerto;
-            using (var libre = new TcpListener(IPAddress.Loopback, 0))
-            {
-                libre.Start();
-                puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
-                libre.Stop();
-            }
+            int puerto = Sustituto.PuertoLibre();
             using var escucha = new HttpListener();
             escucha.Prefixes.Add($"http://127.0.0.1:{puerto}/");
             escucha.Start();
