@@ -1,6 +1,7 @@
 // Part of the SQL Server stand-in (see Program.cs): translates the T-SQL syntax tree of a query,
 // data change or DDL statement into SQLite text. Variables become SQLite parameters (@x).
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Microsoft.SqlServer.TransactSql.ScriptDom;
 
 namespace SqlServer;
@@ -461,6 +462,8 @@ sealed partial class Interprete
                     foreach (var r in a.Definition.TableConstraints)
                         if (r is UniqueConstraintDefinition u)
                             EjecutarSql($"CREATE UNIQUE INDEX {Id(u.ConstraintIdentifier?.Value ?? "UQ_" + tabla.Replace('.', '_') + "_" + bd.NuevoNumero())} ON {Id(tabla)} ({ColumnasIndice(u.Columns)})");
+                        else if (r is DefaultConstraintDefinition d)
+                            PonerDefecto(tabla, d.Column.Value, Defecto(d.Expression, false));
                     return true;
                 }
             case AlterTableDropTableElementStatement d:
@@ -544,6 +547,36 @@ sealed partial class Interprete
         if (textoDefecto != null) sb.Append(" DEFAULT ").Append(textoDefecto);
         if (Tipos.EsTexto(tipo)) sb.Append(" COLLATE NOCASE");
         return sb.ToString();
+    }
+
+    /// <summary>
+    /// ALTER TABLE ADD DEFAULT (x) FOR columna: SQLite no cambia el DEFAULT de una columna que ya
+    /// existe, así que se añade a su definición en el esquema guardado (writable_schema, la vía que
+    /// SQLite documenta para los cambios que no tocan los datos) y se sube schema_version.
+    /// </summary>
+    void PonerDefecto(string tabla, string columna, string defecto)
+    {
+        string sql;
+        using (var c = Comando("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = @__tabla", ("@__tabla", tabla)))
+            sql = (string)c.ExecuteScalar() ?? throw new ErrorSql(4902, $"Cannot find the object \"{tabla}\".");
+        var nombre = Regex.Match(sql, @"[(,]\s*" + Regex.Escape(Id(columna)) + @"\s", RegexOptions.IgnoreCase);
+        if (!nombre.Success) throw new ErrorSql(1752, $"Column '{columna}' in table '{tabla}' is invalid for creating a default constraint.");
+        // La definición acaba en la coma o el paréntesis que la cierran, fuera de paréntesis y comillas.
+        int fin = nombre.Index + nombre.Length, nivel = 0;
+        for (bool comillas = false; ; fin++)
+        {
+            char ch = sql[fin];
+            if (ch == '\'') comillas = !comillas;
+            else if (comillas) continue;
+            else if (ch == '(') nivel++;
+            else if (ch == ')' && nivel-- == 0 || ch == ',' && nivel == 0) break;
+        }
+        long version;
+        using (var c = Comando("PRAGMA schema_version")) version = (long)c.ExecuteScalar();
+        EjecutarSql("PRAGMA writable_schema = ON");
+        EjecutarSql("UPDATE sqlite_master SET sql = @__sql WHERE type = 'table' AND name = @__tabla", ("@__sql", sql.Insert(fin, " DEFAULT " + defecto)), ("@__tabla", tabla));
+        EjecutarSql($"PRAGMA schema_version = {version + 1}");
+        EjecutarSql("PRAGMA writable_schema = OFF");
     }
 
     /// <summary>DEFAULT: una constante tal cual; otra expresión entre paréntesis o, en ALTER TABLE

@@ -549,7 +549,8 @@ namespace RalnoNex.DAO
                                 { "PropiedadesJsonStr", p => propiedadesJsonStr },
                                 { "PropiedadesJson", p => propiedadesJson },
                                 { "Estatus", p => (Estatus)Usuario.ObtenerValorCampo<byte>("IdEstatus") },
-                                { "IdentificadorApp", p => (IdentificadorApp?) Usuario.ObtenerValorCampo<int>("IdIdentificadorApp") }
+                                { "IdentificadorApp", p => (IdentificadorApp?) Usuario.ObtenerValorCampo<int>("IdIdentificadorApp") },
+                                { "EsRENDALORClub", p => Usuario.ObtenerValorCampo<bool>("EsSEFELClub") }
                                 
                             });
                         return obj;

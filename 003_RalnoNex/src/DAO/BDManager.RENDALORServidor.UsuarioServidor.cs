@@ -231,7 +231,7 @@ namespace RalnoNex.DAO
                             EsSEFELREST = Convert.ToInt32(item["EsSEFELREST"]) == 1,
                             EsDentePRO = Convert.ToInt32(item["EsDentePRO"]) == 1,
                             EsSEFELEDR = Convert.ToInt32(item["EsSEFELEDR"]) == 1,
-                            EsRENDALORClub = Convert.ToInt32(item["EsRENDALORClub"]) == 1,
+                            EsRENDALORClub = Convert.ToInt32(item["EsSEFELClub"]) == 1,
                             Estatus = (Estatus)Convert.ToInt32(item["IdEstatus"]),
                             CadenaConexion = item["ConnectionString"].ToString(),
                             TipoUsuario = (TipoUsuario)Convert.ToInt32(item["IdTipoUsuario"]),

@@ -86,7 +86,8 @@ namespace RalnoNex.DAO
                                         { "IdTipoUsuario", Convert.ToInt32(Usuario.TipoUsuario) },
                                         { "PropiedadesJson", Usuario.PropiedadesJsonStr },
                                         { "IdEstatus", (byte)Usuario.Estatus },
-                                        { "IdIdentificadorApp",Convert.ToInt32(Usuario.IdentificadorApp) }
+                                        { "IdIdentificadorApp",Convert.ToInt32(Usuario.IdentificadorApp) },
+                                        { "EsSEFELClub", Usuario.EsRENDALORClub }
                                     });
 
                             if (nuevo)

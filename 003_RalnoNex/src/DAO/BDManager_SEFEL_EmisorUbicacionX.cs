@@ -27,7 +27,7 @@ namespace RalnoNex.DAO
                     BDHelper.Ejecutar(BDManager.ObtenerBDConfig(), $@"
                             update Ubicacion 
                             set Eliminado = 1,
-                            FechaActualizacion = {BDHelper.FechaSQL(DateTime.Now)}
+                            FechaActualizacion = {BDHelper.FechaSQL(DateTime.Now, true)}
                             where Id = (select top 1 IdUbicacion from EmisorUbicaciones (nolock) where Id = {idEmisorUbicacionEliminar})
 
                             delete from EmisorUbicaciones

@@ -77,6 +77,14 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(new byte[] { 9 }, Emisor.ObtenerLogo(emisor.Id));
             Assert.Equal(emisor.Id, Emisor.BuscarPorRFC(IdUsuarioServidor, "EKU9003173C9").Id);
             Assert.Equal(emisor.Id, Emisor.BuscarPorGuid(emisor.Guid).Id);
+
+            // Una sucursal del emisor: al eliminarla su ubicación queda marcada como eliminada y el vínculo se borra.
+            var sucursal = new EmisorUbicacion { Emisor = emisor, Ubicacion = NuevaUbicacion("Sucursal Norte") };
+            Assert.True(sucursal.Guardar() > 0);
+            Assert.True(sucursal.Eliminar());
+            var bdCfg = RalnoNex.DAO.BDManager.ObtenerBDConfig();
+            Assert.Equal(1, Convert.ToInt32(ScriptServidorManager.Consultar($"select Eliminado from Ubicacion where Id = {sucursal.Ubicacion.Id}", bdCfg).Rows[0][0]));
+            Assert.Equal(0, ScriptServidorManager.Consultar($"select Id from EmisorUbicaciones where Id = {sucursal.Id}", bdCfg).Rows.Count);
         }
         [Fact]
         public void Receptor_ConCorreosYCredencialFTP_SeGuardaYSeLee()

@@ -71,6 +71,23 @@ namespace RalnoNex.Tests.BD
         }
 
         [Fact]
+        public void UsuarioServidor_ClubConDiasDeActivacion_SeGuardaYSeLeeEnCadaConsulta()
+        {
+            var cuenta = NuevaCuenta("Club Deportivo", "CDE010101AB1");
+            cuenta.EsSEFELPOS = false;
+            cuenta.EsRENDALORClub = true;
+
+            // Los días de activación se registran con el plugin que dan las banderas de la cuenta guardada.
+            Assert.True(cuenta.Guardar(false, true, 30) > 0);
+            Assert.Equal(31, Activacion.ObtenerUltima(cuenta.Id, (int)Plugin.RENDALORClub).DiasVigencia);
+
+            Assert.True(UsuarioServidor.BuscarPorId(cuenta.Id).EsRENDALORClub);
+            Assert.True(UsuarioServidor.BuscarSimple(cuenta.Guid).EsRENDALORClub);
+            Assert.True(UsuarioServidor.BuscarPorGuidDatosIndispensables(cuenta.Guid).EsRENDALORClub);
+            Assert.True(UsuarioServidor.ObtenerListaSimple(false, $" where usr.Id = {cuenta.Id} ").Single().EsRENDALORClub);
+        }
+
+        [Fact]
         public void CalcularSiguienteRFC_SigueAlMayorRFCGenerico()
         {
             EstablecerSesionLicenciaDesktop();
@@ -245,13 +262,16 @@ namespace RalnoNex.Tests.BD
             Assert.True(UsuarioServidorOrden.ActualizarEstatusOrden(orden.Id, EstatusUsuarioServidorOrden.Pagado));
             Assert.Equal(EstatusUsuarioServidorOrden.Pagado, UsuarioServidorOrden.ObtenerFechaActualizacionEstatusOrden(orden.Id).Item2);
         }
-        private static void PublicarNotaAviso(string titulo, TipoNotaAviso tipo, Estatus estatus, short orden, params Plugin[] plugins)
+        private static void PublicarNotaAviso(string titulo, TipoNotaAviso tipo, Estatus estatus, short orden, params Plugin[] plugins) =>
+            PublicarNotaAviso(titulo, tipo, estatus, orden, "https://example.com/" + orden, plugins);
+
+        private static void PublicarNotaAviso(string titulo, TipoNotaAviso tipo, Estatus estatus, short orden, string url, params Plugin[] plugins)
         {
             var nota = new RalnoNex.DAO.Tablas.RENDALORServidor.NotaAviso();
             nota.EstablecerValorCampo("Guid", Guid.NewGuid());
             nota.EstablecerValorCampo("Titulo", titulo);
             nota.EstablecerValorCampo("Descripcion", "Descripción de " + titulo);
-            nota.EstablecerValorCampo("Url", "https://example.com/" + orden);
+            nota.EstablecerValorCampo("Url", url);
             nota.EstablecerValorCampo("IdTipoNotaAviso", (short)tipo);
             nota.EstablecerValorCampo("FechaAlta", new DateTime(2024, 6, 1));
             nota.EstablecerValorCampo("IdEstatus", (byte)estatus);
@@ -276,6 +296,24 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(new[] { "Tienda en línea" }, NotaAviso.ObtenerLista(Plugin.SEFELREST, true).Select(n => n.Titulo));
             Assert.Equal(3, NotaAviso.ObtenerLista(Plugin.SEFELPOS, false).Count);
             Assert.Equal("Tienda en línea", RalnoNex.DAO.BDManager.SEFELServidor.NotaAviso.BuscarPorTipoNotaAviso(TipoNotaAviso.RENDALORStoreWeb).Titulo);
+        }
+
+        [Fact]
+        public void NotasAviso_ElTimerLlenaLaUrlConLaConfiguracionCifradaDelUsuarioServidor()
+        {
+            var cuenta = NuevaCuenta("Empresa Avisos", "EAV010101AB1");
+            Assert.True(cuenta.Guardar() > 0);
+            PublicarNotaAviso("Compras", TipoNotaAviso.MenuDigital, Estatus.Activo, 1, "https://example.com/compras?usr={GuidUsuarioServidor}&cfg={configUsrSrvSucursal}", Plugin.GESTIONCOMPRAS);
+            var avisos = new System.Threading.Tasks.TaskCompletionSource<List<NotaAviso>>();
+
+            // El timer hace su primera vuelta a los 35 s.
+            NotaAvisoManager.InicializarTimerNotaAvisos(cuenta.Id, Plugin.GESTIONCOMPRAS, false, 30, lista => avisos.TrySetResult(lista));
+            Assert.True(avisos.Task.Wait(TimeSpan.FromSeconds(90)), "el timer de avisos no entregó la lista");
+
+            string url = Assert.Single(avisos.Task.Result).Url;
+            Assert.StartsWith($"https://example.com/compras?usr={cuenta.Guid}&cfg=", url);
+            var config = UtileriasCore.DesSerializarJson<List<RalnoNex.Clases.POCOS.VariableApp>>(EncriptadorWeb.Decrypt(url.Substring(url.IndexOf("&cfg=") + 5)));
+            Assert.Equal(new[] { (TipoVariableApp.IdUsuarioServidor, cuenta.Id.ToString()), (TipoVariableApp.IdSucursal, "0") }, config.Select(v => (v.TipoVariable, v.Valor)));
         }
 
         [Fact]
@@ -308,6 +346,20 @@ namespace RalnoNex.Tests.BD
             var pendientes = EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), incluirAtendidos: false);
             Assert.DoesNotContain(pendientes, e => e.Titulo == "Renovar dominio");
             Assert.Equal(new[] { 3, 10, 24 }, pendientes.Where(e => e.Titulo == "Corte semanal").Select(e => e.Fecha.Day).OrderBy(d => d));
+
+            // Una ocurrencia mensual atendida lo está solo en su mes de ese año.
+            var mensual = new Evento
+            {
+                GuidUsuarioServidor = guidEmpresa, Titulo = "Pago de renta", Descripcion = "",
+                FechaInicio = new DateTime(2024, 6, 5), FechaFinal = new DateTime(2025, 12, 31),
+                TipoEvento = TipoEvento.Interno, TipoRecurrencia = TipoRecurrencia.Mensual,
+            };
+            Assert.True(EventoManager.Guardar(mensual) > 0);
+            var renta = EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30)).Single(e => e.Titulo == "Pago de renta");
+            Assert.True(EventoManager.MarcarAtendido(renta, false));
+            Assert.DoesNotContain(EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), incluirAtendidos: false), e => e.Titulo == "Pago de renta");
+            Assert.Equal(new DateTime(2025, 6, 5), EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2025, 6, 1), new DateTime(2025, 6, 30), incluirAtendidos: false)
+                .Single(e => e.Titulo == "Pago de renta").Fecha);
         }
         [Fact]
         public void RegistrosInexistentes_SeRespondenComoEsperaElCodigo()

@@ -36,7 +36,7 @@ namespace RalnoNex.Tests.DAO
             var guid = Guid.NewGuid();
             var tabla = new TablaUsuarioServidor();
             var fila = Fila(tabla, ("Id", 7), ("Guid", guid), ("Nombre", "Empresa"), ("NombreUsuario", "admin"), ("IdEstatus", (byte)5),
-                ("IdTipoUsuario", 2), ("IdIdentificadorApp", 3), ("IdUsuarioServidorPadre", 1), ("EsRENDALORClub", true), ("PropiedadesJson", null));
+                ("IdTipoUsuario", 2), ("IdIdentificadorApp", 3), ("IdUsuarioServidorPadre", 1), ("EsSEFELClub", true), ("PropiedadesJson", null));
 
             var usuario = BDManager.SEFELServidor.UsuarioServidor.ObtenerObjetoUsuario(BDHelper.ObtenerInstanciaPorFila(fila, tabla));
 

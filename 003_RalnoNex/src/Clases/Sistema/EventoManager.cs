@@ -119,7 +119,7 @@ namespace RalnoNex.Clases.Sistema
                     {
                         Evento evtMesNuevo = evtMensual.Clonar();
                         evtMesNuevo.Fecha = fechaEvento.Date;
-                        evtMesNuevo.Atendido = evtMensual.Registros.Any(item => item.Fecha.Month == evtMesNuevo.Fecha.Month);
+                        evtMesNuevo.Atendido = evtMensual.Registros.Any(item => item.Fecha.Year == evtMesNuevo.Fecha.Year && item.Fecha.Month == evtMesNuevo.Fecha.Month);
                         lista.Add(evtMesNuevo);
                     }
                 }

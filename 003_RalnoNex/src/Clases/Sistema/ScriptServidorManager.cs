@@ -1249,21 +1249,22 @@ namespace RalnoNex.Clases.Sistema
 
             if (list != null && list.Count > 0)
             {
+                scriptMove = @"
+                        with";
                 var archivoMDFLogico = list.Where(item => item.Item3 == 1).First();
                 if (archivoMDF.ToLower() != archivoMDFLogico.Item2.ToLower())
-                    scriptMove = $@"
-                        with
-                            move '{archivoMDFLogico.Item1}' to '{archivoMDF}'                            
+                    scriptMove += $@"
+                            move '{archivoMDFLogico.Item1}' to '{archivoMDF}' ,
                     ";
 
                 var archivoLDFLogico = list.Where(item => item.Item3 == 2).First();
                 if (archivoLDF.ToLower() != archivoLDFLogico.Item2.ToLower())
                     scriptMove += $@"
-                         , move '{archivoLDFLogico.Item1}' to '{archivoLDF}'                          
+                           move '{archivoLDFLogico.Item1}' to '{archivoLDF}' ,
                     ";
 
                 scriptMove += @"                      
-                        , replace
+                        replace
                     ";
             }
 

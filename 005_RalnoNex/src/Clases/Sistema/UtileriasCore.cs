@@ -214,9 +214,16 @@ namespace RalnoNex.Clases.Sistema
             return "CORREO_OUTLOOK_PASSWORD_PLACEHOLDER";
         }
 
+        /// <summary>
+        /// Configuración del usuario servidor y su sucursal para el lado web: sus ids como VariableApp, en JSON, cifrados con EncriptadorWeb.
+        /// </summary>
         public static string ObtenerConfigUsrSrvSucEncriptado(int idUsuarioServidor, int idSucursal)
         {
-            return "CONFIG_USR_SRV_SUC_PLACEHOLDER";
+            return EncriptadorWeb.Encrypt(SerializarJson(new List<POCOS.VariableApp>
+            {
+                new POCOS.VariableApp { TipoVariable = Enums.TipoVariableApp.IdUsuarioServidor, Valor = idUsuarioServidor.ToString() },
+                new POCOS.VariableApp { TipoVariable = Enums.TipoVariableApp.IdSucursal, Valor = idSucursal.ToString() }
+            }));
         }
 
         public static class Red
