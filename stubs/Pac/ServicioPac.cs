@@ -273,12 +273,14 @@ namespace Pac
         #region Cancelación
 
         /// <summary>
-        /// Reglas del SAT: no se cancela con CFDI relacionados vigentes; con aceptación del receptor si es ingreso o
-        /// egreso de más de 1000 pesos a un receptor que no es el genérico; sin aceptación en otro caso
+        /// Reglas del SAT: no se cancela con CFDI relacionados vigentes (sin contar el que lo sustituye en la
+        /// solicitud); con aceptación del receptor si es ingreso o egreso de más de 1000 pesos a un receptor que no es
+        /// el genérico; sin aceptación en otro caso
         /// </summary>
-        private string EsCancelable(Documento documento)
+        private string EsCancelable(Documento documento, string sustituto = null)
         {
-            if (documentos.Values.Any(d => d.Estado == "Vigente" && d.Relacionados.Contains(documento.Uuid, StringComparer.OrdinalIgnoreCase)))
+            if (documentos.Values.Any(d => d.Estado == "Vigente" && !string.Equals(d.Uuid, sustituto, StringComparison.OrdinalIgnoreCase)
+                && d.Relacionados.Contains(documento.Uuid, StringComparer.OrdinalIgnoreCase)))
                 return "No cancelable";
             bool conAceptacion = documento.Total > 1000m && (documento.TipoDeComprobante == "I" || documento.TipoDeComprobante == "E")
                 && documento.RfcReceptor != "XAXX010101000" && documento.RfcReceptor != "XEXX010101000";
@@ -332,7 +334,7 @@ namespace Pac
             var acuses = new List<string>();
             foreach (XElement solicitud in Hijo(op, "UUIDS")?.Elements() ?? Enumerable.Empty<XElement>())
             {
-                string uuid = (string)solicitud.Attribute("UUID");
+                string uuid = (string)solicitud.Attribute("UUID"), sustituto = (string)solicitud.Attribute("FolioSustitucion");
                 Documento documento = Buscar(uuid);
                 string estatus;
                 if (documento == null || !string.Equals(documento.RfcEmisor, rfc, StringComparison.OrdinalIgnoreCase))
@@ -341,14 +343,14 @@ namespace Pac
                     estatus = "704";
                 else if (documento.Estado == "Cancelado" || documento.EstatusCola != null)
                     estatus = "202";
-                else if ((string)solicitud.Attribute("Motivo") == "01" && Buscar((string)solicitud.Attribute("FolioSustitucion"))?.RfcEmisor != documento.RfcEmisor)
+                else if ((string)solicitud.Attribute("Motivo") == "01" && Buscar(sustituto)?.RfcEmisor != documento.RfcEmisor)
                     estatus = "207";
-                else if (EsCancelable(documento) == "No cancelable")
+                else if (EsCancelable(documento, sustituto) == "No cancelable")
                     estatus = "207";
                 else
                 {
                     estatus = "201";
-                    if (EsCancelable(documento) == "Cancelable con aceptación")
+                    if (EsCancelable(documento, sustituto) == "Cancelable con aceptación")
                     {
                         documento.EstatusCancelacion = "En proceso";
                         documento.EstatusCola = "P";

@@ -363,8 +363,9 @@ namespace RalnoNex.Clases
             this.NoCertificado = numCertificado;
 
             // This first XML is built after rounding and after NoCertificado is set, so the cadena
-            // original covers the rounded amounts and the certificate number but not the Sello.
-            string xmlStr = GenerarXMLBase();
+            // original covers the rounded amounts and the certificate number but not the Sello. It
+            // replaces any XML generated before, which STFinkok.GenerarSelloFinkok seals in 4.0.
+            string xmlStr = xmlStrBase = GenerarXMLBase();
 
             Clases.Sistema.ComprobanteManager.strLogger += "xmlStr despues de GenerarXMLBase=" + xmlStr + "\\n\\r" + Environment.NewLine + "<br>";
 
@@ -422,10 +423,8 @@ namespace RalnoNex.Clases
             this.NoCertificado = numCertificado;
             this.cadenaOriginal = strCadenaOriginal;
             // The XML is generated a second time so the result carries Sello, Certificado and
-            // NoCertificado. The cadena original above was built from the XML before these were
-            // set, and the returned string is not stored, so xmlStrBase keeps whatever it held
-            // before.
-            xmlStr = GenerarXMLBase();
+            // NoCertificado, and kept: it is the XML that GenerarXML returns and STFinkok sends.
+            xmlStrBase = GenerarXMLBase();
         }
 
         public static string ObtenerSelloDigital2(string cadenaOriginal, Emisor emisor, string password)

@@ -18,7 +18,7 @@ namespace RalnoNex.Tests.Core
     [Collection(ColeccionNucleoCFDI.Nombre)]
     public class SelladoTests
     {
-        private static ComprobanteObj CrearFacturaConCSD(string contrasenia)
+        internal static ComprobanteObj CrearFacturaConCSD(string contrasenia)
         {
             var comprobante = CrearFactura(3.3m);
             var conDescuento = CrearConcepto(2, 100m, "Producto A", (TipoImpuesto.IVA, 16m));

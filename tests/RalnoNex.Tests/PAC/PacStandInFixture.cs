@@ -87,12 +87,14 @@ namespace RalnoNex.Tests.Pac
 
         /// <summary>
         /// Un CFDI 4.0 del emisor al receptor por el total dado, sellado con el CSD del emisor sobre la cadena original
-        /// que arma la librería; con alterarTrasSellar el total se cambia después de sellar.
+        /// que arma la librería; con alterarTrasSellar el total se cambia después de sellar, y con sustituyeA el CFDI
+        /// lleva la relación 04 (sustitución) al UUID dado.
         /// </summary>
-        public string CfdiSellado(decimal total, bool alterarTrasSellar = false)
+        public string CfdiSellado(decimal total, bool alterarTrasSellar = false, string sustituyeA = null)
         {
             decimal subTotal = Math.Round(total / 1.16m, 2);
             string xml = Plantilla
+                .Replace("{Relacionados}", sustituyeA == null ? "" : $"<cfdi:CfdiRelacionados TipoRelacion=\"04\"><cfdi:CfdiRelacionado UUID=\"{sustituyeA}\"/></cfdi:CfdiRelacionados>")
                 .Replace("{Folio}", Interlocked.Increment(ref folio).ToString())
                 .Replace("{Fecha}", DateTime.Now.AddMinutes(-5).ToString("yyyy-MM-ddTHH:mm:ss"))
                 .Replace("{NoCertificado}", CSDPrueba.NoCertificado)
@@ -118,9 +120,9 @@ namespace RalnoNex.Tests.Pac
         /// Timbra con ComprobanteManagerNetX.TimbrarFinkok (registro del emisor y stamp), lo que la aplicación de
         /// escritorio delega al servidor; el camino de ComprobanteManager.Timbrar sella con openssl (.bat) en 4.0.
         /// </summary>
-        public RespuestaWSPACBase Timbrar(decimal total, bool alterarTrasSellar = false)
+        public RespuestaWSPACBase Timbrar(decimal total, bool alterarTrasSellar = false, string sustituyeA = null)
         {
-            return ComprobanteManagerNetX.TimbrarFinkok(Encoding.UTF8.GetBytes(CfdiSellado(total, alterarTrasSellar)), UsuarioPAC, ContraseniaPAC, RfcEmisor);
+            return ComprobanteManagerNetX.TimbrarFinkok(Encoding.UTF8.GetBytes(CfdiSellado(total, alterarTrasSellar, sustituyeA)), UsuarioPAC, ContraseniaPAC, RfcEmisor);
         }
 
         /// <summary>
@@ -150,7 +152,7 @@ namespace RalnoNex.Tests.Pac
             + " xsi:schemaLocation=\"http://www.sat.gob.mx/cfd/4 http://www.sat.gob.mx/sitio_internet/cfd/4/cfdv40.xsd\""
             + " Version=\"4.0\" Serie=\"PAC\" Folio=\"{Folio}\" Fecha=\"{Fecha}\" Sello=\"\" FormaPago=\"01\" NoCertificado=\"{NoCertificado}\""
             + " Certificado=\"{Certificado}\" SubTotal=\"{SubTotal}\" Moneda=\"MXN\" Total=\"{Total}\" TipoDeComprobante=\"I\""
-            + " Exportacion=\"01\" MetodoPago=\"PUE\" LugarExpedicion=\"20000\">"
+            + " Exportacion=\"01\" MetodoPago=\"PUE\" LugarExpedicion=\"20000\">{Relacionados}"
             + "<cfdi:Emisor Rfc=\"{RfcEmisor}\" Nombre=\"ESCUELA KEMPER URGATE\" RegimenFiscal=\"601\"/>"
             + "<cfdi:Receptor Rfc=\"{RfcReceptor}\" Nombre=\"UNIVERSIDAD ROBOTICA ESPANOLA\" DomicilioFiscalReceptor=\"86991\" RegimenFiscalReceptor=\"601\" UsoCFDI=\"G03\"/>"
             + "<cfdi:Conceptos><cfdi:Concepto ClaveProdServ=\"84111506\" Cantidad=\"1\" ClaveUnidad=\"E48\" Descripcion=\"Servicio de facturacion\""

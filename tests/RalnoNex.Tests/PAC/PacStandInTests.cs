@@ -5,6 +5,7 @@ using RalnoNex.Clases;
 using RalnoNex.Clases.PACS;
 using RalnoNex.Clases.POCOS;
 using RalnoNex.Clases.Sistema;
+using RalnoNex.Tests.Core;
 using Xunit;
 
 namespace RalnoNex.Tests.Pac
@@ -124,6 +125,34 @@ namespace RalnoNex.Tests.Pac
         }
 
         [Fact]
+        public void CancelarFinkok_Motivo01_ConElCFDIQueLoSustituye_ElEstatusQuedaCancelado()
+        {
+            string xml = pac.Timbrar(580m).XmlComprobante;
+            string sustituto = Uuid(pac.Timbrar(580m, sustituyeA: Uuid(xml)).XmlComprobante);
+            var (cer, key) = pac.CerKeyPemEmisor();
+            string datos = UtileriasCore.SerializarJson(new DatosComprobante { Id = 17, Serie = "PAC", Folio = "17", TipoDocumento = Enums.TipoDocumento.Factura, EmisorRFC = PacStandInFixture.RfcEmisor, UUID = Uuid(xml) });
+
+            RespuestaWSPACBase cancelacion = ComprobanteManagerNetX.CancelarFinkok(datos, "01", sustituto, PacStandInFixture.UsuarioPAC, PacStandInFixture.ContraseniaPAC, cer, key);
+
+            Assert.False(cancelacion.HuboError, cancelacion.Mensaje);
+            Assert.Equal("cancelado", ComprobanteManager.ObtenerEstatusSAT(xml).Estado);
+        }
+
+        [Fact]
+        public void TimbrarFinkok_CFDI33CuyoXMLSeGeneroAntesDeSellar_SeTimbraConElXMLSellado()
+        {
+            var comprobante = SelladoTests.CrearFacturaConCSD(CSDPrueba.Contrasenia);
+            comprobante.GenerarXML();
+            comprobante.PrepararTimbrado(EscenarioCFDI.RutaXSLT33);
+            pac.EstablecerSesion();
+
+            RespuestaWSPACBase respuesta = ComprobanteManagerNetX.TimbrarFinkok(comprobante.GenerarXMLBase64ByteArray(), PacStandInFixture.UsuarioPAC, PacStandInFixture.ContraseniaPAC, PacStandInFixture.RfcEmisor);
+
+            Assert.False(respuesta.HuboError, respuesta.Mensaje);
+            Assert.Equal(comprobante.Sello, (string)XDocument.Parse(respuesta.XmlComprobante).Root.Attribute("Sello"));
+        }
+
+        [Fact]
         public void ObtenerSolicitudesCancelacionSAT_ListaLaCancelacionQueEsperaAlReceptor()
         {
             ComprobanteManager.VerificarRegistroCliente(new Emisor { RFC = PacStandInFixture.RfcReceptor });
@@ -152,10 +181,14 @@ namespace RalnoNex.Tests.Pac
             int antes = finkok.GenerarReporte(desde, hasta, PacStandInFixture.RfcEmisor, out string error).Length;
             Assert.Equal(string.Empty, error);
 
-            pac.Timbrar(580m);
+            string uuid = Uuid(pac.Timbrar(580m).XmlComprobante);
             pac.Timbrar(1160m);
 
-            Assert.Equal(antes + 2, finkok.GenerarReporte(desde, hasta, PacStandInFixture.RfcEmisor, out error).Length);
+            var filas = finkok.GenerarReporte(desde, hasta, PacStandInFixture.RfcEmisor, out error);
+            Assert.Equal(antes + 2, filas.Length);
+            var fila = Assert.Single(filas, f => f.uuid == uuid);
+            Assert.Equal((PacStandInFixture.RfcEmisor, 580m), (fila.taxpayer_id, fila.total));
+            Assert.InRange(fila.date.Value, desde, hasta);
         }
 
         [Fact]
