@@ -62,6 +62,13 @@ namespace PelraNor.Modulos
                 }
 
                 OcultarTabHeaders(tbSeccionesAdmin);
+                // En Admin (el publicador) quedan a la vista Apps, Archivos y Versiones; Nueva
+                // versión e Instalador son las pestañas de los modos Actualizacion y Ninguno.
+                if (modoInicio == ModoInicioSAC.Admin) {
+                    foreach (var tab in tbSeccionesAdmin.Items.OfType<TabItem>().Take(3)) {
+                        tab.Visibility = Visibility.Visible;
+                    }
+                }
                 // Tab changes made during start-up are ignored by
                 // tbSeccionesAdmin_SelectionChanged until this flag is cleared.
                 inicializando = false;
