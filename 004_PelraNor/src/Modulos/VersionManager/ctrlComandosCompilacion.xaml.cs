@@ -29,6 +29,11 @@ namespace PelraNor.Modulos.VersionManager
         /// </summary>
         static bool inicializando = false;
         public bool Inicializado { get { return inicializado; } set { inicializado = value; } }
+        /// <summary>
+        /// Runs the given commands for the app (ctrlVersionManager.IniciarCompilacion, which shows
+        /// their output in its status list) and returns whether they finished correctly.
+        /// </summary>
+        public Func<AppInfo, List<AppComandoCompilacion>, Task<bool>> OnProbar { get; set; }
 
         public ctrlComandosCompilacion()
         {
@@ -256,9 +261,23 @@ namespace PelraNor.Modulos.VersionManager
             }
         }
 
-        private void btnTest_Click(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Runs the command as typed in the boxes, saved or not, without changing the grid's one.
+        /// </summary>
+        private async void btnTest_Click(object sender, RoutedEventArgs e)
         {
-
+            if (appActual != null && OnProbar != null)
+            {
+                var comando = new AppComandoCompilacion() { Id = comandoActual?.Id ?? 0, Nombre = txtNombre.Text, Comando = txtComando.Text };
+                if (await OnProbar(appActual, new List<AppComandoCompilacion>() { comando }))
+                {
+                    System.Windows.MessageBox.Show("Comando finalizado correctamente", "Probar Comando", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Error al ejecutar el comando", "Probar Comando", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+            }
         }
 
         private void txtOrden_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)

@@ -40,6 +40,7 @@ namespace PelraNor.Modulos.VersionManager
             UtileriasSAC.AplicarTemaClaroUOscuroPorActualEnWindows(this);
             InitializeComponent();
             UtileriasSAC.AplicarTemaClaroUOscuroPorActualEnWindows(this);
+            ctrlComandosCompilacion.OnProbar = IniciarCompilacion;
         }
 
         private async void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -228,10 +229,11 @@ namespace PelraNor.Modulos.VersionManager
         }
 
         /// <summary>
-        /// Runs the configured build commands in order on a background thread and returns false if
-        /// any command reports a failed build or writes to standard error.
+        /// Runs the configured build commands (or the given ones, as "Probar" does) in order on a
+        /// background thread and returns false if any command reports a failed build or writes to
+        /// standard error.
         /// </summary>
-        public async Task<bool> IniciarCompilacion(AppInfo app)
+        public async Task<bool> IniciarCompilacion(AppInfo app, List<AppComandoCompilacion> comandos = null)
         {
             // Int32.MaxValue milliseconds is about 24.8 days, so in practice each command waits
             // until it ends.
@@ -240,7 +242,7 @@ namespace PelraNor.Modulos.VersionManager
 
             List<PelraNor.Clases.Sistema.ProcesoMostrar> procesos = new List<Clases.Sistema.ProcesoMostrar>();
 
-            foreach (var item in ctrlComandosCompilacion.ObtenerComandos())
+            foreach (var item in comandos ?? ctrlComandosCompilacion.ObtenerComandos())
             {
                 procesos.Add(new ProcesoMostrar(item.Nombre, item.Comando, true) { Id = item.Id, EstatusProc = Enums.EstatusProceso.Ninguno });
             }
