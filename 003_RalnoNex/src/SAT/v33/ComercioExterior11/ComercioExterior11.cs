@@ -114,6 +114,18 @@ namespace RalnoNex.SAT.v33.ComercioExterior11 {
         /// <remarks/>
         [System.Xml.Serialization.XmlEnumAttribute("01")]
         Item01,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("02")]
+        Item02 = 2,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("07")]
+        Item07 = 7,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("09")]
+        Item09 = 9,
     }
 
     /// <remarks/>
@@ -163,6 +175,18 @@ namespace RalnoNex.SAT.v33.ComercioExterior11 {
         /// <remarks/>
         [System.Xml.Serialization.XmlEnumAttribute("001")]
         Item001,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("007")]
+        Item007 = 7,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("015")]
+        Item015 = 15,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("020")]
+        Item020 = 20,
     }
 
     /// <remarks/>
@@ -296,9 +320,9 @@ namespace RalnoNex.SAT.v33.ComercioExterior11 {
     }
 
     /// <summary>
-    /// Colonia del domicilio del emisor. Como c_Municipio y c_Localidad, sólo lleva la primera
-    /// clave del catálogo; la clave "0001" vale 1, que es lo que da Enum.TryParse, y 0 queda para
-    /// "no encontrada" (ComprobanteManager.BuscarColonia).
+    /// Colonia del domicilio del emisor. Como c_Municipio y c_Localidad, lleva las claves del
+    /// catálogo de muestra (Resources/c_ColoniaSAT.txt); cada clave vale su número ("0001" vale 1),
+    /// que es lo que da Enum.TryParse, y 0 queda para "no encontrada" (ComprobanteManager.BuscarColonia).
     /// </summary>
     [System.SerializableAttribute()]
     public enum c_Colonia {
@@ -306,5 +330,9 @@ namespace RalnoNex.SAT.v33.ComercioExterior11 {
         /// <remarks/>
         [System.Xml.Serialization.XmlEnumAttribute("0001")]
         Item0001 = 1,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("0002")]
+        Item0002 = 2,
     }
 }
