@@ -181,7 +181,8 @@ namespace RalnoNex.Clases.Sistema
                 _listaColoniasSAT = await Utilerias.SAT.ObtenerClavesColoniasSAT();
             }
 
-            var enc = _listaColoniasSAT.Where(item => item.Item2.Equals(codigoPostal.ToString())).ToList();
+            // The catalog's postal code is the key ("37160"), which is the member's XmlEnum value, not its name.
+            var enc = _listaColoniasSAT.Where(item => item.Item2.Equals(Utilerias.GetXmlEnumAttributeValueFromEnum(codigoPostal))).ToList();
             foreach (var item in enc)
             {
                 // The last colonia in the catalog order that matches wins, because later matches
