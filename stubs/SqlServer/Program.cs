@@ -1,6 +1,6 @@
 // Stand-in for Microsoft SQL Server: the server that the library's DAO (003_RalnoNex/src/DAO),
 // the 001 ORM (VELDEVAN BDHelper/ScriptManager) and PelraNor's BDHelperSAC reach through
-// System.Data.SqlClient, which is not available on this machine.
+// System.Data.SqlClient; SQL Server itself is not available on this machine.
 //
 // It listens on 127.0.0.1 and speaks enough TDS 7.4 for System.Data.SqlClient: PRELOGIN (it
 // answers that encryption is not supported, so connection strings must not ask for Encrypt=True),
