@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 namespace VELDEVAN.Base
 {
     /// <summary>
-    /// Owns ConexionUsar and disposes it, either through Dispose or the finalizer.
+    /// Disposes ConexionUsar through Dispose; the finalizer disposes it only when this object created it.
     /// </summary>
     public class BDConfig : IDisposable
     {
@@ -15,6 +15,8 @@ namespace VELDEVAN.Base
         public SqlConnection ConexionUsar { get; set; }
 
         public int IdTipoCnxReemp { get; set; } = 0;
+
+        private SqlConnection _conexionCreada;
 
         public BDConfig(string cadenaConexion, int? timeout = null)
         {
@@ -43,6 +45,7 @@ namespace VELDEVAN.Base
                 CadenaConexion = BDHelper.ReemplazarEtiquetaContrasenia(CadenaConexion);                
 
                 ConexionUsar = new SqlConnection(CadenaConexion);
+                _conexionCreada = ConexionUsar;
             }
         }
 
@@ -89,12 +92,15 @@ namespace VELDEVAN.Base
         
 
         /// <summary>
-        /// The finalizer disposes the connection as well, so a caller-supplied connection is closed
-        /// once this object is collected.
+        /// The finalizer disposes the connection only when this object created it; a caller-supplied
+        /// connection is left to the caller.
         /// </summary>
         ~BDConfig()
         {
-            this.Dispose();
+            if (ConexionUsar != null && ReferenceEquals(ConexionUsar, _conexionCreada))
+            {
+                this.Dispose();
+            }
         }
 
     }
