@@ -87,7 +87,10 @@ namespace VELDEVAN.Base
                 }
                 catch (Exception ex)
                 {
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached)
+                    {
+                        System.Diagnostics.Debugger.Break();
+                    }
                     throw new Exception($"No se pudo obtener el valor del campo '{c.Nombre}'", ex);
                 }
             }
@@ -145,6 +148,10 @@ namespace VELDEVAN.Base
                 {
                     foreach (var campo in tabla.Campos)
                     {
+                        if (!dt.Columns.Contains(campo.Nombre))
+                        {
+                            continue;
+                        }
                         object valor = ObtenerValorPorTipo(r[campo.Nombre], campo.Tipo);
                         typeof(T).GetMethod("EstablecerValorCampo").MakeGenericMethod(campo.Tipo).Invoke(tabla, new object[] { campo.Nombre, valor });
                     }
@@ -881,7 +888,7 @@ namespace VELDEVAN.Base
             {
                 if (!porGuid)
                 {
-                    cond = " Id = " + tabla.CampoIndice.ValorStrSql(false);
+                    cond = $" {tabla.CampoIndice.Nombre} = " + tabla.CampoIndice.ValorStrSql(false);
                 }
                 else
                 {
@@ -1437,7 +1444,7 @@ namespace VELDEVAN.Base
                     }
                 case "double":
                     {
-                        return SqlDbType.BigInt;
+                        return SqlDbType.Float;
                     }
                 case "datetime":
                     {
@@ -1629,7 +1636,7 @@ namespace VELDEVAN.Base
                 {
                     if (!porGuid)
                     {
-                        cond = " Id = " + tabla.CampoIndice.ValorStrSql(false);
+                        cond = $" {tabla.CampoIndice.Nombre} = " + tabla.CampoIndice.ValorStrSql(false);
                     }
                     else
                     {

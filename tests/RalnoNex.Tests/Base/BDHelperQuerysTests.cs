@@ -58,6 +58,18 @@ namespace RalnoNex.Tests.Base
         }
 
         [Fact]
+        public void QueryUpdate_PorCampoIndiceQueNoEsId()
+        {
+            // DocumentoImpresionEditando no tiene columna Id: su campo índice es el Guid.
+            var documento = new RalnoNex.DAO.Tablas.SEFELServidor.DocumentoImpresionEditando(true);
+            documento.EstablecerValorCampo("Guid", Guid.Parse("0f8fad5b-d9cb-469f-a165-70867728950e"));
+
+            Assert.Equal(
+                "update [dbo].[DocumentoImpresionEditando] set IdEstatusDocumentoImpresion=1 where Guid = '0f8fad5b-d9cb-469f-a165-70867728950e'",
+                Normalizar(BDHelper.ObtenerQueryUpdate(documento, new List<Campo> { new Campo<byte>("IdEstatusDocumentoImpresion") { Valor = 1 } })));
+        }
+
+        [Fact]
         public void QueryConsulta_ConTopCondicionYOrden()
         {
             var articulo = new Articulo { Alias = "a" };
