@@ -192,9 +192,9 @@ namespace VELDEVAN.Base
         /// <param name="valorP"></param>
         public void EstablecerValor<T1>(T1 valorP)
         {
-            // The incoming value goes through BDHelper.ObtenerValorPorTipo with the caller's type
-            // T1, not T, so the stored object may be of another type than T.
-            valor = BDHelper.ObtenerValorPorTipo<T1>(valorP);
+            // The incoming value goes through BDHelper.ObtenerValorPorTipo with the field's type
+            // T, so the stored object is of the type the Valor getter casts to.
+            valor = BDHelper.ObtenerValorPorTipo<T>(valorP);
         }
 
         /// <summary>
@@ -256,7 +256,9 @@ namespace VELDEVAN.Base
                 case "byte":
                 case "int32":
                 case "int16":
+                case "int64":
                 case "float":
+                case "single":
                 case "boolean":
                 case "decimal":
                     // Unset numbers and booleans are written as 0.
@@ -264,7 +266,7 @@ namespace VELDEVAN.Base
                     break;
                 case "binary":
                 case "varbinary":
-                    valor = "null";
+                    res = "null";
                     break;
                 case "byte[]":
                     // An empty byte array is written as '' for SQLite and as 0x, an empty binary

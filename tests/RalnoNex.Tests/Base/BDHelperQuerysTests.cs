@@ -70,6 +70,17 @@ namespace RalnoNex.Tests.Base
         }
 
         [Fact]
+        public void QueryUpdate_Int64SinValorSeEscribeCero()
+        {
+            var orden = new RalnoNex.DAO.Tablas.SEFELServidor.UsuarioServidorOrden(true);
+            orden.EstablecerValorCampo("Id", 3);
+
+            Assert.Equal(
+                "update [dbo].[UsuarioServidorOrden] set MPPaymentId=0 where Id = 3",
+                Normalizar(BDHelper.ObtenerQueryUpdate(orden, new List<Campo> { new Campo<long>("MPPaymentId") })));
+        }
+
+        [Fact]
         public void QueryConsulta_ConTopCondicionYOrden()
         {
             var articulo = new Articulo { Alias = "a" };
