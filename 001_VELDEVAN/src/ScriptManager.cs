@@ -67,7 +67,7 @@ public static class ScriptManager
         {
             // Exceptions with HResult -2146233088 skip the debugger break, but every exception is
             // still logged and rethrown.
-            if (ex.HResult != -2146233088) System.Diagnostics.Debugger.Break();
+            if (System.Diagnostics.Debugger.IsAttached && ex.HResult != -2146233088) System.Diagnostics.Debugger.Break();
             // The message includes the query text, so it passes through
             // OcultarContraseniasConexion before it is logged or thrown.
             string sErr = BDHelper.OcultarContraseniasConexion("Error al procesar query consultar: " + consulta + ", Error: " + ex.Message);
@@ -106,7 +106,7 @@ public static class ScriptManager
         {
             // Only an exception whose message contains exactly this text skips the break; the
             // wrapped exception is thrown in every case.
-            if (!ex.Message.Contains("ImplicitDistributedTransactions to true.', cadena= 'Server=(localdb)\\mssqllocaldb;Database=RENDALOR")) System.Diagnostics.Debugger.Break();
+            if (System.Diagnostics.Debugger.IsAttached && !ex.Message.Contains("ImplicitDistributedTransactions to true.', cadena= 'Server=(localdb)\\mssqllocaldb;Database=RENDALOR")) System.Diagnostics.Debugger.Break();
             string sErr = BDHelper.OcultarContraseniasConexion("Error al procesar query consultards: " + consulta);
             log.Error(sErr, ex);
             throw new System.Exception(sErr, ex);
@@ -188,7 +188,7 @@ public static class ScriptManager
         {
             Desconectar(conexionSql);
 
-            System.Diagnostics.Debugger.Break();
+            if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
             if (ex is SqlException)
             {
@@ -270,7 +270,7 @@ public static class ScriptManager
             {
                 Desconectar(conexionSql);
 
-                System.Diagnostics.Debugger.Break();
+                if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
                 log.Error(string.Format("Error al tratar de ejecutar el comando: {0} : '{1}'", comando.CommandText, ex.Message));
                 // The message holds ex.Message twice and drops the command text, which goes only
                 // to the log.

@@ -880,7 +880,7 @@ namespace RalnoNex.Clases.Sistema
             }
             catch (Exception ex)
             {
-                Debugger.Break();
+                if (Debugger.IsAttached) Debugger.Break();
                 string msg = BDHelper.OcultarContraseniasConexion("Error al procesar query consultar: " + consulta);
                 log.Error(msg, ex);
                 throw new Exception(msg, ex);
@@ -910,7 +910,7 @@ namespace RalnoNex.Clases.Sistema
             }
             catch (Exception ex)
             {
-                Debugger.Break();
+                if (Debugger.IsAttached) Debugger.Break();
                 string msg = "Error al procesar query consultar: " + consulta + ", Error: "+ex.Message;
                 log.Error(msg, ex);
                 throw new Exception(msg, ex);
@@ -935,7 +935,7 @@ namespace RalnoNex.Clases.Sistema
             }
             catch (Exception ex)
             {
-                Debugger.Break();
+                if (Debugger.IsAttached) Debugger.Break();
                 string msg = VELDEVAN.Base.BDHelper.OcultarContraseniasConexion("Error al procesar query consultards: " + consulta);
                 log.Error(msg, ex);
                 throw new Exception(msg, ex);
@@ -1021,7 +1021,7 @@ namespace RalnoNex.Clases.Sistema
                 catch (Exception ex)
                 {
                     Desconectar(conexionSql);
-                    Debugger.Break();
+                    if (Debugger.IsAttached) Debugger.Break();
                     log.Error($"Error al tratar de ejecutar el comando: {comando.CommandText}");
                     throw new Exception(string.Format("Error al tratar de Ejecutar comando: '{0}'", ex.Message));
                 }
@@ -1045,7 +1045,7 @@ namespace RalnoNex.Clases.Sistema
             catch (Exception ex)
             {
                 Desconectar(conexionSql);
-                Debugger.Break();
+                if (Debugger.IsAttached) Debugger.Break();
 
                 if (ex is SqlException)
                 {
