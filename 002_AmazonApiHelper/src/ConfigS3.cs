@@ -30,7 +30,7 @@ namespace AmazonApiHelper
             {
                 throw new Exception("Tipo de región de bucket inválido:" + e.Message, e);
             }
-            BucketRegion = RegionEndpoint.USWest2;      //us-west-2
+            BucketRegion = BucketRegion ?? RegionEndpoint.USWest2;      //us-west-2
         }
         /// <summary>
         /// Takes the credentials and the region from Constantes, so callers only pass the bucket
