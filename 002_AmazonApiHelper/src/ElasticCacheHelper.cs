@@ -42,7 +42,7 @@ namespace AmazonApiHelper
             catch { }
             try
             {
-                RedisClient redisClient = new RedisClient("redis-cache-ro.example:6379"); // host, port
+                using RedisClient redisClient = new RedisClient("redis-cache-ro.example:6379"); // host, port
                 redisClient.Set("key1", "value1");
 
                 var value = redisClient.Get<string>("key1");
@@ -51,7 +51,7 @@ namespace AmazonApiHelper
 
             try
             {
-                ConnectionMultiplexer.Connect("redis-cache-ro.example:6379" + "," + "redis-cache-002.example:6379" + ",abortConnect=false,allowAdmin=true");
+                ConnectionMultiplexer.Connect("redis-cache-ro.example:6379" + "," + "redis-cache-002.example:6379" + ",abortConnect=false,allowAdmin=true").Dispose();
             }
             catch
             {
