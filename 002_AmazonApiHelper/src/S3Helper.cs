@@ -188,13 +188,13 @@ namespace AmazonApiHelper
                 {
                     UltimoError = $"S3 Client Validation Failed: {exception.Message} (Error Code: {exception.ErrorCode})";
                     // Pauses only when a debugger is attached.
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
                     throw;
                 }
                 catch (Exception exception)
                 {
                     UltimoError = "S3 Client Validation Failed (Network/Config): " + exception.Message;
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
                     throw;
                 }
 
@@ -229,7 +229,7 @@ namespace AmazonApiHelper
             catch (Exception ex)
             {
                 UltimoError = "Error creating folder in S3: " + ex.Message;
-                System.Diagnostics.Debugger.Break();
+                if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
                 throw;
             }
             finally
@@ -342,8 +342,8 @@ namespace AmazonApiHelper
                 // null.
                 if (response.HttpStatusCode == HttpStatusCode.OK)
                 {
-                    // Uses the "s3-region" host form, and the key is not escaped.
-                    string urlString = string.Format("https://{0}.s3-{1}.amazonaws.com/{2}", config.BucketName, config.BucketRegion.SystemName, nombreArchivo);
+                    // Uses the "s3.region" host form, and the key is escaped with its slashes kept.
+                    string urlString = string.Format("https://{0}.s3.{1}.amazonaws.com/{2}", config.BucketName, config.BucketRegion.SystemName, Uri.EscapeDataString(nombreArchivo).Replace("%2F", "/"));
 
                     return urlString;
                 }
@@ -410,9 +410,9 @@ namespace AmazonApiHelper
 
                 var transferUtility = new TransferUtility(client);
                 await transferUtility.UploadAsync(fileTransferUtilityRequest);
-                // The key is not escaped, so names with spaces give a raw URL. The URL reaches the
-                // caller only through onCompletado.
-                string urlString = string.Format("https://{0}.s3.{1}.amazonaws.com/{2}", config.BucketName, config.BucketRegion.SystemName, nombreArchivoS3);
+                // The key is escaped with its slashes kept. The URL reaches the caller only through
+                // onCompletado.
+                string urlString = string.Format("https://{0}.s3.{1}.amazonaws.com/{2}", config.BucketName, config.BucketRegion.SystemName, Uri.EscapeDataString(nombreArchivoS3).Replace("%2F", "/"));
 
                 onCompletado?.Invoke(urlString);
                 return true;

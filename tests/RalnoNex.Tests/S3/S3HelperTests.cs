@@ -64,6 +64,19 @@ namespace RalnoNex.Tests.S3
             Assert.False(File.Exists(destino));
         }
 
+        [Fact]
+        public async Task SubirFileStream_RegresaLaUrlConLaClaveEscapada()
+        {
+            string origen = Path.Combine(carpetaLocal, "mi archivo.xml");
+            File.WriteAllText(origen, "<xml/>");
+
+            using (var stream = File.OpenRead(origen))
+            {
+                Assert.Equal($"https://{MotoS3Fixture.Bucket}.s3.us-west-2.amazonaws.com/15/mi%20archivo.xml",
+                    await S3Helper.SubirFileStreamAsync(config, "15", "mi archivo.xml", stream, "text/xml"));
+            }
+        }
+
         public void Dispose()
         {
             Directory.Delete(carpetaLocal, true);
