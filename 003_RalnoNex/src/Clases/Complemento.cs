@@ -178,7 +178,7 @@ namespace RalnoNex.Clases
                     {
                         attribute.Value = "http://www.sat.gob.mx/TimbreFiscalDigital TimbreFiscalDigitalv11.xsd";
                     }
-                    else if (tipoObjeto.Name == "Nomina") { attribute.Value = "http://www.sat.gob.mx/sitio_internet/cfd/nomina/nomina12.xsd"; } //Nomina
+                    else if (tipoObjeto.Name == "Nomina") { attribute.Value = "http://www.sat.gob.mx/nomina12 http://www.sat.gob.mx/sitio_internet/cfd/nomina/nomina12.xsd"; } //Nomina
                     else if (tipoObjeto.Name == "Pagos") { attribute.Value = "http://www.sat.gob.mx/Pagos http://www.sat.gob.mx/sitio_internet/cfd/Pagos/Pagos10.xsd"; } //Pagos10
                     else if (tipoObjeto.Name == "PagosPagoDoctoRelacionado")
                     {
