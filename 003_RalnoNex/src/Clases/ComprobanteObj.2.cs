@@ -99,7 +99,11 @@ namespace RalnoNex.Clases
             {
                 // The format keeps at most four decimals and rounds the rest. For example,
                 // 12.3456789 gives "12.3457" and 100.50 gives "100.5".
-                return this.Total.ToString("#.####");
+                return this.Total.ToString("0.####");
+            }
+            set
+            {
+                this.Total = decimal.Parse(value);
             }
         }
         public c_TipoDeComprobante TipoDeComprobante

@@ -199,10 +199,10 @@ namespace RalnoNex.Clases
         [XmlAttribute(AttributeName = "Subtotal")]
         public string xmlSubtotal
         {
-            // The "#.####" format keeps at most four decimals and drops trailing zeros. For
+            // The "0.####" format keeps at most four decimals and drops trailing zeros. For
             // example, 1234.5000 becomes "1234.5" and 10.123456 rounds to "10.1235". It uses the
-            // current culture's decimal separator, and a value of zero produces an empty string.
-            get { return Subtotal.ToString("#.####"); }
+            // current culture's decimal separator, and a value of zero produces "0".
+            get { return Subtotal.ToString("0.####"); }
         }
 
         // Subtotal antes de impuestos

@@ -113,9 +113,9 @@ namespace RalnoNex.Clases
         [XmlAttribute(AttributeName = "Importe")]
         public string xmlImporte
         {
-            // The "#.####" format gives an empty string for zero and at most four decimals,
-            // without trailing zeros.
-            get { return Importe.ToString("#.####"); }
+            // The "0.####" format gives "0" for zero and at most four decimals, without
+            // trailing zeros.
+            get { return Importe.ToString("0.####"); }
         }
 
         private decimal tasaDescuento;
