@@ -18,16 +18,19 @@ namespace RalnoNex.Clases
         {
             PagosPagoDoctoRelacionadoImpuestosDR impuestosDocumento = null;
 
-            // The item amounts are read through dynamic, so every item must expose Importe
-            // convertible to decimal. An empty list gives zero here.
-            var totalBase = conceptos.Sum(c => (decimal)c.Importe);
+            // The item amounts are read through dynamic, so every item must expose Importe and
+            // Descuento convertible to decimal. An empty list gives zero here.
+            var totalBase = conceptos.Sum(c => (decimal)c.Importe - (decimal)c.Descuento);
 
             var trasladosGlobales = conceptos.Where(c => c.Impuestos?.Traslados != null).SelectMany(c => (dynamic[])c.Impuestos.Traslados);
             var totalImpuestosTraslados = trasladosGlobales.Sum(t => (decimal)t.Importe);
 
-            // Withholdings are left out of the divisor, so the share is measured against the
-            // amount before withholdings.
-            var subTotal = totalBase + totalImpuestosTraslados;
+            var retencionesGlobales = conceptos.Where(c => c.Impuestos?.Retenciones != null).SelectMany(c => (dynamic[])c.Impuestos.Retenciones);
+            var totalImpuestosRetenciones = retencionesGlobales.Sum(r => (decimal)r.Importe);
+
+            // Withholdings are subtracted from the divisor, so the share is measured against the
+            // amount actually payable.
+            var subTotal = totalBase + totalImpuestosTraslados - totalImpuestosRetenciones;
 
             decimal porcentaje = 0.0M;
             // The payment is spread pro rata over the line items. For example, with items

@@ -198,5 +198,21 @@ namespace RalnoNex.Tests.Core
 
             Assert.Equal("02", Atributo(xml, "/cfdi:Comprobante", "Exportacion"));
         }
+
+        [Fact]
+        public void PagoTotalDeFacturaConRetencion_LosImpuestosDelDocumentoRelacionadoSonLosDeLaFactura()
+        {
+            var comprobante = CrearFactura(4.0m);
+            var concepto = CrearConcepto(1, 100m, "Honorarios", (TipoImpuesto.IVA, 16m), (TipoImpuesto.RetencionISR, 10m));
+            comprobante.Conceptos.Add(concepto);
+            comprobante.ActualizarTotalesEImpuestos();
+            var conceptosSAT = new System.Collections.Generic.List<dynamic> { concepto.ObtenerObjetoSAT((int)c_Moneda.MXN, 4.0m) };
+
+            var impuestosDR = ComprobanteObj.ObtenerImpuestosDeConceptosDR(comprobante.Total, conceptosSAT, c_Moneda.MXN, 4.0m);
+
+            Assert.Equal(106m, comprobante.Total);
+            Assert.Equal((100m, 16m), (impuestosDR.TrasladosDR[0].BaseDR, impuestosDR.TrasladosDR[0].ImporteDR));
+            Assert.Equal((100m, 10m), (impuestosDR.RetencionesDR[0].BaseDR, impuestosDR.RetencionesDR[0].ImporteDR));
+        }
     }
 }
