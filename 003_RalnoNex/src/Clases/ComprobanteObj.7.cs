@@ -75,7 +75,8 @@ namespace RalnoNex.Clases
                 }
                 catch (Exception ex)
                 {
-                    Debugger.Break();
+                    if (Debugger.IsAttached)
+                        Debugger.Break();
                     throw ex;
                 }
             }
