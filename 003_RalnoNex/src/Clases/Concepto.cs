@@ -84,7 +84,14 @@ namespace RalnoNex.Clases
         public decimal ValorUnitario
         {
             get { return comprobanteConcepto.ValorUnitario; }
-            set { comprobanteConcepto.ValorUnitario = value; }
+            set
+            {
+                comprobanteConcepto.ValorUnitario = value;
+                if (ValorUnitarioOriginal == 0)
+                {
+                    ValorUnitarioOriginal = value;
+                }
+            }
         }
 
         /// <summary>
@@ -146,8 +153,8 @@ namespace RalnoNex.Clases
             get
             {
                 // Only rates above zero count, and each is applied to the unrounded Subtotal.
-                // Example: Subtotal 100 with 16% IVA and 8% IEPS gives 24, unlike the cascaded
-                // IEPS in the SAT node.
+                // Example: Subtotal 100 with 16% IVA and 8% IEPS gives 24, like the IEPS in the
+                // SAT node, which also uses the subtotal only.
                 return tasasImpuesto.Where(item => (item.Item1 == TipoImpuesto.IEPS || item.Item1 == TipoImpuesto.IVA) && item.Item2 > 0).Sum(items => Subtotal * (items.Item2 / 100));
             }
         }
@@ -571,22 +578,20 @@ namespace RalnoNex.Clases
 
         private List<ComprobanteConceptoImpuestosTraslado> AgregarIEPSAcumulado(ComprobanteConcepto concepto, List<ComprobanteConceptoImpuestosTraslado> traslados, List<Tuple<TipoImpuesto, decimal, decimal>> tasasImpuestoP)
         {
-            var totalIva = traslados.Sum(item => item.Importe);
             // Uses the current ValorUnitario, while the IVA base uses ValorUnitarioOriginal; the
             // two differ once ValorUnitario is changed after construction.
             var subtotal = concepto.Cantidad * concepto.ValorUnitario;
 
-            // The IEPS base here is the line subtotal plus the sum of every transfer already
-            // built, so IEPS is charged on top of IVA. Example: Cantidad 2, ValorUnitario 50, IVA
-            // 16% gives 16.00; IEPS 8% then has base 116 and importe 9.28. Only IVA transfers
-            // exist at this point, so no IEPS feeds another IEPS.
+            // The IEPS base here is the line subtotal rounded to 2 decimals, without the IVA
+            // already built. Example: Cantidad 2, ValorUnitario 50, IEPS 8% gives base 100 and
+            // importe 8.00.
             var impuestos =
                 from item in tasasImpuestoP
                 where item.Item1 == TipoImpuesto.IEPS
                 select new ComprobanteConceptoImpuestosTraslado ()
                 {
-                    Base = subtotal + totalIva,
-                    Importe = (subtotal + totalIva) * (((decimal)item.Item2) / 100),
+                    Base = Math.Round(subtotal, 2, MidpointRounding.AwayFromZero),
+                    Importe = Math.Round(Math.Round(subtotal, 2, MidpointRounding.AwayFromZero) * (((decimal)item.Item2) / 100), 2, MidpointRounding.AwayFromZero),
                     TasaOCuota = item.Item2 / 100,
                     TasaOCuotaSpecified = true,
                     TipoFactor = c_TipoFactor.Tasa,
@@ -660,14 +665,14 @@ namespace RalnoNex.Clases
                 {
                     foreach (var impuestoT in item.Impuestos.Traslados)
                     {                                                                               //Sumamos todos los impuestos de traslados
-                        totalImpuestos += (decimal)(item.ValorUnitario * impuestoT.TasaOCuota);
+                        totalImpuestos += (decimal)(item.Cantidad * item.ValorUnitario * impuestoT.TasaOCuota);
                     }
                 }
                 if ((item.Impuestos.Retenciones != null) && (((ComprobanteConceptoImpuestosRetencion[])item.Impuestos.Retenciones).Count() > 0))//Si tiene nodo de retenciones
                 {
                     foreach (var impuestoR in item.Impuestos.Retenciones)
                     {                                                                               //Sumamos todos los impuestos de retenciones
-                        totalImpuestos -= (decimal)(item.ValorUnitario * impuestoR.TasaOCuota);
+                        totalImpuestos -= (decimal)(item.Cantidad * item.ValorUnitario * impuestoR.TasaOCuota);
                     }
                 }
             }

@@ -113,6 +113,37 @@ namespace RalnoNex.Tests.Core
             Assert.Equal(208.80m, comprobante.Total);
         }
 
+        [Fact]
+        public void ConceptoConPrecioAsignadoDespuesDeCrearlo_ElIVASeCalculaSobreEsePrecio()
+        {
+            var comprobante = CrearFactura(4.0m);
+            var concepto = new Concepto { Cantidad = 2, ValorUnitario = 50m, Descripcion = "Producto", ClaveProdServ = "01010101", ClaveUnidad = "H87" };
+            concepto.TasasImpuesto.Add(Tuple.Create(TipoImpuesto.IVA, 16m, 0m));
+            comprobante.Conceptos.Add(concepto);
+            comprobante.ActualizarTotalesEImpuestos();
+
+            var xml = Cargar(comprobante.GenerarXML());
+
+            Assert.Equal("100.00", Atributo(xml, "//cfdi:Concepto//cfdi:Traslado", "Base"));
+            Assert.Equal("16.00", Atributo(xml, "//cfdi:Concepto//cfdi:Traslado", "Importe"));
+            Assert.Equal("116.00", Atributo(xml, "/cfdi:Comprobante", "Total"));
+        }
+
+        [Fact]
+        public void ConceptoConIVAEIEPS_ElIEPSSeCalculaSobreElSubtotalSinIVA()
+        {
+            var comprobante = CrearFactura(4.0m);
+            comprobante.Conceptos.Add(CrearConcepto(2, 50m, "Bebida saborizada", (TipoImpuesto.IVA, 16m), (TipoImpuesto.IEPS, 8m)));
+            comprobante.ActualizarTotalesEImpuestos();
+
+            var xml = Cargar(comprobante.GenerarXML());
+
+            const string traslados = "//cfdi:Concepto//cfdi:Traslado";
+            var impuestos = Valores(xml, traslados, "Impuesto");
+            Assert.Equal("100.00", Valores(xml, traslados, "Base")[Array.IndexOf(impuestos, "003")]);
+            Assert.Equal("8.00", Valores(xml, traslados, "Importe")[Array.IndexOf(impuestos, "003")]);
+        }
+
         [Theory]
         [InlineData(c_Moneda.MXN, null)]
         [InlineData(c_Moneda.USD, "17.1234")]
