@@ -67,7 +67,7 @@ namespace RalnoNex.Clases
         /// Descripción del concepto.
         /// </summary>
         [Required(ErrorMessage = "Descripción del concepto requerido no proporcionado.")]
-        [Range(typeof(string), "1", "", ErrorMessage = "La descripción del concepto no especificado o excede el máximo de longitud (255)")]
+        [Range(typeof(string), "1", "255", ErrorMessage = "La descripción del concepto no especificado o excede el máximo de longitud (255)")]
         public string Descripcion
         {
             get { return descripcion; }
