@@ -355,7 +355,7 @@ namespace RalnoNex.Clases
                 // A regime of 0 means none was ever assigned.
                 if (Convert.ToInt32(this.comprobanteReceptor.RegimenFiscalReceptor) == 0)
                 {
-                    Debugger.Break();
+                    if (Debugger.IsAttached) Debugger.Break();
                 }
 
                 // A new node is returned rather than the internal one, so trimming and the
