@@ -367,13 +367,15 @@ namespace RalnoNex.Clases.Sistema
                 }
                 // The 3.2 check only looks for one marker file. When it is missing, the whole
                 // folder is replaced with the copy shipped next to the assembly.
-                if (versionCFDIActual <= 3.3m)
+                if (versionCFDIActual <= 4.0m)
                 {
 					if (!System.IO.File.Exists(string.Format("{0}cadenaoriginal_3_2.xslt", rutaSEFELSAT)))
 					{
 						if (System.IO.Directory.Exists(rutaSEFELSAT))
 						{
-							System.IO.Directory.Delete(rutaSEFELSAT);
+							// Only C:\SEFEL\SAT is deleted with its contents. A web folder is a stylesheet
+							// folder, which never holds the 3.2 marker; it is deleted only when empty.
+							System.IO.Directory.Delete(rutaSEFELSAT, string.IsNullOrEmpty(carpetaServidorWeb));
 						}
 						Utilerias.CopiarCarpeta(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\SAT\\", rutaSEFELSAT, true, false);
 					}
@@ -498,6 +500,10 @@ namespace RalnoNex.Clases.Sistema
             if (comprobanteComplemento != null && comprobanteComplemento.Any?.Count() > 0)
             {
                 var anyComplem = comprobanteComplemento.Any.Where(item => item.Name == "tfd:TimbreFiscalDigital").FirstOrDefault();
+                if (anyComplem == null)
+                {
+                    return itemComprobante;
+                }
                 itemComprobante = new TimbreFiscalDigitalObj();
 
                 itemComprobante.UUID = anyComplem.GetAttribute("UUID");
@@ -518,7 +524,7 @@ namespace RalnoNex.Clases.Sistema
 
             #endregion
 
-            // This is null when there is no complemento or it holds no elements.
+            // This is null when there is no complemento, it holds no elements, or it has no fiscal stamp.
             return itemComprobante;
         }
 	}
