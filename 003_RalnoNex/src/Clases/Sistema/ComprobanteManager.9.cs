@@ -389,6 +389,10 @@ namespace RalnoNex.Clases.Sistema
 			{
 				return new Tuple<bool, string>(false, $"Error en ejecución comando verificar sello 2");
 			}
+			finally
+			{
+				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}verificarRFC_{nombreRfc}{".bat"}");
+			}
 		}
 
 		public static async Task<Tuple<bool, string>> VerificarCSDYNoFIEL(string rfc, string contraseniaFIEL, byte[] archivoCerBytes, byte[] archivoKeyBytes, bool esWeb = false)
@@ -451,6 +455,10 @@ namespace RalnoNex.Clases.Sistema
 			catch (Exception ex)
 			{
 				return new Tuple<bool, string>(false, $"Error en ejecución comando verificar sello 2");
+			}
+			finally
+			{
+				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}verificarCSDNoFIEL_{nombreRfc}{".bat"}");
 			}
 		}
 
@@ -539,6 +547,10 @@ namespace RalnoNex.Clases.Sistema
 			{
 				return new Tuple<bool, string>(false, $"Error en ejecución comando verificar sello 2");
 			}
+			finally
+			{
+				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}VerificarCerKeyValidos2_{nombreRfc}{".bat"}");
+			}
 
 		}
 
@@ -600,6 +612,12 @@ namespace RalnoNex.Clases.Sistema
 			foreach (char c in rfc ?? string.Empty)
 				nombre.Append(char.IsLetterOrDigit(c) ? c.ToString() : $"_{(int)c:X4}");
 			return nombre.ToString();
+		}
+
+		private static void EliminarArchivosBaseCSD(string rutaTemporal, string nombreRfc, string archivoBat)
+		{
+			foreach (string archivo in new[] { $"{rutaTemporal}{nombreRfc}.cer", $"{rutaTemporal}{nombreRfc}.key", $"{rutaTemporal}{nombreRfc}_Cer.pem", $"{rutaTemporal}{nombreRfc}_Cer.der", $"{rutaTemporal}{nombreRfc}_Key.pem", archivoBat })
+				EliminarArchivoSiExiste(archivo);
 		}
 
 		private static void EliminarArchivoSiExiste(string archivo)
