@@ -316,6 +316,10 @@ namespace RalnoNex.Clases.Sistema
                                 // unhandled exception in a timer callback would end the process.
                                 log.Warn(ex, "Problema al determinar si existe nuevo pedido pagado 1");
                             }
+                            finally
+                            {
+                                procesandoNotaAvisos = false;
+                            }
                         }
 
                     });
