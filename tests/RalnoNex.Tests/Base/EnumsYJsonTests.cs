@@ -35,6 +35,13 @@ namespace RalnoNex.Tests.Base
             Assert.Throws<Exception>(() => EnumHelper.REST.IdEstatusOrden("inexistente"));
         }
 
+        [Fact]
+        public void ParseEnum_TextoQueNoEsMiembro_DaElValorPorDefectoDado()
+        {
+            Assert.Equal(c_Moneda.MXN, Utilerias.ParseEnum("PESOS", c_Moneda.MXN));
+            Assert.Equal(c_Moneda.USD, Utilerias.ParseEnum("usd", c_Moneda.MXN));
+        }
+
         private class ConGuidYTexto
         {
             public Guid Guid { get; set; }

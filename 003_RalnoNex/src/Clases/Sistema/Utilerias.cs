@@ -547,7 +547,7 @@ namespace RalnoNex.Clases.Sistema
 
                 RegistryKey regKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\MSDTC", RegistryKeyPermissionCheck.ReadWriteSubTree,
                                                           RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys | RegistryRights.Notify |
-                                                          RegistryRights.ReadPermissions | RegistryRights.ChangePermissions);
+                                                          RegistryRights.ReadPermissions | RegistryRights.ChangePermissions | RegistryRights.SetValue);
 
                 rs.AddAccessRule(new RegistryAccessRule(username, RegistryRights.FullControl, AccessControlType.Allow));
 
@@ -569,7 +569,6 @@ namespace RalnoNex.Clases.Sistema
                     // process does not land in the redirected view.
                     using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
                     {
-                        baseKey.SetAccessControl(rs);
                         using (RegistryKey regKeyRef = baseKey.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\MSDTC", true))
                         {
                             regKeyRef.SetAccessControl(rs);
@@ -787,7 +786,7 @@ namespace RalnoNex.Clases.Sistema
 
                 RegistryKey regKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\MSDTC", RegistryKeyPermissionCheck.ReadWriteSubTree,
                                                           RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys | RegistryRights.Notify |
-                                                          RegistryRights.ReadPermissions | RegistryRights.ChangePermissions);
+                                                          RegistryRights.ReadPermissions | RegistryRights.ChangePermissions | RegistryRights.SetValue);
 
                 rs.AddAccessRule(new RegistryAccessRule(username, RegistryRights.FullControl, AccessControlType.Allow));
 
@@ -828,9 +827,7 @@ namespace RalnoNex.Clases.Sistema
                 {
                     using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
                     {
-                        // The ACL is applied to the root of the 64-bit view as well as to the
-                        // subkeys.
-                        baseKey.SetAccessControl(rs);
+                        // The ACL is applied to the subkeys of the 64-bit view.
 
                         using (var hostOnlyRelaxSecurityKey = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\MSDTC", true))
                         {
@@ -935,6 +932,7 @@ namespace RalnoNex.Clases.Sistema
 
                 // ReadToEndAsync consumes all of stdout, so the loop below finds EndOfStream and
                 // does not run. If it ever did run, each line would overwrite output.
+                var errorTask = p.StandardError.ReadToEndAsync();
                 output = await p.StandardOutput.ReadToEndAsync();
                 while (!p.StandardOutput.EndOfStream)
                 {
@@ -942,9 +940,9 @@ namespace RalnoNex.Clases.Sistema
                     Console.WriteLine(result);
                 }
 
-                // stdout is drained completely before stderr is read. A process that fills the
-                // stderr pipe first blocks until stdout closes.
-                string error = await p.StandardError.ReadToEndAsync();
+                // stderr is read concurrently with stdout, so a full stderr pipe cannot block
+                // the process.
+                string error = await errorTask;
                 await Task.Run(() =>
                 {
                     p.WaitForExit();
@@ -1305,8 +1303,12 @@ namespace RalnoNex.Clases.Sistema
             try
             {
                 // TryParse writes default(T) into retorno on failure, so the supplied defaultValue
-                // is overwritten in that case.
+                // is restored in that case.
                 var result = Enum.TryParse<T>(inString, ignoreCase, out retorno);
+                if (!result)
+                {
+                    retorno = defaultValue;
+                }
 
                 if (result == false && throwException)
                 {
@@ -1636,14 +1638,11 @@ namespace RalnoNex.Clases.Sistema
                     {
                         if (carpetasIgnorar == null || !carpetasIgnorar.Any(item => item.ToLower() == dir.Name.ToLower()))
                         {
-                            // nivel is incremented once per visited subfolder in this loop, so
-                            // later siblings receive a higher value than earlier ones. Any value
+                            // Each subfolder is visited one level below this one. Any value
                             // above 0 makes a folder eligible for deletion.
-                            nivel++;
-                            // carpetasIgnorar is passed as null into the recursion, so nested
-                            // folders skip the ignore check and are never deleted by the rule
-                            // below.
-                            LimpiarCarpetaAntiguos(dir.FullName, fechaMinima, borrarCarpetas, minNumArchivosConservar, null, nivel);
+                            // carpetasIgnorar is passed into the recursion, so nested folders
+                            // apply the ignore check and the deletion rule below.
+                            LimpiarCarpetaAntiguos(dir.FullName, fechaMinima, borrarCarpetas, minNumArchivosConservar, carpetasIgnorar, nivel + 1);
                         }
                     }
                 }
@@ -1675,8 +1674,15 @@ namespace RalnoNex.Clases.Sistema
                     !carpetasIgnorar.Any(item => item.ToLower() == di.Name.ToLower()) && di.LastWriteTime < fechaMinima)
                 {
                     // DirectoryInfo.Delete without recursion throws when the folder still has
-                    // content.
-                    di.Delete();
+                    // content; such a folder is kept, as a file that cannot be deleted is.
+                    try
+                    {
+                        di.Delete();
+                    }
+                    catch (Exception e)
+                    {
+
+                    }
                 }
             }
         }
@@ -2090,7 +2096,7 @@ namespace RalnoNex.Clases.Sistema
                 try
                 {
                     WebClient client = new WebClient();
-                    string consulta = "https://www.xe.com/currencyconverter/convert/?Amount=1&From=USD&To=MXN";
+                    string consulta = $"https://www.xe.com/currencyconverter/convert/?Amount=1&From={moneda1}&To={moneda2}";
                     var response = client.DownloadString(consulta);
 
                     Regex myRegex = new Regex("<span class='uccResultAmount'>(.*?)</span>");
