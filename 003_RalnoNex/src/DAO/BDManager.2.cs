@@ -479,6 +479,7 @@ namespace RalnoNex.DAO
                     {
                         BDConfig bdCfg = ObtenerBDConfig();
 
+                        BDHelper.Ejecutar(bdCfg, $"delete from PagosPagoDoctoRelacionado where IdPagosPago = {pagosPago.Id} ");
                         foreach (var docto in pagosPago.DoctosRelacionados)
                         {
                             BDConfig bd = bdCfg;

@@ -237,6 +237,32 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(uuidPagada, fila["IdDocumento"]);
         }
         [Fact]
+        public void PagosPago_GuardadoDosVeces_NoDuplicaSusDocumentosRelacionados()
+        {
+            var pago = new PagosPagoObj
+            {
+                FechaPago = new DateTime(2024, 6, 4, 12, 0, 0),
+                FormaDePago = c_FormaPago.TransferenciaElectronica,
+                Moneda = c_Moneda.MXN,
+                TipoCambio = 1m,
+                Monto = 50m,
+                NumOperacion = "OP-2", RfcEmisorCtaOrd = "", NomBancoOrdExt = "", CtaOrdenante = "", RfcEmisorCtaBen = "", CtaBeneficiario = "", CadPago = "",
+                DoctosRelacionados = new System.Collections.Generic.List<DoctoRelacionadoObj>
+                {
+                    new DoctoRelacionadoObj
+                    {
+                        IdDocumento = Guid.NewGuid().ToString().ToUpper(), Serie = "F", Folio = "901", Moneda = c_Moneda.MXN, MetodoDePago = c_MetodoPago.PPD, Total = 50m,
+                        NumParcialidad = 1, ImporteSaldoAnt = 50m, ImportePagado = 50m, ImporteSaldoInsoluto = 0m,
+                    },
+                },
+            };
+
+            Assert.True(pago.Guardar() > 0);
+            Assert.Equal(pago.Id, pago.Guardar());
+
+            Assert.Equal(1, ScriptServidorManager.Consultar($"select Id from PagosPagoDoctoRelacionado where IdPagosPago = {pago.Id}", BaseDeDatos.RENDALOR).Rows.Count);
+        }
+        [Fact]
         public void MigracionesDeInicio_DejanLaBDSinCambiosPendientes()
         {
             // El arranque del fixture ya corrió ChecarCambiosBDInicioRENDALOR (que termina con ChecarIntegridadBDSEFEL).
