@@ -74,11 +74,12 @@ namespace RalnoNex.DAO
                                 timbreFiscalDigital.EstablecerValorCampo("Guid", TimbreFiscalDigital.Guid);
                             else
                             {
-                                // During synchronization no lookup is done, so the record stays a
-                                // fresh object. It is then treated as an existing row and updated.
-                                // Unlike Concepto.Guardar, there is no lookup by Guid here.
+                                // During synchronization the record is looked up by Guid, as in
+                                // Concepto.Guardar; otherwise it is looked up by Id.
                                 if (!esSincronizacion)
                                     timbreFiscalDigital = CompilacionConsultas.SEFEL.TimbreFiscalDigital.BuscarPorId(bdConfig, TimbreFiscalDigital.Id);
+                                else
+                                    timbreFiscalDigital = VELDEVAN.Base.BDHelper.BuscarPorGuid(bdConfig, timbreFiscalDigital, TimbreFiscalDigital.Guid);
                                 if (timbreFiscalDigital == null) //Nuevo
                                     timbreFiscalDigital = new DAO.Tablas.SEFEL.TimbreFiscalDigital();
                                 else

@@ -123,6 +123,19 @@ namespace RalnoNex.Tests.BD
             Assert.Contains("duplicado", error.Message);
         }
         [Fact]
+        public void TimbreFiscalDigital_GuardadoEnSincronizacion_SeInserta()
+        {
+            string uuid = Guid.NewGuid().ToString().ToUpper();
+            var timbre = new TimbreFiscalDigitalObj
+            {
+                Version = "1.1", UUID = uuid, FechaTimbrado = new DateTime(2024, 5, 2, 9, 0, 0), RfcProvCertif = "SPR190613I52",
+                SelloCFD = "selloCFD", NoCertificadoSAT = "30001000000500003456", SelloSAT = "selloSAT", PAC = PAC.PACFk10852,
+            };
+
+            Assert.True(timbre.Guardar(true) > 0);
+            Assert.Equal(uuid, TimbreFiscalDigitalObj.Buscar(timbre.Id).UUID);
+        }
+        [Fact]
         public void Comprobante_ConConceptosImpuestosYTimbre_SeGuardaLeePorIdYUUIDYCambiaEstatus()
         {
             string uuid = Guid.NewGuid().ToString().ToUpper();
