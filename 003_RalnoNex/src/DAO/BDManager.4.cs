@@ -399,7 +399,7 @@ namespace RalnoNex.DAO
                 /// <summary>
                 /// Loads the fields needed to open the account: the connection string, product
                 /// flags, JSON properties and parent account. A row with a null
-                /// IdUsuarioServidorPadre would make Convert.ToInt32 yield 0.
+                /// IdUsuarioServidorPadre yields 0.
                 /// </summary>
                 public static RalnoNex.Clases.Servidor.UsuarioServidor BuscarPorCondicionDatosIndispensables(string condicion)
                 {
@@ -431,7 +431,7 @@ namespace RalnoNex.DAO
                             Estatus = (Estatus)Convert.ToInt32(dt.Rows[0]["IdEstatus"]),
                             CadenaConexion = dt.Rows[0]["ConnectionString"].ToString(),
                             PropiedadesJsonStr = dt.Rows[0]["PropiedadesJson"].ToString(),
-                            IdUsuarioServidorPadre = Convert.ToInt32(dt.Rows[0]["IdUsuarioServidorPadre"])
+                            IdUsuarioServidorPadre = dt.Rows[0]["IdUsuarioServidorPadre"] == DBNull.Value ? 0 : Convert.ToInt32(dt.Rows[0]["IdUsuarioServidorPadre"])
                         };
                     }
                     return null;

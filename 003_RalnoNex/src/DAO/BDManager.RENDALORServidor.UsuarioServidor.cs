@@ -146,7 +146,7 @@ namespace RalnoNex.DAO
                 {
                     var bdServidor = ObtenerBDConfigServidor();
                    var tblUsrSrv = RalnoNex.Clases.Sistema.ScriptServidorManager.Consultar($"select idusuarioservidorpadre from usuarioservidor (nolock) where id = {idUsuarioServidor}", bdServidor);
-                    if (tblUsrSrv.Rows.Count > 0)
+                    if (tblUsrSrv.Rows.Count > 0 && tblUsrSrv.Rows[0][0] != DBNull.Value)
                     {
                         return Convert.ToInt32(tblUsrSrv.Rows[0][0]);
                     }
