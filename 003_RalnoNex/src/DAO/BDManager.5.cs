@@ -156,11 +156,15 @@ namespace RalnoNex.DAO
                             "\t                                 UsuarioServidor.Guid,\r\n" +
                                 "                                    JSON_VALUE(d.value,'$.IdSucursal') AS IdSUC,\r\n" +
                                 "                                    JSON_VALUE(d.value,'$.GuidSucursal') AS GuidSucursal,\r\n" +
-                                "                                    JSON_VALUE(d.value,'$.Dominio') AS Dominio\r\n" +
+                                "                                    JSON_VALUE(d.value,'$.Dominio') AS Dominio,\r\n" +
+                                "                                    Eliminado,\r\n" +
+                                "                                    IdEstatus\r\n" +
                                 "                                  FROM\r\n" +
                                 "                                  UsuarioServidor (nolock)\r\n" +
                                 "                                   CROSS APPLY  OPENJSON(PropiedadesJson,'$.SucursalesWebStoreActivas') AS d  \r\n" +
-                                "                                   ) as tabla where Dominio like '%" + dominio?.Replace("'", "''") + "%'\r\n\r\n                        ";
+                                "                                   ) as tabla where Dominio like '%" + dominio?.Replace("'", "''") + "%'\r\n" +
+                                "                                   and Eliminado = 0 and IdEstatus = 1\r\n" +
+                                "                                   order by case when Dominio = '" + dominio?.Replace("'", "''") + "' then 0 else 1 end, len(Dominio), IdUSRV\r\n\r\n                        ";
 
                         System.Data.DataTable dt = Clases.Sistema.ScriptServidorManager.Consultar(query, config);
 

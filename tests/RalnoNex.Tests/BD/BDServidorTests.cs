@@ -88,6 +88,20 @@ namespace RalnoNex.Tests.BD
         }
 
         [Fact]
+        public void ConfigBaseEmpresaPorDominio_NoDaLaCuentaDeOtroDominioQueLoContiene()
+        {
+            var otra = NuevaCuenta("Mi Tienda Web", "MTW010101AB1");
+            otra.PropiedadesJson.SucursalesWebStoreActivas.Add(new RalnoNex.Clases.POCOS.ActivacionSucursalTiendaWeb { IdSucursal = 3, Dominio = "https://mitienda.example.com" });
+            Assert.True(otra.Guardar() > 0);
+            var cuenta = NuevaCuenta("Tienda Web", "TWE010101AB1");
+            cuenta.PropiedadesJson.SucursalesWebStoreActivas.Add(new RalnoNex.Clases.POCOS.ActivacionSucursalTiendaWeb { IdSucursal = 5, Dominio = "https://tienda.example.com" });
+            Assert.True(cuenta.Guardar() > 0);
+
+            var config = UsuarioServidor.ObtenerConfigBaseEmpresaPorDominio("tienda.example.com");
+
+            Assert.Equal((cuenta.Id, 5), (config.IdUSRV, config.IdSUC));
+        }
+        [Fact]
         public void CalcularSiguienteRFC_SigueAlMayorRFCGenerico()
         {
             EstablecerSesionLicenciaDesktop();
