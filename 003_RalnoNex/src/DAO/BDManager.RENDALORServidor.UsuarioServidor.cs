@@ -456,10 +456,10 @@ namespace RalnoNex.DAO
                     comandosSQL += $@"
 
                              update Sucursal set 
-                            Direccion = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Calle ?? "")}',
-                            Municipio='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Municipio ?? "")}',
-                            CodigoPostal='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.CodigoPostal ?? "")}',
-                            Estado ='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Estado ?? "")}',
+                            Direccion = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Calle ?? "")}',
+                            Municipio='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Municipio ?? "")}',
+                            CodigoPostal='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.CodigoPostal ?? "")}',
+                            Estado ='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Estado ?? "")}',
                             EncabezadoTicketMovil='{{centrado}}
                             {BDHelper.CorregirComillasQuery(usuarioServidor.Nombre)}
                             R.F.C. {BDHelper.CorregirComillasQuery(usuarioServidor.RFC ?? "")}
@@ -483,15 +483,15 @@ namespace RalnoNex.DAO
                     comandosSQL += $@"
 
                              update Ubicacion set 
-                             Calle='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Calle ?? "")}',
-                             NoExterior='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.NoExterior ?? "")}',
-                             NoInterior = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.NoInterior ?? "")}',
-                             Colonia= '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Colonia ?? "")}',
-                             Localidad= '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Localidad ?? "")}',
-                             Municipio = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Municipio ?? "")}',
-                             Estado = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Estado ?? "")}',
-                             Pais = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.Pais ?? "")}',
-                             CodigoPostal = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson.Domicilio.CodigoPostal ?? "")}',
+                             Calle='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Calle ?? "")}',
+                             NoExterior='{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.NoExterior ?? "")}',
+                             NoInterior = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.NoInterior ?? "")}',
+                             Colonia= '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Colonia ?? "")}',
+                             Localidad= '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Localidad ?? "")}',
+                             Municipio = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Municipio ?? "")}',
+                             Estado = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Estado ?? "")}',
+                             Pais = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.Pais ?? "")}',
+                             CodigoPostal = '{BDHelper.CorregirComillasQuery(usuarioServidor.PropiedadesJson?.Domicilio?.CodigoPostal ?? "")}',
                              FechaActualizacion = getdate()
                             where Id = (select top 1 IdDomicilioFiscal from Empresa (nolock) )
 
