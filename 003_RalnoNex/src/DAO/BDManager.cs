@@ -786,7 +786,7 @@ namespace RalnoNex.DAO
                             { "IdEstatus", (byte)Emisor.Estatus },
                             { "RFC",     Emisor.RFC.Trim().Replace("-","").Replace(" ","").Replace(" ","") },
                             { "IdExpedidoEn",    Emisor.ExpedidoEn != null ? Emisor.ExpedidoEn.Id : -1 },
-                            { "IdDomicilioFiscal",    Emisor.DomicilioFiscal.Id },
+                            { "IdDomicilioFiscal",    Emisor.DomicilioFiscal != null ? Emisor.DomicilioFiscal.Id : -1 },
                             { "IdUsuarioServidor", SesionManager.Usuario.IdUsuarioServidor }
                         });
 
@@ -843,9 +843,13 @@ namespace RalnoNex.DAO
                         {
                             if (credencialesGuardar.Count > 0)
                             {
-                                // This transaction is RequiresNew, so its work commits on its own
-                                // and is not rolled back if the enclosing Guardar fails later.
-                                using (var tran = BDManager.ObtenerTran())
+                                // This transaction joins the enclosing one when present, so its work
+                                // commits or rolls back together with the caller's.
+                                using (var tran = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions()
+                                {
+                                    IsolationLevel = Transaction.Current != null ? Transaction.Current.IsolationLevel : System.Transactions.IsolationLevel.ReadUncommitted,
+                                    Timeout = TimeSpan.FromMinutes(2)
+                                }))
                                 {
                                     var bdCfg = BDManager.ObtenerBDConfig();
 

@@ -94,7 +94,13 @@ namespace RalnoNex.DAO
                 {
                     try
                     {
-                        using (TransactionScope tran = BDManager.ObtenerTran(System.Transactions.IsolationLevel.ReadUncommitted, 2))
+                        // This scope joins the caller's ambient transaction when one exists, so
+                        // the credential commits or rolls back with the caller's work.
+                        using (TransactionScope tran = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions()
+                        {
+                            IsolationLevel = Transaction.Current != null ? Transaction.Current.IsolationLevel : System.Transactions.IsolationLevel.ReadUncommitted,
+                            Timeout = TimeSpan.FromMinutes(2)
+                        }))
                         {
                             BDConfig bdConfig = BDManager.ObtenerBDConfig();
 
@@ -180,7 +186,11 @@ namespace RalnoNex.DAO
                     {
                         // This scope joins the caller's ambient transaction when one exists, so
                         // the link commits only with the credential.
-                        using (TransactionScope tran = BDManager.ObtenerTran(System.Transactions.IsolationLevel.ReadUncommitted, 2))
+                        using (TransactionScope tran = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions()
+                        {
+                            IsolationLevel = Transaction.Current != null ? Transaction.Current.IsolationLevel : System.Transactions.IsolationLevel.ReadUncommitted,
+                            Timeout = TimeSpan.FromMinutes(2)
+                        }))
                         {
                             BDConfig bdConfig = BDManager.ObtenerBDConfig();
 

@@ -123,6 +123,13 @@ namespace RalnoNex.Tests.BD
             Assert.Contains("duplicado", error.Message);
         }
         [Fact]
+        public void Emisor_SinDomicilioFiscal_SeGuarda()
+        {
+            var emisor = new Emisor { RFC = "SDO010101AB1", Nombre = "EMISOR SIN DOMICILIO" };
+
+            Assert.True(emisor.Guardar() > 0);
+        }
+        [Fact]
         public void TimbreFiscalDigital_GuardadoEnSincronizacion_SeInserta()
         {
             string uuid = Guid.NewGuid().ToString().ToUpper();
