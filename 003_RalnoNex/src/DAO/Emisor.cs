@@ -259,14 +259,6 @@ namespace RalnoNex.DAO
                     {
                         var bd = ObtenerBDConfig();
 
-                        // The duplicate check runs before anything is written, and it passes the
-                        // receiver's own id so that re-saving an existing receiver does not count
-                        // as a duplicate.
-                        if (RFCDuplicado(bd, SesionManager.Usuario.IdUsuarioServidor, Receptor.Id, Receptor.RFC))
-                        {
-                            throw new System.ComponentModel.DataAnnotations.ValidationException($"RFC '{Receptor.RFC}' duplicado");
-                        }
-
                         var esNuevoRegistro = true;
 
                         var Receptor_BD = new DAO.Tablas.SEFEL.Receptor();
@@ -303,6 +295,14 @@ namespace RalnoNex.DAO
                             }
 
                             Receptor_BD.EstablecerValorCampo<Guid>(nameof(Receptor_BD.Guid), Receptor.Guid);
+                        }
+
+                        // The duplicate check runs before anything is written, and it passes the
+                        // receiver's own id so that re-saving an existing receiver does not count
+                        // as a duplicate.
+                        if (RFCDuplicado(bd, SesionManager.Usuario.IdUsuarioServidor, Receptor.Id, Receptor.RFC))
+                        {
+                            throw new System.ComponentModel.DataAnnotations.ValidationException($"RFC '{Receptor.RFC}' duplicado");
                         }
 
                         // The address is saved first because its id is written into IdDomicilio
@@ -635,7 +635,7 @@ namespace RalnoNex.DAO
 
                         BDHelper.Ejecutar(bd, $@"delete from Comprobante_ComplementoItems where idComplemento = {idComplemento}");
 
-                        foreach (var item in listaItems)
+                        foreach (var item in listaItems ?? new List<object>())
                         {
                             // Every item must implement IObjetoBase, otherwise the cast throws and
                             // the method returns false.

@@ -123,6 +123,17 @@ namespace RalnoNex.Tests.BD
             Assert.Contains("duplicado", error.Message);
         }
         [Fact]
+        public void Receptor_SincronizadoConOtroId_SeActualizaSinMarcarloDuplicado()
+        {
+            var local = new Receptor { RFC = "SIN010101AB1", Nombre = "CLIENTE LOCAL", Domicilio = NuevaUbicacion("Local") };
+            Assert.True(local.Guardar() > 0);
+
+            // El mismo receptor llega de la sincronización con su Guid y el id que tiene en el otro equipo.
+            var sincronizado = new Receptor { Id = local.Id + 1000, Guid = local.Guid, RFC = "SIN010101AB1", Nombre = "CLIENTE SINCRONIZADO", Domicilio = NuevaUbicacion("Remoto") };
+            Assert.Equal(local.Id, sincronizado.Guardar(true));
+            Assert.Equal("CLIENTE SINCRONIZADO", Receptor.Buscar(local.Id).Nombre);
+        }
+        [Fact]
         public void Emisor_SinDomicilioFiscal_SeGuarda()
         {
             var emisor = new Emisor { RFC = "SDO010101AB1", Nombre = "EMISOR SIN DOMICILIO" };
