@@ -115,9 +115,9 @@ public class PagosPagoDoctoRelacionadoImpuestosDRTrasladoDR
         }
         set
         {
-            // Reading XML fills the field without touching the specified flag;
-            // TasaOCuotaDRSpecified is set separately.
+            // Reading XML fills the field and marks the rate as present.
             this.tasaOCuotaDRField = Convert.ToDecimal(value);
+            this.tasaOCuotaDRFieldSpecified = true;
         }
     }
 
@@ -174,6 +174,7 @@ public class PagosPagoDoctoRelacionadoImpuestosDRTrasladoDR
         set
         {
             this.importeDRField = Convert.ToDecimal(value);
+            this.importeDRFieldSpecified = true;
 
         }
     }

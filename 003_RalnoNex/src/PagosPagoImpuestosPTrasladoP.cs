@@ -3,8 +3,8 @@ using RalnoNex.SAT.v33;
 using System;
 using System.Xml.Serialization;
 /// <summary>
-/// One transferred tax at payment level; unlike the related-document type, its setters never set
-/// the specified flags.
+/// One transferred tax at payment level; unlike the related-document type, its decimal setters
+/// never set the specified flags.
 /// </summary>
 public class PagosPagoImpuestosPTrasladoP
 {
@@ -112,6 +112,7 @@ public class PagosPagoImpuestosPTrasladoP
         set
         { 
             this.tasaOCuotaPField = Convert.ToDecimal(value);
+            this.tasaOCuotaPFieldSpecified = true;
         }
     }
 
@@ -161,6 +162,7 @@ public class PagosPagoImpuestosPTrasladoP
         set
         {
             this.importePField = Convert.ToDecimal(value);
+            this.importePFieldSpecified = true;
         }
     }
 

@@ -182,6 +182,46 @@ namespace RalnoNex.Tests.Sat
         }
 
         [Fact]
+        public void Pagos20_LeidoYEscritoDeNuevo_ConservaTasaEImporteDeLosTraslados()
+        {
+            var pagos = new Pagos20
+            {
+                Pago = new[]
+                {
+                    new PagosPago20
+                    {
+                        FechaPago = new DateTime(2024, 5, 10, 12, 0, 0), FormaDePagoP = c_FormaPago.TransferenciaElectronica, MonedaP = c_Moneda.MXN, Monto = 116m,
+                        DoctoRelacionado = new[]
+                        {
+                            new PagosPagoDoctoRelacionado20
+                            {
+                                IdDocumento = "4A1B43E2-1183-4AD4-A3DE-C2DA787AE56A", MonedaDR = c_Moneda.MXN, EquivalenciaDR = 1, NumParcialidad = "1", ImpSaldoAnt = 116m, ImpPagado = 116m, ImpSaldoInsoluto = 0m,
+                                ImpuestosDR = new PagosPagoDoctoRelacionadoImpuestosDR
+                                {
+                                    TrasladosDR = new[] { new PagosPagoDoctoRelacionadoImpuestosDRTrasladoDR { BaseDR = 100m, ImpuestoDR = c_Impuesto.IVA, TipoFactorDR = c_TipoFactor.Tasa, TasaOCuotaDR = 0.16m, ImporteDR = 16m } }
+                                }
+                            }
+                        },
+                        ImpuestosP = new PagosPagoImpuestosP
+                        {
+                            TrasladosP = new[] { new PagosPagoImpuestosPTrasladoP { BaseP = 100m, ImpuestoP = c_Impuesto.IVA, TipoFactorP = c_TipoFactor.Tasa, TasaOCuotaP = 0.16m, ImporteP = 16m, TasaOCuotaPSpecified = true, ImportePSpecified = true } }
+                        }
+                    }
+                }
+            };
+
+            var leido = (Pagos20)Utilerias.DesSerializar<Pagos20>(Utilerias.Serializar(pagos), null);
+            XElement pago = XDocument.Parse(Utilerias.Serializar(leido)).Root.Elements().Single(e => e.Name.LocalName == "Pago");
+            XElement trasladoDR = pago.Descendants().Single(e => e.Name.LocalName == "TrasladoDR");
+            XElement trasladoP = pago.Descendants().Single(e => e.Name.LocalName == "TrasladoP");
+
+            Assert.Equal("0.160000", (string)trasladoDR.Attribute("TasaOCuotaDR"));
+            Assert.Equal("16.00", (string)trasladoDR.Attribute("ImporteDR"));
+            Assert.Equal("0.160000", (string)trasladoP.Attribute("TasaOCuotaP"));
+            Assert.Equal("16.00", (string)trasladoP.Attribute("ImporteP"));
+        }
+
+        [Fact]
         public void TimbreFiscalDigital_SeLeeDelXmlTimbrado_YSuCadenaSigueElTimbre11()
         {
             // Como ComprobanteManager.ConsumirTimbre: el comprobante timbrado, su complemento y el timbre
