@@ -400,16 +400,16 @@ namespace RalnoNex.SAT
             get
             {
                 // This follows the flag, not the amount. If DescuentoSpecified is set true by hand
-                // with a zero discount, "0.0000" is written for MXN or USD.
+                // with a zero discount, "0.00" is written for MXN or USD.
                 if (descuentoFieldSpecified)
                 {
                     switch (Moneda)
                     {
                         case SAT.v33.c_Moneda.MXN:
                         case SAT.v33.c_Moneda.USD:
-                            // Unlike SubTotal and Total, the discount keeps 4 decimals before
+                            // Like SubTotal and Total, the discount keeps 2 decimals before
                             // formatting.
-                            return (Clases.Sistema.ComprobanteManager.TruncarSAT(Descuento, 4)).ToString("#0.0000");
+                            return (Clases.Sistema.ComprobanteManager.TruncarSAT(Descuento, 2)).ToString("#0.00");
 
                         case SAT.v33.c_Moneda.XXX:
                             return Descuento.ToString("#0");
