@@ -89,7 +89,7 @@ namespace RalnoNex.SAT.v33
             }
             // Used on deserialization; Convert.ToDecimal reads the text with the current culture,
             // and a null string yields 0.
-            set { this.TotalUnaExhibicion = Convert.ToDecimal(value); }
+            set { this.TotalUnaExhibicion = Convert.ToDecimal(value); this.totalUnaExhibicionFieldSpecified = true; }
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace RalnoNex.SAT.v33
                 else
                     throw new System.Exception("Tipo moneda no especifado de comprobante actual en comprobanteManager");
             }
-            set { this.TotalParcialidad = Convert.ToDecimal(value); }
+            set { this.TotalParcialidad = Convert.ToDecimal(value); this.totalParcialidadFieldSpecified = true; }
         }
 
         [System.Xml.Serialization.XmlIgnore()]
@@ -219,7 +219,7 @@ namespace RalnoNex.SAT.v33
                 else
                     throw new System.Exception("Tipo moneda no especifado de comprobante actual en comprobanteManager");
             }
-            set { this.MontoDiario = Convert.ToDecimal(value); }
+            set { this.MontoDiario = Convert.ToDecimal(value); this.montoDiarioFieldSpecified = true; }
         }
 
         [System.Xml.Serialization.XmlIgnore()]
