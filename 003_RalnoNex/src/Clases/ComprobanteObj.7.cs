@@ -182,12 +182,12 @@ namespace RalnoNex.Clases
                         }
                         else if (concepto.Descuento > 0)
                         {
-                            this.TotalDescuentos += Math.Round(concepto.Descuento, 2);
+                            this.TotalDescuentos += ComprobanteManager.TruncarSAT(concepto.Descuento, 2);
                         }
                     }
                     else
                     {
-                        this.TotalDescuentos += Math.Round(concepto.Descuento, 2);
+                        this.TotalDescuentos += ComprobanteManager.TruncarSAT(concepto.Descuento, 2);
                     }
                 }
                 else

@@ -380,7 +380,7 @@ namespace RalnoNex.SAT.v33
                         case (c_Moneda.MXN):
                         case (c_Moneda.USD):
                             // Con los decimales de la moneda (2), igual que en 4.0.
-                            return Descuento.ToString("#0.00");
+                            return ComprobanteManager.TruncarSAT(Descuento, 2).ToString("#0.00");
                         case (c_Moneda.XXX):
                             return Descuento.ToString("#0");
                         default:

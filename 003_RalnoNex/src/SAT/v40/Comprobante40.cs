@@ -402,9 +402,10 @@ namespace RalnoNex.SAT.v40
                     {
                         case (c_Moneda.MXN):
                         case (c_Moneda.USD):
-                            // Unlike SubTotal and Total, the discount is formatted without
-                            // truncation. ToString rounds it, so 10.555 becomes "10.56".
-                            return Descuento.ToString("#0.00");
+                            // Like SubTotal and Total, the discount is truncated to two
+                            // decimals, so 10.555 becomes "10.55".
+                            var descuento2 = ComprobanteManager.TruncarSAT(Descuento, 2);
+                            return descuento2.ToString("#0.00");
                         case (c_Moneda.XXX):
                             return Descuento.ToString("#0");
                         default:
