@@ -145,6 +145,26 @@ namespace RalnoNex.Tests.Core
         }
 
         [Theory]
+        [InlineData("4.0")]
+        [InlineData("3.3")]
+        public void DescuentoTotalConImporteDeTresDecimales_SeTruncaIgualQueElImporte(string version)
+        {
+            var comprobante = CrearFactura(decimal.Parse(version, CultureInfo.InvariantCulture));
+            var concepto = CrearConcepto(1, 10.555m, "Producto A", (TipoImpuesto.IVA, 16m));
+            concepto.Descuento = 10.555m;
+            comprobante.Conceptos.Add(concepto);
+            comprobante.ActualizarTotalesEImpuestos();
+
+            var xml = Cargar(comprobante.GenerarXML());
+
+            Assert.Equal("10.55", Atributo(xml, "//cfdi:Concepto", "Importe"));
+            Assert.Equal("10.55", Atributo(xml, "//cfdi:Concepto", "Descuento"));
+            Assert.Equal("10.55", Atributo(xml, "/cfdi:Comprobante", "SubTotal"));
+            Assert.Equal("10.55", Atributo(xml, "/cfdi:Comprobante", "Descuento"));
+            Assert.Equal("0.00", Atributo(xml, "/cfdi:Comprobante", "Total"));
+        }
+
+        [Theory]
         [InlineData(c_Moneda.MXN, null)]
         [InlineData(c_Moneda.USD, "17.1234")]
         public void MonedaDelComprobante_TipoCambioSoloFueraDePesos(c_Moneda moneda, string tipoCambioEsperado)

@@ -310,7 +310,7 @@ namespace RalnoNex.SAT.v33
                             case c_Moneda.MXN:
                             case c_Moneda.USD:
                             case c_Moneda.XXX:
-                                return Descuento.ToString("#0.00");
+                                return ComprobanteManager.TruncarSAT(Descuento, 2).ToString("#0.00");
 
                             default:
                                 throw new System.Exception($"Tipo moneda {(c_Moneda)c_MonedaComprobante} no registrada en obtener Descuento");

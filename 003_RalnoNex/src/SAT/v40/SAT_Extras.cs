@@ -552,9 +552,9 @@ namespace RalnoNex.SAT.v40
                             case SAT.v33.c_Moneda.XXX:
 
 
-                                var TruncarSAT = Descuento;
+                                var TruncarSAT = ComprobanteManager.TruncarSAT(Descuento, Config.NumDecimales);
 
-                                return TruncarSAT.ToString("#0.00");
+                                return TruncarSAT.ToString(Config.FormatoDefault);
 
                             default:
                                 throw new System.Exception($"Tipo moneda {(SAT.v33.c_Moneda)c_MonedaComprobante} no registrada en obtener Descuento");
