@@ -90,10 +90,9 @@ namespace PelraNor.Controles.InfoVersion
                     currentRow++;
                 }
 
-                // This uses the largest Id of the batch, not the smallest. When a batch has more
-                // than one version, the next page still starts below the newest of them, so older
-                // rows from this batch can be loaded again.
-                maxIdVersionCargado = historialVersionAnteriores.Max(item => item.Id);
+                // This uses the smallest Id of the batch, so the next page starts below the
+                // oldest version already shown and no row from this batch is loaded again.
+                maxIdVersionCargado = historialVersionAnteriores.Min(item => item.Id);
             }
         }
 
