@@ -116,6 +116,10 @@ namespace PelraNor.Modulos.Archivos
         {
             List<AppArchivoVersion> archivos = [];
             var appSel = cboApp.SelectedItem as AppInfo;
+            if (appSel == null)
+            {
+                return;
+            }
             btnCargarArchivos.IsEnabled = false;
             lblBtnCargarArchivos.Text = "...";
             lblPieArchivos.Text = "...";
