@@ -83,6 +83,7 @@ namespace PelraNor.Modulos.InstaladorManager
         private static object lockObject = new object();
         private static long bytesEnCarpeta = 0;
         private List<Guid> guidsNotificar = new List<Guid>();
+        private bool descargaConError = false;
         private async void btnIniciar_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             Instalado = false;
@@ -120,12 +121,29 @@ namespace PelraNor.Modulos.InstaladorManager
                     MostrarMensaje($"Descargando e instalando SEFELPOS v.{ultimaVersion.Nombre} ({ultimaVersion.Codigo}) favor de esperar mientras se completa");
                     await ProcesarDescargarArchivos();
                     UtileriasSAC.DetenerAnimacionGirar(this, imgProcesando);
-                    MostrarMensaje($"SEFELPOS v.{ultimaVersion.Nombre} ({ultimaVersion.Codigo}) Instalado correctamente, pulse el botón de Finalizar para continuar");
-                    Instalado = true;
-                    OnDescargado?.Invoke();
+                    if (!descargaConError)
+                    {
+                        MostrarMensaje($"SEFELPOS v.{ultimaVersion.Nombre} ({ultimaVersion.Codigo}) Instalado correctamente, pulse el botón de Finalizar para continuar");
+                        Instalado = true;
+                        OnDescargado?.Invoke();
+                    }
+                    else
+                    {
+                        txtRutaInstalacion.IsEnabled = true;
+                        chkCrearAccesoDirecto.IsEnabled = true;
+                        chkEjecutar.IsEnabled = true;
+                        btnSeleccionarCarpeta.IsEnabled = true;
+                        btnIniciarDescarga.IsEnabled = true;
+                    }
                 }
                 else
                 {
+                    UtileriasSAC.DetenerAnimacionGirar(this, imgProcesando);
+                    txtRutaInstalacion.IsEnabled = true;
+                    chkCrearAccesoDirecto.IsEnabled = true;
+                    chkEjecutar.IsEnabled = true;
+                    btnSeleccionarCarpeta.IsEnabled = true;
+                    btnIniciarDescarga.IsEnabled = true;
                     MessageBox.Show("No se pudo obtener la ultima versión de la aplicación", "Descarga de Aplicación", MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
@@ -147,6 +165,7 @@ namespace PelraNor.Modulos.InstaladorManager
         private async Task ProcesarDescargarArchivos()
         {
             bool huboError = false;
+            descargaConError = false;
             string ultimoError = null;
             long bytesVersion = 0;
             if (ultimaVersion != null)
@@ -160,6 +179,12 @@ namespace PelraNor.Modulos.InstaladorManager
                     await Task.Run(() =>
                     {
                         ultimosArchivosBD = BDHelperSAC.AppArchivoVersion.ObtenerUltimosActualizados(appActual.Id);
+                        if (ultimosArchivosBD == null)
+                        {
+                            ultimoError = BDHelperSAC.UltimoError;
+                            huboError = true;
+                            ultimosArchivosBD = new List<AppArchivoVersion>();
+                        }
                         if (ultimosArchivosBD != null && ultimosArchivosBD.Count > 0)
                         {
                             bytesVersion = ultimosArchivosBD.Sum(item => item.TamanoEnBytes);
@@ -238,12 +263,14 @@ namespace PelraNor.Modulos.InstaladorManager
                             }
                         });
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        //Don't do anything
+                        ultimoError ??= ex.Message;
+                        huboError = true;
                     }
                     timer.Change(Timeout.Infinite, Timeout.Infinite);
                     timer.Dispose();
+                    descargaConError = huboError;
                     if (!huboError)
                     {
                         MostrarMensaje($"Se descargaron los {total} archivo(s) correctamente");

@@ -904,6 +904,16 @@ namespace PelraNor.Modulos.RestauradorManager
                             }
                         }
                     });
+                    if (ultimosArchivosBD == null)
+                    {
+                        ctrlEstatusArchivos.Notificar(Guid.Empty, new NotificacionProgresoSAC()
+                        {
+                            Mensaje = BDHelperSAC.UltimoError,
+                            HuboError = true
+                        });
+                        MostrarCargando(false);
+                        return;
+                    }
 
                     // Without overwrite, a file is kept only when it is missing locally or differs
                     // in date or size. Among local matches, the entry with the highest Id is used.

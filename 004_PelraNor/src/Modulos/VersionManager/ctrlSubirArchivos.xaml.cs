@@ -369,6 +369,12 @@ namespace PelraNor.Modulos.VersionManager
                     await Task.Run(() =>
                     {
                         ultimosArchivosBD = Clases.Sistema.BDHelperSAC.AppArchivoVersion.ObtenerUltimosActualizados(appActual.Id);
+                        if (ultimosArchivosBD == null)
+                        {
+                            ultimoError = Clases.Sistema.BDHelperSAC.UltimoError;
+                            huboError = true;
+                            ultimosArchivosBD = new List<Clases.AppArchivoVersion>();
+                        }
 
                         if (ultimosArchivosBD != null && ultimosArchivosBD.Count > 0)
                         {

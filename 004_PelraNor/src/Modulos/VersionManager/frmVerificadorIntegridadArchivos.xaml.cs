@@ -41,6 +41,12 @@ namespace PelraNor.Modulos.VersionManager
                 ultVer = BDHelperSAC.AppVersion.ObtenerUltimaVersion(this.appActual);
 
             });
+            if (ultimosArchivos == null)
+            {
+                Log(BDHelperSAC.UltimoError);
+                this.btnVerificar.IsEnabled = true;
+                return;
+            }
 
             foreach (var item in ultimosArchivos)
             {
