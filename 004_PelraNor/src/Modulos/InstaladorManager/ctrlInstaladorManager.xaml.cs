@@ -74,7 +74,8 @@ namespace PelraNor.Modulos.InstaladorManager
         {
             // The current tab index decides both the check and the step; an unknown index passes
             // the check but matches no case below.
-            if (!await PuedeAvanzar(tbPaso.SelectedIndex)) return;
+            int indiceTab = tbPaso.SelectedIndex;
+            if (!await PuedeAvanzar(indiceTab) || tbPaso.SelectedIndex != indiceTab) return;
             // Disabled before the step runs so a second click cannot start it again; each step's
             // own callback re-enables it.
             HabilitarSiguiente(false);
