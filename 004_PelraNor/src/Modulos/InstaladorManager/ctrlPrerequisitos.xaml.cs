@@ -272,6 +272,8 @@ namespace PelraNor.Modulos.InstaladorManager
             this.lblMensaje.Text = $"Descargando prerequisitos necesarios...";
             PelraNorManager.OnRegistrarBitacora?.Invoke(this.lblMensaje.Text);
 
+            try
+            {
             await Parallel.ForEachAsync(prerequisitos, parOpts, async (archivo, canTkn) =>
             {
                 string rutaArchivoDestino = $"{this.RutaPrerequisitos}\\{archivo.NombreArchivo}";
@@ -313,6 +315,10 @@ namespace PelraNor.Modulos.InstaladorManager
 
                 conta++;
             });
+            }
+            catch (OperationCanceledException)
+            {
+            }
 
             timer.Change(Timeout.Infinite, Timeout.Infinite);
             timer.Dispose();
@@ -320,6 +326,10 @@ namespace PelraNor.Modulos.InstaladorManager
             //Revisar si algún no se descargó por algún error y forzar la descarga.......
             PelraNorManager.OnRegistrarBitacora?.Invoke($"Verificando si es necesario reintentar descargas...");
             await VerificarSiNoSepudieronDescargarPrerequisitos();
+            if (huboError && prerequisitos.All(p => File.Exists($"{RutaPrerequisitos}\\{p.NombreArchivo}")))
+            {
+                huboError = false;
+            }
 
             if (!huboError)
             {
