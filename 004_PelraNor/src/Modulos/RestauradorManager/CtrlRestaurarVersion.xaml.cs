@@ -372,7 +372,8 @@ namespace PelraNor.Modulos.RestauradorManager
                 }
                 catch (Exception ex)
                 {
-
+                    huboError = true;
+                    ultimoError ??= ex.Message;
                 }
                 finally
                 {
@@ -403,11 +404,20 @@ namespace PelraNor.Modulos.RestauradorManager
 
                         // In an update, the order is fixed: download to Temporal, check integrity,
                         // then copy into the installation.
-                        await IniciarProcesoIntegridadArchivos();
-
-                        //Iniciar Copia de archivos de Versión A Carpeta Sistema
-                        //Aplicar Configuración de archivos de la versión (Agregar directorios nuevos,etc)
-                        await IniciarProcesoCopiarArchivosTempVersionActual();
+                        if (!await IniciarProcesoIntegridadArchivos()
+                            //Iniciar Copia de archivos de Versión A Carpeta Sistema
+                            //Aplicar Configuración de archivos de la versión (Agregar directorios nuevos,etc)
+                            || !await IniciarProcesoCopiarArchivosTempVersionActual())
+                        {
+                            ctrlEstatusArchivos.Notificar(Guid.Empty, new NotificacionProgresoSAC()
+                            {
+                                Mensaje = $"No se pudo completar la actualización a versión '{versionActual.Nombre}'",
+                                HuboError = true
+                            });
+                            pbProgresoTotal.Visibility = Visibility.Hidden;
+                            MostrarCargandoBoton(false);
+                            return;
+                        }
 
                         ctrlEstatusArchivos.Notificar(Guid.Empty, new NotificacionProgresoSAC()
                         {
@@ -1204,7 +1214,7 @@ namespace PelraNor.Modulos.RestauradorManager
                 if (await IniciarProcesoCopiarArchivosTempVersionActual())
                 {
                     PelraNorManager.MostrarMensajeDebug($"termina copia, inciando integridad...");
-                    if (await IniciarProcesoIntegridadArchivos())
+                    if (await IniciarProcesoIntegridadArchivos() && (!EsActualizacion || await IniciarProcesoCopiarArchivosTempVersionActual()))
                     {
                         PelraNorManager.MostrarMensajeDebug($"termina integridad, se va a ejecutar abrir exe '{RutaNombreCarpetaExeActual}'");
 
