@@ -189,7 +189,7 @@ public partial class ctrlAltaVersion : UserControl
 
     /// <summary>
     /// Rejects each typed fragment that is not an integer. Pasted text does not pass through this
-    /// handler, so the parse in ObtenerVersion can still receive non-numeric text.
+    /// handler, so Guardar_Click checks the text before the parse in ObtenerVersion.
     /// </summary>
     private void nudCodigo_PreviewTextInput(object sender, TextCompositionEventArgs e)
     {
@@ -203,6 +203,11 @@ public partial class ctrlAltaVersion : UserControl
 
     private void Guardar_Click(object sender, RoutedEventArgs e)
     {
+        if (!int.TryParse(nudCodigo.Text, out _))
+        {
+            MessageBox.Show("El código debe ser un número entero", "Alta de Versión", MessageBoxButton.OK, MessageBoxImage.Warning);
+            return;
+        }
         AppVersion ver = ObtenerVersion();
 
         // Guardar returns the stored Id when greater than zero; any other value means failure,
