@@ -24,10 +24,11 @@ namespace PelraNor.Modulos.VersionManager
         ConfigAppInfoLocal configLocalActual;
         bool inicializado = false;
         /// <summary>
-        /// This is static, so while one instance is initializing, Inicializar on every other
-        /// instance of this control returns without doing anything.
+        /// Set while this instance is initializing and for 2.5 seconds after its last load.
         /// </summary>
-        static bool inicializando = false;
+        bool inicializando = false;
+        bool cargando = false;
+        int generacionCarga = 0;
         public bool Inicializado { get { return inicializado; } set { inicializado = value; } }
         /// <summary>
         /// Runs the given commands for the app (ctrlVersionManager.IniciarCompilacion, which shows
@@ -44,7 +45,7 @@ namespace PelraNor.Modulos.VersionManager
 
         public async Task Inicializar(AppInfo app)
         {
-            if (app != null && !inicializando)
+            if (app != null && !cargando)
             {
                 if (appActual == null || appActual.Id != app.Id)
                 {
@@ -56,21 +57,28 @@ namespace PelraNor.Modulos.VersionManager
                     // appActual.Id.
                     if (!inicializado || appActual.Id != app.Id)
                     {
+                        cargando = true;
                         appActual = app;
                         await CargarApps();
                         this.appActual = app;
                         await OnAppCambiado();
+                        cargando = false;
                         this.inicializado = true;
                         // The grid stays disabled, and checkbox events stay ignored, for 2.5
-                        // seconds after loading, which gives the grid time to create its rows and
-                        // raise their binding events first. The flag is cleared on a pool thread
-                        // and the grid is re-enabled through the Dispatcher.
+                        // seconds after the last load, which gives the grid time to create its rows and
+                        // raise their binding events first. The flag is cleared and the grid is
+                        // re-enabled through the Dispatcher.
+                        var generacion = ++generacionCarga;
                         _ = Task.Run(async () =>
                           {
                               await Task.Delay(2500);
-                              inicializando = false;
                               this.Dispatcher.Invoke(() =>
                                 {
+                                    if (generacion != generacionCarga)
+                                    {
+                                        return;
+                                    }
+                                    inicializando = false;
                                     dgComandos.IsEnabled = true;
                                     dgComandos.Opacity = 1.0;
                                 });
@@ -185,6 +193,11 @@ namespace PelraNor.Modulos.VersionManager
 
         private void Guardar_Click(object sender, RoutedEventArgs e)
         {
+            if (!byte.TryParse(txtOrden.Text, out _))
+            {
+                System.Windows.MessageBox.Show("El orden debe ser un número entre 0 y 255", "Alta de Versión", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
             var comando = ObtenerComando();
             var respuesta = BDHelperSAC.AppComandoCompilacion.Guardar(comando);
             if (respuesta > 0)
@@ -213,8 +226,8 @@ namespace PelraNor.Modulos.VersionManager
             comandoActual.Nombre = txtNombre.Text;
             comandoActual.Comando = txtComando.Text;
             comandoActual.App = appActual;
-            // Only digits can be typed into txtOrden, but an empty box or a value above 255 still
-            // makes this conversion throw.
+            // Only digits can be typed into txtOrden, and Guardar_Click checks the text before
+            // this conversion.
             comandoActual.Orden = Convert.ToByte(txtOrden.Text);
             return comandoActual;
         }
