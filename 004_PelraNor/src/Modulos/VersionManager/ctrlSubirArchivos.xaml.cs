@@ -492,8 +492,10 @@ namespace PelraNor.Modulos.VersionManager
                             conta += 1;
                         });
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        if (!huboError) ultimoError = ex.Message;
+                        huboError = true;
                     }
                     // The timer is stopped before it is disposed, so no callback is scheduled
                     // after the download finishes.
@@ -680,7 +682,7 @@ namespace PelraNor.Modulos.VersionManager
                 }
                 pbProgresoArchivo.Visibility = Visibility.Hidden;
                 pbProgresoTotal.Visibility = Visibility.Hidden;
-                return true;
+                return !huboError;
             }
             else
             {
