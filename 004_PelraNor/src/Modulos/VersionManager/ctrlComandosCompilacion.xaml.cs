@@ -30,6 +30,7 @@ namespace PelraNor.Modulos.VersionManager
         bool cargando = false;
         int generacionCarga = 0;
         public bool Inicializado { get { return inicializado; } set { inicializado = value; } }
+        public bool Cargando { get { return cargando; } }
         /// <summary>
         /// Runs the given commands for the app (ctrlVersionManager.IniciarCompilacion, which shows
         /// their output in its status list) and returns whether they finished correctly.

@@ -99,8 +99,8 @@ namespace PelraNor.Modulos.VersionManager
                     configSAC.ConfigsApps = new List<ConfigAppInfoLocal>();
                 }
 
-                // Nothing is shown for an app that has no local configuration entry, and the
-                // fields keep the values of the previous app.
+                // For an app that has no local configuration entry, the fields and the current
+                // configuration are cleared.
                 ConfigAppInfoLocal configApp = configSAC.ConfigsApps.Where(item => item.idAppInfo == appSel.Id).FirstOrDefault();
 
                 if (configApp != null)
@@ -128,6 +128,16 @@ namespace PelraNor.Modulos.VersionManager
                         txtFechaUltimoSubido.Text = $"{ultVer.Fecha.ToString("dd/MM/yyyy HH:mm tt")} - '{ultVer.Nombre}' ({ultVer.Codigo})";
                     }
                 }
+                else
+                {
+                    configLocalActual = null;
+                    VersionCodigoUltimaVersion = null;
+                    txtBucket.Text = "";
+                    txtRutaArchivoClaseVersion.Text = "";
+                    txtVersionActual.Text = "";
+                    txtVersionActualCodigo.Text = "";
+                    txtFechaUltimoSubido.Text = "";
+                }
             }
         }
 
@@ -146,6 +156,11 @@ namespace PelraNor.Modulos.VersionManager
             // for the same app does nothing.
             if ((!inicializado) || (appActual != null && appActual.Id != appP.Id))
             {
+                if (inicializado)
+                {
+                    cboApp.SelectedItem = (cboApp.ItemsSource as List<AppInfo>)?.Where(item => item.Id == appP.Id).FirstOrDefault() ?? cboApp.SelectedItem;
+                }
+
                 appActual = appP;
 
                 if (!inicializado)
@@ -522,11 +537,17 @@ namespace PelraNor.Modulos.VersionManager
             await ctrlComandosCompilacion.Inicializar(appActual);
             ctrlConfigCompilacion.Inicializar(appActual);
 
-            // Polls every 500 ms until commands are loaded; if the app has no commands this loop
-            // never ends.
-            while (ctrlComandosCompilacion.ObtenerComandos().Count <= 0)
+            // The call above returns at once while a load started by the tab change is still
+            // running, so that load is waited for here; if the app has no commands the compilation
+            // is not started.
+            while (ctrlComandosCompilacion.Cargando)
             {
                 await Task.Delay(TimeSpan.FromMilliseconds(500));
+            }
+            if (ctrlComandosCompilacion.ObtenerComandos().Count <= 0)
+            {
+                MessageBox.Show("No hay comandos de compilación configurados", "Compilación", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
             }
 
             if ((await IniciarCompilacion(appActual))) //Inicia la Compilación
