@@ -48,6 +48,12 @@ namespace PelraNor.Modulos
                         // Tab indexes follow the TabItem order in the XAML: 0 Apps, 1 Archivos, 2
                         // Versiones, 3 Nueva versión, 4 Instalador.
                         tbSeccionesAdmin.SelectedIndex = 4;
+                        ctrlInstaladorMgr.Inicializar();
+                        if (ctrlInstaladorMgr.OnFinalizar == null) {
+                            ctrlInstaladorMgr.OnFinalizar = () => {
+                                Application.Current.Shutdown(0);
+                            };
+                        }
                         break;
                     case ModoInicioSAC.Actualizacion:
                         InicializarMostrarSeccionActualizacion(appActual);
