@@ -57,7 +57,7 @@ namespace PelraNor.Controles
 
         private void EliminarButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            var condArchSel = dgCondicionesArchCaps.SelectedItem as CondicionArchivoCarpeta;
+            var condArchSel = (sender as System.Windows.FrameworkElement)?.DataContext as CondicionArchivoCarpeta ?? dgCondicionesArchCaps.SelectedItem as CondicionArchivoCarpeta;
             if (condArchSel != null)
             {
                 if (System.Windows.MessageBox.Show($"¿Confirmar eliminar '{condArchSel.TipoObjetoDescripcion}' '{condArchSel.Nombre}'?",

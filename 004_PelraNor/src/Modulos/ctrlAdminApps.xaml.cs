@@ -192,12 +192,12 @@ namespace PelraNor.Modulos
         }
 
         /// <summary>
-        /// Deletes the selected row, which is the row whose Eliminar button was clicked only if
-        /// that click also selected it. After success the form is cleared and saving is disabled.
+        /// Deletes the row whose Eliminar button was clicked, falling back to the selected row.
+        /// After success the form is cleared and saving is disabled.
         /// </summary>
         private void EliminarButton_Click(object sender, RoutedEventArgs e)
         {
-            var appb = dgApps.SelectedItem as AppInfo;
+            var appb = (sender as FrameworkElement)?.DataContext as AppInfo ?? dgApps.SelectedItem as AppInfo;
             if (appb != null)
             {
                 MessageBoxResult r = MessageBox.Show($"¿Confirmar Eliminar App '{appb.Nombre}'?", "Eliminar App", MessageBoxButton.YesNo, MessageBoxImage.Question);

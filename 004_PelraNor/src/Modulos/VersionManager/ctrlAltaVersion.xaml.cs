@@ -253,7 +253,7 @@ public partial class ctrlAltaVersion : UserControl
 
     private void EliminarButton_Click(object sender, RoutedEventArgs e)
     {
-        AppVersion? ver = this.dgVersiones.SelectedItem as AppVersion;
+        AppVersion? ver = (sender as FrameworkElement)?.DataContext as AppVersion ?? this.dgVersiones.SelectedItem as AppVersion;
         if (ver != null)
         {
             if (MessageBox.Show("¿Confirmar Eliminar la versión '" + ver.Nombre + "'?", "Eliminar Versión", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)

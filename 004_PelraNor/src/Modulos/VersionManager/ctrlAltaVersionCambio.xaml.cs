@@ -179,7 +179,7 @@ public partial class ctrlAltaVersionCambio : UserControl
 
     private void EliminarButton_Click(object sender, RoutedEventArgs e)
     {
-        AppVersionCambio? vCambio = this.dgCambios.SelectedItem as AppVersionCambio;
+        AppVersionCambio? vCambio = (sender as FrameworkElement)?.DataContext as AppVersionCambio ?? this.dgCambios.SelectedItem as AppVersionCambio;
         if (vCambio != null)
         {
             if (MessageBox.Show($"¿Confirmar Eliminar el cambio '{vCambio.Id}'?", "Eliminar Cambio en Versión", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)

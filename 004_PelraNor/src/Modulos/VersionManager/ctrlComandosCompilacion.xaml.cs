@@ -235,9 +235,9 @@ namespace PelraNor.Modulos.VersionManager
 
         private void EliminarButton_Click(object sender, RoutedEventArgs e)
         {
-            // The row acted on is the grid's selected row, not necessarily the row whose Eliminar
-            // button was clicked. If nothing is selected, the click does nothing.
-            var selec = dgComandos.SelectedItem as SeleccionarElemento<AppComandoCompilacion>;
+            // The row acted on is the row whose Eliminar button was clicked, falling back to the
+            // grid's selected row. If there is neither, the click does nothing.
+            var selec = (sender as FrameworkElement)?.DataContext as SeleccionarElemento<AppComandoCompilacion> ?? dgComandos.SelectedItem as SeleccionarElemento<AppComandoCompilacion>;
             if (selec != null)
             {
                 var sel = selec.Elemento;
