@@ -14,6 +14,11 @@ namespace RalnoNex.Clases.Sistema.JSonConverters
             return objectType == typeof(Guid);
         }
 
+        public override bool CanRead
+        {
+            get { return false; }
+        }
+
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             if (((Guid)value) != Guid.Empty)
