@@ -14,6 +14,11 @@ namespace RalnoNex.Clases.Sistema.JSonConverters
             return objectType == typeof(string);
         }
 
+        public override bool CanRead
+        {
+            get { return false; }
+        }
+
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             if (!string.IsNullOrEmpty((value as string)))
