@@ -133,9 +133,9 @@ namespace RalnoNex.Clases.Sistema
                                         var minimoValorDecimal = Convert.ToDecimal(((RangeAttribute)propRango).Minimum);
                                         var maximoValorDecimal = Convert.ToDecimal(((RangeAttribute)propRango).Maximum);
                                         decimal? nuleableMaximo = null;
-                                        if (maximoValorDecimal == Decimal.MaxValue)
+                                        if (maximoValorDecimal != Decimal.MaxValue)
                                         {
-                                            nuleableMaximo = Decimal.MaxValue;
+                                            nuleableMaximo = maximoValorDecimal;
                                         }
                                         if (((decimal)valorPropiedad) < minimoValorDecimal || (nuleableMaximo != null && ((decimal)valorPropiedad) > nuleableMaximo.Value))
                                         {
@@ -146,9 +146,9 @@ namespace RalnoNex.Clases.Sistema
                                         var minimoValorDouble = Convert.ToDouble(((RangeAttribute)propRango).Minimum);
                                         var maximoValorDouble = (double)((RangeAttribute)propRango).Maximum;
                                         double? nuleableMaximoDouble = null;
-                                        if (maximoValorDouble == Double.MaxValue)
+                                        if (maximoValorDouble != Double.MaxValue)
                                         {
-                                            nuleableMaximoDouble = Double.MaxValue;
+                                            nuleableMaximoDouble = maximoValorDouble;
                                         }
                                         if (Convert.ToDouble(valorPropiedad) < minimoValorDouble || (nuleableMaximoDouble != null && Convert.ToDouble(valorPropiedad) > nuleableMaximoDouble.Value))
                                         {
@@ -164,9 +164,9 @@ namespace RalnoNex.Clases.Sistema
                                             throw new ValidationException(((RangeAttribute)propRango).ErrorMessage);
                                         }
                                         break;
-                                    case "short":
+                                    case "int16":
                                         var minimoShort = Convert.ToInt16(((RangeAttribute)propRango).Minimum);
-                                        var maximoShort = (short)((RangeAttribute)propRango).Maximum;
+                                        var maximoShort = Convert.ToInt16(((RangeAttribute)propRango).Maximum);
                                         if (((short)valorPropiedad) < minimoShort || ((short)valorPropiedad) > maximoShort)
                                         {
                                             throw new ValidationException(((RangeAttribute)propRango).ErrorMessage);
