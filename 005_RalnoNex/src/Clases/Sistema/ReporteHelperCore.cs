@@ -11,7 +11,7 @@ public static class ReporteHelperCore
         string tagInicial = String.Format("<{0}>", nombreTag);
         string tagFinal = String.Format("</{0}>", nombreTag);
         int indiceTagInicial = templateHtml.IndexOf(tagInicial);
-        int indiceTagFinal = templateHtml.IndexOf(tagFinal) + tagFinal.Length;
+        int indiceTagFinal = templateHtml.IndexOf(tagFinal) < 0 ? -1 : templateHtml.IndexOf(tagFinal) + tagFinal.Length;
         if (indiceTagInicial > 0 &&
             indiceTagFinal > 0)
         {
@@ -23,7 +23,7 @@ public static class ReporteHelperCore
     public static string QutarContenidoTagEspecial(string tagInicial, string tagFinal, string templateHtml)
     {
         int indiceTagInicial = templateHtml.IndexOf(tagInicial);
-        int indiceTagFinal = templateHtml.IndexOf(tagFinal) + tagFinal.Length;
+        int indiceTagFinal = templateHtml.IndexOf(tagFinal) < 0 ? -1 : templateHtml.IndexOf(tagFinal) + tagFinal.Length;
         if (indiceTagInicial > 0 &&
             indiceTagFinal > 0)
         {
@@ -47,7 +47,7 @@ public static class ReporteHelperCore
             tagFinal = String.Format("<!--</{0}>-->", nombreTag);
         }
         int indiceTagInicial = templateHtml.IndexOf(tagInicial);
-        int indiceTagFinal = templateHtml.IndexOf(tagFinal) + tagFinal.Length;
+        int indiceTagFinal = templateHtml.IndexOf(tagFinal) < 0 ? -1 : templateHtml.IndexOf(tagFinal) + tagFinal.Length;
         if (indiceTagInicial > 0 &&
             indiceTagFinal > 0)
         {
@@ -74,7 +74,7 @@ public static class ReporteHelperCore
             tagFinal = String.Format("<!--</{0}>-->", nombreTag);
         }
         int indiceTagInicial = templateHtml.IndexOf(tagInicial);
-        int indiceTagFinal = templateHtml.IndexOf(tagFinal) + tagFinal.Length;
+        int indiceTagFinal = templateHtml.IndexOf(tagFinal) < 0 ? -1 : templateHtml.IndexOf(tagFinal) + tagFinal.Length;
         if (indiceTagInicial > 0 &&
             indiceTagFinal > 0)
         {
@@ -98,6 +98,8 @@ public static class ReporteHelperCore
 
         var detailTagTemplateInicio = reportTemplate.IndexOf(String.Format("<!--<{0}>-->", detailTagTemplate));
         var detailTagTemplateFinal = reportTemplate.IndexOf(String.Format("<!--</{0}>-->", detailTagTemplate));
+        if (detailTagTemplateInicio < 0 || detailTagTemplateFinal < 0)
+            return reportTemplate;
         var detailTagTemplatePedazoReplazar = reportTemplate.Substring(detailTagTemplateInicio, detailTagTemplateFinal - detailTagTemplateInicio);
         string pedazoReemplazarAlimpiado = String.Empty;
         bool enPar = false;
