@@ -4,7 +4,7 @@
 // The work itself is in ServicioPac.cs (what it holds and answers) and Sellos.cs (cadena original, seals).
 // Usage: Pac <puerto> [carpetaSAT]   (puerto 0 takes a free one; the line "Pac escuchando en
 // http://127.0.0.1:<puerto>/" tells which, once it accepts requests. carpetaSAT holds v33/ and v40/ with the
-// library's cadena original XSLT; by default the library's source folder 003_RalnoNex/src/SAT.)
+// library's cadena original XSLT; by default the library's source folder RalnoNex/src/SAT.)
 using System;
 using System.IO;
 using System.Linq;
@@ -52,13 +52,13 @@ namespace Pac
         }
 
         /// <summary>
-        /// Sube desde la carpeta del programa hasta encontrar 003_RalnoNex/src/SAT
+        /// Sube desde la carpeta del programa hasta encontrar RalnoNex/src/SAT
         /// </summary>
         private static string BuscarCarpetaSATDeLaLibreria()
         {
             for (var carpeta = new DirectoryInfo(AppContext.BaseDirectory); carpeta != null; carpeta = carpeta.Parent)
             {
-                string candidata = Path.Combine(carpeta.FullName, "003_RalnoNex", "src", "SAT");
+                string candidata = Path.Combine(carpeta.FullName, "RalnoNex", "src", "SAT");
                 if (Directory.Exists(candidata))
                     return candidata;
             }

@@ -1,5 +1,5 @@
 // Stand-in for the PAC's seal work (part of the Finkok stand-in, see Program.cs): the cadena original of a CFDI
-// built with the library's own XSLT (003_RalnoNex/src/SAT, loaded from where the library keeps them, not copied),
+// built with the library's own XSLT (RalnoNex/src/SAT, loaded from where the library keeps them, not copied),
 // the check of Comprobante/@Sello against the public key of Comprobante/@Certificado, the PAC's own seal
 // (SelloSAT of the TimbreFiscalDigital, acuses) with a key of its own, and the check of the PEM certificate and
 // encrypted key a cancellation sends (read with BouncyCastle, which takes both openssl's PKCS#8 and legacy forms).

@@ -1,5 +1,5 @@
 // Stand-in for ServiceStack.Redis.RedisClient (ServiceStack.Redis is not served here): only the
-// members that 002_AmazonApiHelper/src/ElasticCacheHelper.cs calls, handed on to StackExchange.Redis.
+// members that AmazonApiHelper/src/ElasticCacheHelper.cs calls, handed on to StackExchange.Redis.
 using Newtonsoft.Json;
 using ServiceStack.Redis.Generic;
 using StackExchange.Redis;

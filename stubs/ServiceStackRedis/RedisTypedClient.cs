@@ -1,5 +1,5 @@
 // Stand-in for ServiceStack.Redis.Generic.RedisTypedClient<T> (ServiceStack.Redis is not served
-// here): Store and GetAll, as 002_AmazonApiHelper/src/ElasticCacheHelper.cs calls them, handed on to
+// here): Store and GetAll, as AmazonApiHelper/src/ElasticCacheHelper.cs calls them, handed on to
 // StackExchange.Redis. Each item is kept under "urn:<type>:<Id>" and its Id in the set "ids:<type>".
 using StackExchange.Redis;
 using System.Collections.Generic;

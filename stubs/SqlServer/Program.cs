@@ -1,4 +1,4 @@
-// Stand-in for Microsoft SQL Server: the server that the library's DAO (003_RalnoNex/src/DAO),
+// Stand-in for Microsoft SQL Server: the server that the library's DAO (RalnoNex/src/DAO),
 // the 001 ORM (VELDEVAN BDHelper/ScriptManager) and PelraNor's BDHelperSAC reach through
 // System.Data.SqlClient; SQL Server itself is not available on this machine.
 //

@@ -9,7 +9,7 @@ using Xunit;
 namespace RalnoNex.Tests.BD
 {
     /// <summary>
-    /// Trabajos de la BD del cliente (gaps 001_003 §1, C1–C8) contra el sustituto de SQL Server.
+    /// Trabajos de la BD del cliente contra el sustituto de SQL Server.
     /// </summary>
     [Collection(ColeccionBD.Nombre)]
     public class BDClienteTests

@@ -13,7 +13,7 @@ using LlaveLicenciaDesktop = RalnoNex.DAO.Tablas.RENDALORServidor.LlaveLicenciaD
 namespace RalnoNex.Tests.BD
 {
     /// <summary>
-    /// Trabajos de la BD del servidor RENDALORServidor (gaps 001_003 §1, S1–S6) contra el sustituto de SQL Server.
+    /// Trabajos de la BD del servidor RENDALORServidor contra el sustituto de SQL Server.
     /// </summary>
     [Collection(ColeccionBD.Nombre)]
     public class BDServidorTests

@@ -31,7 +31,7 @@ namespace RalnoNex.Tests.Sat
 
     /// <summary>
     /// Búsqueda del domicilio y la colonia por código postal (ComprobanteManager) y lectura de otros catálogos
-    /// (Utilerias.SAT) sobre las muestras de 003_RalnoNex/Resources.
+    /// (Utilerias.SAT) sobre las muestras de RalnoNex/Resources.
     /// </summary>
     [Collection("SAT")]
     public class CatalogosSATTests : IClassFixture<CatalogosSATFixture>
