@@ -429,10 +429,10 @@ namespace RalnoNex.DAO
                         }
 
 
-                        List<Impuesto_ImpuestoRetencione> list3 = new List<Impuesto_ImpuestoRetencione>();
+                        List<Impuesto_ImpuestoRetencione> listaRetenciones = new List<Impuesto_ImpuestoRetencione>();
                         foreach (DataRow item in ds.Tables[9].Rows)
                         {
-                            list3.Add(new Impuesto_ImpuestoRetencione()
+                            listaRetenciones.Add(new Impuesto_ImpuestoRetencione()
                             {
                                 Id = Convert.ToInt32(item["Id"]),
                                 IdImpuesto = Convert.ToInt32(item["IdImpuesto"]),
@@ -440,10 +440,10 @@ namespace RalnoNex.DAO
                             });
                         }
 
-                        List<Impuesto_ImpuestoTraslado> list4 = new List<Impuesto_ImpuestoTraslado>();
+                        List<Impuesto_ImpuestoTraslado> listaTraslados = new List<Impuesto_ImpuestoTraslado>();
                         foreach (DataRow item in ds.Tables[8].Rows)
                         {
-                            list4.Add(new Impuesto_ImpuestoTraslado()
+                            listaTraslados.Add(new Impuesto_ImpuestoTraslado()
                             {
                                 Id = Convert.ToInt32(item["Id"]),
                                 IdImpuesto = Convert.ToInt32(item["IdImpuesto"]),
@@ -461,8 +461,8 @@ namespace RalnoNex.DAO
                                 Guid = Guid.Parse(item["Guid"].ToString())
                             };
 
-                            List<Impuesto_ImpuestoTraslado> listTraId = list4.Where(item => item.IdImpuesto == impObj.Id).ToList();
-                            List<Impuesto_ImpuestoRetencione> listRetId = list3.Where(item => item.IdImpuesto == impObj.Id).ToList();
+                            List<Impuesto_ImpuestoTraslado> listTraId = listaTraslados.Where(item => item.IdImpuesto == impObj.Id).ToList();
+                            List<Impuesto_ImpuestoRetencione> listRetId = listaRetenciones.Where(item => item.IdImpuesto == impObj.Id).ToList();
                             impObj.Traslados = listaTras.Join(listTraId, impTras => impTras.Id, iits => iits.IdImpuestoTraslado, (impTras, iits) => impTras).ToList();
                             impObj.Retenciones = listaRet.Join(listRetId, impRet => impRet.Id, iirs => iirs.IdImpuestoRetencion, (impRet, iirs) => impRet).ToList();
                             listaImpuestos.Add(impObj);
@@ -885,14 +885,14 @@ namespace RalnoNex.DAO
                             usrac = BDHelper.ObtenerInstanciaPorFila<Tablas.RENDALORServidor.UsuarioServidorActivacion>(item, usrac);
                             listaActivaciones.Add(BDManager.SEFELServidor.Activacion.ObtenerObjetoActivacion(usrac));
                         }
-                        List<Tuple<int, TipoServicioRENDALOR, int, decimal?>> list1 = new List<Tuple<int, TipoServicioRENDALOR, int, decimal?>>();
+                        List<Tuple<int, TipoServicioRENDALOR, int, decimal?>> listaPreciosEspecificos = new List<Tuple<int, TipoServicioRENDALOR, int, decimal?>>();
                         foreach (DataRow item in ds.Tables[3].Rows)
                         {
                             int idUsuario = Convert.ToInt32(item["IdUsuarioServidor"]);
                             TipoServicioRENDALOR tipo = (TipoServicioRENDALOR)Convert.ToInt32(item["IdTipoServicioSEFEL"]);
                             int IdPlugin = Convert.ToInt32(item["IdPlugin"]);
                             decimal? precio = Convert.ToDecimal(item["PrecioUnitario"]);
-                            list1.Add(new Tuple<int, TipoServicioRENDALOR, int, decimal?>(idUsuario, tipo, IdPlugin, precio));
+                            listaPreciosEspecificos.Add(new Tuple<int, TipoServicioRENDALOR, int, decimal?>(idUsuario, tipo, IdPlugin, precio));
                         }
                         List<Tuple<int, ParamConfiguracion, string>> listaConfigPar = new List<Tuple<int, ParamConfiguracion, string>>();
                         foreach (DataRow item in ds.Tables[2].Rows)
@@ -902,21 +902,21 @@ namespace RalnoNex.DAO
                             string valor1 = Convert.ToString(item["Valor"]);
                             listaConfigPar.Add(new Tuple<int, ParamConfiguracion, string>(IdUsuario, paramConfig, valor1));
                         }
-                        List<Tuple<int, string>> list3 = new List<Tuple<int, string>>();
+                        List<Tuple<int, string>> listaCadenasConexion = new List<Tuple<int, string>>();
                         foreach (DataRow item in ds.Tables[1].Rows)
                         {
                             int IdUsuario = Convert.ToInt32(item["IdUsuarioServidor"]);
                             string cs = Convert.ToString(item["ConnectionString"]);
-                            list3.Add(new Tuple<int, string>(IdUsuario, cs));
+                            listaCadenasConexion.Add(new Tuple<int, string>(IdUsuario, cs));
                         }
                         if (ds.Tables[0].Rows.Count > 0)
                         {
                             foreach (Tablas.RENDALORServidor.UsuarioServidor item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.RENDALORServidor.UsuarioServidor>(ds.Tables[0], tabla))
                             {
                                 usrObj = BDManager.SEFELServidor.UsuarioServidor.ObtenerObjetoUsuario(item);
-                                usrObj.CadenaConexion = list3.Where(item => item.Item1 == usrObj.Id).Select(items => items.Item2).FirstOrDefault();
+                                usrObj.CadenaConexion = listaCadenasConexion.Where(item => item.Item1 == usrObj.Id).Select(items => items.Item2).FirstOrDefault();
                                 usrObj.ParamsConfiguracion = listaConfigPar.Where(item => item.Item1 == usrObj.Id).Select(items => new ParamConfiguracionElem(items.Item2, items.Item3)).ToList();
-                                usrObj.PreciosEspecificos = list1.Where(item => item.Item1 == usrObj.Id).Select(items => new PrecioEspecificoServico(items.Item2, items.Item3, items.Item4)).ToList();
+                                usrObj.PreciosEspecificos = listaPreciosEspecificos.Where(item => item.Item1 == usrObj.Id).Select(items => new PrecioEspecificoServico(items.Item2, items.Item3, items.Item4)).ToList();
                                 var activacionObjeto = listaActivaciones.Where(item => item.IdUsuarioServidor == usrObj.Id).FirstOrDefault();
                                 if (activacionObjeto != null)
                                 {
@@ -931,10 +931,10 @@ namespace RalnoNex.DAO
                                     }
                                 }
                                 usrObj.TimbresRestantes = 0;
-                                var item1 = listLocalTimbres.Where(item => item.Item1 == usrObj.Id).FirstOrDefault();
-                                if (item1 != null)
+                                var timbresUsuario = listLocalTimbres.Where(item => item.Item1 == usrObj.Id).FirstOrDefault();
+                                if (timbresUsuario != null)
                                 {
-                                    usrObj.TimbresRestantes = item1.Item2;
+                                    usrObj.TimbresRestantes = timbresUsuario.Item2;
                                 }
                                 listaUsr.Add(usrObj);
                             }

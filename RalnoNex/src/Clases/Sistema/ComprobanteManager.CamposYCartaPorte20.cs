@@ -56,14 +56,14 @@ namespace RalnoNex.Clases.Sistema
 
         public static string GenerarCadenaOriginalCadenaXML(string xmlTimbrado)
         {
-            string text = string.Empty;
+            string rutaXslt = string.Empty;
             // The version is found by a plain substring search on the whole XML. The 3.3 check
             // runs first, so a document containing both strings is treated as 3.3.
             if (xmlTimbrado.Contains("Version=\"3.3\""))
             {
                 // The XSLT paths are built relative to the executing assembly's folder, so the
                 // SAT\v33 and SAT\v40 folders must be deployed beside the binary.
-                text = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\SAT\\v33\\cadenaoriginal_3_3.xslt";
+                rutaXslt = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\SAT\\v33\\cadenaoriginal_3_3.xslt";
             }
             else
             {
@@ -72,10 +72,10 @@ namespace RalnoNex.Clases.Sistema
                     throw new Exception("Versión de comprobante no soportado o no especificado (generar cadena original xml)");
                 }
 
-                text = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\SAT\\v40\\cadenaoriginal.xslt";
+                rutaXslt = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\SAT\\v40\\cadenaoriginal.xslt";
             }
 
-            return GenerarCadenaOriginalCadenaXML(xmlTimbrado, text);
+            return GenerarCadenaOriginalCadenaXML(xmlTimbrado, rutaXslt);
         }
 
         public static string ValidarLimitesTruncarYFormatearStringSAT(this decimal importeDRField, decimal baseField, decimal tasaOCuota, int numDecimales, int numDecimalesBase)
@@ -83,24 +83,24 @@ namespace RalnoNex.Clases.Sistema
             // Truncation goes toward zero rather than rounding. The "#0.00…" format always pads to
             // exactly numDecimales places, so 2 gives "1.50", not "1.5".
             string result = TruncarSAT(importeDRField, numDecimales).ToString("#0." + new string('0', numDecimales));
-            decimal num = Convert.ToDecimal(result);
-            double num2 = (double)baseField;
+            decimal importeTruncado = Convert.ToDecimal(result);
+            double baseDouble = (double)baseField;
             int exponent = numDecimalesBase * -1;
             // The lower limit is (base minus half a unit in the last decimal place of the base)
             // times the rate. For example, base 100.00 with numDecimalesBase 2 and rate 0.16 gives
             // (100 - 0.005) * 0.16 = 15.9992.
-            decimal num3 = (decimal)((num2 - Math.Pow(10.0, exponent) / 2.0) * (double)tasaOCuota);
+            decimal limiteInferior = (decimal)((baseDouble - Math.Pow(10.0, exponent) / 2.0) * (double)tasaOCuota);
             // The upper limit is (base plus half a unit, less 1e-12) times the rate. With the same
             // figures, (100 + 0.005 - 1e-12) * 0.16 is about 16.0008. The math runs in double, so
             // these limits carry binary rounding error before being cast back to decimal.
-            decimal num4 = (decimal)((num2 + Math.Pow(10.0, exponent) / 2.0 - Math.Pow(10.0, -12.0)) * (double)tasaOCuota);
+            decimal limiteSuperior = (decimal)((baseDouble + Math.Pow(10.0, exponent) / 2.0 - Math.Pow(10.0, -12.0)) * (double)tasaOCuota);
             // The check uses the truncated, formatted amount and not the raw input, so an input
             // that only falls outside the range after truncation is still corrected.
-            if (num < num3 || num > num4)
+            if (importeTruncado < limiteInferior || importeTruncado > limiteSuperior)
             {
                 // An amount outside the range is replaced by the truncated midpoint of the two
                 // limits. In the example that is 16.000 truncated to "16.00".
-                result = TruncarSAT((num3 + num4) / 2m, numDecimales).ToString("#0." + new string('0', numDecimales));
+                result = TruncarSAT((limiteInferior + limiteSuperior) / 2m, numDecimales).ToString("#0." + new string('0', numDecimales));
             }
 
             return result;

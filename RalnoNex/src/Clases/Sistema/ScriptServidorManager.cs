@@ -1852,7 +1852,7 @@ GO
                     index = 0;
                     foreach (DataRow oDataRow in dt.Rows)
                     {
-                        StringBuilder result1 = new StringBuilder();
+                        StringBuilder valoresFila = new StringBuilder();
                         string strValResult = "";
 
                         consultaPKTable = "";
@@ -1884,13 +1884,13 @@ GO
                             strValResult = AppendColumnWithWithoutQuote(value2, oCol.ColumnName, oDataRow[oCol.ColumnName]);
 
                             strValResult += ",";
-                            result1.Append(strValResult);
+                            valoresFila.Append(strValResult);
                         }
                         index++;
                         if(!string.IsNullOrEmpty(consultaPKTable))
                             resultado += inicioConsultaPK + consultaPKTable.Trim().Substring(0, consultaPKTable.Length - 4) + ")";
 
-                        resultado += firststr + result1.ToString().TrimEnd(',') + ")";
+                        resultado += firststr + valoresFila.ToString().TrimEnd(',') + ")";
                         resultado += Environment.NewLine + "------------------------------------------------------------" + Environment.NewLine;
 
                     }
