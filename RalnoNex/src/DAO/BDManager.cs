@@ -493,12 +493,12 @@ namespace RalnoNex.DAO
         }
 
         /// <summary>
-        /// Always opens a new, independent transaction (RequiresNew), so work inside it does not
-        /// join the caller's scope. The default is ReadUncommitted with a 2-minute timeout.
+        /// By default opens a new, independent transaction (RequiresNew), so work inside it does not
+        /// join the caller's scope; Required joins it instead. The default is ReadUncommitted with a 2-minute timeout.
         /// </summary>
-        public static TransactionScope ObtenerTran(System.Transactions.IsolationLevel isolevel = System.Transactions.IsolationLevel.ReadUncommitted, int minutosTimeout = 2)
+        public static TransactionScope ObtenerTran(System.Transactions.IsolationLevel isolevel = System.Transactions.IsolationLevel.ReadUncommitted, int minutosTimeout = 2, TransactionScopeOption opcion = TransactionScopeOption.RequiresNew)
         {
-            return new TransactionScope(TransactionScopeOption.RequiresNew, new TransactionOptions()
+            return new TransactionScope(opcion, new TransactionOptions()
             {
                 IsolationLevel = isolevel,
                 Timeout = TimeSpan.FromMinutes(minutosTimeout)
@@ -845,11 +845,7 @@ namespace RalnoNex.DAO
                             {
                                 // This transaction joins the enclosing one when present, so its work
                                 // commits or rolls back together with the caller's.
-                                using (var tran = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions()
-                                {
-                                    IsolationLevel = Transaction.Current != null ? Transaction.Current.IsolationLevel : System.Transactions.IsolationLevel.ReadUncommitted,
-                                    Timeout = TimeSpan.FromMinutes(2)
-                                }))
+                                using (var tran = BDManager.ObtenerTran(Transaction.Current?.IsolationLevel ?? System.Transactions.IsolationLevel.ReadUncommitted, 2, TransactionScopeOption.Required))
                                 {
                                     var bdCfg = BDManager.ObtenerBDConfig();
 

@@ -96,11 +96,7 @@ namespace RalnoNex.DAO
                     {
                         // This scope joins the caller's ambient transaction when one exists, so
                         // the credential commits or rolls back with the caller's work.
-                        using (TransactionScope tran = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions()
-                        {
-                            IsolationLevel = Transaction.Current != null ? Transaction.Current.IsolationLevel : System.Transactions.IsolationLevel.ReadUncommitted,
-                            Timeout = TimeSpan.FromMinutes(2)
-                        }))
+                        using (TransactionScope tran = BDManager.ObtenerTran(Transaction.Current?.IsolationLevel ?? System.Transactions.IsolationLevel.ReadUncommitted, 2, TransactionScopeOption.Required))
                         {
                             BDConfig bdConfig = BDManager.ObtenerBDConfig();
 
@@ -186,11 +182,7 @@ namespace RalnoNex.DAO
                     {
                         // This scope joins the caller's ambient transaction when one exists, so
                         // the link commits only with the credential.
-                        using (TransactionScope tran = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions()
-                        {
-                            IsolationLevel = Transaction.Current != null ? Transaction.Current.IsolationLevel : System.Transactions.IsolationLevel.ReadUncommitted,
-                            Timeout = TimeSpan.FromMinutes(2)
-                        }))
+                        using (TransactionScope tran = BDManager.ObtenerTran(Transaction.Current?.IsolationLevel ?? System.Transactions.IsolationLevel.ReadUncommitted, 2, TransactionScopeOption.Required))
                         {
                             BDConfig bdConfig = BDManager.ObtenerBDConfig();
 
