@@ -226,7 +226,7 @@ namespace RalnoNex.Clases
             // GuardarImpuestos then use it, so call them after Guardar.
             this.Id = BDManager.SEFEL.Comprobante.Guardar(this, incrementarFolio, esSincronizacion);
             BDManager.AccionReportaProgreso = null;
-            return (int)this.Id;
+            return this.Id;
         }
 
         public static ComprobanteObj Buscar(int idComprobanteCargar)

@@ -591,7 +591,7 @@ namespace RalnoNex.Clases
                 select new ComprobanteConceptoImpuestosTraslado ()
                 {
                     Base = Math.Round(subtotal, 2, MidpointRounding.AwayFromZero),
-                    Importe = Math.Round(Math.Round(subtotal, 2, MidpointRounding.AwayFromZero) * (((decimal)item.Item2) / 100), 2, MidpointRounding.AwayFromZero),
+                    Importe = Math.Round(Math.Round(subtotal, 2, MidpointRounding.AwayFromZero) * (item.Item2 / 100), 2, MidpointRounding.AwayFromZero),
                     TasaOCuota = item.Item2 / 100,
                     TasaOCuotaSpecified = true,
                     TipoFactor = c_TipoFactor.Tasa,

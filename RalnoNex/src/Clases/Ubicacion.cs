@@ -259,7 +259,7 @@ namespace RalnoNex.Clases
         /// </summary>
         public object ObtenerObjetoSAT(decimal? version = null)
         {
-            return esFiscal ? (object)t_UbicacionFiscal : (object)t_Ubicacion;
+            return esFiscal ? t_UbicacionFiscal : t_Ubicacion;
         }
 
         /// <summary>

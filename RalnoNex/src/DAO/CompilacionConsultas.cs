@@ -967,7 +967,7 @@ namespace RalnoNex.DAO
                 public static List<Clases.POCOS.Servidor.UsuarioServidorTimbre> ObtenerTimbresRestantesPorIdUsuarioServidor(BDConfig bdCfg, int idUsuarioServidor)
                 {
                     Tablas.SEFELServidor.UsuarioServidorTimbre tabla = new Tablas.SEFELServidor.UsuarioServidorTimbre();
-                    return BDHelper.Consultar(bdCfg, tabla, null, $"IdUsuario = {idUsuarioServidor}").Select(item => BDHelper.Mapear<Clases.POCOS.Servidor.UsuarioServidorTimbre>((item as Tabla), null)).ToList();
+                    return BDHelper.Consultar(bdCfg, tabla, null, $"IdUsuario = {idUsuarioServidor}").Select(item => BDHelper.Mapear<Clases.POCOS.Servidor.UsuarioServidorTimbre>(item, null)).ToList();
                 }
 
                 public static int? ObtenerTotalTimbresRestantesPorGuidUsuarioServidor(BDConfig bdCfg, string guidUsuarioServidor)

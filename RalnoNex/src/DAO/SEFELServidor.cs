@@ -680,7 +680,7 @@ namespace RalnoNex.DAO
                             BDHelper.EstablecerValoresCampos(documentoImpresion, documentoImpEditDAO,
                               new TupleList<string, object>
                               {
-                                        { "IdTipoDocumentoImpresion", (short)documentoImpresion.TipoDocumentoImpresion },
+                                        { "IdTipoDocumentoImpresion", documentoImpresion.TipoDocumentoImpresion },
                                         { "IdEstatusDocumentoImpresion", (byte)documentoImpresion.EstatusDocumentoImpresion },
                                         { "IdUsuarioServidor", documentoImpresion.IdUsuarioServidor },
 

@@ -139,7 +139,7 @@ namespace VELDEVAN.Base
         /// Constructor de la clase Campo<T> solo con el nombre; el tipo en la BD se infiere de T
         /// </summary>
         /// <param name="nombre">Nombre del campo</param>
-        public Campo(string nombre) : this(nombre, (SqlDbType?)null)
+        public Campo(string nombre) : this(nombre, null)
         {
         }
 

@@ -187,14 +187,14 @@ namespace PelraNor.Modulos.RestauradorManager
             bool huboError = false;
             string ultimoError = null;
 
-            Dispatcher.Invoke((Action)(() =>
+            Dispatcher.Invoke(() =>
             {
                 ctrlEstatusArchivos.Notificar(0, new NotificacionProgresoSAC()
                 {
                     Mensaje = "Verificando cierre de proceso...",
                     Titulo = (EsActualizacion ? "Actualización" : "Restauración") + " de '" + appActual.Nombre + "'"
                 });
-            }));
+            });
 
             //Cierra el proceso de la app en caso de estar iniciado
             if (!await CerrarProceso(appActual))
@@ -205,13 +205,13 @@ namespace PelraNor.Modulos.RestauradorManager
             //Ejecutar respaldo de versión funcional actual
             if (EsActualizacion)
             {
-                Dispatcher.Invoke((Action)(() =>
+                Dispatcher.Invoke(() =>
                 {
                     ctrlEstatusArchivos.Notificar(0, new NotificacionProgresoSAC()
                     {
                         Mensaje = "Iniciando Respaldo de Versión Actual Funcional..."
                     });
-                }));
+                });
 
                 await IniciarProcesoRespaldarVersionActual();
             }
@@ -339,13 +339,13 @@ namespace PelraNor.Modulos.RestauradorManager
                         {
 
 
-                            Dispatcher.Invoke((Action)(() =>
+                            Dispatcher.Invoke(() =>
                             {
                                 ctrlEstatusArchivos.Notificar(0, new NotificacionProgresoSAC()
                                 {
                                     Mensaje = "Archivo: '" + rutaArchivoDestino.Replace(carpetaDestinoOriginal, "") + "' descargado correctamente...",
                                 });
-                            }));
+                            });
 
                             //Colocar la fecha de modificación del archivo local al remoto para no descargar cuando se detecten diferencias
                             System.IO.File.SetLastWriteTime(rutaArchivoDestino, archivo.FechaModificacion);
@@ -577,13 +577,13 @@ namespace PelraNor.Modulos.RestauradorManager
                             {
                             }))
                             {
-                                Dispatcher.Invoke((Action)(() =>
+                                Dispatcher.Invoke(() =>
                                 {
                                     ctrlEstatusArchivos.Notificar(0, new NotificacionProgresoSAC()
                                     {
                                         Mensaje = $"Archivo: '" + rutaArchivoDestino.Replace(carpetaDestino, "") + "' descargado correctamente...",
                                     });
-                                }));
+                                });
 
                                 //Colocar la fecha de modificación del archivo local al remoto para no descargar cuando se detecten diferencias
                                 System.IO.File.SetLastWriteTime(rutaArchivoDestino, archRem.FechaModificacion);
@@ -791,10 +791,10 @@ namespace PelraNor.Modulos.RestauradorManager
             // Nothing is drawn until the total size of the version is known.
             if (bytesDescargar > 0 && bytesVersion > 0)
             {
-                Dispatcher.Invoke((Action)(() =>
+                Dispatcher.Invoke(() =>
                 {
                     pbProgresoTotal.Value = (double)porcentajeGlobal;
-                }));
+                });
 
             }
         }
@@ -952,7 +952,7 @@ namespace PelraNor.Modulos.RestauradorManager
                     // is enabled.
                     int bytesDescargarTot = ultimosArchivosBD.Count;
                     bytesVersion = ultimosArchivosBD.Sum(item => item.TamanoEnBytes);
-                    double tamanioMB = ((double)bytesVersion) / (1024.0 * 1024.0);
+                    double tamanioMB = bytesVersion / (1024.0 * 1024.0);
 
                     string titulo = string.Empty;
                     string subtitulo = string.Empty;
@@ -1099,11 +1099,11 @@ namespace PelraNor.Modulos.RestauradorManager
                 case 1:
                     //Finalizada correctamente
 
-                    Dispatcher.Invoke((Action)(() =>
+                    Dispatcher.Invoke(() =>
                     {
                         //Cerrar la aplicación
                         Application.Current.Shutdown(0);
-                    }));
+                    });
                     break;
 
                 default:
@@ -1112,11 +1112,11 @@ namespace PelraNor.Modulos.RestauradorManager
                     appActual.Identificador, 0, RalnoNex.Enums.ModoInicioSAC.Interno, txtRutaApp.Text);
 
 
-                    Dispatcher.Invoke((Action)(() =>
+                    Dispatcher.Invoke(() =>
                     {
                         //Cerrar la aplicación
                         Application.Current.Shutdown(0);
-                    }));
+                    });
                     break;
             }
         }

@@ -468,7 +468,7 @@ namespace PelraNor.Modulos.VersionManager
                                 new Action<int>((int porcentaje) =>
                                 {
                                     return;
-                                }), (Action<long, long>)null))
+                                }), null))
                             {
                                 
                                 // Set the last write time

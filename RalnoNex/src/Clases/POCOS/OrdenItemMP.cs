@@ -41,7 +41,7 @@ namespace RalnoNex.Clases.POCOS
         {
             get
             {
-                return (decimal)Cantidad * this.PrecioUnitarioConIVA;
+                return Cantidad * this.PrecioUnitarioConIVA;
             }
         }
 
@@ -49,7 +49,7 @@ namespace RalnoNex.Clases.POCOS
         {
             get
             {
-                return (decimal)Cantidad * this.PrecioUnitarioSinIVA;
+                return Cantidad * this.PrecioUnitarioSinIVA;
             }
         }
     }

@@ -326,7 +326,7 @@ namespace RalnoNex.Clases.Sistema
             {
                 pagosPago.Comprobante = new ComprobanteObj(comprobantePagar.Emisor);
             }
-            ((ObjetoBase<ComprobanteObjBase>)pagosPago.Comprobante).Id = 0;
+            pagosPago.Comprobante.Id = 0;
             pagosPago.Comprobante.Fecha = DateTime.Now;
             pagosPago.Comprobante.Subtotal = 0;
             pagosPago.Comprobante.Moneda = c_Moneda.XXX;
@@ -378,7 +378,7 @@ namespace RalnoNex.Clases.Sistema
             {
                 compPago.Comprobante = new ComprobanteObj(comprobantePagar.Emisor);
             }
-            ((ObjetoBase<ComprobanteObjBase>)compPago.Comprobante).Id = 0;
+            compPago.Comprobante.Id = 0;
             compPago.Comprobante.Fecha = compPago.Fecha;
             compPago.Comprobante.Subtotal = 0;
             compPago.Comprobante.Moneda = c_Moneda.XXX;

@@ -507,7 +507,7 @@ namespace RalnoNex.Clases.Sistema
             timbresActual = UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidor(GuidUsuarioServidor);
             // The per-PAC result is cast to a non-nullable double, so this field is never left
             // null by a successful call, unlike TimbresActual.
-            timbresActualPACSeleccionado = (double)UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(GuidUsuarioServidor, PACSeleccionado);
+            timbresActualPACSeleccionado = UsuarioServidor.ObtenerTimbresRestantesPorGuidUsuarioServidorIdPAC(GuidUsuarioServidor, PACSeleccionado);
         }
 
         public static bool RDLCRepComprobantePredeterminado
@@ -886,7 +886,7 @@ namespace RalnoNex.Clases.Sistema
                 configWSFEM = configuracionUsuarioServidoresList.Where(item => item.ParamConfiguracion == ParamConfiguracion.ConfigWSFEM).First().Valor;
             }
             // Usuario is set even when no configuration rows exist.
-            Usuario = (Usuario)configuracion.Usuario;
+            Usuario = configuracion.Usuario;
 
             RutaArchivoLogo = Utilerias.ObtenerRutaActual() + @"\Imagenes\sefelLogo3.png";
         }

@@ -1446,7 +1446,7 @@ namespace RalnoNex.Clases.Sistema
 
         public static Image resizeImage(Image imgToResize, Size size)
         {
-            return (Image)(new Bitmap(imgToResize, size));
+            return new Bitmap(imgToResize, size);
         }
 
         public static T ObtenerPropiedadAnonima<T>(object obj, string nombrePropiedad)
