@@ -35,11 +35,10 @@ namespace RalnoNex.Clases
         }
 
         /// <summary>
-        /// Empty name, password and full name, with user type 0. That type need not be a defined
-        /// TipoUsuario member.
+        /// Empty name, password and full name, with user type Consulta.
         /// </summary>
         public Usuario()
-            : this(string.Empty, string.Empty, string.Empty, (TipoUsuario)0)
+            : this(string.Empty, string.Empty, string.Empty, TipoUsuario.Consulta)
         {
         }
 

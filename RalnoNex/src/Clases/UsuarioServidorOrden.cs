@@ -87,7 +87,7 @@ namespace RalnoNex.Clases
         {
             get
             {
-                if (this.IdUsuarioServidorPadre == 0 || this.IdUsuarioServidorPadre == 7)
+                if (this.IdUsuarioServidorPadre == 0 || this.IdUsuarioServidorPadre == Constantes.IdUsuarioServidorAdmin)
                 {
                     if (this.EstatusUsuarioServidorOrden == EstatusUsuarioServidorOrden.Pagado)
                     {
@@ -405,13 +405,13 @@ namespace RalnoNex.Clases
         private static void VerificarDescontarTimbresUsuarioServidorPadre(int timbresDescontar, int idUsuarioServidor, PAC pACActual)
         {
 
-            if (idUsuarioServidor != 7)//nunca descontar si el usuarioservidor es ilimitado
+            if (idUsuarioServidor != Constantes.IdUsuarioServidorAdmin)//nunca descontar si el usuarioservidor es ilimitado
             {
                 int? idUsuarioServidorPadre = UsuarioServidor.ObtenerIdUsuarioServidorPadre(idUsuarioServidor);
                 if (idUsuarioServidorPadre != null)
                 {
                     Guid guidUsuarioServidor = UsuarioServidor.ObtenerGuidPorId(idUsuarioServidor);
-                    if (idUsuarioServidorPadre != 7)
+                    if (idUsuarioServidorPadre != Constantes.IdUsuarioServidorAdmin)
                     {
                         UsuarioServidor.ConsumirTimbres(UsuarioServidor.ObtenerGuidPorId(idUsuarioServidorPadre.Value).ToString(), pACActual, Guid.Empty.ToString(), Guid.Empty.ToString(), guidUsuarioServidor.ToString(), $"Agente {idUsuarioServidorPadre}", TipoConsumo.AdquisicionClienteAgente, timbresDescontar);
                     }

@@ -533,7 +533,7 @@ namespace RalnoNex.DAO
                             BDManager.SEFELServidor.ResultadoProcesoSEFELPOSMobile.Registrar(new Clases.POCOS.Servidor.ResultadoProcesoSEFELPOSMobile
                             {
                                 Fecha = DateTime.Now,
-                                GuidProceso = Guid.Parse("9C0CE2E1-B0E4-47CB-A08E-9C76CB8CF4F6"), //inicializa bd por usuario y plugin
+                                GuidProceso = Guid.Parse(Clases.Sistema.Constantes.GuidProcesos.CrearBaseDatosUsuarioServidor), //inicializa bd por usuario y plugin
                                 GuidUsuarioServidor = usuarioServidor.Guid,
                                 Identificador = Guid.NewGuid(),
                                 IdPlugin = (byte)tuplaIdPluginHaVenidoADAR.Item1,

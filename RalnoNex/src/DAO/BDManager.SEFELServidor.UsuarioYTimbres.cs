@@ -19,7 +19,7 @@ namespace RalnoNex.DAO
                     {                        
                         var config = BDManager.ObtenerBDConfigServidor();
                         var dt = Clases.Sistema.ScriptServidorManager.Consultar($" select top 1 IdTipoResultado from  [dbo].[ResultadoProcesoSEFELPOSMobile]  (nolock)\r\n" +
-                            $"                                where GuidUsuarioServidor = '{guidUsuarioServidor}' and Identificador = '{"9C0CE2E1-B0E4-47CB-A08E-9C76CB8CF4F6"}'\r\n" +
+                            $"                                where GuidUsuarioServidor = '{guidUsuarioServidor}' and Identificador = '{Clases.Sistema.Constantes.GuidProcesos.CrearBaseDatosUsuarioServidor}'\r\n" +
                             $"                                order by Id desc ", config);
                         if (dt.Rows.Count > 0)
                         {
@@ -58,7 +58,7 @@ namespace RalnoNex.DAO
                     {
                         var config = BDManager.ObtenerBDConfigServidor();
                        
-                        Clases.Sistema.ScriptServidorManager.Ejecutar($"\r\n                            delete from  ResultadoProcesoSEFELPOSMobile where GuidUsuarioServidor = '{guidUsuarioServidor}' and Identificador = '{"9C0CE2E1-B0E4-47CB-A08E-9C76CB8CF4F6"}'", config, null);
+                        Clases.Sistema.ScriptServidorManager.Ejecutar($"\r\n                            delete from  ResultadoProcesoSEFELPOSMobile where GuidUsuarioServidor = '{guidUsuarioServidor}' and Identificador = '{Clases.Sistema.Constantes.GuidProcesos.CrearBaseDatosUsuarioServidor}'", config, null);
 
                     }
                     //fin de borrar anteriores
@@ -82,7 +82,7 @@ namespace RalnoNex.DAO
                     {
                         Fecha = DateTime.Now,
                         GuidProceso = null,
-                        Identificador = Guid.Parse("9C0CE2E1-B0E4-47CB-A08E-9C76CB8CF4F6"),
+                        Identificador = Guid.Parse(Clases.Sistema.Constantes.GuidProcesos.CrearBaseDatosUsuarioServidor),
                         GuidUsuarioServidor = guidUsuarioServidor,
                         IdPlugin = 0,
                         IdTipoResultado = idEstatus,

@@ -119,7 +119,7 @@ namespace PelraNor.Modulos.LicenciaDesktop
                 usrSrvNuevo.EsSEFELPOS = true;
 
                 //PAra el caso de uso de Licencia Desktop(en los demas casos de uso de usuarios servidor se desconoce el propietario de licencias, pero siempre es el mismo)
-                usrSrvNuevo.IdUsuarioServidorPadre = 7;
+                usrSrvNuevo.IdUsuarioServidorPadre = Constantes.IdUsuarioServidorAdmin;
 
                 //Propiedades Json
                 usrSrvNuevo.PropiedadesJson = new RalnoNex.Clases.POCOS.PropiedadesJsonUsuarioServidor();
