@@ -154,13 +154,13 @@ namespace RalnoNex.Clases.Sistema
 			string rutaOpenSsl = string.Empty;
 			string contraseniaValida = string.Empty;
 			string nombreRfc = NombreArchivoRfc(rfc);
-			string nombreCertificado = $"{nombreRfc}{cadenaIdentificadorCert}{"_Cer"}";
-			string nombreKey = $"{nombreRfc}{cadenaIdentificadorCert}{"_Key"}";
+			string nombreCertificado = $"{nombreRfc}{cadenaIdentificadorCert}_Cer";
+			string nombreKey = $"{nombreRfc}{cadenaIdentificadorCert}_Key";
 			string nombreCertificadoCompletoCer = string.Empty;
 			string nombreCertificadoCompletoKey = string.Empty;
 			if (!SesionManager.EsWeb)
 			{
-				rutaActual = $"{Utilerias.ObtenerRutaActual()}{"\\"}";
+				rutaActual = $"{Utilerias.ObtenerRutaActual()}\\";
 			}
 			else
 			{
@@ -174,8 +174,8 @@ namespace RalnoNex.Clases.Sistema
 			else
 				rutaOpenSsl = RutaOpenssl;
 
-			nombreCertificadoCompletoCer = $"{rutaTemporal}{nombreRfc}{cadenaIdentificadorCert}{".cer"}";
-			nombreCertificadoCompletoKey = $"{rutaTemporal}{nombreRfc}{cadenaIdentificadorCert}{".key"}";
+			nombreCertificadoCompletoCer = $"{rutaTemporal}{nombreRfc}{cadenaIdentificadorCert}.cer";
+			nombreCertificadoCompletoKey = $"{rutaTemporal}{nombreRfc}{cadenaIdentificadorCert}.key";
 			if (!Directory.Exists(rutaTemporal))
 			{
 				Directory.CreateDirectory(rutaTemporal);
@@ -188,9 +188,9 @@ namespace RalnoNex.Clases.Sistema
 			File.WriteAllBytes(nombreCertificadoCompletoCer, archivoCerBytes);
 			File.WriteAllBytes(nombreCertificadoCompletoKey, archivoKeyBytes);
 
-			string linea1 = $"\"{rutaOpenSsl}openssl.exe\" x509 -inform DER -outform PEM -in \"{nombreCertificadoCompletoCer}\" -pubkey -out \"{rutaTemporal}{nombreCertificado}{".pem"}\"";
-			string linea2 = $"\"{rutaOpenSsl}openssl.exe\" pkcs8 -inform DER -in \"{nombreCertificadoCompletoKey}\" -passin env:{VariableContraseniaFIEL} -out \"{rutaTemporal}{nombreKey}{".pem"}\"";
-			string linea3 = $"\"{rutaOpenSsl}openssl.exe\" rsa -in \"{rutaTemporal}{nombreKey}{".pem"}\" -des3 -out \"{rutaTemporal}{nombreKey}{".enc"}\" -passout pass:\"{contraseniaValida}\"";
+			string linea1 = $"\"{rutaOpenSsl}openssl.exe\" x509 -inform DER -outform PEM -in \"{nombreCertificadoCompletoCer}\" -pubkey -out \"{rutaTemporal}{nombreCertificado}.pem\"";
+			string linea2 = $"\"{rutaOpenSsl}openssl.exe\" pkcs8 -inform DER -in \"{nombreCertificadoCompletoKey}\" -passin env:{VariableContraseniaFIEL} -out \"{rutaTemporal}{nombreKey}.pem\"";
+			string linea3 = $"\"{rutaOpenSsl}openssl.exe\" rsa -in \"{rutaTemporal}{nombreKey}.pem\" -des3 -out \"{rutaTemporal}{nombreKey}.enc\" -passout pass:\"{contraseniaValida}\"";
 
 			StreamWriter fileStreamWriter = new StreamWriter($"{rutaTemporal}Certificado{cadenaIdentificadorCert}.bat");
 			fileStreamWriter.WriteLine(linea1);
@@ -313,12 +313,12 @@ namespace RalnoNex.Clases.Sistema
 
 		private static string ObtenerRutaOpenSsl()
 		{
-			return $"{Utilerias.ObtenerRutaActual()}{"\\"}openssl\\";
+			return $"{Utilerias.ObtenerRutaActual()}\\openssl\\";
 		}
 
 		private static string ObtenerRutaTemp()
 		{
-			return $"{Utilerias.ObtenerRutaActual()}{"\\"}Temporal\\";
+			return $"{Utilerias.ObtenerRutaActual()}\\Temporal\\";
 		}
 
 		public static async Task<Tuple<bool, string>> VerificarRFCValidoCSD(string rfc, string contraseniaFIEL, byte[] archivoCerBytes, byte[] archivoKeyBytes, bool esWeb = false)
@@ -332,9 +332,9 @@ namespace RalnoNex.Clases.Sistema
 			}
 			else
 			{
-				string RutaWeb = $"{RutaRootServidor}{"\\"}";
-				rutaTemporal = $"{RutaWeb}{"Temporal\\"}";
-				rutaOpenSsl = $"{RutaWeb}{"openssl\\"}";
+				string RutaWeb = $"{RutaRootServidor}\\";
+				rutaTemporal = $"{RutaWeb}Temporal\\";
+				rutaOpenSsl = $"{RutaWeb}openssl\\";
 			}
 			if (!Directory.Exists(rutaTemporal))
 			{
@@ -342,13 +342,13 @@ namespace RalnoNex.Clases.Sistema
 			}
 
 			string nombreRfc = NombreArchivoRfc(rfc);
-			string nombreCertificado = $"{nombreRfc}{"_Cer"}";
-			string nombreKey = $"{nombreRfc}{"_Key"}";
+			string nombreCertificado = $"{nombreRfc}_Cer";
+			string nombreKey = $"{nombreRfc}_Key";
 
 			List<string> lineasComandos = ObtenerComandosBaseCSD(rfc, contraseniaFIEL, archivoCerBytes, archivoKeyBytes, esWeb);
-			string linea4 = $"\"{rutaOpenSsl}openssl.exe\" x509  -in \"{rutaTemporal}{nombreCertificado}{".pem"}\" -noout -subject -nameopt RFC2253";
+			string linea4 = $"\"{rutaOpenSsl}openssl.exe\" x509  -in \"{rutaTemporal}{nombreCertificado}.pem\" -noout -subject -nameopt RFC2253";
 			lineasComandos.Add(linea4);
-			StreamWriter fileStreamWriter = new StreamWriter($"{rutaTemporal}verificarRFC_{nombreRfc}{".bat"}");
+			StreamWriter fileStreamWriter = new StreamWriter($"{rutaTemporal}verificarRFC_{nombreRfc}.bat");
 			foreach (string linea in lineasComandos)
 			{
 				fileStreamWriter.WriteLine(linea);
@@ -363,7 +363,7 @@ namespace RalnoNex.Clases.Sistema
 				// The password reaches openssl only through this environment variable, read by
 				// "-passin env:" in the pkcs8 step, so it never appears in the batch file text; a
 				// null password becomes an empty value.
-				proceso.StartInfo.FileName = $"{rutaTemporal}verificarRFC_{nombreRfc}{".bat"}";
+				proceso.StartInfo.FileName = $"{rutaTemporal}verificarRFC_{nombreRfc}.bat";
 				proceso.StartInfo.EnvironmentVariables[VariableContraseniaFIEL] = contraseniaFIEL ?? string.Empty;
 				proceso.Start();
 				// Standard output is read to the end before WaitForExit, so the child cannot block
@@ -391,7 +391,7 @@ namespace RalnoNex.Clases.Sistema
 			}
 			finally
 			{
-				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}verificarRFC_{nombreRfc}{".bat"}");
+				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}verificarRFC_{nombreRfc}.bat");
 			}
 		}
 
@@ -406,9 +406,9 @@ namespace RalnoNex.Clases.Sistema
 			}
 			else
 			{
-				string RutaWeb = $"{RutaRootServidor}{"\\"}";
-				rutaTemporal = $"{RutaWeb}{"Temporal\\"}";
-				rutaOpenSsl = $"{RutaWeb}{"openssl\\"}";
+				string RutaWeb = $"{RutaRootServidor}\\";
+				rutaTemporal = $"{RutaWeb}Temporal\\";
+				rutaOpenSsl = $"{RutaWeb}openssl\\";
 			}
 			if (!Directory.Exists(rutaTemporal))
 			{
@@ -416,11 +416,11 @@ namespace RalnoNex.Clases.Sistema
 			}
 
 			string nombreRfc = NombreArchivoRfc(rfc);
-			string nombreCertificadoCompletoCer = $"{rutaTemporal}{nombreRfc}{".cer"}";
+			string nombreCertificadoCompletoCer = $"{rutaTemporal}{nombreRfc}.cer";
 			List<string> lineasComandos = ObtenerComandosBaseCSD(rfc, contraseniaFIEL, archivoCerBytes, archivoKeyBytes, esWeb);
 			string linea4 = $"\"{rutaOpenSsl}openssl.exe\" x509 -inform DER -in \"{nombreCertificadoCompletoCer}\" -subject -noout ";
 			lineasComandos.Add(linea4);
-			StreamWriter fileStreamWriter = new StreamWriter($"{rutaTemporal}verificarCSDNoFIEL_{nombreRfc}{".bat"}");
+			StreamWriter fileStreamWriter = new StreamWriter($"{rutaTemporal}verificarCSDNoFIEL_{nombreRfc}.bat");
 			foreach (string linea in lineasComandos)
 			{
 				fileStreamWriter.WriteLine(linea);
@@ -432,7 +432,7 @@ namespace RalnoNex.Clases.Sistema
 				proceso.StartInfo.UseShellExecute = false;
 				proceso.StartInfo.CreateNoWindow = true;
 				proceso.StartInfo.RedirectStandardOutput = true;
-				proceso.StartInfo.FileName = $"{rutaTemporal}verificarCSDNoFIEL_{nombreRfc}{".bat"}";
+				proceso.StartInfo.FileName = $"{rutaTemporal}verificarCSDNoFIEL_{nombreRfc}.bat";
 				proceso.StartInfo.EnvironmentVariables[VariableContraseniaFIEL] = contraseniaFIEL ?? string.Empty;
 				proceso.Start();
 				string output = proceso.StandardOutput.ReadToEnd();
@@ -458,7 +458,7 @@ namespace RalnoNex.Clases.Sistema
 			}
 			finally
 			{
-				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}verificarCSDNoFIEL_{nombreRfc}{".bat"}");
+				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}verificarCSDNoFIEL_{nombreRfc}.bat");
 			}
 		}
 
@@ -473,9 +473,9 @@ namespace RalnoNex.Clases.Sistema
 			}
 			else
 			{
-				string RutaWeb = $"{RutaRootServidor}{"\\"}";
-				rutaTemporal = $"{RutaWeb}{"Temporal\\"}";
-				rutaOpenSsl = $"{RutaWeb}{"openssl\\"}";
+				string RutaWeb = $"{RutaRootServidor}\\";
+				rutaTemporal = $"{RutaWeb}Temporal\\";
+				rutaOpenSsl = $"{RutaWeb}openssl\\";
 			}
 			if (!Directory.Exists(rutaTemporal))
 			{
@@ -483,12 +483,12 @@ namespace RalnoNex.Clases.Sistema
 			}
 
 			string nombreRfc = NombreArchivoRfc(rfc);
-			string nombreCertificado = $"{nombreRfc}{"_Cer"}";
-			string nombreKey = $"{nombreRfc}{"_Key"}";
+			string nombreCertificado = $"{nombreRfc}_Cer";
+			string nombreKey = $"{nombreRfc}_Key";
 			List<string> lineasComandos = ObtenerComandosBaseCSD(rfc, contraseniaFIEL, archivoCerBytes, archivoKeyBytes, esWeb);
-			string linea4 = $"\"{rutaOpenSsl}openssl.exe\" x509 -noout  -in \"{rutaTemporal}{nombreCertificado}{".pem"}\" -dates ";
+			string linea4 = $"\"{rutaOpenSsl}openssl.exe\" x509 -noout  -in \"{rutaTemporal}{nombreCertificado}.pem\" -dates ";
 			lineasComandos.Add(linea4);
-			StreamWriter fileStreamWriter = new StreamWriter($"{rutaTemporal}VerificarCerKeyValidos2_{nombreRfc}{".bat"}");
+			StreamWriter fileStreamWriter = new StreamWriter($"{rutaTemporal}VerificarCerKeyValidos2_{nombreRfc}.bat");
 			foreach (string linea in lineasComandos)
 			{
 				fileStreamWriter.WriteLine(linea);
@@ -501,7 +501,7 @@ namespace RalnoNex.Clases.Sistema
 				proceso.StartInfo.UseShellExecute = false;
 				proceso.StartInfo.CreateNoWindow = true;
 				proceso.StartInfo.RedirectStandardOutput = true;
-				proceso.StartInfo.FileName = $"{rutaTemporal}VerificarCerKeyValidos2_{nombreRfc}{".bat"}";
+				proceso.StartInfo.FileName = $"{rutaTemporal}VerificarCerKeyValidos2_{nombreRfc}.bat";
 				proceso.StartInfo.EnvironmentVariables[VariableContraseniaFIEL] = contraseniaFIEL ?? string.Empty;
 				proceso.Start();
 				string output = proceso.StandardOutput.ReadToEnd();
@@ -549,7 +549,7 @@ namespace RalnoNex.Clases.Sistema
 			}
 			finally
 			{
-				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}VerificarCerKeyValidos2_{nombreRfc}{".bat"}");
+				EliminarArchivosBaseCSD(rutaTemporal, nombreRfc, $"{rutaTemporal}VerificarCerKeyValidos2_{nombreRfc}.bat");
 			}
 
 		}
@@ -569,34 +569,34 @@ namespace RalnoNex.Clases.Sistema
 			string nombreCertificadoCompletoKey = string.Empty;
 			if (!esWeb)
 			{
-				rutaActual = $"{Utilerias.ObtenerRutaActual()}{"\\"}";
-				rutaTemporal = $"{rutaActual}{"Temporal\\"}";
-				rutaOpenSsl = $"{rutaActual}{"openssl\\"}";
+				rutaActual = $"{Utilerias.ObtenerRutaActual()}\\";
+				rutaTemporal = $"{rutaActual}Temporal\\";
+				rutaOpenSsl = $"{rutaActual}openssl\\";
 			}
 			else
 			{
-				string RutaWeb = $"{RutaRootServidor}{"\\"}";
-				rutaTemporal = $"{RutaWeb}{"Temporal\\"}";
-				rutaOpenSsl = $"{RutaWeb}{"openssl\\"}";
+				string RutaWeb = $"{RutaRootServidor}\\";
+				rutaTemporal = $"{RutaWeb}Temporal\\";
+				rutaOpenSsl = $"{RutaWeb}openssl\\";
 			}
 			string nombreRfc = NombreArchivoRfc(rfc);
-			nombreCertificadoCompletoCer = $"{rutaTemporal}{nombreRfc}{".cer"}";
-			nombreCertificadoCompletoKey = $"{rutaTemporal}{nombreRfc}{".key"}";
-			string nombreCertificado = $"{nombreRfc}{"_Cer"}";
-			string nombreKey = $"{nombreRfc}{"_Key"}";
+			nombreCertificadoCompletoCer = $"{rutaTemporal}{nombreRfc}.cer";
+			nombreCertificadoCompletoKey = $"{rutaTemporal}{nombreRfc}.key";
+			string nombreCertificado = $"{nombreRfc}_Cer";
+			string nombreKey = $"{nombreRfc}_Key";
 			// Previous outputs for the same RFC are removed first so a later step cannot read a
 			// stale .pem from an earlier run; these names carry no unique suffix, so two
 			// concurrent checks for one RFC share the same files.
 			EliminarArchivoSiExiste(nombreCertificadoCompletoCer);
 			EliminarArchivoSiExiste(nombreCertificadoCompletoKey);
-			EliminarArchivoSiExiste($"{rutaTemporal}{nombreCertificado}{".pem"}");
-			EliminarArchivoSiExiste($"{rutaTemporal}{nombreKey}{".pem"}");
+			EliminarArchivoSiExiste($"{rutaTemporal}{nombreCertificado}.pem");
+			EliminarArchivoSiExiste($"{rutaTemporal}{nombreKey}.pem");
 			File.WriteAllBytes(nombreCertificadoCompletoCer, archivoCerBytes);
 			File.WriteAllBytes(nombreCertificadoCompletoKey, archivoKeyBytes);
 
-			string linea1 = $"\"{rutaOpenSsl}openssl.exe\" x509 -inform DER -outform PEM -in \"{nombreCertificadoCompletoCer}\" -pubkey -out \"{rutaTemporal}{nombreCertificado}{".pem"}\"";
-			string linea2 = $"\"{rutaOpenSsl}openssl.exe\" x509 -outform DER -in \"{rutaTemporal}{nombreCertificado}{".pem"}\"  -out \"{rutaTemporal}{nombreCertificado}{".der"}\"";
-			string linea3 = $"\"{rutaOpenSsl}openssl.exe\" pkcs8 -inform DER -in \"{nombreCertificadoCompletoKey}\"  -passin env:{VariableContraseniaFIEL} -out \"{rutaTemporal}{nombreKey}{".pem"}\"";
+			string linea1 = $"\"{rutaOpenSsl}openssl.exe\" x509 -inform DER -outform PEM -in \"{nombreCertificadoCompletoCer}\" -pubkey -out \"{rutaTemporal}{nombreCertificado}.pem\"";
+			string linea2 = $"\"{rutaOpenSsl}openssl.exe\" x509 -outform DER -in \"{rutaTemporal}{nombreCertificado}.pem\"  -out \"{rutaTemporal}{nombreCertificado}.der\"";
+			string linea3 = $"\"{rutaOpenSsl}openssl.exe\" pkcs8 -inform DER -in \"{nombreCertificadoCompletoKey}\"  -passin env:{VariableContraseniaFIEL} -out \"{rutaTemporal}{nombreKey}.pem\"";
 
 			return new List<string>() { linea1, linea2, linea3 };
 		}
