@@ -1816,8 +1816,8 @@ namespace VELDEVAN.Base
                             }
                         case "byte":
                             {
-                                var resultadoInt16 = fila.GetProperty(nombreCampo).GetByte();
-                                return resultadoInt16;
+                                var resultadoByte = fila.GetProperty(nombreCampo).GetByte();
+                                return resultadoByte;
                             }
                         case "boolean":
                             {
