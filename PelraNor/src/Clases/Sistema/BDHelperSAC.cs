@@ -275,18 +275,18 @@ namespace PelraNor.Clases.Sistema
                         {
                             using (var adapter = new SqlDataAdapter(command))
                             {
-                                DataSet dt = new DataSet();
+                                DataSet ds = new DataSet();
                                 // Fill with a batch creates one DataTable per result set.
                                 // Tables[0] holds the versions and Tables[1] holds the changes
                                 // when cargarCambios is set.
-                                adapter.Fill(dt, "dsResultado");
+                                adapter.Fill(ds, "dsResultado");
 
                                 appVersiones = new List<Clases.AppVersion>();
                                 // When no version matches, the change table is never read and the
                                 // method returns an empty list rather than null.
-                                if (dt.Tables[0].Rows.Count > 0)
+                                if (ds.Tables[0].Rows.Count > 0)
                                 {
-                                    foreach (DataRow row in dt.Tables[0].Rows)
+                                    foreach (DataRow row in ds.Tables[0].Rows)
                                     {
                                         appVersiones.Add(new Clases.AppVersion
                                         {
@@ -301,9 +301,9 @@ namespace PelraNor.Clases.Sistema
                                         });
                                     }
 
-                                    if (dt.Tables.Count > 1)
+                                    if (ds.Tables.Count > 1)
                                     {
-                                        foreach (var row in dt.Tables[1].Rows.Cast<DataRow>())
+                                        foreach (var row in ds.Tables[1].Rows.Cast<DataRow>())
                                         {
                                             var idVersion = Convert.ToInt32(row["IdVersion"]);
                                             // Each change is attached to the already-built version
@@ -459,7 +459,7 @@ namespace PelraNor.Clases.Sistema
             /// </summary>
             public static Clases.AppVersion ObtenerUltimaVersion(Clases.AppInfo app)
             {
-                var appVersiones = ObtenerLista($"and idApp ={app.Id} and IdEstatusVersion = {1}",
+                var appVersiones = ObtenerLista($"and idApp ={app.Id} and IdEstatusVersion = {(byte)Enums.EstatusVersion.Disponible}",
                     1, " Id desc ", true);
 
                 if (appVersiones != null && appVersiones.Count > 0)

@@ -16,7 +16,7 @@ namespace PelraNor.Controles.InfoVersion
         private AppVersion nuevaVersion;
         private AppVersion versionAnterior;
 
-        private int maxIdVersionCargado = 0;
+        private int minIdVersionCargado = 0;
 
         public AppVersion NuevaVersion => nuevaVersion;
 
@@ -59,10 +59,10 @@ namespace PelraNor.Controles.InfoVersion
             string where = $" and IdApp = {nuevaVersion.App.Id}";
 
             // Once any version has been loaded, or when called for paging (idVersionApartir -1),
-            // the query asks for ids below maxIdVersionCargado. Only the first load asks for
+            // the query asks for ids below minIdVersionCargado. Only the first load asks for
             // versions newer than the installed one.
-            if (maxIdVersionCargado > 0 || idVersionApartir < 0)
-                where += $" and Id<{maxIdVersionCargado} ";
+            if (minIdVersionCargado > 0 || idVersionApartir < 0)
+                where += $" and Id<{minIdVersionCargado} ";
             else
                 where += $"  and Id > {idVersionApartir} ";
 
@@ -92,14 +92,14 @@ namespace PelraNor.Controles.InfoVersion
 
                 // This uses the smallest Id of the batch, so the next page starts below the
                 // oldest version already shown and no row from this batch is loaded again.
-                maxIdVersionCargado = historialVersionAnteriores.Min(item => item.Id);
+                minIdVersionCargado = historialVersionAnteriores.Min(item => item.Id);
             }
         }
 
         public void CargarSiguientesVersionesAnteriores(int numVersionesCargar)
         {
             // Paging does nothing until the first load has found at least one version.
-            if (maxIdVersionCargado > 0)
+            if (minIdVersionCargado > 0)
                 CargarUltimasXVersiones(-1, numVersionesCargar);
         }
 

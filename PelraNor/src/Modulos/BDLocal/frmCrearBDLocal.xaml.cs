@@ -36,7 +36,7 @@ namespace PelraNor.Modulos.BDLocal
             string connectionString = "Server=(localdb)\\mssqllocaldb;Integrated Security=true;";
             string databaseName = txtNombreBD.Text;
             string rutaSelec = txtRutaBD.Text;
-            string nombreBD = txtNombreArchivoMDF.Text;
+            string nombreArchivoMDF = txtNombreArchivoMDF.Text;
             // Both files sit in the chosen folder and share the MDF base name; the log adds
             // "_log.ldf". With folder C:\Datos and name SEFELPOS this gives C:\Datos\SEFELPOS.mdf
             // and C:\Datos\SEFELPOS_log.ldf.
@@ -44,8 +44,8 @@ namespace PelraNor.Modulos.BDLocal
             string logPath = @"{carpeta}\{nombreArchMDF}_log.ldf";
             // The double-backslash replace collapses the separator doubled when the folder already
             // ends in a backslash, so C:\Datos\ still gives C:\Datos\SEFELPOS.mdf.
-            filePath = filePath.Replace("{carpeta}", rutaSelec).Replace("{nombreArchMDF}", nombreBD).Replace("\\\\", "\\");
-            logPath = logPath.Replace("{carpeta}", rutaSelec).Replace("{nombreArchMDF}", nombreBD).Replace("\\\\", "\\");
+            filePath = filePath.Replace("{carpeta}", rutaSelec).Replace("{nombreArchMDF}", nombreArchivoMDF).Replace("\\\\", "\\");
+            logPath = logPath.Replace("{carpeta}", rutaSelec).Replace("{nombreArchMDF}", nombreArchivoMDF).Replace("\\\\", "\\");
             // Doubling "]" keeps the name inside its [ ] delimiters in the T-SQL; the paths
             // doubling "'" keeps them inside their string literals.
             string nombreBDSeguro = databaseName.Replace("]", "]]");

@@ -223,7 +223,7 @@ namespace PelraNor.Modulos.BDLocal
             // read straight from it.
             string nombreBD = cboBD.Text;
             string nombreArchivoRestauracion = cboArchivoRespaldo.Text;
-            if(rdbArchivo.IsChecked.GetValueOrDefault() == true)
+            if(rdbArchivo.IsChecked.GetValueOrDefault())
             {
                 nombreArchivoRestauracion = txtArchivoRespaldo.Text;
             }

@@ -206,12 +206,12 @@ namespace PelraNor.Modulos.InstaladorManager
                         var archivosModificados = new List<AppArchivoVersion>();
                         foreach (var archLoc in ultimosArchivosBD)
                         {
-                            var archivoPagino = archivosEnDisco.Where(item =>
+                            var archivoEnDisco = archivosEnDisco.Where(item =>
                             item.Archivo.Nombre == archLoc.Archivo.Nombre &&
                             item.Archivo.Carpeta == archLoc.Archivo.Carpeta)
                             .OrderByDescending(itemo => itemo.Id)
                             .FirstOrDefault();
-                            if ((archivoPagino == null) || PelraNorManager.HayCambioFechaModOTamanioEntreArchivos(archivoPagino, archLoc))
+                            if ((archivoEnDisco == null) || PelraNorManager.HayCambioFechaModOTamanioEntreArchivos(archivoEnDisco, archLoc))
                             {
                                 archivosModificados.Add(archLoc);
                             }

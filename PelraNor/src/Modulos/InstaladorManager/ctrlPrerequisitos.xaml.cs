@@ -26,14 +26,14 @@ namespace PelraNor.Modulos.InstaladorManager
         private string RutaPrerequisitos
         {
             get { 
-                if(!Directory.Exists(resultado))
+                if(!Directory.Exists(carpetaPrerequisitos))
                 {
-                    Directory.CreateDirectory(resultado);
+                    Directory.CreateDirectory(carpetaPrerequisitos);
                 }
-                return resultado; 
+                return carpetaPrerequisitos; 
             }
         }
-        private string resultado = $"{RalnoNex.Clases.Sistema.UtileriasCore.ObtenerRutaActual()}\\Prerequisitos".Replace("\\\\","\\");
+        private string carpetaPrerequisitos = $"{RalnoNex.Clases.Sistema.UtileriasCore.ObtenerRutaActual()}\\Prerequisitos".Replace("\\\\","\\");
 
         private string RutaTemporal
         {

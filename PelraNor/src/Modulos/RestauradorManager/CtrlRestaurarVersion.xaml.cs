@@ -382,7 +382,7 @@ namespace PelraNor.Modulos.RestauradorManager
 
                 // The timer is stopped before it is disposed so that no further tick can reach
                 // ActualizarProgressBar.
-                timer.Change(-1, -1);
+                timer.Change(Timeout.Infinite, Timeout.Infinite);
                 timer.Dispose();
                 ////Mostrar error o avisar de finalización
                 if (!huboError)
@@ -948,9 +948,8 @@ namespace PelraNor.Modulos.RestauradorManager
                         }
                     }
 
-                    // Despite its name, this holds the file count, and it decides whether Iniciar
-                    // is enabled.
-                    int bytesDescargarTot = ultimosArchivosBD.Count;
+                    // The file count decides whether Iniciar is enabled.
+                    int numArchivosDescargar = ultimosArchivosBD.Count;
                     bytesVersion = ultimosArchivosBD.Sum(item => item.TamanoEnBytes);
                     double tamanioMB = bytesVersion / (1024.0 * 1024.0);
 
@@ -975,7 +974,7 @@ namespace PelraNor.Modulos.RestauradorManager
 
                     MostrarCargando(false);
 
-                    if (bytesDescargarTot > 0)
+                    if (numArchivosDescargar > 0)
                     {
                         btnIniciar.IsEnabled = true;
                     }

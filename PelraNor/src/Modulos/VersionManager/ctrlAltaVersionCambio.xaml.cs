@@ -139,13 +139,13 @@ public partial class ctrlAltaVersionCambio : UserControl
     {
         AppVersionCambio vCambio = ObtenerVersionCambio();
 
-        int idVer = 0;
+        int idCambio = 0;
 
-        idVer = BDHelperSAC.AppVersionCambio.Guardar(vCambio);
-        if (idVer > 0)
+        idCambio = BDHelperSAC.AppVersionCambio.Guardar(vCambio);
+        if (idCambio > 0)
         {
             this.cambioActual = vCambio;
-            this.cambioActual.Id = idVer;
+            this.cambioActual.Id = idCambio;
             // Not awaited: the grid reloads in the background while the confirmation shows.
             CargarCambios(this.versionActual);
             CargarAppVersionCambio(this.cambioActual);

@@ -121,19 +121,19 @@ namespace PelraNor.Modulos.VersionManager
                 dgComandos.Opacity = 0.30;
             }
             lblCargandoGrid.Visibility = Visibility.Visible;
-            List<AppComandoCompilacion>? versTmp = null;
+            List<AppComandoCompilacion>? comandosTmp = null;
             await Task.Run(() =>
             {
                 // The application id is placed into the filter text. This line runs on a pool
                 // thread, so only appSel is read here, not any controls.
-                versTmp = BDHelperSAC.AppComandoCompilacion.ObtenerLista($" and IdApp = {appSel.Id}");
+                comandosTmp = BDHelperSAC.AppComandoCompilacion.ObtenerLista($" and IdApp = {appSel.Id}");
             });
 
             // A null list means the query failed. In that case the previous collection, if there
             // was one, is bound again, and the error text is shown.
-            if (versTmp != null)
+            if (comandosTmp != null)
             {
-                var f = versTmp.Select(item => new SeleccionarElemento<AppComandoCompilacion>()
+                var f = comandosTmp.Select(item => new SeleccionarElemento<AppComandoCompilacion>()
                 {
                     Descripcion = item.Comando,
                     Elemento = item,
@@ -179,14 +179,14 @@ namespace PelraNor.Modulos.VersionManager
             CargarAppComandoCompilacion(comandoActual);
         }
 
-        private void CargarAppComandoCompilacion(AppComandoCompilacion verActual)
+        private void CargarAppComandoCompilacion(AppComandoCompilacion comando)
         {
-            if (verActual != null)
+            if (comando != null)
             {
-                lblId.Text = verActual.Id.ToString();
-                txtNombre.Text = verActual.Nombre;
-                txtComando.Text = verActual.Comando;
-                txtOrden.Text = verActual.Orden.ToString();
+                lblId.Text = comando.Id.ToString();
+                txtNombre.Text = comando.Nombre;
+                txtComando.Text = comando.Comando;
+                txtOrden.Text = comando.Orden.ToString();
                 btnGuardar.IsEnabled = true;
 
             }

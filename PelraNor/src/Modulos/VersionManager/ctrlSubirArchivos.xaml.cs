@@ -283,8 +283,8 @@ namespace PelraNor.Modulos.VersionManager
                             ctrlEstatusArchivos.Notificar(archivo.Guid, new Clases.Sistema.NotificacionProgresoSAC { Mensaje = "Registrando archivo '" + archivo.Archivo.Nombre+ "' en la base de datos..." });
 
                             //Tenemos que registrar el archivo en la BD
-                            string carpetaBucketTemp = $"https://{appActual.BucketS3}.s3.{cfgS3.BucketRegion.SystemName}.amazonaws.com/{carpetaBucket}/{archivo.Guid.ToString()}";
-                            opSubidaCorrecta = await Clases.Sistema.PelraNorManager.RegistrarArchivoVersion(versionActual, archivo, carpetaBucketTemp);
+                            string urlArchivo = $"https://{appActual.BucketS3}.s3.{cfgS3.BucketRegion.SystemName}.amazonaws.com/{carpetaBucket}/{archivo.Guid.ToString()}";
+                            opSubidaCorrecta = await Clases.Sistema.PelraNorManager.RegistrarArchivoVersion(versionActual, archivo, urlArchivo);
                         }
                         else
                         {
@@ -499,7 +499,7 @@ namespace PelraNor.Modulos.VersionManager
                     }
                     // The timer is stopped before it is disposed, so no callback is scheduled
                     // after the download finishes.
-                    timer.Change(-1, -1);
+                    timer.Change(Timeout.Infinite, Timeout.Infinite);
                     timer.Dispose();
                     if (!huboError)
                     {
@@ -620,8 +620,8 @@ namespace PelraNor.Modulos.VersionManager
                             ctrlEstatusArchivos.Notificar(archivo.Guid, new Clases.Sistema.NotificacionProgresoSAC { Mensaje = "Registrando archivo '" + archivo.Archivo.Nombre + "' en la base de datos..." });
 
                             //Tenemos que registrar el archivo en la BD
-                            string carpetaBucketTemp = $"https://{appActual.BucketS3}.s3.{cfgS3.BucketRegion.SystemName}.amazonaws.com/{carpetaBucket}/{archivo.Guid.ToString()}";
-                            opSubidaCorrecta = await Clases.Sistema.PelraNorManager.RegistrarArchivoVersion(versionActual, archivo, carpetaBucketTemp);
+                            string urlArchivo = $"https://{appActual.BucketS3}.s3.{cfgS3.BucketRegion.SystemName}.amazonaws.com/{carpetaBucket}/{archivo.Guid.ToString()}";
+                            opSubidaCorrecta = await Clases.Sistema.PelraNorManager.RegistrarArchivoVersion(versionActual, archivo, urlArchivo);
                         }
                         else
                         {

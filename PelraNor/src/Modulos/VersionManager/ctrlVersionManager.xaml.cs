@@ -488,7 +488,7 @@ namespace PelraNor.Modulos.VersionManager
             {
                 // With the box cleared the code stays the same, so the class file is rewritten
                 // with its current value and the version is registered under that code.
-                int nuevoCodigoVersion = VersionCodigoUltimaVersion.Item2 + (chkIncrementarVersion.IsChecked.GetValueOrDefault() == true ? 1 : 0);
+                int nuevoCodigoVersion = VersionCodigoUltimaVersion.Item2 + (chkIncrementarVersion.IsChecked.GetValueOrDefault() ? 1 : 0);
 
                 MostrarCargandoCreandoNuevaVersion(true);
 
