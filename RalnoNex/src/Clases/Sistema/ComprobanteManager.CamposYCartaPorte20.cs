@@ -34,7 +34,7 @@ namespace RalnoNex.Clases.Sistema
     {
         public static decimal ObtenerTotalRetenciones(dynamic comprobante, global::RalnoNex.SAT.v33.c_Impuesto tipoImpuesto)
         {
-            decimal result = default(decimal);
+            decimal result = 0m;
             // Retenciones goes through dynamic binding and is then cast to object[], so any
             // invoice type passed in must expose that member as an array or the cast throws at run
             // time.
@@ -137,8 +137,7 @@ namespace RalnoNex.Clases.Sistema
                 cartaPorte.TotalDistRec = 0m;
                 if (cartaPorte.Ubicaciones != null)
                 {
-                    global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteUbicacion[] ubicaciones = cartaPorte.Ubicaciones;
-                    foreach (global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteUbicacion cartaPorteUbicacion in ubicaciones.Where((global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteUbicacion item) => item.TipoUbicacion == global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteUbicacionTipoUbicacion.Destino))
+                    foreach (global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteUbicacion cartaPorteUbicacion in cartaPorte.Ubicaciones.Where(item => item.TipoUbicacion == global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteUbicacionTipoUbicacion.Destino))
                     {
                         cartaPorte.TotalDistRec += cartaPorteUbicacion.DistanciaRecorrida;
                     }
@@ -150,8 +149,7 @@ namespace RalnoNex.Clases.Sistema
                     // count totals are left unchanged.
                     cartaPorte.Mercancias.PesoBrutoTotal = 0m;
                     cartaPorte.Mercancias.NumTotalMercancias = 0;
-                    global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteMercanciasMercancia[] mercancia = cartaPorte.Mercancias.Mercancia;
-                    foreach (global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteMercanciasMercancia cartaPorteMercanciasMercancia in mercancia)
+                    foreach (global::RalnoNex.SAT.v33.CartaPorte20.CartaPorteMercanciasMercancia cartaPorteMercanciasMercancia in cartaPorte.Mercancias.Mercancia)
                     {
                         cartaPorte.Mercancias.PesoBrutoTotal += cartaPorteMercanciasMercancia.PesoEnKg;
                         cartaPorte.Mercancias.NumTotalMercancias++;

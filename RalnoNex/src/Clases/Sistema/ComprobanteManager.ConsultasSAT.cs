@@ -493,7 +493,7 @@ namespace RalnoNex.Clases.Sistema
 
 		public static TimbreFiscalDigitalObj ObtenerTimbreFiscalDeObjSAT(ComprobanteComplemento comprobanteComplemento, string sello)
         {
-            TimbreFiscalDigitalObj itemComprobante = null;
+            TimbreFiscalDigitalObj timbreFiscal = null;
 
             #region Complemento
 
@@ -502,30 +502,30 @@ namespace RalnoNex.Clases.Sistema
                 var anyComplem = comprobanteComplemento.Any.Where(item => item.Name == "tfd:TimbreFiscalDigital").FirstOrDefault();
                 if (anyComplem == null)
                 {
-                    return itemComprobante;
+                    return timbreFiscal;
                 }
-                itemComprobante = new TimbreFiscalDigitalObj();
+                timbreFiscal = new TimbreFiscalDigitalObj();
 
-                itemComprobante.UUID = anyComplem.GetAttribute("UUID");
+                timbreFiscal.UUID = anyComplem.GetAttribute("UUID");
                 // FechaTimbrado is parsed with the current culture's rules by Convert.ToDateTime.
-                itemComprobante.FechaTimbrado = Convert.ToDateTime(anyComplem.GetAttribute("FechaTimbrado"));
-                itemComprobante.SelloSAT = anyComplem.GetAttribute("selloSAT");
-                itemComprobante.Version = anyComplem.GetAttribute("version");
-                itemComprobante.NoCertificadoSAT = anyComplem.GetAttribute("noCertificadoSAT");
+                timbreFiscal.FechaTimbrado = Convert.ToDateTime(anyComplem.GetAttribute("FechaTimbrado"));
+                timbreFiscal.SelloSAT = anyComplem.GetAttribute("selloSAT");
+                timbreFiscal.Version = anyComplem.GetAttribute("version");
+                timbreFiscal.NoCertificadoSAT = anyComplem.GetAttribute("noCertificadoSAT");
 
-                itemComprobante.Eliminado = false;
-                itemComprobante.Estatus = Estatus.Activo;
+                timbreFiscal.Eliminado = false;
+                timbreFiscal.Estatus = Estatus.Activo;
                 // The timbre object starts active and not deleted, dated with the session's
                 // current date. The sello passed in is stored as the CFD seal.
-                itemComprobante.FechaActualizacion = SesionManager.FechaActual;
+                timbreFiscal.FechaActualizacion = SesionManager.FechaActual;
 
-                itemComprobante.SelloCFD = sello;
+                timbreFiscal.SelloCFD = sello;
             }
 
             #endregion
 
             // This is null when there is no complemento, it holds no elements, or it has no fiscal stamp.
-            return itemComprobante;
+            return timbreFiscal;
         }
 	}
 }

@@ -53,28 +53,28 @@ namespace RalnoNex.Clases.Sistema
 				if (SesionManager.TimbresNotificarMinimo && !string.IsNullOrEmpty(SesionManager.TimbresCorreoNotiMinimo))
 				{
 					var agotados = false;
-					var mensaje = string.Empty;
 					var asunto = string.Empty;
+					var mensaje = string.Empty;
 
 					// A count of zero or below means the credits are exhausted. Any other value
 					// reaching this point equals the configured minimum.
 					if (SesionManager.TimbresActual <= 0)
 					{
 						agotados = true;
-						mensaje = "Se han agotado los timbres disponibles";
-						asunto = "Se han agotados los timbres disponibles para el sistema por lo que no se pueden realizar más timbrados de comprobantes, se recomienda obtener una serie de timbres.";
+						asunto = "Se han agotado los timbres disponibles";
+						mensaje = "Se han agotados los timbres disponibles para el sistema por lo que no se pueden realizar más timbrados de comprobantes, se recomienda obtener una serie de timbres.";
 					}
 					else
 					{
-						mensaje = "Se alcanzó el mínimo de timbres disponibles";
-						asunto = $"Se alcanzó el mínimo de timbres disponibles configurado para el sistema, actualmente quedan {SesionManager.TimbresActual} timbres, se recomienda obtener más para estar en el rango óptimo de timbres.";
+						asunto = "Se alcanzó el mínimo de timbres disponibles";
+						mensaje = $"Se alcanzó el mínimo de timbres disponibles configurado para el sistema, actualmente quedan {SesionManager.TimbresActual} timbres, se recomienda obtener más para estar en el rango óptimo de timbres.";
 					}
 
 					// A failed or throwing email is only logged, so the charge that has already
 					// succeeded is never undone.
 					try
 					{
-						if (!CorreoHelper.EnviarCorreoMailKit(new List<String>() { SesionManager.TimbresCorreoNotiMinimo }, new List<string>(), "SEFELPOS", mensaje, asunto, new ConfiguracionCorreo() { Correo = SesionManager.EmailCorreo, Usuario = SesionManager.EmailUsuario, Contrasenia = SesionManager.EmailContrasenia, ServidorSMTP = SesionManager.EmailServidorSMTP, TipoSeguridad = (SesionManager.EmailSSL ? TipoSeguridadCorreo.SSL : TipoSeguridadCorreo.Ninguno), Puerto = SesionManager.EmailPuerto, EmailIdModoAtachImagenes = (ModoAtachImagenesCorreo)SesionManager.EmailIdModoAtachImagenes, }))
+						if (!CorreoHelper.EnviarCorreoMailKit(new List<String>() { SesionManager.TimbresCorreoNotiMinimo }, new List<string>(), "SEFELPOS", asunto, mensaje, new ConfiguracionCorreo() { Correo = SesionManager.EmailCorreo, Usuario = SesionManager.EmailUsuario, Contrasenia = SesionManager.EmailContrasenia, ServidorSMTP = SesionManager.EmailServidorSMTP, TipoSeguridad = (SesionManager.EmailSSL ? TipoSeguridadCorreo.SSL : TipoSeguridadCorreo.Ninguno), Puerto = SesionManager.EmailPuerto, EmailIdModoAtachImagenes = (ModoAtachImagenesCorreo)SesionManager.EmailIdModoAtachImagenes, }))
 						{
 							log.Warn($"No se pudo enviar el correo de notificación de timbres disponibles", (Exception)null);
 						}

@@ -51,10 +51,10 @@ namespace RalnoNex.Clases.Sistema
             }
             #endregion
 
-            string correoOrigen = string.Empty;
+            string nombreRemitente = string.Empty;
             if (ExistePropiedad(comprobante, "Emisor"))
             {
-                correoOrigen = comprobante.Emisor.Nombre;//Configuraciones de datos del emisor del CFDI
+                nombreRemitente = comprobante.Emisor.Nombre;//Configuraciones de datos del emisor del CFDI
 
                 // 20-NOV-2019: Añadir Logo de la empresa si la propiedad Logo contiene información
                 if (comprobante.Emisor.Logo != null)
@@ -66,7 +66,7 @@ namespace RalnoNex.Clases.Sistema
             {
                 // Without an Emisor property, the sender name comes from objetoEmpresa. In this
                 // branch the caller must pass it, or this line throws.
-                correoOrigen = objetoEmpresa.Nombre; // Solucion porque CCE
+                nombreRemitente = objetoEmpresa.Nombre; // Solucion porque CCE
                 // 20-NOV-2019: Añadir Logo de la empresa si la propiedad Logo contiene información
                 if (objetoEmpresa.Logo != null)
                 {
@@ -103,7 +103,7 @@ namespace RalnoNex.Clases.Sistema
 
             seEnvio = CorreoHelper.EnviarCorreoMailKit(correosPara,
                                              correosCopia,
-                                             correoOrigen, asunto, mensaje,
+                                             nombreRemitente, asunto, mensaje,
                                              configuracionCorreo,
                                              archivosAdjuntos);
             // The e-mailed flag is updated only after a successful send, and only when it is not

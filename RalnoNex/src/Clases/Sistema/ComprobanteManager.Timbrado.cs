@@ -355,12 +355,12 @@ namespace RalnoNex.Clases.Sistema
     {
       try
       {
-        string a = Utilerias.ObtenerRutaActual() + "\\Temp\\XMLPrevioTimbrado";
-        if (!Directory.Exists(a))
+        string carpetaXmlPrevioTimbrado = Utilerias.ObtenerRutaActual() + "\\Temp\\XMLPrevioTimbrado";
+        if (!Directory.Exists(carpetaXmlPrevioTimbrado))
         {
-          Directory.CreateDirectory(a);
+          Directory.CreateDirectory(carpetaXmlPrevioTimbrado);
         }
-        File.WriteAllText(a + "\\" + nombreArchivo + ".xml", xmlTmp, Encoding.UTF8);
+        File.WriteAllText(carpetaXmlPrevioTimbrado + "\\" + nombreArchivo + ".xml", xmlTmp, Encoding.UTF8);
       }
       catch
       {

@@ -204,7 +204,7 @@ namespace RalnoNex.Clases.Sistema
 			proceso.StartInfo.RedirectStandardOutput = true;
 			proceso.StartInfo.FileName = $"{rutaTemporal}Certificado{cadenaIdentificadorCert}.bat";
 			proceso.StartInfo.EnvironmentVariables[VariableContraseniaFIEL] = contraseniaFIEL ?? string.Empty;
-			bool valido = proceso.Start();
+			proceso.Start();
 			try
 			{
 				DateTime inicio = SesionManager.FechaActual;

@@ -213,10 +213,10 @@ namespace RalnoNex.Clases.Sistema
             // Same as the request dump: it overwrites Temporal\soapresponse.xml and needs the
             // folder to exist.
             string fileName = Utilerias.ObtenerRutaActual() + "\\Temporal\\soapresponse.xml";
-            System.IO.StreamWriter myWriter2 = new System.IO.StreamWriter(fileName);
-            System.Xml.Serialization.XmlSerializer mySerializer2 = new System.Xml.Serialization.XmlSerializer(stampResp.GetType());
-            mySerializer2.Serialize(myWriter2, stampResp);
-            myWriter2.Close();
+            System.IO.StreamWriter myWriter = new System.IO.StreamWriter(fileName);
+            System.Xml.Serialization.XmlSerializer mySerializer = new System.Xml.Serialization.XmlSerializer(stampResp.GetType());
+            mySerializer.Serialize(myWriter, stampResp);
+            myWriter.Close();
 
             return System.IO.File.ReadAllText(fileName);
 
@@ -238,9 +238,9 @@ namespace RalnoNex.Clases.Sistema
 
                 byte[] codigoBidimensionalBytes = null;
 
-                var codigoBidimensional = resWS.stampResult.xml;
+                var xmlTimbre = resWS.stampResult.xml;
 
-                return new RespuestaWSPACBase(huboError: false, numeroError: numeroError, mensaje: mensaje, descripcion: codigoBidimensional)
+                return new RespuestaWSPACBase(huboError: false, numeroError: numeroError, mensaje: mensaje, descripcion: xmlTimbre)
                 {
                     CodigoBidimensional = codigoBidimensionalBytes,
                     TipoExcepcion = tipoExcepcion,
@@ -372,7 +372,7 @@ namespace RalnoNex.Clases.Sistema
         {
             if (resWS.cancelResult != null)
             {
-                string folioFiscalAcuse = "";
+                string acuse = "";
                 string tipoError = resWS.cancelResult.CodEstatus;
                 string numeroErrorFinkok = resWS.cancelResult.CodEstatus;
 
@@ -434,7 +434,7 @@ namespace RalnoNex.Clases.Sistema
                             numeroErrorFinkok = "0";
                             if (!string.IsNullOrEmpty(resWS.cancelResult.Acuse))
                             {
-                                folioFiscalAcuse = resWS.cancelResult.Acuse;
+                                acuse = resWS.cancelResult.Acuse;
                             }
                         }
                         else if (resWS.cancelResult.Folios[0].EstatusUUID == "704")
@@ -488,7 +488,7 @@ namespace RalnoNex.Clases.Sistema
                     }
                 }
 
-                return new RespuestaWSPACBase(huboError, numeroErrorFinkok, mensajePAC, folioFiscalAcuse) { TipoExcepcion = tipoError };
+                return new RespuestaWSPACBase(huboError, numeroErrorFinkok, mensajePAC, acuse) { TipoExcepcion = tipoError };
             }
             else
             {
@@ -943,8 +943,8 @@ namespace RalnoNex.Clases.Sistema
                 ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(finkokWSApplication.Endpoint.Address);
             }
 
-            ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).MaxReceivedMessageSize = 2147483647;
-            ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).MaxBufferSize = 2147483647;
+            ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).MaxReceivedMessageSize = int.MaxValue;
+            ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).MaxBufferSize = int.MaxValue;
             ((BasicHttpBinding)(finkokWSApplication.Endpoint.Binding)).MaxBufferPoolSize = 512 * 1024;
 
             UtilitiesFinkokWS.get_xml finkokWSGetXML = new UtilitiesFinkokWS.get_xml();

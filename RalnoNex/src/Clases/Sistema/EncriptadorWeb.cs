@@ -22,45 +22,45 @@ public static class EncriptadorWeb
 
     public static string Encrypt(string Text)
     {
-        byte[] bytes = Encoding.UTF8.GetBytes(initVector);
-        byte[] bytes2 = Encoding.UTF8.GetBytes(Text);
-        byte[] bytes3 = new PasswordDeriveBytes(key, null).GetBytes(32);
+        byte[] initVectorBytes = Encoding.UTF8.GetBytes(initVector);
+        byte[] textBytes = Encoding.UTF8.GetBytes(Text);
+        byte[] keyBytes = new PasswordDeriveBytes(key, null).GetBytes(32);
         ICryptoTransform transform = new RijndaelManaged
         {
             Mode = CipherMode.CBC
-        }.CreateEncryptor(bytes3, bytes);
+        }.CreateEncryptor(keyBytes, initVectorBytes);
         MemoryStream memoryStream = new MemoryStream();
         CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write);
-        cryptoStream.Write(bytes2, 0, bytes2.Length);
+        cryptoStream.Write(textBytes, 0, textBytes.Length);
         cryptoStream.FlushFinalBlock();
-        byte[] inArray = memoryStream.ToArray();
+        byte[] cipherTextBytes = memoryStream.ToArray();
         memoryStream.Close();
         cryptoStream.Close();
-        return Convert.ToBase64String(inArray);
+        return Convert.ToBase64String(cipherTextBytes);
     }
 
     public static string Decrypt(string EncryptedText)
     {
         string result = string.Empty;
-        byte[] bytes = Encoding.ASCII.GetBytes(initVector);
-        byte[] array = Convert.FromBase64String(EncryptedText);
+        byte[] initVectorBytes = Encoding.ASCII.GetBytes(initVector);
+        byte[] cipherTextBytes = Convert.FromBase64String(EncryptedText);
         using (PasswordDeriveBytes passwordDeriveBytes = new PasswordDeriveBytes(key, null))
         {
-            byte[] bytes2 = passwordDeriveBytes.GetBytes(32);
+            byte[] keyBytes = passwordDeriveBytes.GetBytes(32);
             using (RijndaelManaged rijndaelManaged = new RijndaelManaged
             {
                 Mode = CipherMode.CBC
             })
             {
-                using (ICryptoTransform transform = rijndaelManaged.CreateDecryptor(bytes2, bytes))
+                using (ICryptoTransform transform = rijndaelManaged.CreateDecryptor(keyBytes, initVectorBytes))
                 {
-                    using (MemoryStream stream = new MemoryStream(array))
+                    using (MemoryStream memoryStream = new MemoryStream(cipherTextBytes))
                     {
-                        using (CryptoStream stream2 = new CryptoStream(stream, transform, CryptoStreamMode.Read))
+                        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Read))
                         {
-                            result = new StreamReader(stream2, Encoding.UTF8).ReadToEnd();
-                            stream.Close();
-                            stream2.Close();
+                            result = new StreamReader(cryptoStream, Encoding.UTF8).ReadToEnd();
+                            memoryStream.Close();
+                            cryptoStream.Close();
                         }
                     }
                 }
@@ -78,14 +78,14 @@ public static class EncriptadorWeb
 
     public static string ObtenerMD5(string str)
     {
-        MD5 mD = MD5.Create();
-        ASCIIEncoding aSCIIEncoding = new ASCIIEncoding();
-        byte[] array = null;
+        MD5 md5 = MD5.Create();
+        ASCIIEncoding asciiEncoding = new ASCIIEncoding();
+        byte[] hash = null;
         StringBuilder stringBuilder = new StringBuilder();
-        array = mD.ComputeHash(aSCIIEncoding.GetBytes(str));
-        for (int i = 0; i < array.Length; i++)
+        hash = md5.ComputeHash(asciiEncoding.GetBytes(str));
+        for (int i = 0; i < hash.Length; i++)
         {
-            stringBuilder.AppendFormat("{0:x2}", array[i]);
+            stringBuilder.AppendFormat("{0:x2}", hash[i]);
         }
 
         return stringBuilder.ToString();

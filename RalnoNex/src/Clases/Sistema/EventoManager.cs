@@ -148,11 +148,11 @@ namespace RalnoNex.Clases.Sistema
                 {
                     if (evtSemanal.FechaFinal.Date >= fechaEvento.Date)
                     {
-                        Evento evtDiaNuevo = evtSemanal.Clonar();
-                        evtDiaNuevo.Fecha = fechaEvento.Date;
+                        Evento evtSemanaNuevo = evtSemanal.Clonar();
+                        evtSemanaNuevo.Fecha = fechaEvento.Date;
                         // Both bounds are the same date, so this is a same-day match.
-                        evtDiaNuevo.Atendido = evtSemanal.Registros.Any(item => item.Fecha.Date <= fechaEvento.Date && item.Fecha.Date >= fechaEvento.Date);
-                        lista.Add(evtDiaNuevo);
+                        evtSemanaNuevo.Atendido = evtSemanal.Registros.Any(item => item.Fecha.Date <= fechaEvento.Date && item.Fecha.Date >= fechaEvento.Date);
+                        lista.Add(evtSemanaNuevo);
                     }
                 }
                 fechaEvento = fechaEvento.Date.AddDays(7);

@@ -155,7 +155,7 @@ namespace RalnoNex.Clases.Sistema
                                             {
                                                 if (props != null)
                                                 {
-                                                    if (props.TipoNotaAvisosIgnorados.Any(item => item == 3))
+                                                    if (props.TipoNotaAvisosIgnorados.Any(item => item == (int)TipoNotaAviso.TimbresPorAgotar))
                                                     {
                                                         ignorar = true;
                                                     }
@@ -202,7 +202,7 @@ namespace RalnoNex.Clases.Sistema
                                             {
                                                 if (props != null)
                                                 {
-                                                    if (props.TipoNotaAvisosIgnorados.Any(item => item == 4))
+                                                    if (props.TipoNotaAvisosIgnorados.Any(item => item == (int)TipoNotaAviso.TimbresAgotados))
                                                     {
                                                         ignorar = true;
                                                     }
@@ -272,7 +272,7 @@ namespace RalnoNex.Clases.Sistema
                                         // Stops the timer. Once a tick gets this far no further
                                         // ticks run, so notices are handed on at most once per
                                         // process.
-                                        timerNotasAvisos.Change(-1, -1);
+                                        timerNotasAvisos.Change(Timeout.Infinite, Timeout.Infinite);
                                         
                                         procesandoNotaAvisos = false;
                                         if (lstNotaAviso != null && lstNotaAviso.Count > 0)

@@ -48,14 +48,14 @@ namespace RalnoNex.Clases.Sistema
 
             // Opens the key for writing under HKEY_LOCAL_MACHINE, which requires write rights on
             // that hive; a missing key yields null and nothing is created.
-            Microsoft.Win32.RegistryKey datakey22 =
+            Microsoft.Win32.RegistryKey clave =
                 Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ruta,true);
-            if (datakey22 != null)
+            if (clave != null)
             {
                 // Each value is parsed with Convert.ToInt32, so every entry in the tables must be
                 // numeric text.
-                datakey22.SetValue(propiedad, Convert.ToInt32(valor), Microsoft.Win32.RegistryValueKind.DWord);
-                datakey22.Close();
+                clave.SetValue(propiedad, Convert.ToInt32(valor), Microsoft.Win32.RegistryValueKind.DWord);
+                clave.Close();
             }
             else
             {

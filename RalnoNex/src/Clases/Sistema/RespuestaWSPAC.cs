@@ -92,8 +92,8 @@ namespace RalnoNex.Clases.Sistema
                     ((SAT.v33.ComprobanteComplemento[])cfdi.Complemento).ToList().Where(
                         items => items.Any.Any(item2 => item2.Name.Contains("TimbreFiscalDigital"))).
                         Select(
-                            isef =>
-                            isef.Any.Where(item => item.Name.Contains("TimbreFiscal")).First());
+                            complemento =>
+                            complemento.Any.Where(item => item.Name.Contains("TimbreFiscal")).First());
 
 
                 #region Generación de timbre fiscal
@@ -131,8 +131,8 @@ namespace RalnoNex.Clases.Sistema
                         ((SAT.v33.ComprobanteComplemento[])cfdi.Complemento).ToList().Where(
                             items => items.Any.Any(item2 => item2.Name.Contains("Pagos"))).
                             Select(
-                                isef =>
-                                isef.Any.Where(item => item.Name.Contains("Pagos")).First());
+                                complemento =>
+                                complemento.Any.Where(item => item.Name.Contains("Pagos")).First());
 
                     #region Generación de complemento de pago
 

@@ -867,15 +867,15 @@ namespace RalnoNex.Clases.Sistema
         {
             try
             {
-                var bdConfig = new SqlConnection(BDManager.ObtenerConexion(baseDeDatos, false));
+                var conexionSql = new SqlConnection(BDManager.ObtenerConexion(baseDeDatos, false));
 
-                if (!LlamarInterceptor(bdConfig.ConnectionString, consulta))
+                if (!LlamarInterceptor(conexionSql.ConnectionString, consulta))
                     return null;
                 DataTable dt = new DataTable();
-                SqlDataAdapter sqlDataAdapter = new SqlDataAdapter(consulta, bdConfig);
+                SqlDataAdapter sqlDataAdapter = new SqlDataAdapter(consulta, conexionSql);
                 sqlDataAdapter.SelectCommand.CommandTimeout = timeout;
 
-                dt = ObtenerDataSet(sqlDataAdapter, bdConfig).Tables[0];
+                dt = ObtenerDataSet(sqlDataAdapter, conexionSql).Tables[0];
                 return dt;
             }
             catch (Exception ex)
@@ -952,13 +952,13 @@ namespace RalnoNex.Clases.Sistema
         }
         public static int Ejecutar(string consulta, BaseDeDatos baseDeDatos, int timeout = 30)
         {
-            var bdConfig = new SqlConnection(BDManager.ObtenerConexion(baseDeDatos));
+            var conexionSql = new SqlConnection(BDManager.ObtenerConexion(baseDeDatos));
 
-            if (!LlamarInterceptor(bdConfig.ConnectionString, consulta))
+            if (!LlamarInterceptor(conexionSql.ConnectionString, consulta))
                 return 0;
 
-            SqlCommand cmd = new SqlCommand(consulta, bdConfig) { CommandTimeout = timeout };
-            return ObtenerFilasAfectadas(cmd, bdConfig);
+            SqlCommand cmd = new SqlCommand(consulta, conexionSql) { CommandTimeout = timeout };
+            return ObtenerFilasAfectadas(cmd, conexionSql);
 
         }
 
@@ -1383,8 +1383,8 @@ namespace RalnoNex.Clases.Sistema
                     await Task.Delay(2000);
 
                     var dt = ScriptServidorManager.Consultar(query, bdCfg);
-                    var bloqueado = dt.Rows[0]["lifecycle"].ToString().ToUpper();
-                    if (bloqueado == "SUCCESS")
+                    var estadoTarea = dt.Rows[0]["lifecycle"].ToString().ToUpper();
+                    if (estadoTarea == "SUCCESS")
                     {
                         respaldoCreado = true;
                         break;
@@ -1395,7 +1395,7 @@ namespace RalnoNex.Clases.Sistema
 
                     if (string.IsNullOrEmpty(desMsg))
                     {
-                        desMsg = $"Status = {bloqueado}, Complete = {progreso}%";
+                        desMsg = $"Status = {estadoTarea}, Complete = {progreso}%";
                     }
        
                     if (conta >= contaMax)   
@@ -1862,7 +1862,7 @@ GO
                             if (camposIgnorar.Any(campo => campo.Trim().ToLower() == oCol.ColumnName.Trim().ToLower()))
                                 continue;
 
-                            var value2 = oDataRow[oCol.ColumnName] == DBNull.Value ? null : oDataRow[oCol.ColumnName].ToString();
+                            var valorCelda = oDataRow[oCol.ColumnName] == DBNull.Value ? null : oDataRow[oCol.ColumnName].ToString();
                             string currColumnName = oCol.ColumnName;
 
                             foreach (var pkColumn in pkColumnsGetPrimaryKeys)
@@ -1873,7 +1873,7 @@ GO
                                     {
                                         consultaPKTable += oCol.ColumnName + "= ";
 
-                                        consultaPKTable += AppendColumnWithWithoutQuote(value2, currColumnName,oDataRow[oCol.ColumnName]);
+                                        consultaPKTable += AppendColumnWithWithoutQuote(valorCelda, currColumnName,oDataRow[oCol.ColumnName]);
 
                                         consultaPKTable += " AND ";
                                     }
@@ -1881,7 +1881,7 @@ GO
                                 }
                             }
 
-                            strValResult = AppendColumnWithWithoutQuote(value2, oCol.ColumnName, oDataRow[oCol.ColumnName]);
+                            strValResult = AppendColumnWithWithoutQuote(valorCelda, oCol.ColumnName, oDataRow[oCol.ColumnName]);
 
                             strValResult += ",";
                             valoresFila.Append(strValResult);
@@ -1991,9 +1991,9 @@ GO
 
             public static string ToStringFromBytes(byte[] bytes)
             {
-                string b64InicioPDF = Convert.ToBase64String(bytes);
+                string base64 = Convert.ToBase64String(bytes);
 
-                return " cast('' as xml).value('xs:base64Binary(''"+ b64InicioPDF + "'')', 'varbinary(max)') ";
+                return " cast('' as xml).value('xs:base64Binary(''"+ base64 + "'')', 'varbinary(max)') ";
             }
         }
 
@@ -2060,8 +2060,8 @@ GO
                         await Task.Delay(5000);
 
                         var dt = ScriptServidorManager.Consultar(query, bdCfg);
-                        var bloqueado = dt.Rows[0]["lifecycle"].ToString().ToUpper();
-                        if (bloqueado == "SUCCESS")
+                        var estadoTarea = dt.Rows[0]["lifecycle"].ToString().ToUpper();
+                        if (estadoTarea == "SUCCESS")
                         {
                             respaldoCreado = true;
                             break;
@@ -2107,21 +2107,21 @@ GO
                     int iTaskId = Convert.ToInt32(ScriptServidorManager.Consultar(query, bdCfg).Rows[0]["task_id"]);
 
                     //Checar cuando terminó de restaurar respaldo:
-                    bool respaldoCreado = false;
+                    bool respaldoRestaurado = false;
 
                     query = $@" exec msdb..rds_task_status @task_id = {iTaskId} ";
 
                     int contaMax = 240;
                     int conta = 0;
-                    while (!respaldoCreado)
+                    while (!respaldoRestaurado)
                     {
                         await Task.Delay(5000);
 
                         var dt = ScriptServidorManager.Consultar(query, bdCfg);
-                        var bloqueado = dt.Rows[0]["lifecycle"].ToString().ToUpper();
-                        if (bloqueado == "SUCCESS")
+                        var estadoTarea = dt.Rows[0]["lifecycle"].ToString().ToUpper();
+                        if (estadoTarea == "SUCCESS")
                         {
-                            respaldoCreado = true;
+                            respaldoRestaurado = true;
                             break;
                         }
                         else
@@ -2133,7 +2133,7 @@ GO
                         conta++;
                     }
 
-                    onRespaldado(respaldoCreado);
+                    onRespaldado(respaldoRestaurado);
                 }
                 catch (Exception ex)
                 {
@@ -2189,7 +2189,7 @@ GO
                 //lugar donde se guarda el respaldo
                 string carpetaRespaldoBaseDatos = Constantes.RutaRespaldosSQLServerLinux;
                 nombreArchivoRespaldo = "_" + nombreArchivoRespaldo.Replace(datosCnxUsr.BaseDatos, "");
-                string scriptCrearRespaldo = ScriptRestaurarRespaldo(datosCnxUsr.BaseDatos, carpetaRespaldoBaseDatos, nombreArchivoRespaldo);
+                string scriptRestaurarRespaldo = ScriptRestaurarRespaldo(datosCnxUsr.BaseDatos, carpetaRespaldoBaseDatos, nombreArchivoRespaldo);
 
                 var bdCfg = new VELDEVAN.Base.BDConfig(
                             Utilerias.Red.ObtenerCadenaConexion(datosCnxUsr.Servidor, datosCnxUsr.Usuario, datosCnxUsr.Contrasenia, "master", datosCnxUsr.SeguridadIntegrada, datosCnxUsr.GuardarContrasenia, datosCnxUsr.SegundosTimeout)
@@ -2200,7 +2200,7 @@ GO
                 try
                 {
                     await Task.Run(() => {
-                        ScriptServidorManager.Ejecutar(scriptCrearRespaldo, bdCfg);
+                        ScriptServidorManager.Ejecutar(scriptRestaurarRespaldo, bdCfg);
                 
                     });
 

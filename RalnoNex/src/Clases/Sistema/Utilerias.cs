@@ -1001,10 +1001,10 @@ namespace RalnoNex.Clases.Sistema
                     {
                         baseKey.SetAccessControl(rs);
 
-                        using (var hostOnlyRelaxSecurityKey = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\Windows\Windows Error Reporting", true))
+                        using (var claveErrorReporting = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\Windows\Windows Error Reporting", true))
                         {
-                            hostOnlyRelaxSecurityKey.SetAccessControl(rs);
-                            hostOnlyRelaxSecurityKey.SetValue("DontShowUI", 1, RegistryValueKind.DWord);
+                            claveErrorReporting.SetAccessControl(rs);
+                            claveErrorReporting.SetValue("DontShowUI", 1, RegistryValueKind.DWord);
                         }
                     }
                 }
@@ -1694,15 +1694,13 @@ namespace RalnoNex.Clases.Sistema
         /// </summary>
         public static string ObtenerSiguienteClave(string maxconsec)
         {
-            // Despite its name, this holds the first run of digits matched by \d+, not the
-            // non-numeric characters.
-            string non_numeric_characters = System.Text.RegularExpressions.Regex.Match(maxconsec, @"\d+").Value;
-            if (!string.IsNullOrEmpty(non_numeric_characters))
+            string digitos = System.Text.RegularExpressions.Regex.Match(maxconsec, @"\d+").Value;
+            if (!string.IsNullOrEmpty(digitos))
             {
                 // Replace removes every occurrence of the digit run, not only the first one, and
                 // the incremented number is always appended at the end. For example, "7X7" gives
                 // "X8".
-                return maxconsec.Replace(non_numeric_characters, string.Empty) + (Convert.ToInt64(non_numeric_characters) + 1).ToString(String.Concat(Enumerable.Repeat("0", non_numeric_characters.Length)));
+                return maxconsec.Replace(digitos, string.Empty) + (Convert.ToInt64(digitos) + 1).ToString(String.Concat(Enumerable.Repeat("0", digitos.Length)));
             }
 
             return maxconsec + "1";
