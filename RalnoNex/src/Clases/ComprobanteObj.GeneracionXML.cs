@@ -318,8 +318,8 @@ namespace RalnoNex.Clases
                     ImpuestoRetencion[] retenciones = this.impuestos.Retenciones.ToArray();
                     for (int i = 0; i < retenciones.Length; i++)
                     {
-                        ImpuestoRetencion impuesto2 = retenciones[i];
-                        impuesto2.Importe = Math.Round(impuesto2.Importe, 4);
+                        ImpuestoRetencion retencion = retenciones[i];
+                        retencion.Importe = Math.Round(retencion.Importe, 4);
                     }
                 }
             }

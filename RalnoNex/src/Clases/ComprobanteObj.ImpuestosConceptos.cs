@@ -12,7 +12,7 @@ namespace RalnoNex.Clases
         /// </summary>
         public static dynamic ObtenerImpuestosDeConceptos(List<dynamic> conceptos, SAT.v33.c_Moneda moneda, decimal versionCFDI)
         {
-            var impuestosGlobales = (SAT.v40.ComprobanteImpuestos40)null;
+            SAT.v40.ComprobanteImpuestos40 impuestosGlobales = null;
 
             if (conceptos.Any(item => item.Impuestos != null))
             {

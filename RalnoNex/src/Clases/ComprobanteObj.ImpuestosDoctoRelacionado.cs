@@ -48,13 +48,13 @@ namespace RalnoNex.Clases
                 var retencionesDoc = new List<PagosPagoDoctoRelacionadoImpuestosDRRetencionDR>();
 
                 var impuestosConsolidados = new List<TipoImpuestoBaseImporte>();
-                foreach (var trasladosConcepto in conceptos)
+                foreach (var concepto in conceptos)
                 {
-                    if (trasladosConcepto.Impuestos != null)
+                    if (concepto.Impuestos != null)
                     {
-                        if (trasladosConcepto.Impuestos.Traslados != null && ((dynamic[])trasladosConcepto.Impuestos.Traslados).Count() > 0)
+                        if (concepto.Impuestos.Traslados != null && ((dynamic[])concepto.Impuestos.Traslados).Count() > 0)
                         {
-                            foreach (var traslado in trasladosConcepto.Impuestos.Traslados)
+                            foreach (var traslado in concepto.Impuestos.Traslados)
                             {
                                 decimal baseImporte = 0.0M;
                                 decimal importe = 0.0M;
@@ -88,9 +88,9 @@ namespace RalnoNex.Clases
                             }
                         }
 
-                        if (trasladosConcepto.Impuestos.Retenciones != null && ((dynamic[])trasladosConcepto.Impuestos.Retenciones).Count() > 0)
+                        if (concepto.Impuestos.Retenciones != null && ((dynamic[])concepto.Impuestos.Retenciones).Count() > 0)
                         {
-                            foreach (var retencion in trasladosConcepto.Impuestos.Retenciones)
+                            foreach (var retencion in concepto.Impuestos.Retenciones)
                             {
                                 decimal baseImporte = ComprobanteManager.TruncarSAT(retencion.Base * porcentaje, 2);
                                 decimal importe = ComprobanteManager.TruncarSAT(retencion.Importe * porcentaje, 2);

@@ -24,7 +24,7 @@ namespace RalnoNex.Clases
         /// </summary>
         public object ObtenerObjetoSAT(decimal? version = default)
         {
-            var resultado = default(object);
+            object resultado = null;
 
             try
             {
@@ -160,15 +160,15 @@ namespace RalnoNex.Clases
                             {
                                 complemento.Items = new List<object>();
                             }
-                            SAT.v33.ComercioExterior11.ComercioExterior cartaPorte = jPreComplemento.ToObject<SAT.v33.ComercioExterior11.ComercioExterior>();
+                            SAT.v33.ComercioExterior11.ComercioExterior comercioExterior = jPreComplemento.ToObject<SAT.v33.ComercioExterior11.ComercioExterior>();
 
-                            if (ComprobanteManager.RecalcularImportesConceptosComplemento) cartaPorte = ComprobanteManager.RecalcularImportesConceptos(this, cartaPorte);
+                            if (ComprobanteManager.RecalcularImportesConceptosComplemento) comercioExterior = ComprobanteManager.RecalcularImportesConceptos(this, comercioExterior);
 
                             // Adding the complement only when no item of its type is present keeps
                             // repeated calls on the same object from adding duplicates. When one
                             // is already present, the newly parsed or recalculated object is not
                             // used.
-                            if (!complemento.Items.Any(item => item.GetType() == typeof(SAT.v33.ComercioExterior11.ComercioExterior))) complemento.Items.Add(cartaPorte);
+                            if (!complemento.Items.Any(item => item.GetType() == typeof(SAT.v33.ComercioExterior11.ComercioExterior))) complemento.Items.Add(comercioExterior);
 
                             if (!String.IsNullOrEmpty(receptor.NumRegIdTrib))
                             {
@@ -387,7 +387,7 @@ namespace RalnoNex.Clases
             {
                 // The null checks are logged only to help diagnose the failure. The exception is
                 // then rethrown unchanged.
-                log.Error($"Error en ObtenerObjetoSAT", ex);
+                log.Error("Error en ObtenerObjetoSAT", ex);
                 log.Info("Emisor nulo? -> " + ((emisor)?.ToString() == null ? "SI" : "NO"));
                 log.Info("Receptor nulo? -> " + (Receptor?.ToString() == null ? "SI" : "NO"));
                 log.Info("Conceptos nulo? -> " + (Conceptos?.ToString() == null ? "SI" : "NO"));

@@ -78,19 +78,19 @@ namespace RalnoNex.Clases.PACS
         /// </summary>
         private RespuestaWSPAC ObtenerResultadoPAC(XElement respuesta)
         {
-            var esOk = true;
+            var huboError = true;
             string resultado = string.Empty;
             string resultadoCodigo = string.Empty;
             string timbre = string.Empty;
             RespuestaWSPAC respuestaPAC = null;
-            // esOk is true only when esValido reads "false" in any letter case.
-            esOk = (respuesta.Attribute("esValido").Value.ToString().ToLower() == "false");
-            if (!esOk)
+            // huboError is true only when esValido reads "false" in any letter case.
+            huboError = (respuesta.Attribute("esValido").Value.ToString().ToLower() == "false");
+            if (!huboError)
             {
                 // In this branch the first child node is taken whole as the stamp text, with code
                 // "0" and no XmlComprobante.
                 timbre = respuesta.FirstNode.ToString();
-                respuestaPAC = new RespuestaWSPAC(esOk, "0", "Timbrado correctamente", timbre);
+                respuestaPAC = new RespuestaWSPAC(huboError, "0", "Timbrado correctamente", timbre);
                 respuestaPAC.XmlComprobante = null;
             }
             else
@@ -101,7 +101,7 @@ namespace RalnoNex.Clases.PACS
                 XNode resultadoTimbrado = ((XElement)respuesta.FirstNode).Nodes().First();
                 resultadoCodigo = ((XElement)resultadoTimbrado).Attribute("codigo").Value;
                 resultado = ((XElement)resultadoTimbrado).Attribute("mensaje").Value;
-                respuestaPAC = new RespuestaWSPAC(esOk, resultadoCodigo, resultado, timbre);
+                respuestaPAC = new RespuestaWSPAC(huboError, resultadoCodigo, resultado, timbre);
                 respuestaPAC.XmlComprobante = respuesta.ToString();
             }
             return respuestaPAC;

@@ -303,7 +303,7 @@ namespace RalnoNex.Clases.PACS
         /// <returns>true(ya existe o se logró alta), false</returns>
         public bool VerificarRegistroCliente(Emisor receptor)
         {
-            EndpointAddress endPointStr = null;
+            EndpointAddress endPoint = null;
 
             //Para efecto de la firma del contrato.
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
@@ -312,11 +312,11 @@ namespace RalnoNex.Clases.PACS
             //Ambiente real o pruebas
             if (SesionManager.ModoDebug)
             {
-                endPointStr = new EndpointAddress(UrlWSDebugRegistro);
+                endPoint = new EndpointAddress(UrlWSDebugRegistro);
             }
             else
             {
-                endPointStr = new EndpointAddress(UrlWSProduccionRegistro);
+                endPoint = new EndpointAddress(UrlWSProduccionRegistro);
             }
 
             BasicHttpBinding bi = new BasicHttpBinding();
@@ -333,10 +333,10 @@ namespace RalnoNex.Clases.PACS
             bi.Security = new BasicHttpSecurity();
             bi.Security.Mode = BasicHttpSecurityMode.Transport;
 
-            var stamp = new FinkokRegWS.ApplicationClient(bi, endPointStr);
-            ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
+            var clienteRegistro = new FinkokRegWS.ApplicationClient(bi, endPoint);
+            ((BasicHttpBinding)clienteRegistro.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(clienteRegistro.Endpoint.Address);
 
-            FinkokRegWS.getResponse response = stamp.get(new FinkokRegWS.get()
+            FinkokRegWS.getResponse response = clienteRegistro.get(new FinkokRegWS.get()
             {
                 reseller_username = UsuarioFinkok,
                 reseller_password = ContraseniaFinkok,
@@ -359,7 +359,7 @@ namespace RalnoNex.Clases.PACS
 
                         // The registration date is local time in yyyy-MM-ddTHH:mm:ss form.
                         // type_user is sent as "O".
-                        resp = stamp.add(new FinkokRegWS.add() { reseller_password = ContraseniaFinkok, reseller_username = UsuarioFinkok, taxpayer_id = receptor.RFC, type_user = "O", added = DateTime.Now.ToString("yyyy-MM-dd") + "T" + DateTime.Now.ToString("HH:mm:ss") });
+                        resp = clienteRegistro.add(new FinkokRegWS.add() { reseller_password = ContraseniaFinkok, reseller_username = UsuarioFinkok, taxpayer_id = receptor.RFC, type_user = "O", added = DateTime.Now.ToString("yyyy-MM-dd") + "T" + DateTime.Now.ToString("HH:mm:ss") });
 
                         if (resp.addResult.success != true)
                         {
@@ -994,16 +994,16 @@ namespace RalnoNex.Clases.PACS
                     // received, including null.
                     uuid.Add(new RalnoNex.FinkokWS_Cancel.UUID() { UUID1 = comprobante.ObtenerUUID(), FolioSustitucion = folioFiscalSustitucion , Motivo = codigoMotivo});
 
-                    var stamp = new RalnoNex.FinkokWS_Cancel.cancel();
+                    var request = new RalnoNex.FinkokWS_Cancel.cancel();
                     // stringToBase64ByteArray yields the UTF-8 bytes of the PEM text; the SOAP
                     // layer does the base64 encoding.
-                    stamp.cer = stringToBase64ByteArray(cer_pem);
-                    stamp.key = stringToBase64ByteArray(key_enc);
-                    stamp.username = UsuarioFinkok;
-                    stamp.password = ContraseniaFinkok;
-                    stamp.taxpayer_id = comprobante.Emisor.RFC;
+                    request.cer = stringToBase64ByteArray(cer_pem);
+                    request.key = stringToBase64ByteArray(key_enc);
+                    request.username = UsuarioFinkok;
+                    request.password = ContraseniaFinkok;
+                    request.taxpayer_id = comprobante.Emisor.RFC;
 
-                    stamp.UUIDS = uuid.ToArray();
+                    request.UUIDS = uuid.ToArray();
 
                     var cancela = new RalnoNex.FinkokWS_Cancel.ApplicationClient();
 
@@ -1027,7 +1027,7 @@ namespace RalnoNex.Clases.PACS
                     // reported.
                     if (SesionManager.Entorno != Entorno.Desarrollo)
                     {
-                        RalnoNex.FinkokWS_Cancel.cancelResponse result = cancela.cancel(stamp);
+                        RalnoNex.FinkokWS_Cancel.cancelResponse result = cancela.cancel(request);
 
                         if (result != null)
                         {
@@ -1105,48 +1105,46 @@ namespace RalnoNex.Clases.PACS
         /// <returns></returns>
         private RespuestaWSPAC ObtenerResultadoPAC(RalnoNex.FinkokWS_Cancel.cancelResponse resWS)
         {
-            // The first argument passed on to RespuestaWSPAC is the error flag, so exitoso = true
-            // marks a failure in every branch below.
             if (resWS.cancelResult != null)
             {
-                string mensaje = string.Empty;
+                string acuse = string.Empty;
                 string numError = resWS.cancelResult.CodEstatus;
                 string tipoExcepcion = resWS.cancelResult.CodEstatus;
-                string xmlPAC = resWS.cancelResult.Acuse;
+                string mensaje = resWS.cancelResult.Acuse;
 
-                bool exitoso = true;
+                bool huboError = true;
 
                 // Text statuses are checked before the folio list and mapped to the internal codes
                 // -1, -3, -6 and -7. The first match wins.
                 if (resWS.cancelResult.CodEstatus != null && resWS.cancelResult.CodEstatus.ToLower() == "invalid username or password")
                 {
-                    exitoso = true;
-                    xmlPAC = "Nombre de usuario o contraseña invalidos";
+                    huboError = true;
+                    mensaje = "Nombre de usuario o contraseña invalidos";
                     numError = "-1";
                 }
                 else if (resWS.cancelResult.CodEstatus != null && resWS.cancelResult.CodEstatus.ToLower().Contains("no encontrado"))
                 {
-                    exitoso = true;
-                    xmlPAC = resWS.cancelResult.CodEstatus;
+                    huboError = true;
+                    mensaje = resWS.cancelResult.CodEstatus;
                     numError = "-3";
                 }
                 else if (resWS.cancelResult.CodEstatus != null && resWS.cancelResult.CodEstatus.ToLower().Contains("fecha de timbrado menor a"))
                 {
-                    exitoso = true;
-                    xmlPAC = resWS.cancelResult.CodEstatus;
+                    huboError = true;
+                    mensaje = resWS.cancelResult.CodEstatus;
                     numError = "-6";
                 }
                 else if (resWS.cancelResult.CodEstatus != null && resWS.cancelResult.CodEstatus.ToLower().Contains("cancelacion en proceso"))
                 {
-                    exitoso = true;
-                    xmlPAC = resWS.cancelResult.CodEstatus;
+                    huboError = true;
+                    mensaje = resWS.cancelResult.CodEstatus;
                     numError = "-7";
                 }
                 else if (resWS.cancelResult.CodEstatus!=null&&resWS.cancelResult.CodEstatus.ToLower().Contains("Already in PendingBuffer"))
                 {
-                    exitoso = false;
+                    huboError = false;
 
-                    xmlPAC = resWS.cancelResult.CodEstatus;
+                    mensaje = resWS.cancelResult.CodEstatus;
                     numError = resWS.cancelResult.CodEstatus;
                 }
                 else if (resWS.cancelResult.Folios != null && resWS.cancelResult.Folios.Length>0)
@@ -1154,45 +1152,45 @@ namespace RalnoNex.Clases.PACS
                     // Convert.ToInt32 throws FormatException if EstatusUUID is not numeric; the
                     // outer catch in Cancelar logs it and rethrows. Only the first folio is
                     // inspected.
-                    if (Convert.ToInt32(resWS.cancelResult.Folios[0].EstatusUUID) == 201)
+                    if (Convert.ToInt32(resWS.cancelResult.Folios[0].EstatusUUID) == (int)EstatusCancelacionCFDI.Cancelado)
                     {
-                        exitoso = false;
-                        xmlPAC = "Folio '" + resWS.cancelResult.Folios[0].UUID + "' cancelado correctamente";
+                        huboError = false;
+                        mensaje = "Folio '" + resWS.cancelResult.Folios[0].UUID + "' cancelado correctamente";
                         numError = "0";
                         // On success the acuse, when present, travels as the fourth argument.
                         if (!string.IsNullOrEmpty(resWS.cancelResult.Acuse))
                         {
-                            mensaje = resWS.cancelResult.Acuse;
+                            acuse = resWS.cancelResult.Acuse;
                         }
                     }
                     else if (resWS.cancelResult.Folios[0].EstatusUUID == "704")
                     {
-                        exitoso = true;
-                        xmlPAC = "Existe un problema con el encripyado o generacion de los archivos pem";
+                        huboError = true;
+                        mensaje = "Existe un problema con el encripyado o generacion de los archivos pem";
                         numError = "-4";
                     }
                     else if (resWS.cancelResult.Folios[0].EstatusUUID == "708")
                     {
-                        exitoso = true;
-                        xmlPAC = "Respuesta de PAC: No se pudo conectar al SAT";
+                        huboError = true;
+                        mensaje = "Respuesta de PAC: No se pudo conectar al SAT";
                         numError = "-7";
                     }
                     else if (resWS.cancelResult.Folios[0].EstatusUUID == "202")
                     {
-                        exitoso = true;
-                        xmlPAC = "Respuesta de PAC: UUID Previamente cancelado";
+                        huboError = true;
+                        mensaje = "Respuesta de PAC: UUID Previamente cancelado";
                         numError = "-9";
                     }
                     else if (resWS.cancelResult.Folios[0].EstatusUUID == "205")
                     {
-                        exitoso = true;
-                        xmlPAC = "Respuesta de PAC: UUID No existe";
+                        huboError = true;
+                        mensaje = "Respuesta de PAC: UUID No existe";
                         numError = "-8";
                     }
                     else if (resWS.cancelResult.Folios[0].EstatusUUID == "207")
                     {
-                        exitoso = true;
-                        xmlPAC = $@"No se pudo cancelar por los siguientes motivos: 
+                        huboError = true;
+                        mensaje = $@"No se pudo cancelar por los siguientes motivos: 
                             * Se debe esperar al menos una media hora para que la informacion del SAT se actualice (motivo 01) 
                             * La factura sustituyente no se pudo relacionar con la factura a cancelar
                             * Relacion de CFDI incorrecta: Relacion entre las facturas no es la correcta
@@ -1202,28 +1200,28 @@ namespace RalnoNex.Clases.PACS
                     }
                     else
                     {
-                        exitoso = true;
-                        xmlPAC = string.Format("No se pudo cancelar el folio, el resultado fue '{0}'", resWS.cancelResult.Folios[0].EstatusUUID);
+                        huboError = true;
+                        mensaje = string.Format("No se pudo cancelar el folio, el resultado fue '{0}'", resWS.cancelResult.Folios[0].EstatusUUID);
                         numError = "-5";
                     }
                 }
                 else
                 {
                     // A response with neither a recognised status nor folios is reported as -2.
-                    exitoso = true;
-                    xmlPAC = "El proceso de cancelación no regresó los folios cancelados";
+                    huboError = true;
+                    mensaje = "El proceso de cancelación no regresó los folios cancelados";
                     numError = "-2";
                 }
 
-                return new RespuestaWSPAC(exitoso, numError, xmlPAC, mensaje) { TipoExcepcion = tipoExcepcion };
+                return new RespuestaWSPAC(huboError, numError, mensaje, acuse) { TipoExcepcion = tipoExcepcion };
             }
             else
             {
                 var resultado = "cancelResult == nulo";
-                var xmlComprobante = "-1";
+                var numError = "-1";
                 var Mensaje = "Cancel Result es nulo";
                 var XmlTimbre = "";
-                var respuestaWSPAC = new RespuestaWSPAC(true, xmlComprobante, Mensaje, XmlTimbre);
+                var respuestaWSPAC = new RespuestaWSPAC(true, numError, Mensaje, XmlTimbre);
                 respuestaWSPAC.TipoExcepcion = resultado;
                 respuestaWSPAC.XmlComprobante = XmlTimbre;
                 return respuestaWSPAC;
@@ -1248,33 +1246,33 @@ namespace RalnoNex.Clases.PACS
                     // Other entities are left as they are.
                     string xmlPAC = resWS.get_receiptResult.receipt.Replace("&lt;", "<").Replace("&gt;", ">");
 
-                    bool exitoso = false;
+                    bool huboError = false;
                     // success must be exactly true; null is treated as failure with code -1.
                     if (resWS.get_receiptResult.success == true)
                     {
-                        exitoso = false;
+                        huboError = false;
                         mensaje = "Se generó el comprobante de cancelación correctamente para el comprobante con UUID= '" + resWS.get_receiptResult.uuid + "'";
                         numError = "0";
 
                     }
                     else
                     {
-                        exitoso = true;
+                        huboError = true;
                         mensaje = resultado + " : " + mensaje;
                         numError = "-1";
                     }
 
-                    return new RespuestaWSPAC(exitoso, numError, mensaje, xmlPAC) { TipoExcepcion = resultado, XmlComprobante = xmlPAC };
+                    return new RespuestaWSPAC(huboError, numError, mensaje, xmlPAC) { TipoExcepcion = resultado, XmlComprobante = xmlPAC };
                 }
                 else
                 {
                     // A missing receipt gives code "-2", with the service error text as both type
                     // and message.
                     var resultado = resWS.get_receiptResult.error;
-                    var xmlComprobante = "-2";
+                    var numError = "-2";
                     var Mensaje = resWS.get_receiptResult.error;
                     var XmlTimbre = "";
-                    var respuestaWSPAC = new RespuestaWSPAC(true, xmlComprobante, Mensaje, XmlTimbre);
+                    var respuestaWSPAC = new RespuestaWSPAC(true, numError, Mensaje, XmlTimbre);
                     respuestaWSPAC.TipoExcepcion = resultado;
                     respuestaWSPAC.XmlComprobante = XmlTimbre;
                     return respuestaWSPAC;
@@ -1283,10 +1281,10 @@ namespace RalnoNex.Clases.PACS
             else
             {
                 var resultado = "get_receiptResult == nulo";
-                var xmlComprobante = "-1";
+                var numError = "-1";
                 var Mensaje = "GetReceipt Result es nulo";
                 var XmlTimbre = "";
-                var respuestaWSPAC = new RespuestaWSPAC(true, xmlComprobante, Mensaje, XmlTimbre);
+                var respuestaWSPAC = new RespuestaWSPAC(true, numError, Mensaje, XmlTimbre);
                 respuestaWSPAC.TipoExcepcion = resultado;
                 respuestaWSPAC.XmlComprobante = XmlTimbre;
                 return respuestaWSPAC;
@@ -1462,9 +1460,6 @@ namespace RalnoNex.Clases.PACS
         {
             try
             {
-                // Despite its name, this variable holds the uuid parameter, and that is what is
-                // sent.
-                string rfcReceptor = uuid;
                 RespuestaWSPAC resultado;
 
                 var cancela = new RalnoNex.FinkokWS_Cancel.ApplicationClient();
@@ -1487,7 +1482,7 @@ namespace RalnoNex.Clases.PACS
                 var request = new RalnoNex.FinkokWS_Cancel.query_pending_cancellation();
                 request.username = UsuarioFinkok;
                 request.password = ContraseniaFinkok;
-                request.uuid = rfcReceptor;
+                request.uuid = uuid;
 
                 if (SesionManager.Entorno != Entorno.Desarrollo)
                 {
@@ -1499,7 +1494,7 @@ namespace RalnoNex.Clases.PACS
 
                         if (!resultado.HuboError)
                         {
-                            log.Info($"Operación=Get Status SAT|UUID={rfcReceptor}|Mensaje={resultado.Mensaje}");
+                            log.Info($"Operación=Get Status SAT|UUID={uuid}|Mensaje={resultado.Mensaje}");
                         }
                     }
                     else
@@ -2114,7 +2109,7 @@ namespace RalnoNex.Clases.PACS
 
                 if (ComprobanteManager.FuncionObtenerXMLDesdePACPorUUIDEspecialSTFinkok == null)
                 {
-                    var cancela = new RalnoNex.UtilitiesFinkokWS.ApplicationClient();
+                    var clienteUtilerias = new RalnoNex.UtilitiesFinkokWS.ApplicationClient();
 
                     //Para efecto de la firma del contrato.
                     System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
@@ -2122,17 +2117,17 @@ namespace RalnoNex.Clases.PACS
                     //Ambiente real o pruebas
                     if (SesionManager.ModoDebug)
                     {
-                        cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugUtilerias);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
+                        clienteUtilerias.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugUtilerias);
+                        ((BasicHttpBinding)clienteUtilerias.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(clienteUtilerias.Endpoint.Address);
                     }
                     else
                     {
-                        cancela.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionUtilerias);
-                        ((BasicHttpBinding)cancela.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(cancela.Endpoint.Address);
+                        clienteUtilerias.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionUtilerias);
+                        ((BasicHttpBinding)clienteUtilerias.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(clienteUtilerias.Endpoint.Address);
                     }
 
-                    var binding = cancela.Endpoint.Binding as System.ServiceModel.BasicHttpBinding;
-                    binding.MaxReceivedMessageSize = 2147483647;
+                    var binding = clienteUtilerias.Endpoint.Binding as System.ServiceModel.BasicHttpBinding;
+                    binding.MaxReceivedMessageSize = int.MaxValue;
                     binding.MaxBufferSize = Int32.MaxValue;
                     // The message size limits are raised to int.MaxValue so large CFDI XML can be
                     // received; the buffer pool is capped at 512 KB.
@@ -2148,7 +2143,7 @@ namespace RalnoNex.Clases.PACS
                     request.invoice_type = "I";
 
 
-                    var response = cancela.get_xml(request);
+                    var response = clienteUtilerias.get_xml(request);
 
                     if (response != null)
                     {
@@ -2160,7 +2155,7 @@ namespace RalnoNex.Clases.PACS
                         request.invoice_type = "R";
 
                         //Si no se obtiene nada, retornar nulo
-                        response = cancela.get_xml(request);
+                        response = clienteUtilerias.get_xml(request);
 
                         if (response != null)
                         {
@@ -2225,7 +2220,7 @@ namespace RalnoNex.Clases.PACS
 
                 if (ComprobanteManager.FuncionObtenerContratoEspecialSTFinkok == null)
                 {
-                    var stamp = new FinkokWS_Sign.ApplicationClient();
+                    var clienteFirma = new FinkokWS_Sign.ApplicationClient();
 
                     //Para efecto de la firma del contrato.
                     System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
@@ -2233,17 +2228,17 @@ namespace RalnoNex.Clases.PACS
                     //Ambiente real o pruebas
                     if (SesionManager.ModoDebug)
                     {
-                        stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
+                        clienteFirma.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
+                        ((BasicHttpBinding)clienteFirma.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(clienteFirma.Endpoint.Address);
                     }
                     else
                     {
-                        stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
+                        clienteFirma.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
+                        ((BasicHttpBinding)clienteFirma.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(clienteFirma.Endpoint.Address);
                     }
 
 
-                    log.Info($"Url manifiesto: {stamp.Endpoint.Address.Uri}");
+                    log.Info($"Url manifiesto: {clienteFirma.Endpoint.Address.Uri}");
 
                     var request = new FinkokWS_Sign.get_contracts();
 
@@ -2254,7 +2249,7 @@ namespace RalnoNex.Clases.PACS
                     // The contract request sends the reseller user as the email.
                     request.email = UsuarioFinkok;
 
-                    var response = stamp.get_contracts(request);
+                    var response = clienteFirma.get_contracts(request);
 
                     if (response != null)
                     {
@@ -2377,7 +2372,7 @@ namespace RalnoNex.Clases.PACS
 
                 if (ComprobanteManager.FuncionFirmarContratoEspecialSTFinkok == null)
                 {
-                    var stamp = new FinkokWS_Sign.ApplicationClient();
+                    var clienteFirma = new FinkokWS_Sign.ApplicationClient();
 
                     //Para efecto de la firma del contrato.
                     System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
@@ -2385,13 +2380,13 @@ namespace RalnoNex.Clases.PACS
                     //Ambiente real o pruebas
                     if (SesionManager.ModoDebug)
                     {
-                        stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
+                        clienteFirma.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSDebugSign);
+                        ((BasicHttpBinding)clienteFirma.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(clienteFirma.Endpoint.Address);
                     }
                     else
                     {
-                        stamp.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
-                        ((BasicHttpBinding)stamp.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(stamp.Endpoint.Address);
+                        clienteFirma.Endpoint.Address = new System.ServiceModel.EndpointAddress(UrlWSProduccionSign);
+                        ((BasicHttpBinding)clienteFirma.Endpoint.Binding).Security.Mode = ComprobanteManager.ObtenerModoSeguridadPAC(clienteFirma.Endpoint.Address);
                     }
 
 
@@ -2406,7 +2401,7 @@ namespace RalnoNex.Clases.PACS
 
                     RespuestaWSPAC respuesta;
 
-                    var response = stamp.sign_contract(request);
+                    var response = clienteFirma.sign_contract(request);
 
                     if (response != null)
                     {

@@ -12,9 +12,8 @@ namespace RalnoNex.Clases.POCOS
         public PropiedadesJsonReceptor()
         {
             this.RegimenFiscal = c_RegimenFiscal.SinObligacionesFiscales;
-            // The Decimal constructor with scale 1 gives 4.0, so versions 4.0 and later get S01
-            // and earlier ones get G01.
-            if (ComprobanteManager.VersionCFDIActual >= new Decimal(40,0,0,false,1))
+            // Versions 4.0 and later get S01 and earlier ones get G01.
+            if (ComprobanteManager.VersionCFDIActual >= 4.0m)
             {
                 this.UsoCFDI = c_UsoCFDI.S01;
             }

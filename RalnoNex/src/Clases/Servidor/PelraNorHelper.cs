@@ -297,7 +297,7 @@ namespace RalnoNex.Clases.Servidor
                 string codigo = $@"
                     {{
                       ""IdentificadorApp"": {((int)identificadorApp)},
-                      ""ModoInicio"": {2},
+                      ""ModoInicio"": {(int)ModoInicioSAC.Actualizacion},
                       ""IdUltimaVersionInstalada"": 28,
                       ""IdUltimaVersionIgnorada"": 0,
                       ""UltimoRecordarMasTardePulsado"": null,
