@@ -43,7 +43,7 @@ namespace RalnoNex.Clases
                         // and name together, on a non-payment 4.0 invoice, and only when the JSON
                         // properties supply it. It is reset to null first so that values from an
                         // earlier call never carry over.
-                        if (receptor.RFC.Trim().ToUpper() == "XAXX010101000".Trim().ToUpper() && receptor.Nombre.Trim().ToUpper() == "PUBLICO EN GENERAL".Trim().ToUpper() && comprobante.TipoDeComprobante != SAT.v33.c_TipoDeComprobante.P)
+                        if (receptor.RFC.Trim().ToUpper() == Constantes.RFCPublicoEnGeneral.Trim().ToUpper() && receptor.Nombre.Trim().ToUpper() == Constantes.NombrePublicoEnGeneral.Trim().ToUpper() && comprobante.TipoDeComprobante != SAT.v33.c_TipoDeComprobante.P)
                         {
                             if (propiedadesJson?.InformacionGlobalFG != null)
                             {
@@ -376,7 +376,7 @@ namespace RalnoNex.Clases
 
                 // For the generic RFC under 4.0, the receiver's postal code must equal the place
                 // of issue. The integer is padded to five digits, so 1000 becomes "01000".
-                if (comprobante.Version == "4.0" && receptor.RFC.Trim().ToUpper() == "XAXX010101000".Trim().ToUpper())
+                if (comprobante.Version == "4.0" && receptor.RFC.Trim().ToUpper() == Constantes.RFCPublicoEnGeneral.Trim().ToUpper())
                 {
                     comprobante.Receptor.DomicilioFiscalReceptor = comprobante.LugarExpedicion.ToString("00000");
                 }

@@ -345,7 +345,7 @@ namespace RalnoNex.Clases
                 // The generic RFC forces a fixed regime, postal code and S01 use, overwriting
                 // whatever was set. This runs after the postal code fallback, so it wins over it.
                 // UsoCFDIEspecifico still overrides the use in the returned node.
-                if (this.comprobanteReceptor.Rfc.Trim().ToUpper() == $"XAXX010101000".Trim().ToUpper())
+                if (this.comprobanteReceptor.Rfc.Trim().ToUpper() == Constantes.RFCPublicoEnGeneral.Trim().ToUpper())
                 {
                     this.comprobanteReceptor.RegimenFiscalReceptor = c_RegimenFiscal.SinObligacionesFiscales;
                     this.comprobanteReceptor.DomicilioFiscalReceptor = "66039";

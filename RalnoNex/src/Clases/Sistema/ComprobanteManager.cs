@@ -577,15 +577,15 @@ namespace RalnoNex.Clases.Sistema
         /// </summary>
         public static int CrearVerificarReceptorPublicoGeneral()
         {
-            var receptor = Receptor.BuscarPorRFC("XAXX010101000", true);
+            var receptor = Receptor.BuscarPorRFC(Constantes.RFCPublicoEnGeneral, true);
 
             if (receptor == null)
             {
                 if (receptor == null)
                     receptor = new Receptor();
 
-                receptor.Nombre = "PUBLICO EN GENERAL";
-                receptor.RFC = "XAXX010101000";
+                receptor.Nombre = Constantes.NombrePublicoEnGeneral;
+                receptor.RFC = Constantes.RFCPublicoEnGeneral;
                 receptor.Domicilio.Pais = "México";
                 receptor.Domicilio.Calle = "Conocido";
                 receptor.Domicilio.CodigoPostal = "0";
