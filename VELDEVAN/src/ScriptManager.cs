@@ -179,10 +179,10 @@ public static class ScriptManager
         // this fill.
         Conectar(conexionSql);
 
-        DataSet dtResultado = new DataSet();
+        DataSet dsResultado = new DataSet();
         try
         {
-            adaptador.Fill(dtResultado, "dsResultado");
+            adaptador.Fill(dsResultado, "dsResultado");
         }
         catch (Exception ex)
         {
@@ -213,7 +213,7 @@ public static class ScriptManager
             Desconectar(conexionSql);
         }
 
-        return dtResultado;
+        return dsResultado;
     }
 
     static void Desconectar(SqlConnection conexionSql)

@@ -21,13 +21,13 @@ namespace RalnoNex.DAO
 			{
                 public static List<Clases.UsuarioServidorOrden> ObtenerListaOrdenes(int idUsuarioServidor, int numRegistros = int.MaxValue)
 				{
-					var people = new List<Clases.UsuarioServidorOrden>();					
+					var ordenes = new List<Clases.UsuarioServidorOrden>();					
                     BDConfig bdServidor = ObtenerBDConfigServidor();
                     DataTable tbl = RalnoNex.Clases.Sistema.ScriptServidorManager.Consultar(QuerysServidor.UsuarioServidor.ObtenerListaOrdenes(idUsuarioServidor, numRegistros), bdServidor);
 
 					foreach (DataRow item in tbl.Rows)
 					{
-						people.Add(new Clases.UsuarioServidorOrden
+						ordenes.Add(new Clases.UsuarioServidorOrden
 						{
                             Id = Convert.ToInt32(item["Id"]),
                             IdUsuarioServidor = Convert.ToInt32(item["IdUsuarioServidor"]),
@@ -60,7 +60,7 @@ namespace RalnoNex.DAO
                         });
 					}
 
-					return people;
+					return ordenes;
 				}
 
                 public static decimal ObtenerPrecioUnitarioServicio(int idUsuarioServidor, TipoServicioRENDALOR tipoServicioRENDALOR)
@@ -212,14 +212,14 @@ namespace RalnoNex.DAO
 
                 public static List<RalnoNex.Clases.Servidor.UsuarioServidor> ObtenerListaSimple(bool descartarEliminados, string condicionSql = null)
                 {
-                    var people = new List<RalnoNex.Clases.Servidor.UsuarioServidor>();
+                    var usuarios = new List<RalnoNex.Clases.Servidor.UsuarioServidor>();
 
                     BDConfig bdServidor = ObtenerBDConfigServidor();                    
                     DataTable tbl = RalnoNex.Clases.Sistema.ScriptServidorManager.Consultar(QuerysServidor.UsuarioServidor.ObtenerListaSimple(descartarEliminados, condicionSql), bdServidor);
 
                     foreach (DataRow item in tbl.Rows)
                     {
-                        people.Add(new Clases.Servidor.UsuarioServidor
+                        usuarios.Add(new Clases.Servidor.UsuarioServidor
                         {
                             Id = Convert.ToInt32(item["Id"]),
                             Guid = Guid.Parse(item["Guid"].ToString()),
@@ -240,7 +240,7 @@ namespace RalnoNex.DAO
                         });
                     }
 
-                    return people;
+                    return usuarios;
                 }
 
                 public static int TransferirTimbres(int idUsrSrvFuente, int idUsrSrvDestino, PAC pac, int timbres)

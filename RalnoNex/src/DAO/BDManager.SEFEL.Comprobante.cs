@@ -111,9 +111,9 @@ namespace RalnoNex.DAO
                 public static bool Eliminar(int idComprobanteEliminar)
                 {
                     var bdCfg = BDManager.ObtenerBDConfig();
-                    var _DataBase = new Tablas.SEFEL.Comprobante(true);
-                    _DataBase.EstablecerValorCampo("Id", idComprobanteEliminar);
-                    return BDHelper.Actualizar(bdCfg, _DataBase, new List<Campo>()
+                    var comprobante = new Tablas.SEFEL.Comprobante(true);
+                    comprobante.EstablecerValorCampo("Id", idComprobanteEliminar);
+                    return BDHelper.Actualizar(bdCfg, comprobante, new List<Campo>()
                     {
                         new Campo<bool>("Eliminado") { Valor = true },
                         new Campo<DateTime>("FechaActualizacion") { Valor = SesionManager.FechaActual }

@@ -243,11 +243,11 @@ namespace RalnoNex.DAO
                     string xmlcom = string.Empty;
 
                     BDConfig bdCfg = ObtenerBDConfig();
-                    DataTable dr = ScriptServidorManager.Consultar(string.Format("select xmltimbrado  from comprobante (nolock) where guid = '{0}'", guidComprobante), bdCfg);
+                    DataTable dt = ScriptServidorManager.Consultar(string.Format("select xmltimbrado  from comprobante (nolock) where guid = '{0}'", guidComprobante), bdCfg);
 
-                    if (dr.Rows.Count > 0)
+                    if (dt.Rows.Count > 0)
                     {
-                        return dr.Rows[0][0].ToString();
+                        return dt.Rows[0][0].ToString();
                     }
                     return xmlcom;
                 }
@@ -257,11 +257,11 @@ namespace RalnoNex.DAO
                     string xmlcom = string.Empty;
 
                     BDConfig bdCfg = ObtenerBDConfig();
-                    DataTable dr = ScriptServidorManager.Consultar("select XmlTimbrado from comprobante (nolock) where REPLACE(REPLACE(XmlTimbrado , ' ', ''), ' ', '') like '%UUID=\"" + BDHelper.CorregirComillasQuery(uuid ?? "") + "\"%'", bdCfg);
+                    DataTable dt = ScriptServidorManager.Consultar("select XmlTimbrado from comprobante (nolock) where REPLACE(REPLACE(XmlTimbrado , ' ', ''), ' ', '') like '%UUID=\"" + BDHelper.CorregirComillasQuery(uuid ?? "") + "\"%'", bdCfg);
 
-                    if (dr.Rows.Count > 0)
+                    if (dt.Rows.Count > 0)
                     {
-                        return dr.Rows[0][0].ToString();
+                        return dt.Rows[0][0].ToString();
                     }
                     return xmlcom;
                 }
@@ -367,9 +367,9 @@ namespace RalnoNex.DAO
 
 
                         BDHelper.Ejecutar(bdCfg, $"delete from pagospago where guidComplementoPago = '{complementoPago.Guid}' ");
-                        foreach (var docto in complementoPago.Pagos)
+                        foreach (var pago in complementoPago.Pagos)
                         {
-                            SEFEL.PagosPago.GuardarContext(bdCfg, docto, esSincronizacion, complementoPago.Guid);
+                            SEFEL.PagosPago.GuardarContext(bdCfg, pago, esSincronizacion, complementoPago.Guid);
                         }
                         return true;
                     }

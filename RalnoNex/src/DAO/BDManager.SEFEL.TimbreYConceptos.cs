@@ -333,10 +333,10 @@ namespace RalnoNex.DAO
                 public static bool Eliminar(int idItemEliminar)
                 {
                     var bdConfig = BDManager.ObtenerBDConfig();
-                    var concepto = new Tablas.RENDALOR.Item(true);
-                    concepto.EstablecerValorCampo<int>("Id", idItemEliminar);
+                    var item = new Tablas.RENDALOR.Item(true);
+                    item.EstablecerValorCampo<int>("Id", idItemEliminar);
                     // Same soft-delete pattern as Concepto.Eliminar, applied to the item table.
-                    return VELDEVAN.Base.BDHelper.Actualizar(bdConfig, concepto, new List<Campo>() {
+                    return VELDEVAN.Base.BDHelper.Actualizar(bdConfig, item, new List<Campo>() {
                 {new Campo<bool>("Eliminado"){Valor = true} },
                 {new Campo<DateTime>("FechaActualizacion"){Valor = SesionManager.FechaActual} }
             }, where: null, excluirCamposDesconocidos: false);

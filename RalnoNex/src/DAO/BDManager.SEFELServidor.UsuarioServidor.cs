@@ -209,7 +209,7 @@ namespace RalnoNex.DAO
                     {
                         VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfigServidor();
 
-                        foreach (KeyValuePair<ParamConfiguracion, string> itemComboBox in RalnoNex.Clases.Sistema.Utilerias.EnumALista<ParamConfiguracion>())
+                        foreach (KeyValuePair<ParamConfiguracion, string> parametro in RalnoNex.Clases.Sistema.Utilerias.EnumALista<ParamConfiguracion>())
                         {
                             VELDEVAN.Base.BDHelper.Ejecutar(configServidor, $@"
 
@@ -225,8 +225,8 @@ namespace RalnoNex.DAO
                                              VALUES
                                                    ('{Guid.NewGuid()}'
                                                    ,{idUsuarioServidor}
-                                                   ,{(byte)itemComboBox.Key}
-                                                   ,'{SesionManager.ObtenerValorDefaultParam(itemComboBox.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
+                                                   ,{(byte)parametro.Key}
+                                                   ,'{SesionManager.ObtenerValorDefaultParam(parametro.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
                                                    ,{(byte)Estatus.Activo}
                                                    ,{VELDEVAN.Base.BDHelper.FechaSQLActualComillas()}
                                                    ,0
@@ -250,12 +250,12 @@ namespace RalnoNex.DAO
                         VELDEVAN.Base.BDConfig configServidor = ObtenerBDConfigServidor();
                         var idsParams = CompilacionConsultas.SEFELServidor.Configuracion.ObtenerListaIdParams(configServidor, idUsuarioServidor).ToList();
 
-                        foreach (KeyValuePair<ParamConfiguracion, string> itemComboBox in RalnoNex.Clases.Sistema.Utilerias.EnumALista<ParamConfiguracion>())
+                        foreach (KeyValuePair<ParamConfiguracion, string> parametro in RalnoNex.Clases.Sistema.Utilerias.EnumALista<ParamConfiguracion>())
                         {
                             bool exist = false;
                             foreach (dynamic idParam in idsParams)
                             {
-                                if ((ParamConfiguracion)idParam.IdParam == itemComboBox.Key)
+                                if ((ParamConfiguracion)idParam.IdParam == parametro.Key)
                                 {
                                     exist = true;
                                 }
@@ -277,8 +277,8 @@ namespace RalnoNex.DAO
                                              VALUES
                                                    ('{Guid.NewGuid()}'
                                                    ,{idUsuarioServidor}
-                                                   ,{(byte)itemComboBox.Key}
-                                                   ,'{SesionManager.ObtenerValorDefaultParam(itemComboBox.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
+                                                   ,{(byte)parametro.Key}
+                                                   ,'{SesionManager.ObtenerValorDefaultParam(parametro.Key, idUsuarioServidor)?.ToString().Replace("'", "''")}'
                                                    ,{(byte)Estatus.Activo}
                                                    ,{VELDEVAN.Base.BDHelper.FechaSQLActualComillas()}
                                                    ,0

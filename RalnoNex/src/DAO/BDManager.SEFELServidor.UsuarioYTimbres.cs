@@ -546,8 +546,8 @@ namespace RalnoNex.DAO
 
                     try
                     {                        
-                        var dt = CompilacionConsultas.SEFELServidor.Configuracion.ObtenerLista(BDManager.ObtenerBDConfigServidor(), idUsuarioServidor, soloActivos, descartarEliminados);
-                        return dt.ToList();                                               
+                        var configuraciones = CompilacionConsultas.SEFELServidor.Configuracion.ObtenerLista(BDManager.ObtenerBDConfigServidor(), idUsuarioServidor, soloActivos, descartarEliminados);
+                        return configuraciones.ToList();                                               
                     }
                     catch (Exception ex)
                     {

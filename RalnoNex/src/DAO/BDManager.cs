@@ -693,10 +693,10 @@ namespace RalnoNex.DAO
                 public static bool Eliminar(int idEmisorEliminar)
                 {
 
-                    RalnoNex.DAO.Tablas.SEFEL.Emisor bt = new RalnoNex.DAO.Tablas.SEFEL.Emisor(true);
-                    bt.EstablecerValorCampo<int>("Id", idEmisorEliminar);
+                    RalnoNex.DAO.Tablas.SEFEL.Emisor tabla = new RalnoNex.DAO.Tablas.SEFEL.Emisor(true);
+                    tabla.EstablecerValorCampo<int>("Id", idEmisorEliminar);
 
-                    return BDHelper.Actualizar(BDManager.ObtenerBDConfig(), bt, new List<Campo>()
+                    return BDHelper.Actualizar(BDManager.ObtenerBDConfig(), tabla, new List<Campo>()
                         {
                             new Campo<bool>("Eliminado"){ Valor = true },
                             new Campo<DateTime>("FechaActualizacion"){ Valor = SesionManager.FechaActual },

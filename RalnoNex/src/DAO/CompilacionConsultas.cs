@@ -470,10 +470,10 @@ namespace RalnoNex.DAO
 
 
 
-                        List<Clases.POCOS.Comprobante_ComplementoItems> listItem1 = new List<Clases.POCOS.Comprobante_ComplementoItems>();
+                        List<Clases.POCOS.Comprobante_ComplementoItems> listaItemsComplemento = new List<Clases.POCOS.Comprobante_ComplementoItems>();
                         foreach (DataRow item in ds.Tables[6].Rows)
                         {
-                            listItem1.Add(new Clases.POCOS.Comprobante_ComplementoItems()
+                            listaItemsComplemento.Add(new Clases.POCOS.Comprobante_ComplementoItems()
                             {
                                 Id = Convert.ToInt32(item["Id"]),
                                 IdComplemento = Convert.ToInt32(item["IdComplemento"]),
@@ -494,7 +494,7 @@ namespace RalnoNex.DAO
 
                                 Id = Convert.ToInt32(item["Id"]),
                             };
-                            complementoObj.Items = ObtenerItems(listItem1.Where(item => item.IdComplemento == complementoObj.Id).ToList());
+                            complementoObj.Items = ObtenerItems(listaItemsComplemento.Where(item => item.IdComplemento == complementoObj.Id).ToList());
                             listComplementos.Add(complementoObj);
                         }
 
@@ -1080,10 +1080,10 @@ namespace RalnoNex.DAO
                 {
 
                     List<object> listaJoins = new List<object>();
-                    DataTable ds = ScriptServidorManager.Consultar($" select Id,IdParamConfiguracion from  UsuarioServidorConfiguracion where IdUsuarioServidor = {idUsuarioServidor} ", bdCfg);
-                    if (ds.Rows.Count > 0)
+                    DataTable dt = ScriptServidorManager.Consultar($" select Id,IdParamConfiguracion from  UsuarioServidorConfiguracion where IdUsuarioServidor = {idUsuarioServidor} ", bdCfg);
+                    if (dt.Rows.Count > 0)
                     {
-                        foreach (DataRow item in ds.Rows)
+                        foreach (DataRow item in dt.Rows)
                         {
                             listaJoins.Add(new { IdUsr = Convert.ToInt32(item["Id"]), IdParam = Convert.ToByte(item["IdParamConfiguracion"]) });
                         }
@@ -1180,19 +1180,19 @@ namespace RalnoNex.DAO
                         ";
                     return BDHelper.ConsultarAnidado<RalnoNex.Clases.Servidor.NotaAviso>(bdCfg, consulta, (ds) =>
                     {
-                        List<RalnoNex.Clases.Servidor.NotaAviso> listaCompObj = new List<RalnoNex.Clases.Servidor.NotaAviso>();
-                        RalnoNex.Clases.Servidor.NotaAviso compObj = null;
+                        List<RalnoNex.Clases.Servidor.NotaAviso> listaNotasAviso = new List<RalnoNex.Clases.Servidor.NotaAviso>();
+                        RalnoNex.Clases.Servidor.NotaAviso notaAvisoObj = null;
 
                         if (ds.Tables[0].Rows.Count > 0)
                         {
                             foreach (Tablas.RENDALORServidor.NotaAviso item in BDHelper.ObtenerInstanciasPorDataTable<Tablas.RENDALORServidor.NotaAviso>(ds.Tables[0], tabla))
                             {
-                                compObj = BDManager.SEFELServidor.NotaAviso.ObtenerObjetoNotaAviso(item);
+                                notaAvisoObj = BDManager.SEFELServidor.NotaAviso.ObtenerObjetoNotaAviso(item);
 
-                                listaCompObj.Add(compObj);
+                                listaNotasAviso.Add(notaAvisoObj);
                             }
                         }
-                        return listaCompObj;
+                        return listaNotasAviso;
                     });
                 }
             }
@@ -1229,7 +1229,7 @@ namespace RalnoNex.DAO
 
 
                     ";
-                    if (tipoEvento != 0)
+                    if (tipoEvento != Enums.TipoEvento.NoSeleccionado)
                     { condicion += $" and IdTipoEvento = {(int)tipoEvento}"; }
                     if (!incluirAtendidos)
                     { condicion += " and evt.Atendido = 0"; }

@@ -320,12 +320,12 @@ namespace VELDEVAN.Base
                 }
                 else
                 {
-                    var campoOrden2 = tabla.Campos.Where(item => item.EsIndice).FirstOrDefault();
-                    if (campoOrden2 == null)
+                    var campoIndice = tabla.Campos.Where(item => item.EsIndice).FirstOrDefault();
+                    if (campoIndice == null)
                     {
                         throw new Exception("La tabla '" + tabla.Nombre + "' no tiene campo indice especificado");
                     }
-                    ordenBy += campoOrden2.Nombre;
+                    ordenBy += campoIndice.Nombre;
                 }
             }
             else
@@ -801,26 +801,26 @@ namespace VELDEVAN.Base
 
             }
 
-            var fila = ScriptManager.Consultar(queryInsert, bdCfg);
-            if (fila.Rows.Count > 0)
+            var dt = ScriptManager.Consultar(queryInsert, bdCfg);
+            if (dt.Rows.Count > 0)
             {
                 if (campoIndice.EsIdentity)
                 {
                     if (campoIndice.Tipo == typeof(int))
                     {
-                        tabla.EstablecerValorCampo<int>(campoIndice.Nombre, Convert.ToInt32(fila.Rows[0][0]));
+                        tabla.EstablecerValorCampo<int>(campoIndice.Nombre, Convert.ToInt32(dt.Rows[0][0]));
                     }
                     else if (campoIndice.Tipo == typeof(Guid))
                     {
-                        tabla.EstablecerValorCampo<Guid>(campoIndice.Nombre, Guid.Parse(fila.Rows[0][0].ToString()));
+                        tabla.EstablecerValorCampo<Guid>(campoIndice.Nombre, Guid.Parse(dt.Rows[0][0].ToString()));
                     }
                     else if (campoIndice.Tipo == typeof(long))
                     {
-                        tabla.EstablecerValorCampo<long>(campoIndice.Nombre, Convert.ToInt64(fila.Rows[0][0]));
+                        tabla.EstablecerValorCampo<long>(campoIndice.Nombre, Convert.ToInt64(dt.Rows[0][0]));
                     }
                     else if (campoIndice.Tipo == typeof(long))
                     {
-                        tabla.EstablecerValorCampo<long>(campoIndice.Nombre, Convert.ToInt64(fila.Rows[0][0]));
+                        tabla.EstablecerValorCampo<long>(campoIndice.Nombre, Convert.ToInt64(dt.Rows[0][0]));
                     }
                     else
                     {
@@ -1048,7 +1048,7 @@ namespace VELDEVAN.Base
             }
             else
             {
-                fechaStr = Convert.ToDateTime("1753-01-01").ToString(formato);
+                fechaStr = MinFechaBD.ToString(formato);
             }
             if (comillas)
             {

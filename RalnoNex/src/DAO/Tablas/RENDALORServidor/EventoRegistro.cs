@@ -29,9 +29,7 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
             this.IgnorandoCampos = ignorarCampos;
             if (ignorarCampos == false)
             {
-                // The Observaciones length 2147483647 equals int.MaxValue, the same value the
-                // other tables use for unbounded text columns.
-                this.Campos.AddRange(new List<Campo>{new Campo<Guid>("GuidUsuarioServidor", SqlDbType.UniqueIdentifier, 0, 0, false, false, false, null, false,null),new Campo<Int32>("IdEvento", SqlDbType.Int, 0, 0, false, false, false, null, false,null),new Campo<DateTime>("Fecha", SqlDbType.DateTime, 0, 0, false, false, false, null, false,null),new Campo<bool>("Atendido", SqlDbType.Bit, 0, 0, false, false, false, null, false,null),new Campo<bool>("Eliminado", SqlDbType.Bit, 0, 0, false, false, false, null, false,null),new Campo<string>("Observaciones", SqlDbType.NVarChar, 2147483647, 0, false, false, false, null, false,null)});
+                this.Campos.AddRange(new List<Campo>{new Campo<Guid>("GuidUsuarioServidor", SqlDbType.UniqueIdentifier, 0, 0, false, false, false, null, false,null),new Campo<Int32>("IdEvento", SqlDbType.Int, 0, 0, false, false, false, null, false,null),new Campo<DateTime>("Fecha", SqlDbType.DateTime, 0, 0, false, false, false, null, false,null),new Campo<bool>("Atendido", SqlDbType.Bit, 0, 0, false, false, false, null, false,null),new Campo<bool>("Eliminado", SqlDbType.Bit, 0, 0, false, false, false, null, false,null),new Campo<string>("Observaciones", SqlDbType.NVarChar, Int32.MaxValue, 0, false, false, false, null, false,null)});
             }
             // Nombre is read from the declaring type at run time, which ties the table name to
             // this class name.

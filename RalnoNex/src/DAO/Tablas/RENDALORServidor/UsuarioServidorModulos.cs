@@ -36,7 +36,7 @@ namespace RalnoNex.DAO.Tablas.RENDALORServidor
             {
                 // ModulosJson uses the int.MaxValue length, so the module list is not size-bounded
                 // by the column.
-                this.Campos.AddRange(new List<Campo>{new Campo<Int32>("IdUsuarioServidor", SqlDbType.Int, 0, 0, false, false, false, null, false,null),new Campo<string>("ModulosJson", SqlDbType.NVarChar, 2147483647, 0, false, false, false, null, false,null),new Campo<byte>("IdEstatus", SqlDbType.TinyInt, 0, 0, false, false, false, null, false,null),new Campo<DateTime>("FechaActualizacion", SqlDbType.DateTime, 0, 0, false, false, false, null, false,null),new Campo<bool>("Eliminado", SqlDbType.Bit, 0, 0, false, false, false, null, false,null)});
+                this.Campos.AddRange(new List<Campo>{new Campo<Int32>("IdUsuarioServidor", SqlDbType.Int, 0, 0, false, false, false, null, false,null),new Campo<string>("ModulosJson", SqlDbType.NVarChar, Int32.MaxValue, 0, false, false, false, null, false,null),new Campo<byte>("IdEstatus", SqlDbType.TinyInt, 0, 0, false, false, false, null, false,null),new Campo<DateTime>("FechaActualizacion", SqlDbType.DateTime, 0, 0, false, false, false, null, false,null),new Campo<bool>("Eliminado", SqlDbType.Bit, 0, 0, false, false, false, null, false,null)});
             }
             this.Nombre = MethodBase.GetCurrentMethod().DeclaringType.Name;
         }
