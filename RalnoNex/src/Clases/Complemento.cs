@@ -269,12 +269,9 @@ namespace RalnoNex.Clases
             return element;
         }
 
-        /// <summary>
-        /// The parameter is passed through as the comprobante id despite its name.
-        /// </summary>
-        public static Complemento BuscarPorIdComprobante(int idComplemento)
+        public static Complemento BuscarPorIdComprobante(int idComprobante)
         {
-            return RalnoNex.DAO.BDManager.SEFEL.Complemento.BuscarPorIdComprobante(idComplemento);
+            return RalnoNex.DAO.BDManager.SEFEL.Complemento.BuscarPorIdComprobante(idComprobante);
         }
     }
 }

@@ -35,6 +35,6 @@ namespace RalnoNex.Interfaces
         /// </summary>
         Tuple<bool, string, string> ObtenerContrato(DatosEmpresaFirmaContrato datosEmpresaFirmaContrato);
         Tuple<bool, string> FirmarContratoPAC(string rFC, string contrato, string privacidad, string archivoCer);
-        bool VerificarRegistroCliente(Emisor receptor);
+        bool VerificarRegistroCliente(Emisor emisor);
     }
 }

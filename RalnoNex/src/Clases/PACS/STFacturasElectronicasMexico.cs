@@ -173,7 +173,7 @@ namespace RalnoNex.Clases.PACS
         /// <summary>
         /// Stub that always returns false.
         /// </summary>
-        public bool VerificarRegistroCliente(Emisor receptor)
+        public bool VerificarRegistroCliente(Emisor emisor)
         {
             return false;
         }

@@ -299,9 +299,9 @@ namespace RalnoNex.Clases.PACS
         /// <summary>
         /// Valida si la razón social ya está dada de alta en el PAC. Sino se da de alta
         /// </summary>
-        /// <param name="receptor"></param>
+        /// <param name="emisor"></param>
         /// <returns>true(ya existe o se logró alta), false</returns>
-        public bool VerificarRegistroCliente(Emisor receptor)
+        public bool VerificarRegistroCliente(Emisor emisor)
         {
             EndpointAddress endPoint = null;
 
@@ -340,7 +340,7 @@ namespace RalnoNex.Clases.PACS
             {
                 reseller_username = UsuarioFinkok,
                 reseller_password = ContraseniaFinkok,
-                taxpayer_id = receptor.RFC
+                taxpayer_id = emisor.RFC
             });
 
             // An empty users list means the RFC is not registered under the reseller. An empty
@@ -359,13 +359,13 @@ namespace RalnoNex.Clases.PACS
 
                         // The registration date is local time in yyyy-MM-ddTHH:mm:ss form.
                         // type_user is sent as "O".
-                        resp = clienteRegistro.add(new FinkokRegWS.add() { reseller_password = ContraseniaFinkok, reseller_username = UsuarioFinkok, taxpayer_id = receptor.RFC, type_user = "O", added = DateTime.Now.ToString("yyyy-MM-dd") + "T" + DateTime.Now.ToString("HH:mm:ss") });
+                        resp = clienteRegistro.add(new FinkokRegWS.add() { reseller_password = ContraseniaFinkok, reseller_username = UsuarioFinkok, taxpayer_id = emisor.RFC, type_user = "O", added = DateTime.Now.ToString("yyyy-MM-dd") + "T" + DateTime.Now.ToString("HH:mm:ss") });
 
                         if (resp.addResult.success != true)
                         {
                             // success must be exactly true; false and null are both treated as
                             // failure.
-                            throw new Exception(string.Format("No se pudo registrar el cliente ({0}) en el PAC: {1}", receptor.RFC, resp.addResult.message ?? "[Sin mensaje]"));
+                            throw new Exception(string.Format("No se pudo registrar el cliente ({0}) en el PAC: {1}", emisor.RFC, resp.addResult.message ?? "[Sin mensaje]"));
                         }
 
                         return true;
@@ -374,7 +374,7 @@ namespace RalnoNex.Clases.PACS
                     {
                         // This catch also wraps the exception thrown just above, so the final
                         // message holds both the registration text and the service message.
-                        throw new Exception(string.Format("No se pudo registrar el cliente ({0}) en el PAC, problema con la llamada al webService: {1}", receptor.RFC, ex.Message));
+                        throw new Exception(string.Format("No se pudo registrar el cliente ({0}) en el PAC, problema con la llamada al webService: {1}", emisor.RFC, ex.Message));
                     }
                 }
                 else
@@ -806,25 +806,25 @@ namespace RalnoNex.Clases.PACS
         }
 
 
-        public static string ObtenerSoapRequest(RalnoNex.FinkokWS_Cancel.get_related stamp)
+        public static string ObtenerSoapRequest(RalnoNex.FinkokWS_Cancel.get_related request)
         {
             string rutaSoap = $@"{Utilerias.ObtenerRutaActual()}\Temporal\soaprequest.xml";
             var writer = new System.IO.StreamWriter(rutaSoap);
-            XmlSerializer serilizer = new XmlSerializer(stamp.GetType());
+            XmlSerializer serilizer = new XmlSerializer(request.GetType());
 
-            serilizer.Serialize(writer, stamp);
+            serilizer.Serialize(writer, request);
             writer.Close();
 
             return File.ReadAllText(rutaSoap);
         }
 
-        public static string ObtenerSoapResponse(RalnoNex.FinkokWS_Cancel.get_relatedResponse stampResp)
+        public static string ObtenerSoapResponse(RalnoNex.FinkokWS_Cancel.get_relatedResponse response)
         {
             string rutaSoap = $@"{Utilerias.ObtenerRutaActual()}\Temporal\soapresponse.xml";
             var writer = new System.IO.StreamWriter(rutaSoap);
-            XmlSerializer serilizer = new XmlSerializer(stampResp.GetType());
+            XmlSerializer serilizer = new XmlSerializer(response.GetType());
 
-            serilizer.Serialize(writer, stampResp);
+            serilizer.Serialize(writer, response);
             writer.Close();
 
             return File.ReadAllText(rutaSoap);

@@ -121,7 +121,7 @@ namespace RalnoNex.Clases.PACS
             return null;
         }
 
-        public bool VerificarRegistroCliente(Emisor receptor)
+        public bool VerificarRegistroCliente(Emisor emisor)
         {
             return false;
         }

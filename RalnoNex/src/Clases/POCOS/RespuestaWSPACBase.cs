@@ -126,12 +126,12 @@ namespace RalnoNex.Clases.POCOS
         /// <summary>
         /// Constructor testigo simple  
         /// </summary>
-        public RespuestaWSPACBase(bool huboError, string numeroError, string mensaje, string descripcion)
+        public RespuestaWSPACBase(bool huboError, string numeroError, string mensaje, string cadenaTimbre)
         {
             this.huboError = huboError;
             this.numeroError = numeroError;
             this.mensaje = mensaje;
-            this.xmlTimbre = descripcion;
+            this.xmlTimbre = cadenaTimbre;
         }
         #endregion
     }

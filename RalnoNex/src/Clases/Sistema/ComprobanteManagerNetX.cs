@@ -164,7 +164,7 @@ namespace RalnoNex.Clases.Sistema
                 else
                 {
                     log.Error("La respuesta del Web Service fué nula");
-                    respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", descripcion: string.Empty);
+                    respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", cadenaTimbre: string.Empty);
                 }
 
                 return respuestaPAC;
@@ -240,7 +240,7 @@ namespace RalnoNex.Clases.Sistema
 
                 var xmlTimbre = resWS.stampResult.xml;
 
-                return new RespuestaWSPACBase(huboError: false, numeroError: numeroError, mensaje: mensaje, descripcion: xmlTimbre)
+                return new RespuestaWSPACBase(huboError: false, numeroError: numeroError, mensaje: mensaje, cadenaTimbre: xmlTimbre)
                 {
                     CodigoBidimensional = codigoBidimensionalBytes,
                     TipoExcepcion = tipoExcepcion,
@@ -268,7 +268,7 @@ namespace RalnoNex.Clases.Sistema
                 numeroErrorTipoError = tipoError;
                 mensajeError = "Incidencia de Certificado Vencido";
             }
-            return new RespuestaWSPACBase(huboError: true, numeroError: numeroErrorTipoError, mensaje: mensajeError, descripcion: cadenaCodigoBidimensional)
+            return new RespuestaWSPACBase(huboError: true, numeroError: numeroErrorTipoError, mensaje: mensajeError, cadenaTimbre: cadenaCodigoBidimensional)
             {
                 TipoExcepcion = tipoError,
                 XmlComprobante = xmlComprobanteRespuesta
@@ -351,7 +351,7 @@ namespace RalnoNex.Clases.Sistema
                 }
                 else
                 {
-                    respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", descripcion: string.Empty);
+                    respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", cadenaTimbre: string.Empty);
                 }
             }
             else
@@ -500,7 +500,7 @@ namespace RalnoNex.Clases.Sistema
                 string xmlComprobante = "";
                 string descripcion = "";
 
-                return new RespuestaWSPACBase(huboError: true, numeroError: numeroError, mensaje: mensaje, descripcion: descripcion) { TipoExcepcion = tipoError, XmlComprobante = xmlComprobante };
+                return new RespuestaWSPACBase(huboError: true, numeroError: numeroError, mensaje: mensaje, cadenaTimbre: descripcion) { TipoExcepcion = tipoError, XmlComprobante = xmlComprobante };
             }
         }
 
@@ -603,7 +603,7 @@ namespace RalnoNex.Clases.Sistema
                     }
                     else
                     {
-                        respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", descripcion: string.Empty);
+                        respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", cadenaTimbre: string.Empty);
                     }
                 }
                 else
@@ -787,7 +787,7 @@ namespace RalnoNex.Clases.Sistema
                     }
                     else
                     {
-                        respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", descripcion: string.Empty);
+                        respuestaPAC = new RespuestaWSPACBase(huboError: true, numeroError: string.Empty, mensaje: "La respuesta del Web Service fué nula", cadenaTimbre: string.Empty);
                     }
                 }
                 else
@@ -1074,7 +1074,7 @@ namespace RalnoNex.Clases.Sistema
             {
                 string numeroError = resWS.get_contractsResult.error;
 
-                return new RespuestaWSPACBase(huboError: false, numeroError: numeroError, mensaje: "", descripcion: "")
+                return new RespuestaWSPACBase(huboError: false, numeroError: numeroError, mensaje: "", cadenaTimbre: "")
                 {
                     Contrato = resWS.get_contractsResult.contract,
                     Privacidad = resWS.get_contractsResult.privacy
@@ -1085,7 +1085,7 @@ namespace RalnoNex.Clases.Sistema
             string numeroErrorTipoError = resWS.get_contractsResult.error;
             string mensajeError = resWS.get_contractsResult.error;
 
-            return new RespuestaWSPACBase(huboError: true, numeroError: numeroErrorTipoError, mensaje: mensajeError, descripcion: "")
+            return new RespuestaWSPACBase(huboError: true, numeroError: numeroErrorTipoError, mensaje: mensajeError, cadenaTimbre: "")
             {
                 TipoExcepcion = tipoError,
             };
@@ -1173,7 +1173,7 @@ namespace RalnoNex.Clases.Sistema
             string numeroErrorTipoError = resWS.sign_contractResult.message;
             string mensajeError = resWS.sign_contractResult.message;
 
-            return new RespuestaWSPACBase(huboError: true, numeroError: numeroErrorTipoError, mensaje: mensajeError, descripcion: "")
+            return new RespuestaWSPACBase(huboError: true, numeroError: numeroErrorTipoError, mensaje: mensajeError, cadenaTimbre: "")
             {
                 TipoExcepcion = tipoError,
             };

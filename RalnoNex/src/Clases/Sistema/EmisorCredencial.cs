@@ -130,22 +130,22 @@ namespace RalnoNex.Clases.Sistema
         /// <summary>
         /// Permite buscar un clase EmiscredencialSAT para cargar la información.
         /// </summary>
-        /// <param name="idImpuestoRetencionCargar">Identificador del EmiscredencialSAT.</param>
+        /// <param name="idCredencialCargar">Identificador del EmiscredencialSAT.</param>
         /// <returns>Objeto del tipo EmiscredencialSAT capturado.</returns>
-        public static EmisorCredencial Buscar(int idImpuestoRetencionCargar)
+        public static EmisorCredencial Buscar(int idCredencialCargar)
         {
             // Loads a credential by its id through the data layer.
-            return DAO.BDManager.SEFEL.EmisorCredencial.BuscarPorId(idImpuestoRetencionCargar);
+            return DAO.BDManager.SEFEL.EmisorCredencial.BuscarPorId(idCredencialCargar);
         }
 
         /// <summary>
         /// Permite eliminar un registro de la tabla EmiscredencialSAT.
         /// </summary>
-        /// <param name="idImpuestoRetencionEliminar">Identificador del EmiscredencialSAT que se va a eliminar</param>
+        /// <param name="idCredencialEliminar">Identificador del EmiscredencialSAT que se va a eliminar</param>
         /// <returns></returns>
-        public static bool Eliminar(int idImpuestoRetencionEliminar)
+        public static bool Eliminar(int idCredencialEliminar)
         {
-            return DAO.BDManager.SEFEL.EmisorCredencial.Eliminar(idImpuestoRetencionEliminar);
+            return DAO.BDManager.SEFEL.EmisorCredencial.Eliminar(idCredencialEliminar);
         }
 
         /// <summary>

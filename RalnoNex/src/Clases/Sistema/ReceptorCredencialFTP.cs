@@ -115,25 +115,25 @@ namespace RalnoNex.Clases.Sistema
         /// <summary>
         /// Busca una credencial por el id dado en la bd
         /// </summary>
-        /// <param name="idImpuestoRetencionCargar"></param>
+        /// <param name="idCredencialCargar"></param>
         /// <returns>La credencial si se encuentra, en caso de no existir o error retorna nulo</returns>
-        public static ReceptorCredencialFTP? Buscar(int idImpuestoRetencionCargar)
+        public static ReceptorCredencialFTP? Buscar(int idCredencialCargar)
         {
 
             // Returns null when no credential has the given id or the lookup fails, so callers
             // must check before use.
-            return ReceptorCredencialFTPDAO.BuscarPorId(idImpuestoRetencionCargar);
+            return ReceptorCredencialFTPDAO.BuscarPorId(idCredencialCargar);
         }
 
         /// <summary>
         /// Elimina el registro de la credencial de la bd
         /// </summary>
-        /// <param name="idImpuestoRetencionEliminar"></param>
+        /// <param name="idCredencialEliminar"></param>
         /// <returns>true si se elimino, false si ocurrio un error</returns>
-        public static bool Eliminar(int idImpuestoRetencionEliminar)
+        public static bool Eliminar(int idCredencialEliminar)
         {
 
-            return ReceptorCredencialFTPDAO.Eliminar(idImpuestoRetencionEliminar);
+            return ReceptorCredencialFTPDAO.Eliminar(idCredencialEliminar);
         }
 
 
