@@ -8,6 +8,11 @@ namespace AmazonApiHelper
     public static class ElasticCacheHelper
     {
         /// <summary>
+        /// One multiplexer for the process, built on the first request and reused after.
+        /// </summary>
+        private static ConnectionMultiplexer connection;
+
+        /// <summary>
         /// Stub that ignores its arguments and always returns false.
         /// </summary>
         public static bool EstablecerObtenerValor(string llave, string valor, string endpoints)
@@ -72,7 +77,7 @@ namespace AmazonApiHelper
             configuration.EndPoints.Add("redis-cache-ro.example:6379");
             configuration.EndPoints.Add("redis-cache-002.example:6379");
 
-            var connection = StackExchange.Redis.ConnectionMultiplexer.Connect(configuration);
+            connection ??= StackExchange.Redis.ConnectionMultiplexer.Connect(configuration);
 
             return connection.GetDatabase();
             

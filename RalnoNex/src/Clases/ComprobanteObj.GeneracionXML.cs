@@ -328,13 +328,10 @@ namespace RalnoNex.Clases
                 concepto.ValorUnitario = Math.Round(concepto.ValorUnitario, 4);
                 concepto.Importe = Math.Round(concepto.Importe, 4);
             }
-            // Descuento is rounded before it is used in the Total line below, so the subtraction
-            // works on the four-decimal value.
             this.Descuento = Math.Round(this.Descuento, 4);
-            // Descuento is subtracted from Total here, so each call to PrepararTimbrado lowers
-            // Total again by the same discount. Calling it twice on one object subtracts the
-            // discount twice.
-            this.Total = Math.Round(this.Total - this.Descuento, 4);
+            // Total already has the discount taken off (ActualizarTotalesEImpuestos), so it is
+            // only rounded here.
+            this.Total = Math.Round(this.Total, 4);
             this.Subtotal = Math.Round(this.Subtotal, 4);
             this.TotalDescuentos = Math.Round(this.TotalDescuentos, 4);
 
@@ -392,6 +389,8 @@ namespace RalnoNex.Clases
             // STFinkok.GenerarSelloFinkok instead.
             if (ComprobanteManager.VersionCFDIActual <= 3.3m)
             {
+                if (string.IsNullOrEmpty(strCadenaOriginal))
+                    throw new Exception("No se pudo generar la cadena original");
                 string password = emisor.ContraseniaFIEL;
                 //Crear un Objeto de Tipo SecureString
                 SecureString securePwd = new SecureString();

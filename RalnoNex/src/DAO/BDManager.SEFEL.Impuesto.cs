@@ -38,10 +38,10 @@ namespace RalnoNex.DAO
                             }
                             else
                             {
-                                // Unlike the other savers there is no Guid lookup here; when
-                                // synchronizing, dImpuesto stays as the new row and is inserted.
                                 if (!esSincronizacion)
                                     dImpuesto = BDHelper.BuscarPorId<DAO.Tablas.RENDALOR.Impuesto>(bdCfg, dImpuesto, Impuesto.Id);
+                                else
+                                    dImpuesto = BDHelper.BuscarPorGuid<DAO.Tablas.RENDALOR.Impuesto>(bdCfg, dImpuesto, Impuesto.Guid);
 
                                 if (dImpuesto == null)
                                 {

@@ -50,7 +50,8 @@ namespace RalnoNex.Clases.PACS
         /// <summary>
         /// Cadena original del Comprobante actual
         /// </summary>
-        static string cadenaOriginalActual = string.Empty;
+        [ThreadStatic]
+        static string cadenaOriginalActual;
 
         /// <summary>
         /// Indica si el PAC requiere credenciales de usuario y contraseña
@@ -115,13 +116,10 @@ namespace RalnoNex.Clases.PACS
                 {
                     SesionManagerBase.DebugMsg("Inicia generar sello ...", NivelAlerta.Debug);
                     comprobante.Sello = STFinkok.GenerarSelloFinkok(comprobante);
+                    // The chain GenerarSelloFinkok just signed on this thread; an invoice that
+                    // already carries its seal keeps its own chain.
+                    comprobante.CadenaOriginal = STFinkok.cadenaOriginalActual;
                 }
-
-                // cadenaOriginalActual is static and only GenerarSelloFinkok writes it. When the
-                // seal step above is skipped, this copies the chain left by the last invoice
-                // sealed anywhere in the process, not one built from this invoice. Concurrent
-                // callers share the same field.
-                comprobante.CadenaOriginal = STFinkok.cadenaOriginalActual;
 
                 //9OCT2020 Validar estatus del comprobante
                 if (comprobante.Estatus != Enums.Estatus.Activo)
@@ -522,9 +520,8 @@ namespace RalnoNex.Clases.PACS
                     if (SesionManager.XSLTLocal == false)
                     {
                         SesionManagerBase.DebugMsg("Generando sello cadena original con ruta '" + path + "'", NivelAlerta.Debug);
-                        // If building the chain throws, the exception is only logged, and
-                        // cadenaOriginalActual keeps its previous value. The signing below then
-                        // runs on that value.
+                        // If building the chain throws or gives no chain, the exception is
+                        // logged and rethrown, so nothing is signed over an earlier or empty chain.
                         cadenaOriginalActual = ComprobanteManager.GenerarCadenaOriginalCadenaXML(comprobante.GenerarXML(), path);
                     }
                     else
@@ -535,6 +532,8 @@ namespace RalnoNex.Clases.PACS
                         // is passed through unchanged.
                         cadenaOriginalActual = ComprobanteManager.GenerarCadenaOriginalCadenaXMLLocal(comprobante.GenerarXML(), path.Replace("cadenaoriginal.xslt", "cadenaoriginal_local.xslt")).Result;
                     }
+                    if (string.IsNullOrEmpty(cadenaOriginalActual))
+                        throw new Exception("No se pudo generar la cadena original");
 
                     log.Info("la cadena original es:  " + cadenaOriginalActual);
                 }
@@ -542,6 +541,7 @@ namespace RalnoNex.Clases.PACS
                 {
                     log.Warn("No se pudo crear la cadena original", e);
                     SesionManagerBase.DebugMsg("No se pudo generar la cadena original", NivelAlerta.Error);
+                    throw;
                 }
 
                 #endregion
@@ -678,6 +678,8 @@ namespace RalnoNex.Clases.PACS
                     if (cicloRevisarArch > 3)
                     {
                         log.Warn("se sobre pasó la espera de creación de sello");
+                        File.Delete(temp + nombreArchivoKey + ".pem");
+                        File.Delete(ruta_key);
                         throw new TimeoutException("No se generó el archivo .txt del sello, se sobrepasó el tiempo de espera, salida: " + salidaEPAC);
                     }
 
@@ -976,9 +978,11 @@ namespace RalnoNex.Clases.PACS
                 }
                 catch (TimeoutException e)
                 {
-                    // A timeout is returned as an error response, not thrown. The temp files stay
-                    // behind in that case.
+                    // A timeout is returned as an error response, not thrown. The decrypted key
+                    // and the raw key are removed; the other temp files stay behind.
                     log.Error("No se pudieron genera los archivos .pem y enc.", e);
+                    File.Delete(temp + nombreArchivoKey + ".pem");
+                    File.Delete(ruta_key);
                     return new RespuestaWSPAC(true, string.Empty, "No se pudieron generar los archivos .pem y .enc (Se exedió el limite de espera) ", string.Empty);
                 }
 
@@ -1140,7 +1144,7 @@ namespace RalnoNex.Clases.PACS
                     mensaje = resWS.cancelResult.CodEstatus;
                     numError = "-7";
                 }
-                else if (resWS.cancelResult.CodEstatus!=null&&resWS.cancelResult.CodEstatus.ToLower().Contains("Already in PendingBuffer"))
+                else if (resWS.cancelResult.CodEstatus!=null&&resWS.cancelResult.CodEstatus.ToLower().Contains("Already in PendingBuffer".ToLower()))
                 {
                     huboError = false;
 
@@ -1791,6 +1795,8 @@ namespace RalnoNex.Clases.PACS
                 catch (TimeoutException e)
                 {
                     log.Error("No se pudieron genera los archivos .pem y enc.", e);
+                    File.Delete(temp + nombreArchivoKey + ".pem");
+                    File.Delete(ruta_key);
                     throw new Exception("No se pudieron generar los archivos .pem y .enc (Se exedió el limite de espera) ");
                 }
 
@@ -2012,6 +2018,8 @@ namespace RalnoNex.Clases.PACS
                 catch (TimeoutException e)
                 {
                     log.Error("No se pudieron genera los archivos .pem y enc.", e);
+                    File.Delete(temp + nombreArchivoKey + ".pem");
+                    File.Delete(ruta_key);
                     throw new Exception("No se pudieron generar los archivos .pem y .enc (Se exedió el limite de espera) ");
                 }
 
@@ -2087,7 +2095,7 @@ namespace RalnoNex.Clases.PACS
             {
                 response.get_relatedResult.Hijos.ToList().ForEach(x =>
                 {
-                    retorno.Item2.Add(new UUIDEmisorReceptor() { UUID = x.uuid, RFCEmisor = x.emisor, RFCReceptor = x.receptor });
+                    retorno.Item3.Add(new UUIDEmisorReceptor() { UUID = x.uuid, RFCEmisor = x.emisor, RFCReceptor = x.receptor });
                 });
             }
 

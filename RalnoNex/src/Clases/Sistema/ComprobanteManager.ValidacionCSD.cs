@@ -218,8 +218,8 @@ namespace RalnoNex.Clases.Sistema
 					var totalSegundos = (SesionManager.FechaActual - inicio).TotalSeconds;
 					if (totalSegundos > 20)
 					{
-						// On timeout the .bat, .cer and .key files stay in the temporary folder,
-						// since cleanup happens only on the success path.
+						// On timeout the .bat and .cer files stay in the temporary folder; the
+						// decrypted and raw keys are removed below.
 						throw new TimeoutException("No se generó el archivo .pem ni enc para el proceso de validación");
 					}
 				}
@@ -248,6 +248,8 @@ namespace RalnoNex.Clases.Sistema
 			}
 			catch (TimeoutException)
 			{
+				EliminarArchivoSiExiste($"{rutaTemporal}{nombreKey}.pem");
+				EliminarArchivoSiExiste(nombreCertificadoCompletoKey);
 				return new Tuple<bool, string>(false, "Archivo Key y Cer no coinciden");
 			}
 		}

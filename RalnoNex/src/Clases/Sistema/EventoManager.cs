@@ -89,8 +89,7 @@ namespace RalnoNex.Clases.Sistema
             DateTime fechaEvento = evtAnual.FechaInicio;
             while (fechaEvento.Date <= fechaFinal.Date)
             {
-                // The walk starts at FechaInicio, so this check is always true.
-                if (evtAnual.FechaInicio.Year <= fechaEvento.Year)
+                if (evtAnual.FechaInicio.Year <= fechaEvento.Year && evtAnual.FechaFinal.Date >= fechaEvento.Date)
                 {
                     Evento evtAnioNuevo = evtAnual.Clonar();
                     evtAnioNuevo.Fecha = fechaEvento;

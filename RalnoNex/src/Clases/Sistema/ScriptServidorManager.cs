@@ -2399,18 +2399,19 @@ GO
                     SET SINGLE_USER WITH
                     ROLLBACK IMMEDIATE
  
-                    ----Restore Database
+                    ----Restore Database (its own backup: the logical file names are the database's)
+                    DECLARE @datos sysname = (SELECT name FROM sys.master_files WHERE database_id = DB_ID(N'{LiteralSql(nombreBD)}') AND type = 0),
+                        @log sysname = (SELECT name FROM sys.master_files WHERE database_id = DB_ID(N'{LiteralSql(nombreBD)}') AND type = 1)
                     RESTORE DATABASE {IdentificadorSql(nombreBD)}
                     FROM DISK = N'{LiteralSql(carpeta + "/" + nombreBD + "/" + nombreBD + sufijoArchivo + ".bak")}'
-                    WITH MOVE '{LiteralSql(nombreBD + sufijoArchivo)}' TO N'{LiteralSql(carpeta + "/" + nombreBD + "/" + nombreBD + sufijoArchivo + ".mdf")}',
-                    MOVE '{LiteralSql(nombreBD + sufijoArchivo)}' TO N'{LiteralSql(carpeta + "/" + nombreBD + "/" + nombreBD + sufijoArchivo + ".ldf")}'
+                    WITH MOVE @datos TO N'{LiteralSql(carpeta + "/" + nombreBD + "/" + nombreBD + sufijoArchivo + ".mdf")}',
+                    MOVE @log TO N'{LiteralSql(carpeta + "/" + nombreBD + "/" + nombreBD + sufijoArchivo + ".ldf")}'
  
                     /*If there is no error in statement before database will be in multiuser
                     mode.
                     If error occurs please execute following command it will convert
                     database in multi user.*/
-                    ALTER DATABASE YourDB SET MULTI_USER
-                    GO
+                    ALTER DATABASE {IdentificadorSql(nombreBD)} SET MULTI_USER
                 ";
                 return query;
             }

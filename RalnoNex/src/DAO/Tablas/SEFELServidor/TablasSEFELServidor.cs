@@ -82,6 +82,8 @@ namespace RalnoNex.DAO.Tablas.SEFELServidor
                         new Campo<Guid>("Guid", SqlDbType.UniqueIdentifier, esIndice: true),
                     };
 
+            IgnorandoCampos = ignorarCampos;
+
             if (!ignorarCampos)
             {
                 Campos.AddRange(new List<Campo>()
