@@ -154,6 +154,16 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(uuid, TimbreFiscalDigitalObj.Buscar(timbre.Id).UUID);
         }
         [Fact]
+        public void Impuesto_GuardadoEnSincronizacion_SeInsertaYDespuesSeEncuentraPorGuid()
+        {
+            var impuesto = new Impuesto(new System.Collections.Generic.List<ImpuestoTraslado> { new ImpuestoTraslado(TipoImpuesto.IVA, 32m, 0.16m) }, null, c_Moneda.MXN);
+
+            int id = impuesto.Guardar(true);
+
+            Assert.True(id > 0);
+            Assert.Equal(id, impuesto.Guardar(true));
+        }
+        [Fact]
         public void Comprobante_ConConceptosImpuestosYTimbre_SeGuardaLeePorIdYUUIDYCambiaEstatus()
         {
             string uuid = Guid.NewGuid().ToString().ToUpper();

@@ -374,6 +374,17 @@ namespace RalnoNex.Tests.BD
             Assert.DoesNotContain(EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), incluirAtendidos: false), e => e.Titulo == "Pago de renta");
             Assert.Equal(new DateTime(2025, 6, 5), EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2025, 6, 1), new DateTime(2025, 6, 30), incluirAtendidos: false)
                 .Single(e => e.Titulo == "Pago de renta").Fecha);
+
+            // Un recordatorio anual no pasa de su fecha final.
+            var anual = new Evento
+            {
+                GuidUsuarioServidor = guidEmpresa, Titulo = "Declaración anual", Descripcion = "",
+                FechaInicio = new DateTime(2024, 3, 15), FechaFinal = new DateTime(2025, 12, 31),
+                TipoEvento = TipoEvento.Interno, TipoRecurrencia = TipoRecurrencia.Anual,
+            };
+            Assert.True(EventoManager.Guardar(anual) > 0);
+            Assert.Equal(new[] { 2024, 2025 }, EventoManager.ObtenerEventos(guidEmpresa, TipoEvento.Interno, new DateTime(2024, 1, 1), new DateTime(2027, 12, 31))
+                .Where(e => e.Titulo == "Declaración anual").Select(e => e.Fecha.Year).OrderBy(a => a));
         }
         [Fact]
         public void RegistrosInexistentes_SeRespondenComoEsperaElCodigo()

@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using RalnoNex.Clases;
+using RalnoNex.Clases.PACS;
 using RalnoNex.Clases.Sistema;
 using RalnoNex.Enums;
 using Xunit;
@@ -65,6 +66,45 @@ namespace RalnoNex.Tests.Core
             Assert.Equal("20.00", Atributo(xml, "/cfdi:Comprobante", "Descuento"));
             Assert.Equal("324.79", Atributo(xml, "/cfdi:Comprobante", "Total"));
             Assert.Equal(324.79m, comprobante.Total);
+        }
+
+        [Fact]
+        public void Sellado_SinLaHojaDeLaCadenaOriginal_FallaSinFirmar()
+        {
+            var comprobante = CrearFacturaConCSD(CSDPrueba.Contrasenia);
+            ComprobanteManager.RutaXSLTActual = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}.xslt");
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => comprobante.PrepararTimbrado(ComprobanteManager.RutaXSLTActual));
+                Assert.Null(comprobante.Sello);
+
+                // Sin cadena original no hay qué firmar: falla ahí, sin esperar un sello de openssl
+                Exception error = Record.Exception(() => STFinkok.GenerarSelloFinkok(comprobante));
+                Assert.NotNull(error);
+                Assert.IsNotType<TimeoutException>(error);
+            }
+            finally
+            {
+                ComprobanteManager.RutaXSLTActual = null;
+            }
+        }
+
+        [Fact]
+        public void SelloFinkok_SinSelloDeOpenssl_NoDejaLaLlaveEnTemporal()
+        {
+            var comprobante = CrearFacturaConCSD(CSDPrueba.Contrasenia);
+            ComprobanteManager.RutaXSLTActual = RutaXSLT33;
+            string llaves = Utilerias.ObtenerRutaActual() + "\\Temporal\\" + CSDPrueba.RFC;
+            try
+            {
+                // Aquí el .bat de openssl no corre: la espera del sello se agota
+                Assert.Throws<TimeoutException>(() => STFinkok.GenerarSelloFinkok(comprobante));
+                Assert.DoesNotContain(Directory.GetFiles(Path.GetDirectoryName(llaves + ".key")), archivo => archivo.StartsWith(llaves) && archivo.EndsWith(".key"));
+            }
+            finally
+            {
+                ComprobanteManager.RutaXSLTActual = null;
+            }
         }
 
         [Fact]

@@ -1,5 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using System.Xml.Linq;
 using RalnoNex.Clases;
 using RalnoNex.Clases.PACS;
@@ -150,6 +154,26 @@ namespace RalnoNex.Tests.Pac
 
             Assert.False(respuesta.HuboError, respuesta.Mensaje);
             Assert.Equal(comprobante.Sello, (string)XDocument.Parse(respuesta.XmlComprobante).Root.Attribute("Sello"));
+        }
+
+        [Fact]
+        public void Timbrar_CFDI40QueYaTraeSuSello_ConservaSuCadenaOriginal()
+        {
+            var comprobante = EscenarioCFDI.CrearFacturaDosConceptosConIVA(4.0m);
+            comprobante.Certificado = Convert.ToBase64String(CSDPrueba.Instancia.ArchivoCER);
+            comprobante.NoCertificado = CSDPrueba.NoCertificado;
+            comprobante.CadenaOriginal = ComprobanteManager.GenerarCadenaOriginalCadenaXML(comprobante.GenerarXML(forzarActualizacion: true),
+                Path.Combine(AppContext.BaseDirectory, "SAT", "v40", "cadenaoriginal.xslt"));
+            using (RSA llave = CSDPrueba.Instancia.Certificado.GetRSAPrivateKey())
+                comprobante.Sello = Convert.ToBase64String(llave.SignData(Encoding.UTF8.GetBytes(comprobante.CadenaOriginal), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
+            comprobante.GenerarXML(forzarActualizacion: true);
+            string cadena = comprobante.CadenaOriginal;
+            pac.EstablecerSesion();
+
+            RespuestaWSPAC respuesta = new STFinkok(null) { IgnorarActualizarComprobanteSEFEL = true }.Timbrar(ref comprobante);
+
+            Assert.False(respuesta.HuboError, respuesta.Mensaje);
+            Assert.Equal(cadena, comprobante.CadenaOriginal);
         }
 
         [Fact]
