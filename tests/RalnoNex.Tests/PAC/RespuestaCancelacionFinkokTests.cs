@@ -15,12 +15,10 @@ namespace RalnoNex.Tests.Pac
     /// </summary>
     public class RespuestaCancelacionFinkokTests
     {
-        private static object Resultado(object respuesta, params object[] otros)
+        private static object Resultado(params object[] argumentos)
         {
-            var argumentos = new List<object> { respuesta };
-            argumentos.AddRange(otros);
-            MethodInfo metodo = typeof(STFinkok).GetMethod("ObtenerResultadoPAC", BindingFlags.NonPublic | BindingFlags.Instance, argumentos.ConvertAll(a => a.GetType()).ToArray());
-            return metodo.Invoke(new STFinkok(null), argumentos.ToArray());
+            MethodInfo metodo = typeof(STFinkok).GetMethod("ObtenerResultadoPAC", BindingFlags.NonPublic | BindingFlags.Instance, Array.ConvertAll(argumentos, a => a.GetType()));
+            return metodo.Invoke(new STFinkok(null), argumentos);
         }
 
         [Fact]
