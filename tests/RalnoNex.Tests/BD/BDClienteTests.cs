@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Linq;
 using RalnoNex.Clases;
 using RalnoNex.Clases.Sistema;
+using RalnoNex.DAO;
 using RalnoNex.Enums;
 using RalnoNex.SAT.v33;
 using Xunit;
@@ -310,6 +313,20 @@ namespace RalnoNex.Tests.BD
             Assert.Equal(0, ScriptServidorManager.ChecarIntegridadBDSEFEL());
             Assert.True(ScriptServidorManager.ExisteTabla("Cotizacion_Adjuntos", BaseDeDatos.RENDALOR));
             Assert.True(ScriptServidorManager.ExisteColumna("ComplementoPago", "Version", BaseDeDatos.RENDALOR));
+        }
+
+        [Fact]
+        public void GeneradorScripts_TextoConApostrofo_ElInsertLoGuardaIgual()
+        {
+            string cadena = BDManager.ObtenerConexion(BaseDeDatos.RENDALOR);
+            ScriptServidorManager.Ejecutar("create table NotaScript (Id int not null primary key, Texto varchar(50) null)", BaseDeDatos.RENDALOR);
+            ScriptServidorManager.Ejecutar("insert into NotaScript (Id, Texto) values (1, 'O''Higgins')", BaseDeDatos.RENDALOR);
+
+            string script = ScriptServidorManager.GeneradorScripts.GenerateScript(cadena, new List<Tuple<string, string, string>> { Tuple.Create("dbo.NotaScript", "select * from NotaScript", "") });
+            ScriptServidorManager.Ejecutar("delete from NotaScript", BaseDeDatos.RENDALOR);
+            ScriptServidorManager.ExecuteSqlScript(new SqlConnection(cadena), script);
+
+            Assert.Equal("O'Higgins", ScriptServidorManager.Consultar("select Texto from NotaScript where Id = 1", BaseDeDatos.RENDALOR).Rows[0][0]);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -108,6 +109,15 @@ namespace RalnoNex.Tests.Pac
         }
 
         [Fact]
+        public void ObtenerXMLDesdePACPorUUID_CFDIRecibido_LoEncuentraComoRecibido()
+        {
+            string xml = pac.Timbrar(580m).XmlComprobante;
+
+            Assert.Equal(xml, ComprobanteManager.ObtenerXMLDesdePACPorUUID(PacStandInFixture.RfcReceptor, Uuid(xml)));
+            Assert.Equal(xml, ComprobanteManagerNetX.ObtenerXMLDesdePACPorUUIDSTFinkok(Uuid(xml), PacStandInFixture.RfcReceptor, PacStandInFixture.UsuarioPAC, PacStandInFixture.ContraseniaPAC));
+        }
+
+        [Fact]
         public void ObtenerXMLDesdePACPorUUID_UUIDQueElPACNoConoce_RegresaNulo()
         {
             Assert.Null(ComprobanteManager.ObtenerXMLDesdePACPorUUID(PacStandInFixture.RfcEmisor, Guid.NewGuid().ToString().ToUpper()));
@@ -126,6 +136,23 @@ namespace RalnoNex.Tests.Pac
             Assert.Equal($"Folio '{Uuid(xml)}' cancelado correctamente", cancelacion.Mensaje);
             Assert.Contains("<Acuse", cancelacion.XmlTimbre);
             Assert.Equal("cancelado", ComprobanteManager.ObtenerEstatusSAT(xml).Estado);
+        }
+
+        [Fact]
+        public void ComprobanteCancelacion_DeUnCFDICancelado_RespaldaElAcuse()
+        {
+            string xml = pac.Timbrar(580m).XmlComprobante;
+            var (cer, key) = pac.CerKeyPemEmisor();
+            string datos = UtileriasCore.SerializarJson(new DatosComprobante { Id = 18, Serie = "PAC", Folio = "18", TipoDocumento = Enums.TipoDocumento.Factura, EmisorRFC = PacStandInFixture.RfcEmisor, UUID = Uuid(xml) });
+            Assert.False(ComprobanteManagerNetX.CancelarFinkok(datos, "02", null, PacStandInFixture.UsuarioPAC, PacStandInFixture.ContraseniaPAC, cer, key).HuboError);
+            var comprobante = new ComprobanteObj(new Emisor { RFC = PacStandInFixture.RfcEmisor }) { Id = 18, Serie = "PAC", Folio = "18", TipoDocumento = Enums.TipoDocumento.Factura, Estatus = Enums.Estatus.Cancelado };
+            comprobante.Complemento = new Complemento(comprobante) { Items = new List<object> { new TimbreFiscalDigitalObj { UUID = Uuid(xml) } } };
+
+            RespuestaWSPAC respuesta = new STFinkok(null).ComprobanteCancelacion(comprobante);
+
+            Assert.False(respuesta.HuboError, respuesta.Mensaje);
+            Assert.Contains("<Acuse", respuesta.XmlComprobante);
+            Assert.Equal(respuesta.XmlComprobante, File.ReadAllText(Utilerias.ObtenerRutaActual() + "\\XMLComprobantes\\ComprobanteCancelación_Factura_Usr1_PAC-18.xml"));
         }
 
         [Fact]

@@ -1345,7 +1345,7 @@ namespace RalnoNex.Clases.PACS
                     if (!resultado.HuboError)
                     {
                         log.Info($"Operación=Cancelación|Id={comprobante.Id}|Mensaje={resultado.Mensaje}");
-                        ComprobanteManager.RespaldarCancelacion(comprobante.Id, comprobante.Serie, comprobante.Folio, comprobante.TipoDocumento.ToString(), resultado.Mensaje, SesionManager.FechaActual);
+                        ComprobanteManager.RespaldarCancelacion(comprobante.Id, comprobante.Serie, comprobante.Folio, comprobante.TipoDocumento.ToString(), resultado.XmlTimbre, SesionManager.FechaActual);
                     }
                 }
                 else
@@ -2146,8 +2146,8 @@ namespace RalnoNex.Clases.PACS
                     request.password = ContraseniaFinkok;
                     request.taxpayer_id = rfcEmisor;
                     request.uuid = uuid;
-                    // The request first asks with type "I". Only a null response triggers the
-                    // second attempt with "R".
+                    // The request first asks with type "I"; a null response or a UUID not found
+                    // triggers the second attempt with "R".
                     request.invoice_type = "I";
 
 
@@ -2158,7 +2158,7 @@ namespace RalnoNex.Clases.PACS
                         //Si no se obtiene nada, retornar nulo
                         RptaFinal = ObtenerResultadoPAC(response);
                     }
-                    else
+                    if (RptaFinal == null)
                     {
                         request.invoice_type = "R";
 

@@ -956,14 +956,13 @@ namespace RalnoNex.Clases.Sistema
 
             var respuestaWS = finkokWSApplication.get_xml(finkokWSGetXML);
 
-            // The first lookup is for issued comprobantes ("I"). Only a null response triggers a
-            // second lookup as received ("R"). A response that says the UUID does not exist
-            // returns null without that retry.
+            // The first lookup is for issued comprobantes ("I"). A null response or a UUID not
+            // found triggers a second lookup as received ("R").
             if (respuestaWS != null)
             {
                 XMLComprobante = ObtenerResultadoPAC(respuestaWS);
             }
-            else
+            if (XMLComprobante == null)
             {
                 //llamarlo también para los comprobantes recibidos
                 finkokWSGetXML.invoice_type = "R";

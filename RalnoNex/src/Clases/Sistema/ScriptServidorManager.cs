@@ -1975,7 +1975,7 @@ GO
                 }
                 else if (type.Contains("uniqueidentifier") || type.Contains("char") || type.Contains("text"))
                 {
-                    res = "'" + value + "'";
+                    res = "'" + LiteralSql(value) + "'";
                 }
                 else if (type.Contains("bit"))
                 {
