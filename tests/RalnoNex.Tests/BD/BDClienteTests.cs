@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using RalnoNex.Clases;
@@ -322,7 +321,7 @@ namespace RalnoNex.Tests.BD
             ScriptServidorManager.Ejecutar("create table NotaScript (Id int not null primary key, Texto varchar(50) null)", BaseDeDatos.RENDALOR);
             ScriptServidorManager.Ejecutar("insert into NotaScript (Id, Texto) values (1, 'O''Higgins')", BaseDeDatos.RENDALOR);
 
-            string script = ScriptServidorManager.GeneradorScripts.GenerateScript(cadena, new List<Tuple<string, string, string>> { Tuple.Create("dbo.NotaScript", "select * from NotaScript", "") });
+            string script = ScriptServidorManager.GeneradorScripts.GenerateScript(cadena, new System.Collections.Generic.List<Tuple<string, string, string>> { Tuple.Create("dbo.NotaScript", "select * from NotaScript", "") });
             ScriptServidorManager.Ejecutar("delete from NotaScript", BaseDeDatos.RENDALOR);
             ScriptServidorManager.ExecuteSqlScript(new SqlConnection(cadena), script);
 
